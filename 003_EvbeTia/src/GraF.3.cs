@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using MathLib;
+using System.Linq;
+
+namespace EvbeTia
+{
+    public partial class GraF : UserControl
+    {
+        public double Antilog(double value, double logBase)
+        {
+            // Returns logBase raised to value, undoing a logarithm in that base.
+            var result = Math.Pow(logBase, value);
+            return result;
+        }
+        /// <summary>
+        /// Largest power of ten not above 10^val, capped at 1e6. E.g. val 2.5 gives 10^2.5 ≈ 316,
+        /// which returns 100.
+        /// </summary>
+        public double GetMinLog(double val)
+        {
+            double _var = Antilog(val, 10);
+            double result = 1000000;
+            double diff = result / _var;
+            while (diff > 1)
+            {
+                result /= 10;
+                diff = result / _var;
+            }
+            return result;
+        }
+       
+        /// <summary>
+        /// Smallest power of ten not below 10^val, starting from 1e-8. E.g. val 2.5 returns 1000,
+        /// and val 2 returns 100.
+        /// </summary>
+        public double GetMaxLog(double val)
+        {
+            double _var = Antilog(val, 10);
+            double result = 0.00000001;
+            double diff = result / _var;
+            while (diff < 1)
+            {
+                result *= 10;
+                diff = result / _var;
+            }
+            return result;
+        }
+
+
+        /// <summary>
+        /// Points with zero X are dropped together with their Y, so both arrays stay paired. Yval
+        /// needs at least as many items as Xval.
+        /// </summary>
+        public Tuple<double[], double[]> GetLog(SerieGraf SG, double logBase)
+        {
+            List<double> _xval = new List<double>();
+            List<double> _yval = new List<double>();
+
+            for (int i = 0; i < SG.Xval.Count(); i++)
+            {
+                if (SG.Xval[i] != 0)
+                {
+                    _xval.Add(Math.Log(SG.Xval[i], logBase));
+                    _yval.Add(Math.Log(SG.Yval[i], logBase));
+                }
+            }
+            var result = new Tuple<double[], double[]>(_xval.ToArray(), _yval.ToArray());
+            return result;
+        }
+        /// <summary>
+        /// Unlike the one-argument overload, an exact power gives the next lower decade. E.g. 100
+        /// returns 10.
+        /// </summary>
+        public double GetMinLog(double val,double expo)
+        {
+            double minValue = 0;
+            double _var = Antilog(val, expo);
+            minValue = roundToMin(_var, 0.0000001);
+
+            double result = 1000000;
+            double diff = _var / result;
+            while (diff <= 1)
+            {
+                result /= 10;
+                diff = _var / result;
+            }
+            return result;
+        }
+        /// <summary>
+        /// An exact power gives the next higher decade. E.g. 100 returns 1000.
+        /// </summary>
+        public double GetMaxLog(double val, double expo)
+        {
+            double _var = Antilog(val, expo);
+
+            double result = 0.0000001;
+            double diff = _var / result;
+            while (diff >= 1)
+            {
+                result *=10;
+                diff = _var / result;
+            }
+
+            return result;
+        }
+        public double GetNextLogVal(double val)
+        {
+            double valToReturn;
+            double expo = 1;//for calculating accuracy
+            double valToAdd;
+            string _var = Convert.ToString(val);
+            if (val < 1)
+            {
+                
+                try
+                {
+                  // The number of decimal digits sets the rounding precision. Without a '.', expo
+                  // stays 1.
+                  _var = _var.Split('.')[1];
+                    expo = _var.Length;
+                }
+                catch { }
+
+                valToAdd = GetMinLog(val,1/expo);
+            }
+            else
+            {
+                expo = 0;
+                // Builds 10^(digits-1), so the leading digit steps by one. E.g. 250 plus 100 gives
+                // 350.
+                string _add = 1.ToString();
+                for (int i = 1; i < _var.Length; i++)
+                {
+                    _add += 0;
+                }
+                valToAdd = Convert.ToDouble(_add);
+            }
+            valToReturn = Math.Round(val + valToAdd, (int)expo);
+
+                return valToReturn;
+        }
+
+
+        /// <summary>
+        /// True when the only digit left after removing zeros and the point is a 1. E.g. 1000
+        /// becomes "1   ", which parses to 1.
+        /// </summary>
+        public bool IsCloseLogVal(double val)
+        {
+            bool result = false;
+            string _var = Convert.ToString(val);
+            _var = _var.Replace('0', ' ');
+            _var = _var.Replace('.', ' ');
+
+            double _res = Convert.ToDouble(_var);
+
+            if (_res==1)
+            {
+                result = true;
+            }
+                return result;
+        }
+    }
+}

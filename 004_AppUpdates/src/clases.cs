@@ -1,0 +1,278 @@
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+using basesclimatologicas;
+
+namespace App.Updates
+{
+    public class StringTable
+    {
+        public string GetLabel(int @as)
+        {
+            string cv;
+            switch (@as)
+            {
+                case 0:
+                    cv = Resources.cu("");
+                    break;
+                case 1:
+                    cv = Resources.cu("");
+                    break;
+                case 2:
+                    cv = Resources.cu("");
+                    break;
+                case 3:
+                    cv = Resources.cu("");
+                    break;
+                case 4:
+                    cv = Resources.cu("");
+                    break;
+                case 5:
+                    cv = Resources.cu("");
+                    break;
+                case 6:
+                    cv = Resources.cu("");
+                    break;
+                case 7:
+                    cv = Resources.cu("");
+                    break;
+                case 8:
+                    cv = Resources.cu("");
+                    break;
+                case 9:
+                    cv = Resources.cu("");
+                    break;
+                case 10:
+                    cv = Resources.cu("");
+                    break;
+                case 11:
+                    cv = Resources.cu("");
+                    break;
+                case 12:
+                    cv = Resources.cu("");
+                    break;
+                case 13:
+                    cv = Resources.cu("");
+                    break;
+                case 14:
+                    cv = Resources.cu("");
+                    break;
+                case 15:
+                    cv = Resources.cu("");
+                    break;
+                case 16:
+                    cv = Resources.cu("");
+                    break;
+                case 17:
+                    cv = Resources.cu("");
+                    break;
+                case 18:
+                    cv = Resources.cu("");
+                    break;
+                case 19:
+                    cv = Resources.cu("");
+                    break;
+                case 20:
+                    cv = Resources.cu("");
+                    break;
+                case 21:
+                    cv = Resources.cu("");
+                    break;
+                case 22:
+                    cv = Resources.cu("");
+                    break;
+                case 23:
+                    cv = Resources.cu("");
+                    break;
+                case 24:
+                    cv = Resources.cu("");
+                    break;
+                case 25:
+                    cv = Resources.cu("");
+                    break;
+                case 26:
+                    cv = Resources.cu("");
+                    break;
+                case 27:
+                    cv = Resources.cu("");
+                    break;
+                case 28:
+                    cv = Resources.cu("");
+                    break;
+                case 29:
+                    cv = Resources.cu("");
+                    break;
+                case 30:
+                    cv = Resources.cu("");
+                    break;
+                case 31:
+                    cv = Resources.cu("");
+                    break;
+                case 32:
+                    cv = Resources.cu("");
+                    break;
+                default:
+                    cv = Resources.cu("");
+                    break;
+            }
+            string cw = cv;
+            return cw;
+        }
+
+        public StringTable()
+        {
+        }
+
+
+
+    }
+
+    public static class Updater
+    {
+        public static void DownloadUpdates()
+        {
+            try
+            {
+                FileInfo @as = new FileInfo(Resources.cu(""));
+                bool by = @as.Exists;
+                if (!by) return;
+
+                string cv = Resources.cu("");
+                string cw = Resources.cu("");
+                @as = new FileInfo(cw);
+                @as.Delete();
+                WebClient cx = new WebClient();
+                cx.DownloadFile(cv, cw);
+                bool cy = !@as.Exists;
+                if (cy)
+                {
+                    MessageBox.Show(Resources.cu(""));
+                }
+                cv = Resources.cu("");
+                cw = Resources.cu("");
+                @as = new FileInfo(cw);
+                @as.Delete();
+                cx = new WebClient();
+                cx.DownloadFile(cv, cw);
+                bool cz = !@as.Exists;
+                if (cz)
+                {
+                    MessageBox.Show(Resources.cu(""));
+                }
+                cv = Resources.cu("");
+                cw = Resources.cu("");
+                @as = new FileInfo(cw);
+                @as.Delete();
+                cx = new WebClient();
+                cx.DownloadFile(cv, cw);
+                bool da = !@as.Exists;
+                if (da)
+                {
+                    MessageBox.Show(Resources.cu(""));
+                }
+
+            }
+            catch
+            {
+                MessageBox.Show(Resources.cu(""));
+            }
+        }
+
+        public static void FetchFile()
+        {
+            string @as = Resources.cu("");
+            string by = Resources.cu("");
+            WebClient cv = new WebClient();
+            cv.DownloadFile(@as, by);
+        }
+
+        public static bool IsUpToDate(int @as)
+        {
+            double by = buscar.GetOnlineVersion();
+            double cv = 0;
+            bool cw = @as < 10;
+            if (cw)
+            {
+                string dc = Resources.cu("");
+                string dd = @as.ToString();
+                cv = basesclimatologicas.buscar.CheckVersion(dc + dd);
+            }
+            else
+            {
+                cv = basesclimatologicas.buscar.CheckVersion(@as.ToString());
+            }
+            bool cz = cv == by;
+            if (cz)
+            {
+                bool cy = true;
+                return cy;
+            }
+            bool da = false;
+            return da;
+        }
+
+        public static void EnsureDataFolders(UpdateKind @as, int by)
+        {
+            bool dd = by == 0;
+            if (dd)
+            {
+                FetchFile();
+                return;
+            }
+            int cv = by;
+
+            System.IO.DirectoryInfo cw, cx;
+            cw = new System.IO.DirectoryInfo(Resources.cu(""));
+            cx = new DirectoryInfo(Resources.cu(""));
+
+            bool de = !cw.Exists;
+            if (de)
+            {
+                cw.Create();
+            }
+            bool df = !cx.Exists;
+            if (df)
+            {
+                cx.Create();
+            }
+            
+
+            string cy = Resources.cu("");
+            bool dg = @as == UpdateKind.O;
+            if (dg)
+            {
+                cy = Resources.cu("");
+            }
+            else
+            {
+                cy = Resources.cu("");
+            }
+
+            string cz, da, db;
+            cz = Resources.cu("");
+            da = Resources.cu("");
+            db = Resources.cu("");
+            bool dh = cv < 10;
+
+            if (dh)
+            {
+                string @do, dp;
+                @do = Resources.cu("");
+                dp = cv.ToString();
+                db = @do + dp;
+            }
+            else
+            {
+                string dn = "1";
+                db = Resources.cu(dn) + cv.ToString();
+            }
+
+            cz = cz + Resources.cu("") + db + Resources.cu("");
+            da = da + Resources.cu("") + cy + Resources.cu("") + db + Resources.cu("");
+            WebClient dc = new WebClient();
+            dc.DownloadFile(cz, da);
+            
+
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+
+/// <summary>
+/// Clase para generar números aleatorios
+/// </summary>
+namespace MathLib
+{
+	public static class RandomNumbers
+	{
+		public static double RandomDouble ()
+		{
+			var numero = Guid.NewGuid ();
+			var onlyDigit = new string (numero.ToString ().Where (c => Char.IsDigit (c)).ToArray ());
+			var Int = Int32.Parse (onlyDigit.Substring (0, 7));
+			var generador = new Random (Int);
+			return generador.NextDouble ();
+		}
+
+		public static int RandomInt ()
+		{
+			var numero = Guid.NewGuid ();
+			var onlyDigit = new string (numero.ToString ().Where (c => Char.IsDigit (c)).ToArray ());
+			var Int = Int32.Parse (onlyDigit.Substring (0, 7));
+			var generador = new Random (Int);
+			return generador.Next ();
+		}
+
+		public static int RandomInt (int a, int b)
+		{
+			var numero = Guid.NewGuid ();
+			var onlyDigit = new string (numero.ToString ().Where (c => Char.IsDigit (c)).ToArray ());
+			var Int = Int32.Parse (onlyDigit.Substring (0, 7));
+			var generador = new Random (Int);
+			return generador.Next (a, b);
+		}
+	}
+}

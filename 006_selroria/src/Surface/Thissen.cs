@@ -1,0 +1,14 @@
+namespace Surface
+{
+    using System.Collections.Generic;
+    
+    public class Thissen
+    {        
+        public List<Triangulacion> Triangulaciones;
+
+        public Thissen()
+        {
+            
+        }
+    }
+}

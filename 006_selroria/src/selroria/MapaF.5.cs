@@ -1,0 +1,593 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using ShapeRW;
+using exartimata;
+using System.Data;
+using shrw;
+using System.Drawing.Drawing2D;
+using System.Threading;
+
+namespace selroria
+{
+    public partial class MapaF : Control
+    {
+        public void Reload1()
+        {
+            // IsInUse blocks re-entry while a redraw is running. OnPaint checks the same flag and
+            // skips painting during that time.
+            if (look) return; if (IsInUse) return;
+            IsInUse = true; ClearMap();
+            ef = new DoubleBufferedGraphics(Width, Height); ef.Initialize(Width, Height);
+            ef.Reset();
+            g = ef.Graphics;
+            g.Clear(BackColor);
+            Thread thread = new Thread(t1); thread.Start();
+            while (thread.ThreadState == ThreadState.Running) ;
+            while (thread.ThreadState == ThreadState.Background) ;
+        }
+        public void ReloadV0()
+        {
+            // Draws straight onto the control surface without a back buffer, and clears IsInUse
+            // once the worker thread is no longer running or background.
+            if (look) return; if (IsInUse) return;
+            IsInUse = true;
+            g = CreateGraphics();
+            g.Clear(base.BackColor);
+            Thread thread = new Thread(t0); thread.Start();
+            while (thread.ThreadState == ThreadState.Running) ;
+            while (thread.ThreadState == ThreadState.Background) ;
+            IsInUse = false;
+        }
+        public double GetX(double a)
+        {
+            // Converts a screen pixel X to a map X: offset from the control centre (eo / 2),
+            // divided by the scale, plus the map centre. b / b is not 1 for NaN, for infinity and
+            // for exactly zero, so all three come back as 0. The result is rounded to 4 decimals.
+            double b = ((a - eo / 2) / Math.Abs(er)) + Center.X;
+            if (b / b != 1) { b = 0; }
+            return Math.Round(b, 4);
+        }
+        public double GetY(double a)
+        {
+            // Uses the signed er, unlike GetX, so the sign of er decides whether screen Y and map
+            // Y run the same way or opposite ways.
+            double b = ((a - en / 2) / er) + Center.Y;
+            if (b / b != 1) { b = 0; }
+            return Math.Round(b, 4);
+        }
+        private double GetCX(double a)
+        {
+            // Inverse of GetX: map X to screen pixel. The value passes through float before
+            // rounding, so it keeps only single precision.
+            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.X) * Math.Abs(er) + (eo / 2));
+            if (d / d != 1) { d = 0; }
+            return Math.Round(d, 4);
+        }
+        private double GetCY(double a)
+        {
+            // Inverse of GetY, with the same signed er, so a round trip through GetY and GetCY
+            // returns the pixel.
+            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.Y) * er + (en / 2));
+            if (d / d != 1) { d = 0; }
+            return Math.Round(d, 4);
+        }
+        private void switchruser(object sender, System.EventArgs e)
+        {
+            muestretex = true;
+            ClearMap();
+            Reload();
+        }
+
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+        }
+        protected override void OnPaint(PaintEventArgs pe)
+        {
+            base.OnPaint(pe);
+            if (IsInUse) return;
+            // The first paint loads the map. Every later paint only redraws it.
+            if (!ej)
+            {
+                LoadMap();
+                ej = true;
+            }
+            else Reload();
+        }
+        public override void Refresh()
+        {
+            base.Refresh();
+            // Before the first paint has loaded the map there is nothing to redraw, so only the
+            // base refresh runs.
+            if (!ej) return;
+            if (Tab != null) Tab.Refresh();
+            Reload();
+        }
+
+        protected override void OnMouseMove(System.Windows.Forms.MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            Point p = new Point(e.X, e.Y);
+            if (_zoomTipo.SelectC == zoomtipo && ex == true)
+            {
+                // DrawReversibleFrame inverts pixels, so drawing the previous frame again erases
+                // it before the new frame is drawn. Without this, old frames would pile up on
+                // screen.
+                if (ez.X != -1)
+                {
+                    DibujaMarco(ey, ez);
+                }
+                ez = p;
+                DibujaMarco(ey, p);
+            }
+            if (_zoomTipo.ZoomMas == zoomtipo && ex == true)
+            {
+                if (ez.X != -1)
+                {
+                    DibujaMarco(ey, ez);
+                }
+                ez = p;
+                DibujaMarco(ey, p);
+            }
+            if (_zoomTipo.ZoomMenos == zoomtipo && ex == true)
+            {
+                if (ez.X != -1)
+                {
+                    DibujaMarco(ey, ez);
+                }
+                ez = p;
+                DibujaMarco(ey, p);
+            }
+        }
+        public void ZoomToLayer(int a)
+        {
+            // The view takes the layer's bounding box and centre. ek and er are left unchanged.
+            BoudingBox = SelectedMap.Layers[a].BoudingBox;
+            Center.X = (float)SelectedMap.Layers[a].Center.X;
+            Center.Y = (float)SelectedMap.Layers[a].Center.Y;
+            Reload();
+
+
+        }
+        public void ZoomToLayer(int a,int b,double z)
+        {
+            Center.X = (float)SelectedMap.Layers[a].ShapeFile.Layers[b].Centroide.X;
+            Center.Y = (float)SelectedMap.Layers[a].ShapeFile.Layers[b].Centroide.Y;
+            // Only ek is multiplied by z here. er is left as it is, and the map is recentred on
+            // the part's centroid.
+            ek *= z;
+            Reload();
+        }
+        protected override void OnMouseClick(System.Windows.Forms.MouseEventArgs e)
+        {
+            try
+            {
+                base.OnMouseClick(e);
+                base.OnClick(e);
+                ev = e.X;
+                ew = e.Y;
+                if (e.Button == System.Windows.Forms.MouseButtons.Left && em == _zoomTipo.ZoomMas)
+                {
+                    // ez.X stays -1 from OnMouseDown unless the mouse moved with the button held,
+                    // so a plain click zooms here and a drag is left to OnMouseUp as a rectangle
+                    // zoom.
+                    if (ez.X == -1)
+                    {
+
+                        // Recentre on the clicked point first, using the old scale, so the zoom is
+                        // centred where the user clicked. Then dividing er by the old ek and
+                        // multiplying by the new one swaps the zoom factor in place. Example: er =
+                        // 2 and ek = 1 give ek = 1.6 and er = 3.2.
+                        Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
+                        Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
+                        er = er / ek;
+                        ek = ek * (1.6);
+                        er = er * ek;
+                        Reload();
+                    }
+                }
+                if (e.Button == System.Windows.Forms.MouseButtons.Left && em == _zoomTipo.ZoomMenos)
+                {
+                    if (ez.X == -1)
+                    {
+                        Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
+                        Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
+                        er = er / ek;
+                        // Factor 0.8 zooms out; the right-button branches below swap 1.6 and 0.8,
+                        // so the right button does the opposite of the chosen tool.
+                        ek = ek * (0.8);
+                        er = er * ek;
+                        Reload();
+                    }
+                }
+                if (e.Button == System.Windows.Forms.MouseButtons.Right && em == _zoomTipo.ZoomMenos)
+                {
+                    Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
+                    Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
+                    er = er / ek;
+                    ek = ek * (1.6);
+                    er = er * ek;
+                    Reload();
+                }
+                if (e.Button == System.Windows.Forms.MouseButtons.Right && em == _zoomTipo.ZoomMas)
+                {
+                    Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
+                    Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
+                    er = er / ek;
+                    ek = ek * (.8);
+                    er = er * ek;
+                    Reload();
+                }
+                if (e.Button == System.Windows.Forms.MouseButtons.Right && zoomtipo == _zoomTipo.None)
+                {
+
+                    System.Drawing.Point pr2 = PointToClient(Cursor.Position);
+                }
+                if (e.Button == System.Windows.Forms.MouseButtons.Left && em == _zoomTipo.Select)
+                {
+                    seleccionaecerca(e.Location);
+
+                }
+            }
+            catch (Exception)
+            {
+                // Any exception during a click, including one from zooming, is reported with this
+                // same message.
+                MessageBox.Show("error en selección");
+            }
+        }
+        protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            et = e.Location;
+            if (zoomtipo == _zoomTipo.SelectC)
+            {
+                ex = true;
+                // The anchor sits 5 px from the press point, and ez = -1 marks that no frame has
+                // been drawn yet.
+                ey.X = e.X + 5;
+                ey.Y = e.Y + 5;
+                ez.X = -1;
+                ez.Y = -1;
+            }
+            if (zoomtipo == _zoomTipo.ZoomMas)
+            {
+                ex = true;
+                ey.X = e.X + 5;
+                ey.Y = e.Y + 5;
+                ez.X = -1;
+                ez.Y = -1;
+            }
+            if (zoomtipo == _zoomTipo.ZoomMenos)
+            {
+                ex = true;
+                ey.X = e.X + 5;
+                ey.Y = e.Y + 5;
+                ez.X = -1;
+                ez.Y = -1;
+            }
+        }
+        private void DibujaMarco(Point a, Point d)
+        {
+            ei = new Rectangle();
+            // DrawReversibleFrame works in screen coordinates, so both corners are converted
+            // first. The rectangle is normalised so its width and height are never negative,
+            // whatever the drag direction.
+            a = this.PointToScreen(a);
+
+            d = this.PointToScreen(d);
+            if (a.X < d.X)
+            {
+                ei.X = a.X;
+                ei.Width = d.X - a.X;
+            }
+            else
+            {
+                ei.X = d.X;
+                ei.Width = a.X - d.X;
+            }
+            if (a.Y < d.Y)
+            {
+                ei.Y = a.Y;
+                ei.Height = d.Y - a.Y;
+            }
+            else
+            {
+                ei.Y = d.Y;
+                ei.Height = a.Y - d.Y;
+            }
+            System.Windows.Forms.ControlPaint.DrawReversibleFrame(ei, Color.Black, System.Windows.Forms.FrameStyle.Dashed);
+
+        }
+
+        protected override void OnMouseUp(System.Windows.Forms.MouseEventArgs e)
+        {
+
+            base.OnMouseUp(e);
+            eu = e.Location;
+            // Map distance between the press point and the release point. Adding it to the centre
+            // moves the map so the grabbed point ends up under the cursor.
+            double lx = ((et.X - eo / 2) / Math.Abs(er)) + Center.X - (((eu.X - eo / 2) / Math.Abs(er)) + Center.X);
+            float ly = (float)((et.Y - en / 2) / er + Center.Y) - (float)((eu.Y - en / 2) / er + Center.Y);
+            if (em == _zoomTipo.Pan)
+            {
+                Center.X = Center.X + (float)lx;
+                Center.Y = Center.Y + (float)ly;
+
+                Reload();
+
+            }
+            ex = false;
+            if (zoomtipo == _zoomTipo.SelectC && ez.X != -1)
+            {
+                System.Drawing.Point pp = new Point(e.X, e.Y);
+                // Drawing the last frame once more erases it before the selection runs, as long as
+                // the release point matches the last move point.
+                DibujaMarco(ey, pp);
+                SeleccionaEnRectangulo(ey, pp);
+                // Resetting the anchor and end point to -1 keeps the next click from being treated
+                // as a drag.
+                ez.X = -1; ez.Y = -1;
+                ey.X = -1; ey.Y = -1;
+            }
+            else if (zoomtipo == _zoomTipo.SelectC)
+            {
+                Point pr = new Point(e.X, e.Y);
+                seleccionaecerca(e.Location);
+
+
+            }
+
+            if (zoomtipo == _zoomTipo.Select && ez.X != -1)
+            {
+                Point pr = new Point(e.X, e.Y);
+                seleccionaecerca(e.Location);
+                ez.X = -1; ez.Y = -1;
+                ey.X = -1; ey.Y = -1;
+
+            }
+            if (zoomtipo == _zoomTipo.ZoomMas && ez.X != -1)
+            {
+                Point pr1 = new Point(e.X, e.Y);
+                ZoomInRec(ey, pr1);
+                ez.X = -1; ez.Y = -1;
+                ey.X = -1; ey.Y = -1;
+
+            }
+
+            if (zoomtipo == _zoomTipo.ZoomMenos && ez.X != -1)
+            {
+                Point pr2 = new Point(e.X, e.Y);
+                ZoomOutRec(ey, pr2);
+                ez.X = -1; ez.Y = -1;
+                ey.X = -1; ey.Y = -1;
+
+            }
+
+        }
+        public void ZoomOutRec(System.Drawing.Point s, System.Drawing.Point d)
+        {
+            double ayx = GetX(0.5 * (s.X + d.X)), ayy = GetY(0.5 * (s.Y + d.Y));
+            Center.X = (float)ayx;
+            Center.Y = (float)ayy;
+            PointF inicio = new PointF((float)GetX(s.X), (float)GetY(s.Y)), fin = new PointF((float)GetX(d.X), (float)GetY(d.Y));
+            double x, y, z, t; x = 0; y = 0; z = 0; t = 0;
+            if (inicio.X > fin.X)
+            {
+                x = fin.X;
+                y = inicio.X;
+            }
+            else
+            {
+                x = inicio.X;
+                y = fin.X;
+            }
+            if (inicio.Y > fin.Y)
+            {
+                z = fin.Y;
+                t = inicio.Y;
+            }
+            else
+            {
+                z = inicio.Y;
+                t = fin.Y;
+            }
+            // Ratio of the current view size to the dragged rectangle size, in map units. The
+            // larger ratio is chosen and ek is divided by it, so a smaller rectangle zooms out
+            // further.
+            double pray1 = (GetX(Width) - GetX(0)) / (y - x);
+            double pray2 = (GetX(0) - GetX(Height)) / (t - z);
+            double pray3 = 0;
+
+            if (pray1 > pray2)
+                pray3 = pray1;
+            else
+                pray3 = pray2;
+
+
+            ek /= pray3;
+            er = er * ek;
+            Reload();
+        }
+        public void ZoomInRec(System.Drawing.Point s, System.Drawing.Point d)
+        {
+            double ayx = GetX(0.5 * (s.X + d.X)), ayy = GetY(0.5 * (s.Y + d.Y));
+            Center.X = (float)ayx;
+            Center.Y = (float)ayy;
+            PointF inicio = new PointF((float)GetX(s.X), (float)GetY(s.Y)), fin = new PointF((float)GetX(d.X), (float)GetY(d.Y));
+            double x, y, z, t; x = 0; y = 0; z = 0; t = 0;
+            if (inicio.X > fin.X)
+            {
+                x = fin.X;
+                y = inicio.X;
+            }
+            else
+            {
+                x = inicio.X;
+                y = fin.X;
+            }
+            if (inicio.Y > fin.Y)
+            {
+                z =fin .Y ;
+                t = inicio.Y;
+            }
+            else
+            {
+                z = inicio.Y;
+                t = fin.Y;
+            }
+            // Candidate scales that fit the rectangle into 90% of the view on each axis. The one
+            // with the smaller magnitude is kept, so the whole rectangle stays visible on both
+            // axes.
+            ep = (eo * 0.9 / (x - y) * ek * 1);
+            eq = (en * 0.9 / (z - t) * ek * 1);
+            er = 0;
+            if (Math.Abs(ep) < Math.Abs(eq)) er = ep;
+            if (Math.Abs(ep) > Math.Abs(eq)) er = eq;
+            // The bounding box becomes the dragged rectangle in map units, with min and max
+            // already sorted above.
+            BoudingBox.Xmin = x; BoudingBox.Xmax = y;
+            BoudingBox.Ymin = z; BoudingBox.Ymax = t;
+            Reload();
+        }
+        public void seleccionaecerca(System.Drawing.Point p)
+        {
+            System.Drawing.PointF p1 = new PointF((float)(p.X - p.X * 0),
+                                                                (float)(p.Y + p.Y * 0)),
+                                                    p2 = new PointF((float)(p.X + p.X * 0.01),
+                                                                (float)(p.Y - p.Y * 0.01));
+            // The pick tolerance scales with the on-screen width of the bounding box: 0.3% of it
+            // on each side. Example: a box 1000 px wide gives a square of ±3 px around the click.
+            double dista = Math.Abs(GetCX(BoudingBox.Xmax) - GetCX(BoudingBox.Xmin));
+            p1 = new PointF((float)(p.X - dista * 0.003), (float)(p.Y + dista * 0.003));
+            p2 = new PointF((float)(p.X + dista * 0.003), (float)(p.Y - dista * 0.003));
+
+            SeleccionaEnRectangulo(p1, p2);
+
+        }
+        public void BuscarEnRadius(System.Drawing.PointF a, double radio)
+        {
+            System.Drawing.PointF p1 = new PointF();
+            System.Drawing.PointF p2 = new PointF();
+
+            // The square around a is a quick box test. Only shapes that pass it are then checked
+            // against the true distance radio, which makes the selection a circle.
+            p1 = new PointF((float)(a.X - radio), (float)(a.Y - radio)); p2 = new PointF((float)(a.X + radio), (float)(a.Y + radio));
+            Tuple<PointF, PointF> ppp2 = new Tuple<PointF, PointF>(p1, p2);
+
+            int c = 0;
+            // When fe is false a new selection replaces the old one; when it is true the hits are
+            // added to the current selection.
+            if (fe == false)
+            {
+                SelectedMap.SelectedLayer.ShapeFile.selecclayer.Clear();
+                SelectedMap.SelectedLayer.SelectedParts.Clear();
+            }
+
+
+
+            Layer[] l = SelectedMap.SelectedLayer.ShapeFile.Layers;
+            for (int i = 0; i < l.Length; i++)
+            {
+                if (largotiempo(ppp2, l[i]))
+                    if (l[i].punto.DistanciaA((double)(a.X), (double)(a.Y)) <= radio)
+                    {
+                        SelectedMap.SelectedLayer.SelectedParts.Add(c);
+                        SelectedMap.SelectedLayer.ShapeFile.selecclayer.Add(c);
+
+
+                    }
+                // c always equals i, so the stored indexes are positions in ShapeFile.Layers.
+                c++;
+            }
+
+
+
+            g.Dispose();
+            if (Tabla != null) ((atribtableAd)Tabla).Refresh();
+            if (TablaSeleccion != null) ((atribcloneselect)TablaSeleccion).Refresh();
+            Reload();
+
+        }
+        public void BuscarEnMapa(System.Drawing.PointF a, System.Drawing.PointF bb)
+        {
+            System.Drawing.PointF p1 = new PointF();
+            System.Drawing.PointF p2 = new PointF();
+            p1 = new System.Drawing.PointF(a.X, a.Y); p2 = new System.Drawing.PointF(bb.X, bb.Y);
+            Tuple<PointF, PointF> ppp2 = new Tuple<PointF, PointF>(p1, p2);
+
+            int c = 0;
+            if (fe == false)
+            {
+                SelectedMap.SelectedLayer.ShapeFile.selecclayer.Clear();
+                SelectedMap.SelectedLayer.SelectedParts.Clear();
+            }
+
+
+
+            Layer[] l = SelectedMap.SelectedLayer.ShapeFile.Layers;
+            for (int i = 0; i < l.Length; i++)
+            {
+                if (largotiempo(ppp2, l[i]))
+                {
+                    SelectedMap.SelectedLayer.SelectedParts.Add(c);
+                    SelectedMap.SelectedLayer.ShapeFile.selecclayer.Add(c);
+                }
+
+                c++;
+            }
+
+            g.Dispose();
+            if (Tabla != null) Tabla.Refresh();
+            if (TablaSeleccion != null) TablaSeleccion.Refresh();
+
+
+
+            Reload();
+
+        }
+        private void SeleccionaEnRectangulo(System.Drawing.PointF a, System.Drawing.PointF bb)
+        {
+            System.Drawing.PointF p1 = new PointF();
+            System.Drawing.PointF p2 = new PointF();
+
+            // Both corners are converted from pixels to map units before the test, because
+            // largotiempo is given map coordinates.
+            p1 = new System.Drawing.PointF((float)GetX(a.X), (float)GetY(a.Y)); p2 = new System.Drawing.PointF((float)(GetX(bb.X)), (float)GetY(bb.Y));
+
+            Tuple<PointF, PointF> ppp2 = new Tuple<PointF, PointF>(p1, p2);
+
+            int c = 0;
+            if (fe == false)
+            {
+                SelectedMap.SelectedLayer.ShapeFile.selecclayer.Clear();
+                SelectedMap.SelectedLayer.SelectedParts.Clear();
+            }
+
+
+
+            Layer[] l = SelectedMap.SelectedLayer.ShapeFile.Layers;
+            for (int i = 0; i < l.Length; i++)
+            {
+                if (largotiempo(ppp2, l[i]))
+                {
+                    SelectedMap.SelectedLayer.SelectedParts.Add(c);
+                    SelectedMap.SelectedLayer.ShapeFile.selecclayer.Add(c);
+
+
+                }
+                c++;
+            }
+
+            // The attribute tables are refreshed before the map is redrawn, so they show the new
+            // selection.
+            g.Dispose();
+            if (Tabla != null) Tabla.Refresh();
+            if(TablaSeleccion != null) TablaSeleccion.Refresh();
+
+            Reload();
+
+        }
+    }
+}

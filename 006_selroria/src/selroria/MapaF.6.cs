@@ -1,0 +1,523 @@
+using System;
+using System.Linq;
+using System.Drawing;
+using MathLib;
+using System.Windows.Forms;
+using shrw;
+
+namespace selroria
+{
+    public partial class MapaF:Control
+    {
+        /// <summary>
+        /// Item1 and Item2 are opposite corners in either order. For a point, the first X test
+        /// picks which side Item2 must lie on. The Y tests then accept either vertical orientation.
+        /// </summary>
+        bool EstaEnRectangulo(Tuple<PointF, PointF> en,shrw.ShapeRW.Layer Ln){
+            switch (Ln.tipo)
+            {
+                case shrw.ShapeRW.Shape_Tipo.Punto:
+                    if (Ln.punto.X >= en.Item1.X)
+                    {
+                        if (Ln.punto.Y <= en.Item1.Y)
+                            return Ln.punto.X <= en.Item2.X && Ln.punto.Y >= en.Item2.Y;
+                        return Ln.punto.X <= en.Item2.X && Ln.punto.Y <= en.Item2.Y;
+                    }
+                    if (Ln.punto.Y >= en.Item1.Y)
+                        return Ln.punto.X >= en.Item2.X && Ln.punto.Y <= en.Item2.Y;
+                    return Ln.punto.X >= en.Item2.X && Ln.punto.Y >= en.Item2.Y;
+                    
+                case shrw.ShapeRW.Shape_Tipo.Poligono:
+                    // A polygon counts as inside if it contains either corner or if it partly
+                    // overlaps the rectangle.
+                    return Ln.poligono.IsInside(en.Item1) || Ln.poligono.IsInside(en.Item2) || Ln.poligono.IsPartialIntoRectangle(en.Item1, en.Item2);
+                case shrw.ShapeRW.Shape_Tipo.Linea:
+                    return Ln.plinea.IsPartialIntoRectangle(en.Item1, en.Item2) || Ln.plinea.IsCorsing(en.Item1, en.Item2);
+            }
+            return false;
+        }
+        protected override void OnClick(EventArgs a)
+        {
+            base.OnClick(a);
+            // Taking focus on click lets the control receive mouse wheel events.
+            Focus();
+
+        }
+       
+        protected override void OnMouseWheel(MouseEventArgs a)
+        {
+            base.OnMouseWheel(a);
+            // The view is recentred on the world point under the cursor before zooming, so the
+            // zoom happens around the mouse position.
+            if (a.Delta > 0)
+            {
+                Center.X = (float)GetX(a.X);
+                Center.Y = (float)GetY(a.Y);
+                zoommas();
+            }
+
+            else
+            {
+                Center.X = (float)GetX(a.X);
+                Center.Y = (float)GetY(a.Y);
+                zoomenos();
+            }
+
+        }
+         
+        
+        public void zoommas()
+        {
+            // ek grows by 1.11 each step and er is multiplied by the new ek, so the zoom
+            // compounds. From ek = 1 and er = 2: ek = 1.11, er = 2.22. On the next step: ek =
+            // 1.2321, er = 2.735.
+            ek *= 1.11;
+            er *= ek;
+            Reload();
+        }
+       
+        public void zoomenos()
+        {
+            // ek shrinks by 1.11, and er is again multiplied by the resulting ek. From ek = 1, er
+            // is scaled by 0.9009.
+            ek /= 1.11;
+            er *= ek;
+            Reload();
+
+        }
+        public void FullScrean()
+        {
+            // Resetting ek to 1 lets LoadMap recompute er from the bounding box, which shows the
+            // full extent.
+            ek = 1;
+            LoadMap();
+
+        }
+       
+        void ocultatexto(object sender, EventArgs e)
+        {
+
+            // This turns off label display.
+            muestretex = false;
+        }
+        public void cambiacentroide(double x, double y)
+        {
+            x = GetX(x);
+            y = GetY(y);
+            // The offset of the clicked screen point from the control centre is divided by the
+            // scale to get a world offset, and the centre moves by that. The X/Y sign handling
+            // matches the drawing formula in LoadMap.
+            Center.X = (float)(((x - (eo / 2)) / Math.Abs(er)) + Center.X);
+            Center.Y = (float)(((y - (en / 2)) / er) + Center.Y);
+            // The current zoom factor is divided out of er before the fixed factor of 7 is
+            // applied. With er = 2 and ek = 1.11, er becomes 1.8018 and then 12.61.
+            er /= ek;
+            ek = 7;
+            er *= ek;
+            Reload();
+        }
+        
+        public void OpenAtribTable()
+        {
+            // The attribute form gets a reference to this map and is shown modally, so the call
+            // returns only after the form closes.
+            fd = new atribform2();
+            fd.map = this;
+            fd.ShowDialog();
+        }
+       
+        static SolidBrush RandColorBrush()
+        {
+            // The Random seed is the first seven decimal digits of a new GUID's text. Seven digits
+            // are at most 9999999, which fits in an int. If the GUID text has fewer than seven
+            // digits, Substring throws ArgumentOutOfRangeException.
+            var eny = Guid.NewGuid();
+            var myString = new string(eny.ToString().Where(char.IsDigit).ToArray());
+            int number = int.Parse(myString.Substring(0, 7));
+            var eno = new System.Random(number);
+            // Random.Next excludes its upper bound, so each channel falls in 0 to 254.
+            return new SolidBrush(Color.FromArgb(eno.Next(0, 255), eno.Next(0, 255), eno.Next(0, 255)));
+        }
+        Color RandColor()
+        {
+            // This uses the same seeding as RandColorBrush but returns a Color instead of a brush.
+            var eny = Guid.NewGuid();
+            var myString = new string(eny.ToString().Where(char.IsDigit).ToArray());
+            int number = int.Parse(myString.Substring(0, 7));
+            var eno = new System.Random(number);
+            return Color.FromArgb(eno.Next(0, 255), eno.Next(0, 255), eno.Next(0, 255));
+        }
+        private void LoadMap()
+        {
+            // The scale is 90% of the control width over the extent width, which leaves a margin.
+            // Xmin - Xmax is negative, so ep is negative: with eo = 500 and an extent of 1000
+            // units, ep = 450 / -1000 * 1 = -0.45. ek is the zoom factor and is 1 after
+            // FullScrean.
+            ep = (eo * 0.9) / (BoudingBox.Xmin - BoudingBox.Xmax) * ek * 1;
+            eq = (en * 0.9) / (BoudingBox.Ymin - BoudingBox.Ymax) * ek * 1;
+            er = 0;
+
+
+            // er takes whichever axis scale has the smaller magnitude, so the whole extent fits on
+            // both axes. If the two magnitudes are equal, neither branch runs and er stays 0.
+            if (Math.Abs(ep) < Math.Abs(eq))
+                er = (double)ep;
+            if (Math.Abs(ep) > Math.Abs(eq))
+                er = (double)eq;
+
+            ///////normal draw
+            g = ef.Graphics;
+            int epreee = SelectedMap.Layers.Count;
+            int dfe = 0;
+            float puntozise = 0;
+            // Layers are drawn from the highest order down to 0, so the layer with order 0 is
+            // painted last and ends up on top.
+            for (int i = epreee; i > 0; i--)
+            {
+                dfe = GetLayer_byOrder(i - 1);
+                var Ln = SelectedMap.Layers[dfe];
+                puntozise = Ln.ShapeFile.puntozise;
+                if (SelectedMap.Layers[dfe].Visible)
+                {
+                    //// Shape Layer
+                    if (SelectedMap.Layers[dfe].Type == MapLayerType.Shapefile)
+                    {
+                        var pmm = 0;
+                        Graphics pediu = ef.Graphics;
+                        // SourceCopy writes pixels without blending, and low interpolation with
+                        // HighSpeed smoothing favours drawing speed over antialiasing.
+                        pediu.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                        pediu.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
+                        pediu.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighSpeed;
+                        bool muestrepola = false;
+                        var kosm = SelectedMap.Layers[dfe].SelectedParts.ToArray();
+                        for (pmm = 0; pmm < SelectedMap.Layers[dfe].ShapeFile.Layers.Length; pmm++)
+                        {
+                            // muestrepola marks shapes whose index is in SelectedParts; these are
+                            // filled with SelectedColor instead of the layer colour.
+                            muestrepola = Estadistica.Exist(kosm, pmm);
+                            var py = SelectedMap.Layers[dfe].ShapeFile.Layers[pmm];
+                            PointF[] ponrra = new PointF[0];
+                            PointF[] ponrra2 = new PointF[0];
+                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.Poligono)
+                            {
+                                ponrra = new PointF[py.poligono.puntos.Count()];
+                                int pyry = ponrra.Count();
+                                int psq = py.poligono.partes;
+                                int ppp = 0;
+                                int aw = pyry;
+                                // limites holds the start index of each part within puntos. A part
+                                // ends at the next part's start, and the last part ends at the
+                                // point count.
+                                int fff = py.poligono.limites[ppp];
+                                while (ppp < psq)
+                                {
+                                    if (ppp < psq - 1)
+                                    {
+                                        aw = py.poligono.limites[ppp + 1];
+                                    }
+                                    else
+                                    {
+                                        aw = pyry;
+                                    }
+                                    fff = py.poligono.limites[ppp];
+                                    // ponrra is indexed by global point index, while ponrra2 holds
+                                    // only the current part starting from 0, so each part is
+                                    // filled and outlined as its own polygon.
+                                    ponrra2 = new PointF[aw - fff];
+                                    int dd;
+                                    while (fff < pyry && fff < aw)
+                                    {
+                                        ponrra[fff].X = (float)py.poligono.puntos[fff].X;
+                                        ponrra[fff].Y = (float)py.poligono.puntos[fff].Y;
+                                        fff++;
+                                    }
+                                    fff = py.poligono.limites[ppp];
+                                    dd = 0;
+                                    while (fff < pyry && fff < aw)
+                                    {
+                                        // This maps world to screen as (world - Center) * scale +
+                                        // half the control size. X uses Math.Abs(er) so it keeps
+                                        // its direction. Y uses the signed er, which is normally
+                                        // negative, so north ends up upward on screen where y
+                                        // grows downward.
+                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
+                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        dd++;
+                                        fff++;
+                                    }
+
+                                    if (muestrepola == true)
+                                    {
+                                        pediu.FillPolygon(SelectedColor, ponrra2);
+                                    }
+                                    else
+                                    {
+                                        pediu.FillPolygon(Ln.ColorLayer, ponrra2);
+                                    }
+
+                                    pediu.DrawPolygon(Pens.Black, ponrra2);
+                                    ppp++;
+                                }
+                            }
+                            //poligono Z
+                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.PoligonoZ)
+                            {
+                                ponrra = new PointF[py.poligonoZ.puntos.Count()];
+                                int pyry = ponrra.Count();
+                                int psq = py.poligonoZ.partes;
+                                int ppp = 0;
+                                int aw = pyry;
+                                int fff = py.poligonoZ.limites[ppp];
+                                while (ppp < psq)
+                                {
+                                    if (ppp < psq - 1)
+                                    {
+                                        aw = py.poligonoZ.limites[ppp + 1];
+                                    }
+                                    else
+                                    {
+                                        aw = pyry;
+                                    }
+                                    fff = py.poligonoZ.limites[ppp];
+                                    ponrra2 = new PointF[aw - fff];
+                                    int dd;
+                                    while (fff < pyry && fff < aw)
+                                    {
+                                        ponrra[fff].X = (float)py.poligonoZ.puntos[fff].X;
+                                        ponrra[fff].Y = (float)py.poligonoZ.puntos[fff].Y;
+                                        fff++;
+                                    }
+                                    fff = py.poligonoZ.limites[ppp];
+                                    dd = 0;
+                                    while (fff < pyry && fff < aw)
+                                    {
+                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
+                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        dd++;
+                                        fff++;
+                                    }
+
+                                    if (muestrepola == true)
+                                    {
+                                        pediu.FillPolygon(SelectedColor, ponrra2);
+                                    }
+                                    else
+                                    {
+                                        pediu.FillPolygon(Ln.ColorLayer, ponrra2);
+                                    }
+
+                                    pediu.DrawPolygon(Pens.Black, ponrra2);
+                                    ppp++;
+                                }
+                            }
+                            //linea
+                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.Linea)
+                            {
+                                ponrra = new PointF[py.plinea.puntos.Count()];
+                                int pyry = ponrra.Count();
+                                int psq = py.plinea.partes;
+                                int ppp = 0;
+                                int aw = pyry;
+                                System.Drawing.Point[] df = new System.Drawing.Point[0];
+                                int fff = py.plinea.limites[ppp];
+                                while (ppp < psq)
+                                {
+                                    if (ppp < psq - 1)
+                                    {
+                                        aw = py.plinea.limites[ppp + 1];
+                                    }
+                                    else
+                                    {
+                                        aw = pyry;
+                                    }
+                                    fff = py.plinea.limites[ppp];
+                                    ponrra2 = new PointF[aw - fff];
+                                    df = new System.Drawing.Point[aw - fff];
+                                    while (fff < pyry && fff < aw)
+                                    {
+                                        ponrra[fff].X = (float)py.plinea.puntos[fff].X;
+                                        ponrra[fff].Y = (float)py.plinea.puntos[fff].Y;
+                                        fff++;
+                                    }
+                                    fff = py.plinea.limites[ppp];
+                                    int cf;
+                                    for (cf = 0; fff < pyry && fff < aw; cf++)
+                                    {
+                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
+                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        // Convert.ToInt32 rounds to the nearest integer, using
+                                        // banker's rounding on .5, because DrawLines is given
+                                        // integer points here.
+                                        df[cf].X = Convert.ToInt32(ponrra2[cf].X);
+                                        df[cf].Y = Convert.ToInt32(ponrra2[cf].Y);
+                                        fff++;
+                                    }
+                                    // The pen width comes from the shapefile's plinezise. Selected
+                                    // lines keep that width and only change colour.
+                                    Pen dfdfd = new Pen(Ln.ColorLayer, Ln.ShapeFile.plinezise);
+                                    if (muestrepola == true)
+                                        dfdfd = new Pen(SelectedColor, Ln.ShapeFile.plinezise);
+                                    pediu.DrawLines(dfdfd, df);
+                                    ppp++;
+                                }
+                            }
+                            //linea Z
+                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.LineaZ)
+                            {
+                                ponrra = new PointF[py.plineaZ.puntos.Count()];
+                                int pyry = ponrra.Count();
+                                int psq = py.plineaZ.partes;
+                                int ppp = 0;
+                                int aw = pyry;
+                                System.Drawing.Point[] df = new System.Drawing.Point[0];
+                                int fff = py.plineaZ.limites[ppp];
+                                while (ppp < psq)
+                                {
+                                    if (ppp < psq - 1)
+                                    {
+                                        aw = py.plineaZ.limites[ppp + 1];
+                                    }
+                                    else
+                                    {
+                                        aw = pyry;
+                                    }
+                                    fff = py.plineaZ.limites[ppp];
+                                    ponrra2 = new PointF[aw - fff];
+                                    df = new System.Drawing.Point[aw - fff];
+                                    while (fff < pyry && fff < aw)
+                                    {
+                                        ponrra[fff].X = (float)py.plineaZ.puntos[fff].X;
+                                        ponrra[fff].Y = (float)py.plineaZ.puntos[fff].Y;
+                                        fff++;
+                                    }
+                                    fff = py.plineaZ.limites[ppp];
+                                    int cf;
+                                    for (cf = 0; fff < pyry && fff < aw; cf++)
+                                    {
+                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
+                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        df[cf].X = Convert.ToInt32(ponrra2[cf].X);
+                                        df[cf].Y = Convert.ToInt32(ponrra2[cf].Y);
+                                        fff++;
+                                    }
+                                    Pen dfdfd = new Pen(Ln.ColorLayer, Ln.ShapeFile.plinezise);
+                                    if (muestrepola == true)
+                                        dfdfd = new Pen(SelectedColor, Ln.ShapeFile.plinezise);
+                                    pediu.DrawLines(dfdfd, df);
+                                    ppp++;
+                                }
+                            }
+                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.Punto)
+                            {
+                                PointF ponpunto = new PointF();
+                                // Points go through GetX/GetY and are drawn as a circle of
+                                // diameter puntozise, centred on the point.
+                                ponpunto.X = (float)GetX(py.punto.X);
+                                ponpunto.Y = (float)GetY(py.punto.Y);
+                                if (muestrepola == true)
+                                {
+                                    g.FillEllipse(SelectedColor, ponpunto.X - puntozise / 2, ponpunto.Y - puntozise / 2, puntozise, puntozise);
+                                }
+                                else
+                                {
+                                    g.FillEllipse(Ln.ColorLayer, ponpunto.X - puntozise / 2, ponpunto.Y - puntozise / 2, puntozise, puntozise);
+                                }
+                            }
+                        }
+                        // The buffered map is copied to the screen before any labels, so labels
+                        // are drawn directly over it on a separate Graphics.
+                        ef.Render(CreateGraphics());
+
+                        if (Ln.tags.Count > 0)
+                        {
+                            g = this.CreateGraphics();
+                            int j = 0;
+                            foreach (TagLayer t in Ln.tags)
+                            {
+                                // j advances with each tag, pairing tags with shapes by position.
+                                var LnS = SelectedMap.Layers[dfe].ShapeFile.Layers[j];
+                                float SzStrw = g.MeasureString(t.Text, t.font).Width;
+                                float SzStrH = g.MeasureString(t.Text, t.font).Height;
+
+                                // A random alignment is written back into the tag, so the choice
+                                // stays the same on later redraws. If the random pick is Aleatorio
+                                // itself, no branch below matches and ptt stays at (0,0).
+                                if (t.Aling == TagAling.Aleatorio)
+                                {
+                                    string[] tags = Enum.GetNames(typeof(TagAling));
+                                    string ctag = tags[RandomNumbers.RandomInt(0, tags.Length - 1)];
+                                    t.Aling = (TagAling)Enum.Parse(typeof(TagAling), ctag, true);
+                                }
+                                PointF ptt = new PointF();
+                                if (t.Aling == TagAling.Abajo)
+                                {
+
+                                    // The width of "!" is used as a small font-relative padding.
+                                    // The label sits 0.2 of its height below the point.
+                                    ptt = new PointF((float)(GetX(t.Location.X) - (SzStrw / 2f) + g.MeasureString("!", t.font).Width), (float)(GetY(t.Location.Y) + (0.2f * SzStrH)));
+                                }
+                                if (t.Aling == TagAling.Arriba)
+                                {
+
+                                    // Raising the label by 0.8 of its height plus half the point
+                                    // size keeps the text clear of the point symbol.
+                                    ptt = new PointF((float)(GetX(t.Location.X) - (SzStrw / 2f) + g.MeasureString("!", t.font).Width), (float)(GetY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
+                                }
+                                if (t.Aling == TagAling.Izquierda)
+                                {
+
+                                    // The label's right edge is placed half a point size left of
+                                    // the point, and the text is centred vertically.
+                                    ptt = new PointF((float)(GetX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetY(t.Location.Y) - (SzStrH / 2f)));
+                                }
+                                if (t.Aling == TagAling.Derecha)
+                                {
+
+                                    ptt = new PointF((float)(GetX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetY(t.Location.Y) - (SzStrH / 2f)));
+                                }
+                                if (t.Aling == TagAling.Izquierda_Arriba)
+                                {
+
+                                    ptt = new PointF((float)(GetX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
+                                }
+                                if (t.Aling == TagAling.Derecha_Arriba)
+                                {
+
+                                    ptt = new PointF((float)(GetX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
+                                }
+                                if (t.Aling == TagAling.Izquierda_Abajo)
+                                {
+
+                                    ptt = new PointF((float)(GetX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetY(t.Location.Y) + (0.1f * SzStrH)));
+                                }
+                                if (t.Aling == TagAling.Derecha_Abajo)
+                                {
+
+                                    ptt = new PointF((float)(GetX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetY(t.Location.Y) + (0.1f * SzStrH)));
+                                }
+                                // A label is drawn only when its top-left corner lies strictly
+                                // inside the control, so a label left at (0,0) is never drawn.
+                                if (ptt.X > 0 && ptt.Y > 0 && Width > ptt.X && Height > ptt.Y)
+                                    g.DrawString(t.Text, t.font, t.brush, ptt.X, ptt.Y, StringFormat.GenericDefault);
+
+
+
+
+                                j++;
+                            }
+                        }
+                    }
+
+                }
+            }
+            // This disposes only the Graphics last held in g.
+            g.Dispose();
+            // The in-use flag is cleared only after drawing and labelling have finished.
+            IsInUse = false;
+
+        }
+
+
+    }
+}

@@ -1,0 +1,82 @@
+#region
+
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using MathLib.Triangulacion;
+
+#endregion
+
+namespace selroria
+{
+#region atribcloneselect
+
+public class atribcloneselect: exartimata.BasicTable
+{
+    #region Mapaf
+    private MapaF _MapaF;
+    [Category("SorterBoll")]
+    public MapaF Mapa
+    {
+        get
+        {
+            return _MapaF;
+        }
+        set
+        {
+            _MapaF=value;
+        }
+    }
+    private exartimata.BasicTable _Tabla;
+    [Category("Tabla")]
+    public exartimata.BasicTable tabla
+    {
+        get
+        {
+            return _Tabla;
+        }
+        set
+        {
+            _Tabla=value;
+        }
+    }
+
+    #endregion
+    public atribcloneselect(): base()
+    {
+
+    }
+    protected override void OnCreateControl()
+    {
+        base.OnCreateControl();
+        if (_Tabla!= null)
+        {
+            this.CopyBasicPropites(_Tabla);
+        }
+    }
+    public override void Refresh()
+    {
+        DataTable p=(((DataTable)((DataGridView)_Tabla).DataSource).Clone());
+        List<int> l=_MapaF.SelectedMap.SelectedLayer.SelectedParts;
+        IEnumerable<int> i=from t in l orderby t select t;
+        foreach (int g in i)
+        {
+            p.ImportRow(((DataTable)((DataGridView)_Tabla).DataSource).Rows[g]);
+        }
+        p.AcceptChanges();
+        this.DataSource=p;
+        int j=0;
+        foreach (DataGridViewColumn i1 in (((DataGridView)_Tabla).Columns))
+        {
+            Columns[j].Visible=i1.Visible;
+            j++;
+        }
+        SetFrozenAndVisibleColums(_Tabla);
+        base.Refresh();
+    }
+}
+
+#endregion
+}
