@@ -119,9 +119,9 @@ namespace Brisato
             SistemaRef = referencia_h;
             this.zona = huso;
             this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
-            if (SistemaRef == SistemaReferencia.GEOGRAFICAS)
+            if (SistemaRef == SistemaReferencia.Geograficas)
             {
-                this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.GEOGRAFICAS, PuntoBusqueda, zona);
+                this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
@@ -130,8 +130,8 @@ namespace Brisato
             LowerBound.X = PuntoBusqueda.X - Distancia;
             LowerBound.Y = PuntoBusqueda.Y - Distancia;
 
-            GeoUpperBound = proyeccion.togeo(SistemaReferencia.UTM, UpperBound, zona);
-            GeoLowerBound = proyeccion.togeo(SistemaReferencia.UTM, LowerBound, zona);
+            GeoUpperBound = proyeccion.togeo(SistemaReferencia.UTMWGS84, UpperBound, zona);
+            GeoLowerBound = proyeccion.togeo(SistemaReferencia.UTMWGS84, LowerBound, zona);
 
             List<int> parametros = new List<int>();
             foreach (bool parametro in Parametros)
@@ -205,9 +205,9 @@ namespace Brisato
             SistemaRef = Sistema;
             zona = Huso;
             this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
-            if (SistemaRef == SistemaReferencia.GEOGRAFICAS)
+            if (SistemaRef == SistemaReferencia.Geograficas)
             {
-                this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.GEOGRAFICAS, PuntoBusqueda, zona);
+                this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
@@ -216,8 +216,8 @@ namespace Brisato
             LowerBound.X = PuntoBusqueda.X - Distancia;
             LowerBound.Y = PuntoBusqueda.Y - Distancia;
 
-            GeoUpperBound = proyeccion.togeo(SistemaReferencia.UTM, UpperBound, zona);
-            GeoLowerBound = proyeccion.togeo(SistemaReferencia.UTM, LowerBound, zona);
+            GeoUpperBound = proyeccion.togeo(SistemaReferencia.UTMWGS84, UpperBound, zona);
+            GeoLowerBound = proyeccion.togeo(SistemaReferencia.UTMWGS84, LowerBound, zona);
 
             List<int> parametros = new List<int>();
             foreach (bool parametro in Parametros)
@@ -242,14 +242,14 @@ namespace Brisato
                 pointF[i1].X = (float)-Convert.ToDouble(Catalogo.Rows[i1][2].ToString());
                 pointF[i1].Y = (float)Convert.ToDouble(Catalogo.Rows[i1][3].ToString());
                 array[i1] = Catalogo.Rows[i1][0].ToString();
-                if (SistemaRef == SistemaReferencia.UTM)
+                if (SistemaRef == SistemaReferencia.UTMWGS84)
                 {
-                    pointF[i1] = proyeccion.ToUTM(SistemaReferencia.GEOGRAFICAS, pointF[i1], this.zona);
+                    pointF[i1] = proyeccion.ToUTM(SistemaReferencia.Geograficas, pointF[i1], this.zona);
                     a2 = Math.Pow(Math.Pow((double)(pointF[i1].X - PuntoBusqueda.X), 2) + Math.Pow((double)(pointF[i1].Y - PuntoBusqueda.Y), 2), 0.5);
                 }
                 else
                 {
-                    PointF pointF2 = proyeccion.ToUTM(SistemaReferencia.GEOGRAFICAS, pointF[i1], this.zona);
+                    PointF pointF2 = proyeccion.ToUTM(SistemaReferencia.Geograficas, pointF[i1], this.zona);
                     a2 = Math.Pow(Math.Pow((double)(pointF2.X - PuntoBusqueda.X), 2) + Math.Pow((double)(pointF2.Y - PuntoBusqueda.Y), 2), 0.5);
                 }
                 if (a2 < Math.Abs(a1))
@@ -272,7 +272,7 @@ namespace Brisato
 
                 Parallel.For(0, Catalogo.Rows.Count, i =>
                 {
-                    EstacionesT[i] = new Estacion(Convert.ToString(Catalogo.Rows[i].ItemArray[0]), Catalogo.Rows[i].ItemArray[1].ToString(), Base, Fuente, new Ubicacion(Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[3]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), new Ubicacion(proyeccion.ToUTM(SistemaReferencia.GEOGRAFICAS, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).X, (double)proyeccion.ToUTM(SistemaReferencia.GEOGRAFICAS, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).Y, Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), ValDepura, Parametros, Decimales);
+                    EstacionesT[i] = new Estacion(Convert.ToString(Catalogo.Rows[i].ItemArray[0]), Catalogo.Rows[i].ItemArray[1].ToString(), Base, Fuente, new Ubicacion(Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[3]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), new Ubicacion(proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).X, (double)proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).Y, Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), ValDepura, Parametros, Decimales);
                 });
 
                 foreach (var estacion in EstacionesT)
@@ -419,7 +419,7 @@ namespace Brisato
         /// </param>
         public void AddEstacion(Estacion est, string ruta)
         {
-            if (SistemaRef == SistemaReferencia.UTM)
+            if (SistemaRef == SistemaReferencia.UTMWGS84)
             {
                 this.Ubicaciones.Add(est.CoorUTM);
                 Catalogo.Rows.Add(est.Codigo, est.Name, est.CoorUTM.X, est.CoorUTM.Y, est.CoorUTM.Z);
@@ -526,12 +526,12 @@ namespace Brisato
 
             foreach (var est in EstacionesT)
             {
-                if (SistemaRef == SistemaReferencia.UTM)
+                if (SistemaRef == SistemaReferencia.UTMWGS84)
                 {
                     Ubicaciones.Add(est.CoorUTM);
                 }
 
-                if (SistemaRef == SistemaReferencia.GEOGRAFICAS)
+                if (SistemaRef == SistemaReferencia.Geograficas)
                 {
                     Ubicaciones.Add(est.CoorGeo);
 
@@ -566,12 +566,12 @@ namespace Brisato
 
             foreach (var est in EstacionesT)
             {
-                if (SistemaRef == SistemaReferencia.UTM)
+                if (SistemaRef == SistemaReferencia.UTMWGS84)
                 {
                     Ubicaciones.Add(est.CoorUTM);
                 }
 
-                if (SistemaRef == SistemaReferencia.GEOGRAFICAS)
+                if (SistemaRef == SistemaReferencia.Geograficas)
                 {
                     Ubicaciones.Add(est.CoorGeo);
 

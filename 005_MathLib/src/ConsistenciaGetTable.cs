@@ -592,7 +592,7 @@ namespace MathLib
         //////////////////////////////////////////////////
         /////Funciones Auxiliares para Cramer/////////////
         //////////////////////////////////////////////////
-        private static double GetMedia(double[] x)
+        internal static double GetMedia(double[] x)
         {
             var i = 0;
             double media = 0;
@@ -606,7 +606,7 @@ namespace MathLib
             return media;
         }
 
-        private static double GetDesvEst(double[] x)
+        internal static double GetDesvEst(double[] x)
         {
             var media = GetMedia(x);
             var l = 0;

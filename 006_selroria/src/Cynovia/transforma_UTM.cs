@@ -62,7 +62,7 @@ namespace Cynovia
             List<System.Drawing.PointF> o = new List<System.Drawing.PointF>();
             foreach (System.Drawing.PointF p in lp)
             {
-                o.Add(MathLib.proyeccion.togeo(SistemaReferencia.UTM, p, UTM));
+                o.Add(MathLib.proyeccion.togeo(SistemaReferencia.UTMWGS84, p, UTM));
             }
             return o;
         }

@@ -421,7 +421,7 @@ namespace selroria
 					for (int i = 0; i < spline.Interpoint.Count; i++)
 					{
 						System.Drawing.PointF point = spline.Interpoint[i];
-						spline.Interpoint[i] = proyeccion.togeo(SistemaReferencia.UTM, new
+						spline.Interpoint[i] = proyeccion.togeo(SistemaReferencia.UTMWGS84, new
 														System.Drawing.PointF((float)point.X, (float)point.Y), tipo);
 					}
 				}
@@ -484,14 +484,14 @@ namespace selroria
 					for (int i = 0; i < spline.Interpoint.Count; i++)
 					{
 						System.Drawing.PointF point = spline.Interpoint[i];
-						spline.Interpoint[i] = proyeccion.togeo(SistemaReferencia.UTM, new
+						spline.Interpoint[i] = proyeccion.togeo(SistemaReferencia.UTMWGS84, new
 														System.Drawing.PointF(point.X, point.Y), tipo);
 					}
 
 					for (int i = 0; i < spline.Interpoint.Count; i++)
 					{
 						System.Drawing.PointF point = spline.Interpoint[i];
-						spline.Points[i] = proyeccion.togeo(SistemaReferencia.UTM, new
+						spline.Points[i] = proyeccion.togeo(SistemaReferencia.UTMWGS84, new
 														System.Drawing.PointF(point.X, point.Y), tipo);
 					}
 				}

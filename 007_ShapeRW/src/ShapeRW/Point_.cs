@@ -64,7 +64,7 @@ namespace ShapeRW
             // The projection input goes through ToPointF, so the float rounding is applied before
             // the conversion.
             PointF pt = this.ToPointF();
-            pt = proyeccion.ToUTM(SistemaReferencia.Mercator, pt, bandWidth);
+            pt = proyeccion.ToUTM(SistemaReferencia.Geograficas, pt, bandWidth);
             return pt;
         }
         #endregion metodoss
