@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using ShapeRW;
@@ -34,7 +35,7 @@ namespace Cynovia
                 {
                     // PoligonoZ layers are rebuilt as plain Poligono, so Z is dropped before the
                     // area is summed.
-                    l.Add(new Layer(Shape_Tipo.Poligono, lay.poligono.ToUTM(ut).Puntos));
+                    l.Add(new Layer(Shape_Tipo.Poligono, lay.poligonoZ.puntos.Select(p => p.ToUTM(ut)).ToArray()));
                     area += l[l.Count - 1].poligono.area;
                 }
             else

@@ -512,7 +512,7 @@ namespace Surface
         }
 
         /// <summary>
-        /// Same pipeline using TriangularDelanuy, without the duplicate-segment removal step. Only
+        /// Same pipeline over the de-duplicated points, without the duplicate-segment removal step. Only
         /// chains with more than 4 points become splines.
         /// </summary>
         public static List<CSpline> GetSplines(Punto3D[] a, double b, int c, double g)
@@ -527,9 +527,9 @@ namespace Surface
 
             a3d = a3d.Distinct().ToList();
 
-            TriangulacionDelaunay vd = new TriangulacionDelaunay(a.ToList());
+            TriangulacionDelaunay vd = new TriangulacionDelaunay(a3d);
 
-            List<Triangulacion> triangles = vd.TriangularDelanuy();
+            List<Triangulacion> triangles = vd.Triangular();
 
             List<double> z = new List<double>();
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Drawing;
 
 using MathLib;
-using MathLib.AjusteCurvas;
+using static MathLib.AjusteCurvas;
 
 namespace Surface
 {
@@ -127,6 +127,44 @@ namespace Surface
 
             double res = this.m * x + this.A;
             return res;
+        }
+
+        /// <summary>
+        /// Crossing of this segment with b (Triangulacion.IsCrossing counts these between two
+        /// triangles); Item2 is the crossing point.
+        /// </summary>
+        public Tuple<bool, PointF> IsCorssingLine(Line b)
+        {
+            Line m = this;
+            // Edges with equal absolute slope are skipped, which also keeps the
+            // intersection formula below from dividing by zero when slopes are equal.
+            if (!(Math.Abs(m.m) == Math.Abs(b.m)))
+            {
+                double x = -(m.A - b.A) / (m.m - b.m);
+                double y = m.getval(x);
+                System.Drawing.PointF interseccion = new PointF((float)x, (float)y);
+
+                // The point must lie strictly inside both edges' x and y ranges, differ
+                // from every endpoint, and lie further than 4% of each edge's length from
+                // that edge's nearer endpoint. Touching at shared corners therefore never
+                // counts as crossing.
+                if (x > m.xv.Min())
+                    if (x > b.xv.Min())
+                        if (x < m.xv.Max())
+                            if (x < b.xv.Max())
+                                if (y > m.yv.Min())
+                                    if (y > b.yv.Min())
+                                        if (y < m.yv.Max())
+                                            if (y < b.yv.Max())
+                                                if (!interseccion.Equals(m.p1))
+                                                    if (!interseccion.Equals(m.p2))
+                                                        if (!interseccion.Equals(b.p1))
+                                                            if (!interseccion.Equals(b.p2))
+                                                                if (m.GetMinD(interseccion) > 0.04 * m.dis)
+                                                                    if (b.GetMinD(interseccion) > 0.04 * b.dis)
+                                                                        return new Tuple<bool, PointF>(true, interseccion);
+            }
+            return new Tuple<bool, PointF>(false, PointF.Empty);
         }
 
         public PointF GetXYDist(double q)
@@ -313,34 +351,8 @@ namespace Surface
             {
                 foreach (Line s in g.Lineas)
                 {
-                    // Edges with equal absolute slope are skipped, which also keeps the
-                    // intersection formula below from dividing by zero when slopes are equal.
-                    if (!(Math.Abs(m.m) == Math.Abs(s.m)))
-                    {
-                        double x = -(m.A - s.A) / (m.m - s.m);
-                        double y = m.getval(x);
-                        System.Drawing.PointF interseccion = new PointF((float)x, (float)y);                        
-
-                        // The point must lie strictly inside both edges' x and y ranges, differ
-                        // from every endpoint, and lie further than 4% of each edge's length from
-                        // that edge's nearer endpoint. Touching at shared corners therefore never
-                        // counts as crossing.
-                        if (x > m.xv.Min())
-                            if (x > s.xv.Min())
-                                if (x < m.xv.Max())
-                                    if (x < s.xv.Max())
-                                        if (y > m.yv.Min())
-                                            if (y > s.yv.Min())
-                                                if (y < m.yv.Max())
-                                                    if (y < s.yv.Max())
-                                                        if (!interseccion.Equals(m.p1))
-                                                            if (!interseccion.Equals(m.p2))
-                                                                if (!interseccion.Equals(s.p1))
-                                                                    if (!interseccion.Equals(s.p2))
-                                                                        if (m.GetMinD(interseccion) > 0.04 * m.dis)
-                                                                            if (s.GetMinD(interseccion) > 0.04 * s.dis)
-                                                                                contadorinterceptosvalidos++;
-                    }
+                    if (m.IsCorssingLine(s).Item1)
+                        contadorinterceptosvalidos++;
                 }
             }
             if (contadorinterceptosvalidos > 0)

@@ -4,7 +4,7 @@ using System.Drawing ;
 using System.Data ;
 using System.Windows.Forms ;
 using exartimata ;
-using shrw ;
+using EvbeTia ;
 
 
 namespace selroria

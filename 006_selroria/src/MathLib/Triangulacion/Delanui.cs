@@ -4,7 +4,6 @@ using System.Linq;
 using System.Drawing;
 using System.Windows;
 using MathLib;
-using MathLib.SIG.MapAlgebra;
 using MathLib.Geometria;
 using MathLib.Triangulacion;
 
@@ -71,7 +70,7 @@ namespace MathLib.Triangulacion
             trisv.Add(new TrianguloVertice(vertices.Count - 3, vertices.Count - 2, vertices.Count - 1));
 
             // Inclusión de los puntos uno a uno
-            for (int j = 0; j < numPoints + 1; ++j)
+            for (int j = 0; j < numPoints; ++j)
             {
                 // Construción del conjunto de triángulos inválidos
 
