@@ -7,7 +7,7 @@ namespace Lectura
     /// <summary>
     /// Lee y comprueba la cabecera de 100 bytes de un archivo shp
     /// </summary>
-    internal class CabeceraShp
+    internal class Encabezado
     {
         private const int LongitudCabecera = 100;
         private const int CodigoFichero = 9994;
@@ -30,7 +30,7 @@ namespace Lectura
         private double BBmMin;
         private double BBmMax;
 
-        public CabeceraShp(byte[] cabecera)
+        public Encabezado(byte[] cabecera)
         {
             if (cabecera == null)
                 throw new ArgumentNullException("cabecera");

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Drawing;
-using MyPoint;
+using Lectura;
 
 
 namespace ShapeRW
@@ -411,7 +411,7 @@ namespace ShapeRW
             return numero;
         }
 
-        public static int ToInt32(byte[] b, int StartIndex, orden order)
+        public static int ToInt32(this byte[] b, int StartIndex, orden order)
         {
             int numero;
             if (BitConverter.IsLittleEndian && order == orden.Big)
@@ -598,7 +598,7 @@ namespace ShapeRW
             }
         }
 
-        public static double ToDouble(byte[] b, int StartIndex, orden order)
+        public static double ToDouble(this byte[] b, int StartIndex, orden order)
         {//Verificado
             double numero;
             if (BitConverter.IsLittleEndian && order == orden.Big)
