@@ -47,6 +47,22 @@ namespace EvbeTia
             }
         }
 
+        // Asignar Valor de Color: lo elige en la lista, o lo agrega al inicio si no esta;
+        // antes de crear el control queda como ColorInicial
+        public void SetColor(Color c)
+        {
+            ColorInicial = c;
+            if (Items.Count == 0)
+                return;
+            int i = Items.IndexOf(c);
+            if (i < 0)
+            {
+                Items.Insert(0, c);
+                i = 0;
+            }
+            this.SelectedIndex = i;
+        }
+
         // evento que se dispara cuando cambia la seleccion
         protected override void OnSelectedIndexChanged(EventArgs e)
         {

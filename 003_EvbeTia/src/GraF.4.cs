@@ -225,7 +225,7 @@ namespace EvbeTia
                 {
                     StringWidh = gr.MeasureString(ser.Name, LeyendFont).Width;
                     //Si el nombre del graf rebasa el cuadro borde
-                    if (posx2 + StringWidh + 5 > grafica.X + grafica.Width)
+                    if (posx2 + StringWidh + 5 > AreaGrafico.X + AreaGrafico.Width)
                     {
                         posx2 = posx + 5;
                         posy2 += 10;
@@ -293,8 +293,8 @@ namespace EvbeTia
                 // series, so the plot then starts right under the title.
                 posyLey = posy2 + LeyendFont.Height/2 - posy;//Antes de aqui se dibuja la leyenda
                 // The width 1.4*posx leaves a right margin of 0.4*posx.
-                rectLeyenda = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), posyLey);
-                gr.DrawRectangle(Pens.Black, rectLeyenda);
+                AreaLeyenda = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), posyLey);
+                gr.DrawRectangle(Pens.Black, AreaLeyenda);
 
             }//if de leyenda
 
@@ -303,7 +303,7 @@ namespace EvbeTia
             posy = posy + posyLey + 5;
 
             // The bottom margin medioAlto leaves room for the X scale labels and the X title.
-            grafica = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), this.Height - medioAlto - posy);
+            AreaGrafico = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), this.Height - medioAlto - posy);
 
 
             StringWidh = gr.MeasureString(TituloY.Text, TituloY.fuente).Width;
@@ -312,7 +312,7 @@ namespace EvbeTia
             // A 180° rotation combined with vertical text makes the Y title read bottom to top.
             // That is why the coordinates are negated.
             gr.RotateTransform(180);
-            posy = grafica.Y + grafica.Height/2 + (int)StringWidh/2;
+            posy = AreaGrafico.Y + AreaGrafico.Height/2 + (int)StringWidh/2;
             gr.DrawString(TituloY.Text, TituloY.fuente, TituloY.brush, new Point(-10-(int)TituloY.fuente.Size, -1 * posy), new StringFormat(StringFormatFlags.DirectionVertical));
 
             //Crear Titulo en la parte de inferior
@@ -322,8 +322,8 @@ namespace EvbeTia
             // A second 180° rotation brings the transform back to identity. Later drawing depends
             // on this pair staying balanced.
             gr.RotateTransform(180);
-            posx = grafica.X + grafica.Width/ 2 - (int)StringWidh/2;
-            posy = grafica.Y + grafica.Height+20;
+            posx = AreaGrafico.X + AreaGrafico.Width/ 2 - (int)StringWidh/2;
+            posy = AreaGrafico.Y + AreaGrafico.Height+20;
             gr.DrawString(TituloX.Text, TituloX.fuente, TituloX.brush, new Point(posx, posy));
 
 
@@ -331,8 +331,8 @@ namespace EvbeTia
             auxval = Ejey.VMenor;
             // Each division is split into five ticks. One is labelled and four are minor.
             delta = Math.Abs((Ejey.VMayor - Ejey.VMenor) / Ejey.Divisiones);
-            posx = grafica.X - 5;
-            posy = grafica.Y + grafica.Height;
+            posx = AreaGrafico.X - 5;
+            posy = AreaGrafico.Y + AreaGrafico.Height;
             if (Ejey.Escala == escala.Aritmetica)
             {
                 // Comparing after rounding to 5 decimals lets floating-point drift still include
@@ -342,8 +342,8 @@ namespace EvbeTia
                 {
                     // Maps a value to pixels linearly. Example: Height 200 over the range 0..50
                     // puts a value of 10 at 40 px above the bottom.
-                    int ymelt = (int)((auxval - Ejey.VMenor) * ((grafica.Height + grafica.Y - grafica.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                    posy = grafica.Height + grafica.Y - ymelt;
+                    int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                    posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesPrincipales)
                     {
@@ -351,11 +351,11 @@ namespace EvbeTia
                         if (auxval == 0)
                         {
 
-                            gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8f), new Point(posx+5, posy), new Point(posx + 5 + grafica.Width, posy));
+                            gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8f), new Point(posx+5, posy), new Point(posx + 5 + AreaGrafico.Width, posy));
 
                         }
                         else
-                            gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(posx+5, posy), new Point(posx + 5 + grafica.Width, posy));
+                            gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(posx+5, posy), new Point(posx + 5 + AreaGrafico.Width, posy));
                     }
                     gr.DrawLine(Pens.Black, new Point(posx, posy), new Point(posx + 8, posy));
                     StringWidh = gr.MeasureString(Math.Round(auxval,2).ToString(), fuenteejes).Width;
@@ -366,8 +366,8 @@ namespace EvbeTia
                         for (int ii = 0; ii < 4; ii++)
                         {
                             //Obtener posy en base al auxval
-                            ymelt = (int)((auxval - Ejey.VMenor) * ((grafica.Height + grafica.Y - grafica.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                            posy = grafica.Height + grafica.Y - ymelt;
+                            ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                            posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
                             gr.DrawLine(Pens.Black, new Point(posx + 2, posy), new Point(posx + 7, posy));
                             auxval += delta / 5;
                         }
@@ -383,8 +383,8 @@ namespace EvbeTia
                 while (Math.Round(auxval, 5) <= Math.Round(Ejey.VMayor, 5))
                 {
                     aux = Antilog(auxval, 10);
-                    int ymelt = (int)((auxval - Ejey.VMenor) * ((grafica.Height + grafica.Y - grafica.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                    posy = grafica.Height + grafica.Y - ymelt;
+                    int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                    posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesSecundarias)
                     {
@@ -392,11 +392,11 @@ namespace EvbeTia
                         if (auxval == 0)
                         {
                             
-                            gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8f), new Point(posx + 5, posy), new Point(posx + 5 + grafica.Width, posy));
+                            gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8f), new Point(posx + 5, posy), new Point(posx + 5 + AreaGrafico.Width, posy));
 
                         }
                         else
-                            gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(posx + 5, posy), new Point(posx + 5 + grafica.Width, posy));
+                            gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(posx + 5, posy), new Point(posx + 5 + AreaGrafico.Width, posy));
                     }
                     gr.DrawLine(Pens.Black, new Point(posx + 2, posy), new Point(posx + 7, posy));
                     // Only values for which IsCloseLogVal holds get a label, a longer tick and a
@@ -408,10 +408,10 @@ namespace EvbeTia
                             //Si Esta en la linea 0 entonces dibuja una diferente
                             if (auxval == 0)
                             {
-                                gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8f), new Point(posx + 5, posy), new Point(posx + 5 + grafica.Width, posy));
+                                gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8f), new Point(posx + 5, posy), new Point(posx + 5 + AreaGrafico.Width, posy));
                             }
                             else
-                                gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(posx + 5, posy), new Point(posx + 5 + grafica.Width, posy));
+                                gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(posx + 5, posy), new Point(posx + 5 + AreaGrafico.Width, posy));
                         }
                         StringWidh = gr.MeasureString(Math.Round(aux, 4).ToString(), fuenteejes).Width;
                         gr.DrawString(Math.Round(aux, 4).ToString(), fuenteejes, TituloX.brush, new Point(Convert.ToInt32(posx - StringWidh), posy - (int)fuenteejes.Size));
@@ -427,19 +427,19 @@ namespace EvbeTia
             //Crear escala del eje horizontal
             auxval = Ejex.VMenor;
             delta = Math.Abs((Ejex.VMayor - Ejex.VMenor) / Ejex.Divisiones);
-            posx = grafica.X;
-            posy = grafica.Y + grafica.Height + 5;
+            posx = AreaGrafico.X;
+            posy = AreaGrafico.Y + AreaGrafico.Height + 5;
 
             if (Ejex.Escala == escala.Aritmetica)
             {
                 while (delta != 0 && Math.Round(auxval, 5) <= Math.Round(Ejex.VMayor, 5))
                 {
-                    int xmelt = (int)((auxval - Ejex.VMenor) * ((grafica.Width + grafica.X - grafica.X) / (Ejex.VMayor - Ejex.VMenor)));
-                    posx = grafica.X + xmelt;
+                    int xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                    posx = AreaGrafico.X + xmelt;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesPrincipales)
                     {
-                        gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(posx, posy - 5), new Point(posx, posy - 5 - grafica.Height));
+                        gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(posx, posy - 5), new Point(posx, posy - 5 - AreaGrafico.Height));
                     }
                     StringWidh = gr.MeasureString(Math.Round(auxval, 2).ToString(), fuenteejes).Width;
                     gr.DrawString(Math.Round(auxval, 2).ToString(), fuenteejes, TituloX.brush, new Point(posx - (int)StringWidh / 2, posy + 1));
@@ -450,8 +450,8 @@ namespace EvbeTia
                         for (int ii = 0; ii < 4; ii++)
                         {
                             //Obtener posx en base al auxval
-                            xmelt = (int)((auxval - Ejex.VMenor) * ((grafica.Width + grafica.X - grafica.X) / (Ejex.VMayor - Ejex.VMenor)));
-                            posx = grafica.X + xmelt;
+                            xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                            posx = AreaGrafico.X + xmelt;
                             gr.DrawLine(Pens.Black, new Point(posx, posy - 3), new Point(posx, posy - 7));
                             auxval += delta / 5;
                         }
@@ -466,12 +466,12 @@ namespace EvbeTia
                 while (Math.Round(auxval, 5) <= Math.Round(Ejex.VMayor, 5))
                 {
                     aux = Antilog(auxval, 10);
-                    int xmelt = (int)((auxval - Ejex.VMenor) * ((grafica.Width + grafica.X - grafica.X) / (Ejex.VMayor - Ejex.VMenor)));
-                    posx = grafica.X + xmelt;
+                    int xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                    posx = AreaGrafico.X + xmelt;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesSecundarias)
                     {
-                        gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(posx, posy - 5), new Point(posx, posy - 5 - grafica.Height));
+                        gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(posx, posy - 5), new Point(posx, posy - 5 - AreaGrafico.Height));
                     }
                     if (IsCloseLogVal(aux))
                     {
@@ -481,7 +481,7 @@ namespace EvbeTia
                         gr.DrawString(Math.Round(aux, 3).ToString(), fuenteejes, TituloX.brush, new Point(posx - (int)StringWidh / 2, posy + 1));
                         if (Ejex.ShowLinesSecundarias)
                         {
-                            gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(posx, posy - 5), new Point(posx, posy - 5 - grafica.Height));
+                            gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(posx, posy - 5), new Point(posx, posy - 5 - AreaGrafico.Height));
                         }
                         gr.DrawLine(Pens.Black, new Point(posx, posy+1), new Point(posx, posy - 8));
                     }
@@ -492,7 +492,7 @@ namespace EvbeTia
                     auxval = Math.Log10(aux);
                 }
             }
-            gr.DrawRectangle(Pens.Black, grafica);
+            gr.DrawRectangle(Pens.Black, AreaGrafico);
 
             foreach (SerieGraf ser in SeriesGrafica)
             {
@@ -562,7 +562,7 @@ namespace EvbeTia
                         {
                             // Each bar is 8 px wide and centered on the point. It runs from the
                             // point down to the bottom of the plot area.
-                            gr.FillRectangle(new SolidBrush(ser._Color),a.X-4,a.Y,8,grafica.Height-(a.Y-grafica.Y));
+                            gr.FillRectangle(new SolidBrush(ser._Color),a.X-4,a.Y,8,AreaGrafico.Height-(a.Y-AreaGrafico.Y));
                         }
                     }
                     catch { }//Por si se se sopleta
@@ -577,7 +577,7 @@ namespace EvbeTia
                         Point[] tempser = GetSerPgrafLimpia(ser);
                         foreach (Point a in tempser)
                         {
-                            gr.FillRectangle(new SolidBrush(ser._Color), a.X-4, a.Y, 8, grafica.Height - (a.Y-grafica.Y));
+                            gr.FillRectangle(new SolidBrush(ser._Color), a.X-4, a.Y, 8, AreaGrafico.Height - (a.Y-AreaGrafico.Y));
                             gr.FillEllipse(new SolidBrush(ser._Color),a.X-4,a.Y-4,8,8);
                         }
                     }
@@ -596,7 +596,7 @@ namespace EvbeTia
                             // Each bar after the first is 25 alpha units more transparent than the
                             // last, floored at 0. Example: with alpha 255, the 11th bar and every
                             // one after it are invisible, while the points stay opaque.
-                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, ser._Color.A - opac), ser._Color.R, ser._Color.G, ser._Color.B)), a.X - 4, a.Y, 8, grafica.Height - (a.Y-grafica.Y));
+                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, ser._Color.A - opac), ser._Color.R, ser._Color.G, ser._Color.B)), a.X - 4, a.Y, 8, AreaGrafico.Height - (a.Y-AreaGrafico.Y));
                             gr.FillEllipse(new SolidBrush(ser._Color), a.X - 4, a.Y - 4, 8, 8);
                             opac += 25;
 

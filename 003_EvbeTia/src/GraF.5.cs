@@ -63,9 +63,9 @@ namespace EvbeTia
                 // rounding.
                 double x1 = (int)xValsGraf[i];
                 double y1 = (int)yValsGraf[i];
-                // Edges are inclusive: a point exactly on ab.X + ab.Width or ab.Y + ab.Height is
+                // Edges are inclusive: a point exactly on AreaGrafico.X + AreaGrafico.Width or AreaGrafico.Y + AreaGrafico.Height is
                 // kept.
-                if (x1 >= ab.X && x1 <= (ab.X + ab.Width) && y1 >= ab.Y && y1 <= (ab.Y + ab.Height))
+                if (x1 >= AreaGrafico.X && x1 <= (AreaGrafico.X + AreaGrafico.Width) && y1 >= AreaGrafico.Y && y1 <= (AreaGrafico.Y + AreaGrafico.Height))
                 {
                     int x = Convert.ToInt32(x1);
                     int y = Convert.ToInt32(y1);
@@ -84,7 +84,7 @@ namespace EvbeTia
             while (xvals.Length > i)
             {
                 double xval = xvals[i];
-                xvalsgraf.Add((GetXGraf(xval)));
+                xvalsgraf.Add((GetX(xval)));
                 i++;
             }
             return xvalsgraf.ToArray();
@@ -99,7 +99,7 @@ namespace EvbeTia
             while (yvals.Length > i)
             {
                 double yval = yvals[i];
-                yvalsgraf.Add((GetYGraf(yval)));
+                yvalsgraf.Add((GetY(yval)));
                 i++;
             }
             return yvalsgraf.ToArray();
@@ -111,9 +111,9 @@ namespace EvbeTia
         public double GetX(double xVal)
         {
             xVal -= Ejex.VMenor;
-            // The result is an offset from the start of the range and is not shifted by ab.X; with
+            // The result is an offset from the start of the range and is not shifted by AreaGrafico.X; with
             // VMenor 0, VMayor 100 and a width of 400, 25 maps to 100.
-            double x = xVal * (ab.Width / (Ejex.VMayor - Ejex.VMenor));
+            double x = xVal * (AreaGrafico.Width / (Ejex.VMayor - Ejex.VMenor));
             return x;
         }
 
@@ -122,8 +122,8 @@ namespace EvbeTia
         /// </summary>
         public double GetY(double yVal)
         {
-            yVal = yVal - ab.Y + ab.Height;
-            double y = yVal * (ab.Height / (Ejey.VMayor - Ejey.VMenor));
+            yVal = yVal - AreaGrafico.Y + AreaGrafico.Height;
+            double y = yVal * (AreaGrafico.Height / (Ejey.VMayor - Ejey.VMenor));
             return y;
         }
 

@@ -18,9 +18,9 @@ namespace EvbeTia
             return base.SizeFromClientSize(cSize);
         }
 
-        private Rectangle ab;
+        private Rectangle AreaGrafico;
 
-        private Rectangle ac;
+        private Rectangle AreaLeyenda;
 
         /// <summary>
         /// Series Grafica
