@@ -7,14 +7,14 @@ namespace Surface
     public static partial class InterpolCSpline
     {
         /// <summary>
-        /// Drops repeated points and orders the rest as a chain: it starts at one end of the
+        /// Drops NaN and repeated points and orders the rest as a chain: it starts at one end of the
         /// farthest pair and goes each time to the nearest point left.
         /// </summary>
         public static List<PointF> OrderPointsDist(PointF[] pts)
         {
             List<PointF> resto = new List<PointF>();
             foreach (PointF p in pts)
-                if (!Exist(resto.ToArray(), p))
+                if (!IsNan(p) && !Exist(resto.ToArray(), p))
                     resto.Add(p);
 
             List<PointF> orden = new List<PointF>();

@@ -1191,6 +1191,10 @@ namespace Surface
                 return p;
             }
 
+            // A vertical edge has no fitted line y = f(x): the point is taken along y.
+            if (a.x == b.x)
+                return new PointF((float)Math.Round(a.x, 2), (float)Math.Round(a.y + (b.y - a.y) * dx_ / dx, 2));
+
             List<PointF> pfs = new List<PointF>();
 
             pfs.Add(new PointF(a.x, a.y));
