@@ -182,7 +182,7 @@ namespace EvbeTia
 
                 gr.DrawLine(Pens.Black, new Point(pos, ejey), new Point(pos + 8, ejey));
 
-                if (Ejex.ShowLinesPrincipales)
+                if (Ejey.ShowLinesPrincipales)
                 {
                     // The zero value gets a thicker black line so the baseline stands out from the
                     // grid.

@@ -345,7 +345,7 @@ namespace EvbeTia
                     int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
                     posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
                     //Si deben existir lineas que recorran la grafica
-                    if (Ejex.ShowLinesPrincipales)
+                    if (Ejey.ShowLinesPrincipales)
                     {
                         //Si Esta en la linea 0 entonces dibuja una diferente
                         if (auxval == 0)
@@ -376,17 +376,16 @@ namespace EvbeTia
 
             }
             // On a log axis auxval is an exponent. Ticks follow GetNextLogVal in real values and
-            // are mapped back with Log10.
+            // are mapped back with Log10; aux carries the real value, since 10^Log10(0.3) is not exactly 0.3.
             if (Ejey.Escala == escala.Logaritmica)
             {
-                double aux;
+                double aux = Antilog(auxval, 10);
                 while (Math.Round(auxval, 5) <= Math.Round(Ejey.VMayor, 5))
                 {
-                    aux = Antilog(auxval, 10);
                     int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
                     posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
                     //Si deben existir lineas que recorran la grafica
-                    if (Ejex.ShowLinesSecundarias)
+                    if (Ejey.ShowLinesSecundarias)
                     {
                         //Si Esta en la linea 0 entonces dibuja una diferente
                         if (auxval == 0)
@@ -403,7 +402,7 @@ namespace EvbeTia
                     // principal grid line.
                     if (IsCloseLogVal(aux))
                     {
-                        if (Ejex.ShowLinesPrincipales)
+                        if (Ejey.ShowLinesPrincipales)
                         {
                             //Si Esta en la linea 0 entonces dibuja una diferente
                             if (auxval == 0)
@@ -462,10 +461,9 @@ namespace EvbeTia
             }
             if (Ejex.Escala == escala.Logaritmica)
             {
-                double aux;
+                double aux = Antilog(auxval, 10);
                 while (Math.Round(auxval, 5) <= Math.Round(Ejex.VMayor, 5))
                 {
-                    aux = Antilog(auxval, 10);
                     int xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
                     posx = AreaGrafico.X + xmelt;
                     //Si deben existir lineas que recorran la grafica

@@ -110,10 +110,14 @@ namespace EvbeTia
         /// </summary>
         public double GetX(double xVal)
         {
+            // A log axis holds decade exponents in VMenor/VMayor, so the value is taken to its
+            // exponent first.
+            if (Ejex.Escala == escala.Logaritmica)
+                xVal = Math.Log10(xVal);
             xVal -= Ejex.VMenor;
-            // The result is an offset from the start of the range and is not shifted by AreaGrafico.X; with
-            // VMenor 0, VMayor 100 and a width of 400, 25 maps to 100.
-            double x = xVal * (AreaGrafico.Width / (Ejex.VMayor - Ejex.VMenor));
+            // The result is measured from AreaGrafico.X; with X 60, VMenor 0, VMayor 100 and a
+            // width of 400, 25 maps to 160.
+            double x = AreaGrafico.X + xVal * (AreaGrafico.Width / (Ejex.VMayor - Ejex.VMenor));
             return x;
         }
 
@@ -122,8 +126,11 @@ namespace EvbeTia
         /// </summary>
         public double GetY(double yVal)
         {
-            yVal = yVal - AreaGrafico.Y + AreaGrafico.Height;
-            double y = yVal * (AreaGrafico.Height / (Ejey.VMayor - Ejey.VMenor));
+            if (Ejey.Escala == escala.Logaritmica)
+                yVal = Math.Log10(yVal);
+            yVal -= Ejey.VMenor;
+            // Screen Y grows downward, so the offset is taken up from the bottom edge.
+            double y = AreaGrafico.Y + AreaGrafico.Height - yVal * (AreaGrafico.Height / (Ejey.VMayor - Ejey.VMenor));
             return y;
         }
 

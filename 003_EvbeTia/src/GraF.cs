@@ -73,6 +73,9 @@ namespace EvbeTia
         {
             MenuRC.MenuItems.Add(new MenuItem("Propiedades", new EventHandler(mtbEdit)));
             MenuRC.MenuItems.Add(new MenuItem("Copiar", new EventHandler(Copy_Click)));
+            MenuRC.MenuItems.Add(new MenuItem("Zoom", new EventHandler(ZoomG_Click)));
+            MenuRC.MenuItems.Add(new MenuItem("Inicial", new EventHandler(InitialG_Click)));
+            this.ContextMenu = MenuRC;
             this.Ejex = new Eje();
             this.Ejey = new Eje();
 
@@ -115,6 +118,7 @@ namespace EvbeTia
             EditGraf ED = new EditGraf();
             ED.SeriesGF = this.SeriesGrafica;
             ED.ShowDialog();
+            Refresh();
         }
 
         private void MenuRC_Collapse(object sender, EventArgs e)
@@ -152,11 +156,13 @@ namespace EvbeTia
         private void ZoomG_Click(object sender, EventArgs e)
         {
             Ejex.VMayor = Ejex.VMayor / 2;
+            IsZoom = true;
             ZoomApp();
         }
 
         private void InitialG_Click(object sender, EventArgs e)
         {
+            IsZoom = false;
             Load();
 
         }
