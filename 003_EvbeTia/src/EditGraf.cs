@@ -30,15 +30,15 @@ namespace EvbeTia
             this.StartPosition = FormStartPosition.CenterParent;
 
             listaSeries.SetBounds(10, 10, 150, 180);
-            Etiqueta("Nombre", 40);
+            Etiqueta("Nombre", 13);
             textoNombre.SetBounds(250, 10, 160, 20);
-            Etiqueta("Tipo", 75);
+            Etiqueta("Tipo", 48);
             comboTipo.SetBounds(250, 45, 160, 20);
             comboTipo.DropDownStyle = ComboBoxStyle.DropDownList;
             comboTipo.Items.AddRange(Array.ConvertAll((SerieGraf.Tipo[])Enum.GetValues(typeof(SerieGraf.Tipo)), t => (object)t));
-            Etiqueta("Color", 110);
+            Etiqueta("Color", 83);
             comboColor.SetBounds(250, 80, 160, 20);
-            Etiqueta("Ancho", 145);
+            Etiqueta("Ancho", 118);
             anchoLinea.SetBounds(250, 115, 60, 20);
             anchoLinea.DecimalPlaces = 1;
             anchoLinea.Minimum = 0.5M;
@@ -59,7 +59,7 @@ namespace EvbeTia
         {
             Label l = new Label();
             l.Text = texto;
-            l.SetBounds(175, y - 27, 70, 20);
+            l.SetBounds(175, y, 70, 20);
             this.Controls.Add(l);
         }
 
