@@ -64,8 +64,12 @@ namespace Climatologia.Tests
                 {
                     HttpListenerContext c;
                     try { c = servidor.GetContext(); } catch { return; }
-                    byte[] datos = File.ReadAllBytes(Path.Combine(archivos, c.Request.Url.AbsolutePath.TrimStart('/')));
-                    c.Response.OutputStream.Write(datos, 0, datos.Length);
+                    string ruta = Path.Combine(archivos, c.Request.Url.AbsolutePath.TrimStart('/'));
+                    byte[] datos = File.Exists(ruta) ? File.ReadAllBytes(ruta) : null;
+                    if (datos != null)
+                        c.Response.OutputStream.Write(datos, 0, datos.Length);
+                    else
+                        c.Response.StatusCode = 404;
                     c.Response.Close();
                 }
             }) { IsBackground = true }.Start();
