@@ -24,7 +24,7 @@ namespace ShapeRW
         /// <summary>
         /// Record layout read in order: a 40-byte header (four box doubles, then the part and point
         /// counts), the part table, the X/Y pairs, the Z range and one Z per point, then the M
-        /// range and one M per point. The box doubles are read as Xmax, Xmin, Ymax, Ymin, in that
+        /// range and one M per point. The box doubles are read as Xmin, Ymin, Xmax, Ymax, in that
         /// order.
         /// </summary>
         public PolyLineZ_(FileStream fs)
@@ -33,10 +33,10 @@ namespace ShapeRW
             byte[] datos = new byte[40];
             fs.Read(datos, 0, 40);
             //Leer Límites
-            this.full.Xmax = datos.ToDouble(0, orden.Little);
-            this.full.Xmin = datos.ToDouble(8, orden.Little);
-            this.full.Ymax = datos.ToDouble(16, orden.Little);
-            this.full.Ymin = datos.ToDouble(24, orden.Little);
+            this.full.Xmin = datos.ToDouble(0, orden.Little);
+            this.full.Ymin = datos.ToDouble(8, orden.Little);
+            this.full.Xmax = datos.ToDouble(16, orden.Little);
+            this.full.Ymax = datos.ToDouble(24, orden.Little);
             this.partes = datos.ToInt32(32, orden.Little);
             int NumPoints = datos.ToInt32(36, orden.Little);
             // The counts are checked before the arrays below are sized from them.
@@ -56,7 +56,6 @@ namespace ShapeRW
                 TamDatos += 4;
             }
 
-            for (int part = 0; part < partes; part++)
             {
                 int i;
                 centroide.X = 0;
@@ -124,10 +123,10 @@ namespace ShapeRW
             datos = Datos.GetRange(0, 40).ToArray();
             Datos.RemoveRange(0, 40);
             //Leer Límites
-            this.full.Xmax = datos.ToDouble(0, orden.Little);
-            this.full.Xmin = datos.ToDouble(8, orden.Little);
-            this.full.Ymax = datos.ToDouble(16, orden.Little);
-            this.full.Ymin = datos.ToDouble(24, orden.Little);
+            this.full.Xmin = datos.ToDouble(0, orden.Little);
+            this.full.Ymin = datos.ToDouble(8, orden.Little);
+            this.full.Xmax = datos.ToDouble(16, orden.Little);
+            this.full.Ymax = datos.ToDouble(24, orden.Little);
             this.partes = datos.ToInt32(32, orden.Little);
             int NumPoints = datos.ToInt32(36, orden.Little);
             // The check runs after the 40-byte header has been removed, so only the bytes that
@@ -150,7 +149,6 @@ namespace ShapeRW
                 TamDatos += 4;
             }
 
-            for (int part = 0; part < partes; part++)
             {
                 int i;
                 centroide.X = 0;

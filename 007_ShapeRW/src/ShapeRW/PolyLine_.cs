@@ -56,7 +56,6 @@ namespace ShapeRW
                 TamDatos += 4;
             }
 
-            for (int part = 0; part < partes; part++)
             {
                 int i;
                 puntos = new Point_[NumPoints];
@@ -123,7 +122,6 @@ namespace ShapeRW
                 TamDatos += 4;
             }
 
-            for (int part = 0; part < partes; part++)
             {
                 int i;
                 puntos = new Point_[NumPoints];
@@ -277,7 +275,7 @@ namespace ShapeRW
             // Every vertex must pass, and the first failure stops the loop. With no vertices the
             // result stays true.
             bool result = true;
-            PointF[] ptos = new PointF[] { ptoMin, ptoMax };
+            PointF[] ptos = new PointF[] { ptoMin, new PointF(ptoMin.X, ptoMax.Y), ptoMax, new PointF(ptoMax.X, ptoMin.Y) };
             Polygon_ p = new Polygon_(ptos);
             foreach (Point_ item in this.puntos)
             {

@@ -65,11 +65,11 @@ namespace ShapeRW
 					puntos[j] = new Point_(x, y);
 					if (j > 0)
 					{
-						if (puntos[j] != puntos[j - 1])//quitamos los puntos duplicados;
+						if (x != puntos[j - 1].X || y != puntos[j - 1].Y)//quitamos los puntos duplicados;
 						{
 							X.Add(x);
+							Y.Add(y);
 						}
-						Y.Add(y);
 						Puntos[j] = new PointF((float)x, (float)y);
 					}
 					else
@@ -82,6 +82,8 @@ namespace ShapeRW
 				i++;
 			}
 			//terminamos de sacar el array de puntos
+			X.Add(X[0]);//cerramos la secuencia (anillos y huecos) en su primer punto, como la espera GetArea2
+			Y.Add(Y[0]);
 			area = MathLib.Geometria.Poligonos.GetArea2(X, Y); //sacamos el area
 			int index;
 			double tx = 0;
@@ -110,11 +112,8 @@ namespace ShapeRW
 			}
 			else
 			{
-				centroide.Y = 1 - Math.Abs((1.0) / (6 * area) * ty);
+				centroide.Y = -1 * Math.Abs((1.0) / (6 * area) * ty);
 			}
-			// The stored centre is the mean of the X and Y values that were kept.
-			centroide.X = X.Average();
-			centroide.Y = Y.Average();
 		}
 		public Polygon_(double Xmin, double Xmax, double Ymin, double Ymax, int nParts, int nPoints, int puntero, int parte, List<Byte> fs)//constructor de poligono a partir de la lista de bytes
 		{
@@ -161,11 +160,11 @@ namespace ShapeRW
 					puntos[j] = new Point_(x, y);
 					if (j > 0)
 					{
-						if (puntos[j] != puntos[j - 1])//quitamos los puntos duplicados;
+						if (x != puntos[j - 1].X || y != puntos[j - 1].Y)//quitamos los puntos duplicados;
 						{
 							X.Add(x);
+							Y.Add(y);
 						}
-						Y.Add(y);
 						Puntos[j] = new PointF((float)x, (float)y);
 					}
 					else
@@ -178,6 +177,8 @@ namespace ShapeRW
 				i++;
 			}
 			//terminamos de sacar el array de puntos
+			X.Add(X[0]);//cerramos la secuencia (anillos y huecos) en su primer punto, como la espera GetArea2
+			Y.Add(Y[0]);
 			area = MathLib.Geometria.Poligonos.GetArea2(X, Y); //sacamos el area
 			int index;
 			double tx = 0;
@@ -206,11 +207,8 @@ namespace ShapeRW
 			}
 			else
 			{
-				centroide.Y = 1 - Math.Abs((1.0) / (6 * area) * ty);
+				centroide.Y = -1 * Math.Abs((1.0) / (6 * area) * ty);
 			}
-			centroide.X = X.Average();
-			centroide.Y = Y.Average();
-
 		}
 
 		/// <summary>

@@ -174,7 +174,7 @@ namespace ShapeRW
 
                 while (true)//se recupera la información de la base de datos independiente
                 {
-                    if (thread.ThreadState != ThreadState.Running)
+                    if (!thread.IsAlive)
                     {
                         ridx.Close();
                         ridx.Dispose();
@@ -268,11 +268,12 @@ namespace ShapeRW
             List<int> ShapeT = new List<int>();
             for (int i = 0; i < layerscount; i++)
             {
-                rshp.Read(entero, 0, 8);
+                byte[] cabecera = new byte[8];
+                rshp.Read(cabecera, 0, 8);
 
-                int ncapa = BitWorker.ToInt32(entero, 0, orden.Big);
+                int ncapa = BitWorker.ToInt32(cabecera, 0, orden.Big);
 
-                int cont24 = BitWorker.ToInt32(entero, 4, orden.Big);
+                int cont24 = BitWorker.ToInt32(cabecera, 4, orden.Big);
                 if (cont24 < 2 || (long)cont24 * 2 > rshp.Length - rshp.Position)
                     throw new ArgumentException("Archivo inválido");
                 entero = new byte[cont24 * 2];
@@ -355,7 +356,7 @@ namespace ShapeRW
 
             while (true)//se recupera la información de la base de datos independiente
             {
-                if (thread.ThreadState != ThreadState.Running)
+                if (!thread.IsAlive)
                 {
                     ridx.Close();
                     break;
@@ -583,7 +584,7 @@ namespace ShapeRW
 
             if (BitConverter.IsLittleEndian && order == orden.Big)
             {
-                byte[] vector = new byte[4];
+                byte[] vector = new byte[2];
                 System.Array.Copy(numero, 0, vector, 0, 2);
                 System.Array.Reverse(vector);
                 return vector;
