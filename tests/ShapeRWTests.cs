@@ -176,7 +176,7 @@ namespace Climatologia.Tests
         public void EscribeYReleePuntosLineasYPoligonos()
         {
             DataTable t = new DataTable();
-            t.Columns.Add("NOMBRE", typeof(string));
+            t.Columns.Add("NOMBRE_ESTACION", typeof(string));
             t.Columns.Add("VALOR", typeof(double));
             t.Rows.Add("Uno", 12.25);
             t.Rows.Add("Dos", -3.5);
@@ -210,7 +210,7 @@ namespace Climatologia.Tests
             foreach (var s in new[] { p, l2, g })
             {
                 Assert.Equal(new object[] { "Uno", 12.25, "Dos", -3.5 }, s.Table.Rows.Cast<DataRow>().SelectMany(r => r.ItemArray));
-                Assert.Equal(new[] { typeof(string), typeof(double) }, s.Table.Columns.Cast<DataColumn>().Select(c => c.DataType));
+                Assert.Equal(new[] { "NOMBRE_EST:System.String", "VALOR:System.Double" }, s.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName + ":" + c.DataType));
             }
             byte[] dbf = File.ReadAllBytes(Path.ChangeExtension(pol, ".dbf"));
             Assert.Equal(new byte[] { 3, 0x0D, 0x1A }, new[] { dbf[0], dbf[32 + 2 * 32], dbf[dbf.Length - 1] });

@@ -50,8 +50,8 @@ namespace ShapeRW
         public static void WriteDBF(string path, DataTable datos, Encoding enc)
         {
             DbfField[] campos = datos.Columns.Cast<DataColumn>().Select(c => EsNumero(c.DataType)
-                ? (DbfField)new DbfNumericDoubleField(c.ColumnName)
-                : new DbfCharacterField(c.ColumnName, Math.Min(254, Math.Max(1, datos.Rows.Cast<DataRow>().Select(r => enc.GetByteCount(r[c].ToString())).DefaultIfEmpty(1).Max())))).ToArray();
+                ? (DbfField)new DbfNumericDoubleField(Nombre(c))
+                : new DbfCharacterField(Nombre(c), Math.Min(254, Math.Max(1, datos.Rows.Cast<DataRow>().Select(r => enc.GetByteCount(r[c].ToString())).DefaultIfEmpty(1).Max())))).ToArray();
             using (DbfWriter escritor = new DbfWriter(path, campos, enc))
             {
                 foreach (DataRow fila in datos.Rows)
@@ -61,6 +61,14 @@ namespace ShapeRW
                     escritor.Write();
                 }
             }
+        }
+
+        /// <summary>
+        /// dBASE III guarda a lo más 10 caracteres del nombre del campo
+        /// </summary>
+        static string Nombre(DataColumn c)
+        {
+            return c.ColumnName.Length > 10 ? c.ColumnName.Substring(0, 10) : c.ColumnName;
         }
 
         static bool EsNumero(Type t)
