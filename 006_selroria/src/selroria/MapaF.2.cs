@@ -7,6 +7,7 @@ using System.Data;
 using s1 = Surface;
 using System.Threading;
 using System.Drawing;
+using Datos;
 
 
 
@@ -38,7 +39,7 @@ namespace selroria
             // es is reset so the contour rows below are numbered starting from 1.
             es = 0;
             s1.TriangulacionDelaunay _TriangulacionDelaunay = new s1.TriangulacionDelaunay(ppp);
-            List<s1.Triangulacion> trians = _TriangulacionDelaunay.TriangularDelanuy();
+            List<s1.Triangulacion> trians = _TriangulacionDelaunay.Triangular();
 
             List<PointF> points = new List<PointF>();
             List<rw.Layer> layerstri = new List<rw.Layer>();
@@ -274,17 +275,17 @@ namespace selroria
         /// </summary>
         public void AppTagsForm()
         {
-            fb = new Ftag();
-            fb.mapa = this;
-            fb.ShowDialog();
-            if (fb.DialogResult != DialogResult.OK)
+            tagForm = new Ftag();
+            tagForm.mapa = this;
+            tagForm.ShowDialog();
+            if (tagForm.DialogResult != DialogResult.OK)
                 return;
-            int MapIndex = fb.resultado.Item1;
-            int FieldIndex = fb.resultado.Item2;
-            string typename = fb.resultado.Item3;
-            Color color = fb.resultado.Item4;
-            int size = fb.resultado.Item5;
-            TagAling TagalingL = fb.resultado.Item6;
+            int MapIndex = tagForm.resultado.Item1;
+            int FieldIndex = tagForm.resultado.Item2;
+            string typename = tagForm.resultado.Item3;
+            Color color = tagForm.resultado.Item4;
+            int size = tagForm.resultado.Item5;
+            TagAling TagalingL = tagForm.resultado.Item6;
 
             // Attribute rows are matched to features by position ie. Centroides and
             // ShapeFile.Layers must be in the same order and at least as long as AtribTable.Rows.
@@ -318,12 +319,13 @@ namespace selroria
             Reload();
         }
         /// <summary>
-        /// Labels a layer without the dialog, using the same rules as AppTagsForm. Tags are
-        /// appended to those already on the layer, so calling this twice adds a second set.
+        /// Labels a layer without the dialog, using the same rules as AppTagsForm. Existing tags of
+        /// the layer are replaced.
         /// </summary>
         public void AppTagsFormII(int MapIndex, int FieldIndex, string typename, Color color, int size, TagAling TagalingL)
         {
             MapLayer cl = SelectedMap.Layers[MapIndex];
+            cl.tags.Clear();
 
             int ie = 0;
             foreach (DataRow dr in cl.AtribTable.Rows)

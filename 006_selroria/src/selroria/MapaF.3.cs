@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Data;
-using exartimata.geocoordenadas;
 using selroria;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,7 +17,7 @@ namespace selroria
     public partial class MapaF : Control
     {
         /// <summary>
-        /// Paints layer a's shapes straight onto ef.Graphics: first every shape in the layer
+        /// Paints layer a's shapes straight onto doubleBuffer.Graphics: first every shape in the layer
         /// colour, then the selected parts again in SelectedColor, so the highlight always lands on
         /// top. The Graphics is disposed at the end, and the linked tables are refreshed even when
         /// the layer is hidden.
@@ -26,7 +25,7 @@ namespace selroria
         public void OnSelectPartChange(int a)
         {
             //si el mapa no esta visible no tiene sentido pintar.
-            g = ef.Graphics;
+            g = doubleBuffer.Graphics;
             MapaF.MapLayer selected = SelectedMap.Layers[a];
 
             float sportsize = 0;
@@ -85,15 +84,15 @@ namespace selroria
 		                        LimSup = TecnLayer.poligono.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    // Map to screen: subtract the centre, scale by er, then shift
-                                    // by half of eo and en. With Center (100, 50), er 2, eo 800
-                                    // and en 600, the point (110, 40) lands at (10*2+400,
+                                    // Map to screen: subtract the centre, scale by viewScale, then shift
+                                    // by half of viewWidth and viewHeight. With Center (100, 50), viewScale 2, viewWidth 800
+                                    // and viewHeight 600, the point (110, 40) lands at (10*2+400,
                                     // -10*2+300) = (420, 280).
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-                                    // X uses the absolute value of er, while Y uses er as it is.
-                                    // So the sign of er alone decides whether Y is mirrored: with
-                                    // er -2 the point above goes to (420, 320).
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    // X uses the absolute value of viewScale, while Y uses viewScale as it is.
+                                    // So the sign of viewScale alone decides whether Y is mirrored: with
+                                    // viewScale -2 the point above goes to (420, 320).
+                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
                                     J++;
                                 }
                                 // Fill first, then the black outline, so the fill does not cover
@@ -135,8 +134,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligonoZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
 		            		        J++;
                                 }
                                 g.FillPolygon(selected.ColorLayer, VertexArray);
@@ -178,8 +177,8 @@ namespace selroria
 			                    int J;
 			                    for (J = 0, LimSup = TecnLayer.plinea.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
 			                    {
-				                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-				                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+				                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+				                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
 				                    // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and
 				                    // 3.5 becomes 4. A value outside the int range throws
 				                    // OverflowException.
@@ -224,8 +223,8 @@ namespace selroria
                                 LimSup = TecnLayer.plineaZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -241,10 +240,10 @@ namespace selroria
 
                             PointF vertex = new PointF();
 
-                            // Points go through ff and fg, not through the inline formula used for
+                            // Points go through GetCX and GetCY, not through the inline formula used for
                             // the other shapes.
-                            vertex.X = (float)ff(TecnLayer.punto.X);
-                            vertex.Y = (float)fg(TecnLayer.punto.Y);
+                            vertex.X = (float)GetCX(TecnLayer.punto.X);
+                            vertex.Y = (float)GetCY(TecnLayer.punto.Y);
                             // The circle's box starts half a size up and left, so the circle is
                             // centred on the point. With size 6 at (100, 100) the box is (97, 97)
                             // and 6 by 6.
@@ -294,8 +293,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligono.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
                                     J++;
                                 }
 
@@ -335,8 +334,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligonoZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
                                     J++;
                                 }
 
@@ -378,8 +377,8 @@ namespace selroria
                                 int J;
                                 for (J = 0, LimSup = TecnLayer.plinea.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -422,8 +421,8 @@ namespace selroria
                                 int J;
                                 for (J = 0, LimSup = TecnLayer.plineaZ.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(er) + ((eo) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (er) + ((en) / 2));
+                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -440,8 +439,8 @@ namespace selroria
 
                             PointF vertex = new PointF();
 
-                            vertex.X = (float)ff(TecnLayer.punto.X);
-                            vertex.Y = (float)fg(TecnLayer.punto.Y);
+                            vertex.X = (float)GetCX(TecnLayer.punto.X);
+                            vertex.Y = (float)GetCY(TecnLayer.punto.Y);
                             g.FillEllipse(SelectedColor, vertex.X - (sportsize / 2), vertex.Y - (sportsize / 2), sportsize, sportsize);
                         }
 

@@ -21,7 +21,7 @@ namespace selroria
             MapasSS[mapIndex].AddLayer(path);
             // Selection resets to index 0 on every add, which the code takes to be the new layer.
             SelectedMap.SelectedLayerIndex = 0;
-            // The first layer of a map goes through LoadMap, which handles the initial setup. Any
+            // The first layer of a map goes through FullScrean, which handles the initial setup. Any
             // later layer only needs a Reload with the existing extent.
             if (MapasSS[mapIndex].Layers.Count == 1)
             {
@@ -29,7 +29,7 @@ namespace selroria
                 {
                     Tab.AddThem(mapIndex);
                 }
-                LoadMap();
+                FullScrean();
             }
             else
             {
@@ -54,7 +54,7 @@ namespace selroria
             if (MapasSS[mapIndex].Layers.Count == 1)
             {
                 Tab.AddThem(mapIndex);
-                LoadMap();
+                FullScrean();
             }
             else
             {
@@ -66,6 +66,7 @@ namespace selroria
         {
             look = true;
             SelectedMap.RemoveLayer(index);
+            SelectedMap.SelectedLayerIndex = 0;
             if (Tab != null)
             {
                 Tab.RemoveThem(SelectedMap.Index, index);
@@ -74,8 +75,9 @@ namespace selroria
             look = false;
         }
         /// <summary>
-        /// The layer is found by its draw order and removed. The draw-order list fc is then rebuilt
-        /// without the removed position, shifting later entries up by one.
+        /// The layer is found by its draw order and removed. The draw-order list OrderLayers is then rebuilt
+        /// without the removed position, shifting later entries up by one and the layer indexes above
+        /// the removed one down by one.
         /// </summary>
         public void RemoveLayerByOreder(int order)
         {
@@ -87,18 +89,18 @@ namespace selroria
             int i = 0;
             int layerCount = SelectedMap.Layers.Count;
             List<int> before = new List<int>();
-            before = fc;
-            fc = new List<int>();
+            before = SelectedMap.OrderLayers;
+            SelectedMap.OrderLayers = new List<int>();
             while (i < position)
             {
-                fc.Add(before[i]);
+                SelectedMap.OrderLayers.Add(before[i] > layerIndex ? before[i] - 1 : before[i]);
                 i = i + 1;
             }
-            // The loop copies the entries after the removed position, skipping one slot, until fc
+            // The loop copies the entries after the removed position, skipping one slot, until OrderLayers
             // holds layerCount entries again.
-            while (i + 1 < layerCount)
+            while (i < layerCount)
             {
-                fc.Add(before[i + 1]);
+                SelectedMap.OrderLayers.Add(before[i + 1] > layerIndex ? before[i + 1] - 1 : before[i + 1]);
                 i = i + 1;
             }
             Refresh();
@@ -109,10 +111,8 @@ namespace selroria
         }
         public void RemoveAllLayers()
         {
-            // The layer list is replaced with a copy of itself. Only fc and the screen are
-            // cleared.
-            SelectedMap.Layers = new List<MapLayer>(SelectedMap.Layers);
-            fc = new List<int>();
+            SelectedMap.Layers = new List<MapLayer>();
+            SelectedMap.OrderLayers = new List<int>();
             ClearMap();
         }
         public void ClearMap()
@@ -128,12 +128,12 @@ namespace selroria
             catch { }
         }
         /// <summary>
-        /// Validation sets the ej flag once the base validation handlers have run.
+        /// Validation clears loadPending once the base validation handlers have run.
         /// </summary>
         protected override void OnValidated(EventArgs e)
         {
             base.OnValidated(e);
-            ej = true;
+            loadPending = false;
         }
         /// <summary>
         /// The index parameter is not read. The rename always goes to SelectedMap, and its Index is
@@ -169,36 +169,33 @@ namespace selroria
                     {
                         IsInUse = true;
                         ClearMap();
-                        // Both factors divide by (min - max), so ep and eq come out negative
+                        // Both factors divide by (min - max), so offsetX and offsetY come out negative
                         // whenever the box has width and height. The 0.9 leaves a ten percent
                         // margin around the extent. A zero-width or zero-height box divides by
                         // zero and gives an infinite or NaN scale.
-                        ep = eo * 0.9 / (BoudingBox.Xmin - BoudingBox.Xmax) * ek;
-                        eq = en * 0.9 / (BoudingBox.Ymin - BoudingBox.Ymax) * ek;
-                        er = 0d;
+                        offsetX = viewWidth * 0.9 / (BoudingBox.Xmin - BoudingBox.Xmax) * zoomFactor;
+                        offsetY = viewHeight * 0.9 / (BoudingBox.Ymin - BoudingBox.Ymax) * zoomFactor;
+                        viewScale = 0d;
                         // The factor with the smaller magnitude is kept, so the whole extent fits
                         // on the tighter axis and both axes share one scale. For example, with a
-                        // 500 by 300 view and a box 100 units wide and 20 high, ep ≈ -4.5 and eq ≈
-                        // -13.5, so er is -4.5.
-                        if (Math.Abs(ep) < Math.Abs(eq))
+                        // 500 by 300 view and a box 100 units wide and 20 high, offsetX ≈ -4.5 and offsetY ≈
+                        // -13.5, so viewScale is -4.5.
+                        if (Math.Abs(offsetX) < Math.Abs(offsetY))
                         {
-                            er = ep;
+                            viewScale = offsetX;
                         }
-                        if (Math.Abs(ep) >= Math.Abs(eq))
+                        if (Math.Abs(offsetX) >= Math.Abs(offsetY))
                         {
-                            er = eq;
+                            viewScale = offsetY;
                         }
                         Bitmap initFloor = DrawImg();
                         Graphics screen = CreateGraphics();
                         screen.DrawImage(initFloor, new Rectangle(0, 0, initFloor.Width, initFloor.Height));
-                        // IsInUse is reset only when DrawImg succeeds. If drawing throws, the
-                        // empty catch swallows the error and IsInUse stays true, so later Reload
-                        // calls draw nothing.
                         IsInUse = false;
                     }
                 }
             }
-            catch { }
+            catch { IsInUse = false; }
         }
 
         /// <summary>
@@ -234,39 +231,39 @@ namespace selroria
                             PointF[] before;
                             PointF[] after;
                             #region poligono
-                            if (layer.tipo == Shape_Tipo.Poligono)
+                            if (layer.tipo == Shape_Tipo.Poligono || layer.tipo == Shape_Tipo.PoligonoZ)
                             {
-                                before = new PointF[layer.poligono.puntos.Count()];
+                                before = new PointF[(layer.poligono ?? layer.poligonoZ).puntos.Count()];
                                 int pointCount = before.Count();
-                                int partCount = layer.poligono.partes;
+                                int partCount = (layer.poligono ?? layer.poligonoZ).partes;
                                 // The limites array holds the first point index of each part. A
                                 // part ends at the start of the next part, or at the point count
                                 // for the last part. For example, with limites {0, 5} and 9
                                 // points, the parts cover points 0 to 4 and 5 to 8.
-                                for (int part = 0, outIdx, partEnd = pointCount, pointIdx = layer.poligono.limites[part]; part < partCount; part++)
+                                for (int part = 0, outIdx, partEnd = pointCount, pointIdx = (layer.poligono ?? layer.poligonoZ).limites[part]; part < partCount; part++)
                                 {
                                     // The part's end has to be known before the output array is
                                     // allocated, because the array is sized to exactly that part's
                                     // points.
-                                    partEnd = part < partCount - 1 ? layer.poligono.limites[part + 1] : pointCount;
-                                    pointIdx = layer.poligono.limites[part];
+                                    partEnd = part < partCount - 1 ? (layer.poligono ?? layer.poligonoZ).limites[part + 1] : pointCount;
+                                    pointIdx = (layer.poligono ?? layer.poligonoZ).limites[part];
                                     after = new PointF[partEnd - pointIdx];
                                     for (; pointIdx < pointCount && pointIdx < partEnd; pointIdx++)
                                     {
-                                        before[pointIdx].X = (float)layer.poligono.puntos[pointIdx].X;
-                                        before[pointIdx].Y = (float)layer.poligono.puntos[pointIdx].Y;
+                                        before[pointIdx].X = (float)(layer.poligono ?? layer.poligonoZ).puntos[pointIdx].X;
+                                        before[pointIdx].Y = (float)(layer.poligono ?? layer.poligonoZ).puntos[pointIdx].Y;
                                     }
                                     // pointIdx is reset to the part's start because the copy loop
                                     // above left it at the part's end.
-                                    pointIdx = layer.poligono.limites[part];
+                                    pointIdx = (layer.poligono ?? layer.poligonoZ).limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        // X uses the magnitude of er, while Y below uses signed
-                                        // er, which is negative. Map Y therefore grows upward
+                                        // X uses the magnitude of viewScale, while Y below uses signed
+                                        // viewScale, which is negative. Map Y therefore grows upward
                                         // while screen Y grows downward. The world point at Center
-                                        // lands at (eo/2, en/2).
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(er)) + (eo / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * er) + (en / 2));
+                                        // lands at (viewWidth/2, viewHeight/2).
+                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
                                     }
                                     g.FillPolygon(mapLayer.ColorLayer, after);
                                     g.DrawPolygon(Pens.Black, after);
@@ -294,8 +291,8 @@ namespace selroria
                                     pointIdx = layer.plinea.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(er)) + (eo / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * er) + (en / 2));
+                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
                                         // Points are rounded to whole pixels because DrawLines is
                                         // called with the integer Point overload.
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
@@ -327,8 +324,8 @@ namespace selroria
                                     pointIdx = layer.plineaZ.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(er)) + (eo / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * er) + (en / 2));
+                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
                                         points[outIdx].Y = Convert.ToInt32(after[outIdx].Y);
                                     }
@@ -343,10 +340,10 @@ namespace selroria
                             if (layer.tipo == Shape_Tipo.Punto)
                             {
                                 PointF screenPoint = new PointF();
-                                // Points use the ff and fg helpers rather than the inline
+                                // Points use the GetCX and GetCY helpers rather than the inline
                                 // transform used for polygons and lines.
-                                screenPoint.X = (float)ff(layer.punto.X);
-                                screenPoint.Y = (float)fg(layer.punto.Y);
+                                screenPoint.X = (float)GetCX(layer.punto.X);
+                                screenPoint.Y = (float)GetCY(layer.punto.Y);
                                 g.FillEllipse(mapLayer.ColorLayer,
                                     screenPoint.X - pointSize / 2, screenPoint.Y - pointSize / 2, pointSize, pointSize);
                             }
@@ -360,26 +357,26 @@ namespace selroria
                             PointF[] before = new PointF[0];
                             PointF[] after = new PointF[0];
                             Layer selectedLayer = SelectedMap.Layers[layerIndex].ShapeFile.Layers[selectedIndex];
-                            if (selectedLayer.tipo == Shape_Tipo.Poligono)
+                            if (selectedLayer.tipo == Shape_Tipo.Poligono || selectedLayer.tipo == Shape_Tipo.PoligonoZ)
                             {
-                                before = new PointF[selectedLayer.poligono.puntos.Count()];
+                                before = new PointF[(selectedLayer.poligono ?? selectedLayer.poligonoZ).puntos.Count()];
                                 int pointCount = before.Count();
-                                int partCount = selectedLayer.poligono.partes;
-                                for (int part = 0, outIdx, partEnd = pointCount, pointIdx = selectedLayer.poligono.limites[part]; part < partCount; part++)
+                                int partCount = (selectedLayer.poligono ?? selectedLayer.poligonoZ).partes;
+                                for (int part = 0, outIdx, partEnd = pointCount, pointIdx = (selectedLayer.poligono ?? selectedLayer.poligonoZ).limites[part]; part < partCount; part++)
                                 {
-                                    partEnd = part < partCount - 1 ? selectedLayer.poligono.limites[part + 1] : pointCount;
-                                    pointIdx = selectedLayer.poligono.limites[part];
+                                    partEnd = part < partCount - 1 ? (selectedLayer.poligono ?? selectedLayer.poligonoZ).limites[part + 1] : pointCount;
+                                    pointIdx = (selectedLayer.poligono ?? selectedLayer.poligonoZ).limites[part];
                                     after = new PointF[partEnd - pointIdx];
                                     for (; pointIdx < pointCount && pointIdx < partEnd; pointIdx++)
                                     {
-                                        before[pointIdx].X = (float)selectedLayer.poligono.puntos[pointIdx].X;
-                                        before[pointIdx].Y = (float)selectedLayer.poligono.puntos[pointIdx].Y;
+                                        before[pointIdx].X = (float)(selectedLayer.poligono ?? selectedLayer.poligonoZ).puntos[pointIdx].X;
+                                        before[pointIdx].Y = (float)(selectedLayer.poligono ?? selectedLayer.poligonoZ).puntos[pointIdx].Y;
                                     }
-                                    pointIdx = selectedLayer.poligono.limites[part];
+                                    pointIdx = (selectedLayer.poligono ?? selectedLayer.poligonoZ).limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(er)) + (eo / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * er) + (en / 2));
+                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
                                     }
                                     g.FillPolygon(SelectedColor, after);
                                     g.DrawPolygon(Pens.Black, after);
@@ -405,8 +402,8 @@ namespace selroria
                                     pointIdx = selectedLayer.plinea.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(er)) + (eo / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * er) + (en / 2));
+                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
                                         points[outIdx].Y = Convert.ToInt32(after[outIdx].Y);
                                     }
@@ -438,8 +435,8 @@ namespace selroria
                                     pointIdx = selectedLayer.plineaZ.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(er)) + (eo / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * er) + (en / 2));
+                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
                                         points[outIdx].Y = Convert.ToInt32(after[outIdx].Y);
                                     }
@@ -452,8 +449,8 @@ namespace selroria
                             if (selectedLayer.tipo == Shape_Tipo.Punto)
                             {
                                 PointF screenPoint = new PointF();
-                                screenPoint.X = (float)ff(selectedLayer.punto.X);
-                                screenPoint.Y = (float)fg(selectedLayer.punto.Y);
+                                screenPoint.X = (float)GetCX(selectedLayer.punto.X);
+                                screenPoint.Y = (float)GetCY(selectedLayer.punto.Y);
                                 g.FillEllipse(SelectedColor,
                                     screenPoint.X - pointSize / 2, screenPoint.Y - pointSize / 2, pointSize, pointSize);
                             }
@@ -486,43 +483,43 @@ namespace selroria
                                 {
                                     // The width of "!" is used as a small horizontal offset that
                                     // scales with the font.
-                                    loc = new PointF((float)(ff(tag.Location.X) - textWidth / 2f + g.MeasureString("!", tag.font).Width),
-                                                     (float)(fg(tag.Location.Y) + 0.2f * textHeight));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) - textWidth / 2f + g.MeasureString("!", tag.font).Width),
+                                                     (float)(GetCY(tag.Location.Y) + 0.2f * textHeight));
                                 }
                                 if (tag.Aling == TagAling.Arriba)
                                 {
-                                    loc = new PointF((float)(ff(tag.Location.X) - textWidth / 2f + g.MeasureString("!", tag.font).Width),
-                                                     (float)(fg(tag.Location.Y) - 0.8f * textHeight - mapLayer.ShapeFile.puntozise / 2f));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) - textWidth / 2f + g.MeasureString("!", tag.font).Width),
+                                                     (float)(GetCY(tag.Location.Y) - 0.8f * textHeight - mapLayer.ShapeFile.puntozise / 2f));
                                 }
                                 if (tag.Aling == TagAling.Izquierda)
                                 {
-                                    loc = new PointF((float)(ff(tag.Location.X) - textWidth - mapLayer.ShapeFile.puntozise / 2f),
-                                                     (float)(fg(tag.Location.Y) - textHeight / 2f));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) - textWidth - mapLayer.ShapeFile.puntozise / 2f),
+                                                     (float)(GetCY(tag.Location.Y) - textHeight / 2f));
                                 }
                                 if (tag.Aling == TagAling.Derecha)
                                 {
-                                    loc = new PointF((float)(ff(tag.Location.X) + g.MeasureString("!", tag.font).Width + mapLayer.ShapeFile.puntozise / 2f),
-                                                     (float)(fg(tag.Location.Y) - textHeight / 2f));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) + g.MeasureString("!", tag.font).Width + mapLayer.ShapeFile.puntozise / 2f),
+                                                     (float)(GetCY(tag.Location.Y) - textHeight / 2f));
                                 }
                                 if (tag.Aling == TagAling.Izquierda_Arriba)
                                 {
-                                    loc = new PointF((float)(ff(tag.Location.X) - textWidth - mapLayer.ShapeFile.puntozise / 2f),
-                                                     (float)(fg(tag.Location.Y) - 0.8f * textHeight - mapLayer.ShapeFile.puntozise / 2f));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) - textWidth - mapLayer.ShapeFile.puntozise / 2f),
+                                                     (float)(GetCY(tag.Location.Y) - 0.8f * textHeight - mapLayer.ShapeFile.puntozise / 2f));
                                 }
                                 if (tag.Aling == TagAling.Derecha_Arriba)
                                 {
-                                    loc = new PointF((float)(ff(tag.Location.X) + g.MeasureString("!", tag.font).Width + mapLayer.ShapeFile.puntozise / 2f),
-                                                     (float)(fg(tag.Location.Y) - 0.8f * textHeight - mapLayer.ShapeFile.puntozise / 2f));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) + g.MeasureString("!", tag.font).Width + mapLayer.ShapeFile.puntozise / 2f),
+                                                     (float)(GetCY(tag.Location.Y) - 0.8f * textHeight - mapLayer.ShapeFile.puntozise / 2f));
                                 }
                                 if (tag.Aling == TagAling.Izquierda_Abajo)
                                 {
-                                    loc = new PointF((float)(ff(tag.Location.X) - textWidth - mapLayer.ShapeFile.puntozise / 2f),
-                                                     (float)(fg(tag.Location.Y) + 0.1f * textHeight));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) - textWidth - mapLayer.ShapeFile.puntozise / 2f),
+                                                     (float)(GetCY(tag.Location.Y) + 0.1f * textHeight));
                                 }
                                 if (tag.Aling == TagAling.Derecha_Abajo)
                                 {
-                                    loc = new PointF((float)(ff(tag.Location.X) + g.MeasureString("!", tag.font).Width + mapLayer.ShapeFile.puntozise / 2f),
-                                                     (float)(fg(tag.Location.Y) + 0.1f * textHeight));
+                                    loc = new PointF((float)(GetCX(tag.Location.X) + g.MeasureString("!", tag.font).Width + mapLayer.ShapeFile.puntozise / 2f),
+                                                     (float)(GetCY(tag.Location.Y) + 0.1f * textHeight));
                                 }
                                 // A label is drawn only when its top-left corner lies strictly
                                 // inside the control. A label whose corner falls exactly on an

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using ShapeRW;
 using exartimata;
 using System.Data;
-using shrw;
 using System.Drawing.Drawing2D;
 using System.Threading;
 
@@ -18,11 +17,11 @@ namespace selroria
             // skips painting during that time.
             if (look) return; if (IsInUse) return;
             IsInUse = true; ClearMap();
-            ef = new DoubleBufferedGraphics(Width, Height); ef.Initialize(Width, Height);
-            ef.Reset();
-            g = ef.Graphics;
+            doubleBuffer = new DoubleBufferedGraphics(Width, Height); doubleBuffer.Initialize(Width, Height);
+            doubleBuffer.Reset();
+            g = doubleBuffer.Graphics;
             g.Clear(BackColor);
-            Thread thread = new Thread(t1); thread.Start();
+            Thread thread = new Thread(LoadMap); thread.Start();
             while (thread.ThreadState == ThreadState.Running) ;
             while (thread.ThreadState == ThreadState.Background) ;
         }
@@ -34,25 +33,25 @@ namespace selroria
             IsInUse = true;
             g = CreateGraphics();
             g.Clear(base.BackColor);
-            Thread thread = new Thread(t0); thread.Start();
+            Thread thread = new Thread(_Escale); thread.Start();
             while (thread.ThreadState == ThreadState.Running) ;
             while (thread.ThreadState == ThreadState.Background) ;
             IsInUse = false;
         }
         public double GetX(double a)
         {
-            // Converts a screen pixel X to a map X: offset from the control centre (eo / 2),
+            // Converts a screen pixel X to a map X: offset from the control centre (viewWidth / 2),
             // divided by the scale, plus the map centre. b / b is not 1 for NaN, for infinity and
             // for exactly zero, so all three come back as 0. The result is rounded to 4 decimals.
-            double b = ((a - eo / 2) / Math.Abs(er)) + Center.X;
+            double b = ((a - viewWidth / 2) / Math.Abs(viewScale)) + Center.X;
             if (b / b != 1) { b = 0; }
             return Math.Round(b, 4);
         }
         public double GetY(double a)
         {
-            // Uses the signed er, unlike GetX, so the sign of er decides whether screen Y and map
+            // Uses the signed viewScale, unlike GetX, so the sign of viewScale decides whether screen Y and map
             // Y run the same way or opposite ways.
-            double b = ((a - en / 2) / er) + Center.Y;
+            double b = ((a - viewHeight / 2) / viewScale) + Center.Y;
             if (b / b != 1) { b = 0; }
             return Math.Round(b, 4);
         }
@@ -60,15 +59,15 @@ namespace selroria
         {
             // Inverse of GetX: map X to screen pixel. The value passes through float before
             // rounding, so it keeps only single precision.
-            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.X) * Math.Abs(er) + (eo / 2));
+            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
             if (d / d != 1) { d = 0; }
             return Math.Round(d, 4);
         }
         private double GetCY(double a)
         {
-            // Inverse of GetY, with the same signed er, so a round trip through GetY and GetCY
+            // Inverse of GetY, with the same signed viewScale, so a round trip through GetY and GetCY
             // returns the pixel.
-            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.Y) * er + (en / 2));
+            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.Y) * viewScale + (viewHeight / 2));
             if (d / d != 1) { d = 0; }
             return Math.Round(d, 4);
         }
@@ -87,20 +86,19 @@ namespace selroria
         {
             base.OnPaint(pe);
             if (IsInUse) return;
-            // The first paint loads the map. Every later paint only redraws it.
-            if (!ej)
+            // A pending load is done by the next paint. Every other paint only redraws the map.
+            if (loadPending)
             {
                 LoadMap();
-                ej = true;
+                loadPending = false;
             }
             else Reload();
         }
         public override void Refresh()
         {
             base.Refresh();
-            // Before the first paint has loaded the map there is nothing to redraw, so only the
-            // base refresh runs.
-            if (!ej) return;
+            // While a load is pending there is nothing to redraw, so only the base refresh runs.
+            if (loadPending) return;
             if (Tab != null) Tab.Refresh();
             Reload();
         }
@@ -109,41 +107,42 @@ namespace selroria
         {
             base.OnMouseMove(e);
             Point p = new Point(e.X, e.Y);
-            if (_zoomTipo.SelectC == zoomtipo && ex == true)
+            if (_zoomTipo.SelectC == zoomtipo && isDrawing == true)
             {
                 // DrawReversibleFrame inverts pixels, so drawing the previous frame again erases
                 // it before the new frame is drawn. Without this, old frames would pile up on
                 // screen.
-                if (ez.X != -1)
+                if (dragEnd.X != -1)
                 {
-                    DibujaMarco(ey, ez);
+                    DibujaMarco(dragStart, dragEnd);
                 }
-                ez = p;
-                DibujaMarco(ey, p);
+                dragEnd = p;
+                DibujaMarco(dragStart, p);
             }
-            if (_zoomTipo.ZoomMas == zoomtipo && ex == true)
+            if (_zoomTipo.ZoomMas == zoomtipo && isDrawing == true)
             {
-                if (ez.X != -1)
+                if (dragEnd.X != -1)
                 {
-                    DibujaMarco(ey, ez);
+                    DibujaMarco(dragStart, dragEnd);
                 }
-                ez = p;
-                DibujaMarco(ey, p);
+                dragEnd = p;
+                DibujaMarco(dragStart, p);
             }
-            if (_zoomTipo.ZoomMenos == zoomtipo && ex == true)
+            if (_zoomTipo.ZoomMenos == zoomtipo && isDrawing == true)
             {
-                if (ez.X != -1)
+                if (dragEnd.X != -1)
                 {
-                    DibujaMarco(ey, ez);
+                    DibujaMarco(dragStart, dragEnd);
                 }
-                ez = p;
-                DibujaMarco(ey, p);
+                dragEnd = p;
+                DibujaMarco(dragStart, p);
             }
         }
         public void ZoomToLayer(int a)
         {
-            // The view takes the layer's bounding box and centre. ek and er are left unchanged.
-            BoudingBox = SelectedMap.Layers[a].BoudingBox;
+            // The view takes the layer's bounding box and centre. zoomFactor and viewScale are left unchanged.
+            bounding caja = SelectedMap.Layers[a].BoudingBox;
+            BoudingBox = new bounding(caja.Xmin, caja.Xmax, caja.Ymin, caja.Ymax);
             Center.X = (float)SelectedMap.Layers[a].Center.X;
             Center.Y = (float)SelectedMap.Layers[a].Center.Y;
             Reload();
@@ -154,9 +153,9 @@ namespace selroria
         {
             Center.X = (float)SelectedMap.Layers[a].ShapeFile.Layers[b].Centroide.X;
             Center.Y = (float)SelectedMap.Layers[a].ShapeFile.Layers[b].Centroide.Y;
-            // Only ek is multiplied by z here. er is left as it is, and the map is recentred on
+            // Only zoomFactor is multiplied by z here. viewScale is left as it is, and the map is recentred on
             // the part's centroid.
-            ek *= z;
+            zoomFactor *= z;
             Reload();
         }
         protected override void OnMouseClick(System.Windows.Forms.MouseEventArgs e)
@@ -165,58 +164,58 @@ namespace selroria
             {
                 base.OnMouseClick(e);
                 base.OnClick(e);
-                ev = e.X;
-                ew = e.Y;
-                if (e.Button == System.Windows.Forms.MouseButtons.Left && em == _zoomTipo.ZoomMas)
+                mouseX = e.X;
+                mouseY = e.Y;
+                if (e.Button == System.Windows.Forms.MouseButtons.Left && zoomMode == _zoomTipo.ZoomMas)
                 {
-                    // ez.X stays -1 from OnMouseDown unless the mouse moved with the button held,
+                    // dragEnd.X stays -1 from OnMouseDown unless the mouse moved with the button held,
                     // so a plain click zooms here and a drag is left to OnMouseUp as a rectangle
                     // zoom.
-                    if (ez.X == -1)
+                    if (dragEnd.X == -1)
                     {
 
                         // Recentre on the clicked point first, using the old scale, so the zoom is
-                        // centred where the user clicked. Then dividing er by the old ek and
-                        // multiplying by the new one swaps the zoom factor in place. Example: er =
-                        // 2 and ek = 1 give ek = 1.6 and er = 3.2.
-                        Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
-                        Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
-                        er = er / ek;
-                        ek = ek * (1.6);
-                        er = er * ek;
+                        // centred where the user clicked. Then dividing viewScale by the old zoomFactor and
+                        // multiplying by the new one swaps the zoom factor in place. Example: viewScale =
+                        // 2 and zoomFactor = 1 give zoomFactor = 1.6 and viewScale = 3.2.
+                        Center.X = (float)(((e.X - viewWidth / 2) / Math.Abs(viewScale)) + Center.X);
+                        Center.Y = (float)(((e.Y - viewHeight / 2) / (viewScale)) + Center.Y);
+                        viewScale = viewScale / zoomFactor;
+                        zoomFactor = zoomFactor * (1.6);
+                        viewScale = viewScale * zoomFactor;
                         Reload();
                     }
                 }
-                if (e.Button == System.Windows.Forms.MouseButtons.Left && em == _zoomTipo.ZoomMenos)
+                if (e.Button == System.Windows.Forms.MouseButtons.Left && zoomMode == _zoomTipo.ZoomMenos)
                 {
-                    if (ez.X == -1)
+                    if (dragEnd.X == -1)
                     {
-                        Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
-                        Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
-                        er = er / ek;
+                        Center.X = (float)(((e.X - viewWidth / 2) / Math.Abs(viewScale)) + Center.X);
+                        Center.Y = (float)(((e.Y - viewHeight / 2) / (viewScale)) + Center.Y);
+                        viewScale = viewScale / zoomFactor;
                         // Factor 0.8 zooms out; the right-button branches below swap 1.6 and 0.8,
                         // so the right button does the opposite of the chosen tool.
-                        ek = ek * (0.8);
-                        er = er * ek;
+                        zoomFactor = zoomFactor * (0.8);
+                        viewScale = viewScale * zoomFactor;
                         Reload();
                     }
                 }
-                if (e.Button == System.Windows.Forms.MouseButtons.Right && em == _zoomTipo.ZoomMenos)
+                if (e.Button == System.Windows.Forms.MouseButtons.Right && zoomMode == _zoomTipo.ZoomMenos)
                 {
-                    Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
-                    Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
-                    er = er / ek;
-                    ek = ek * (1.6);
-                    er = er * ek;
+                    Center.X = (float)(((e.X - viewWidth / 2) / Math.Abs(viewScale)) + Center.X);
+                    Center.Y = (float)(((e.Y - viewHeight / 2) / (viewScale)) + Center.Y);
+                    viewScale = viewScale / zoomFactor;
+                    zoomFactor = zoomFactor * (1.6);
+                    viewScale = viewScale * zoomFactor;
                     Reload();
                 }
-                if (e.Button == System.Windows.Forms.MouseButtons.Right && em == _zoomTipo.ZoomMas)
+                if (e.Button == System.Windows.Forms.MouseButtons.Right && zoomMode == _zoomTipo.ZoomMas)
                 {
-                    Center.X = (float)(((e.X - eo / 2) / Math.Abs(er)) + Center.X);
-                    Center.Y = (float)(((e.Y - en / 2) / (er)) + Center.Y);
-                    er = er / ek;
-                    ek = ek * (.8);
-                    er = er * ek;
+                    Center.X = (float)(((e.X - viewWidth / 2) / Math.Abs(viewScale)) + Center.X);
+                    Center.Y = (float)(((e.Y - viewHeight / 2) / (viewScale)) + Center.Y);
+                    viewScale = viewScale / zoomFactor;
+                    zoomFactor = zoomFactor * (.8);
+                    viewScale = viewScale * zoomFactor;
                     Reload();
                 }
                 if (e.Button == System.Windows.Forms.MouseButtons.Right && zoomtipo == _zoomTipo.None)
@@ -224,7 +223,7 @@ namespace selroria
 
                     System.Drawing.Point pr2 = PointToClient(Cursor.Position);
                 }
-                if (e.Button == System.Windows.Forms.MouseButtons.Left && em == _zoomTipo.Select)
+                if (e.Button == System.Windows.Forms.MouseButtons.Left && zoomMode == _zoomTipo.Select)
                 {
                     seleccionaecerca(e.Location);
 
@@ -234,43 +233,43 @@ namespace selroria
             {
                 // Any exception during a click, including one from zooming, is reported with this
                 // same message.
-                MessageBox.Show("error en selección");
+                MessageBox.Show("error viewHeight selección");
             }
         }
         protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            et = e.Location;
+            startPoint = e.Location;
             if (zoomtipo == _zoomTipo.SelectC)
             {
-                ex = true;
-                // The anchor sits 5 px from the press point, and ez = -1 marks that no frame has
+                isDrawing = true;
+                // The anchor sits 5 px from the press point, and dragEnd = -1 marks that no frame has
                 // been drawn yet.
-                ey.X = e.X + 5;
-                ey.Y = e.Y + 5;
-                ez.X = -1;
-                ez.Y = -1;
+                dragStart.X = e.X + 5;
+                dragStart.Y = e.Y + 5;
+                dragEnd.X = -1;
+                dragEnd.Y = -1;
             }
             if (zoomtipo == _zoomTipo.ZoomMas)
             {
-                ex = true;
-                ey.X = e.X + 5;
-                ey.Y = e.Y + 5;
-                ez.X = -1;
-                ez.Y = -1;
+                isDrawing = true;
+                dragStart.X = e.X + 5;
+                dragStart.Y = e.Y + 5;
+                dragEnd.X = -1;
+                dragEnd.Y = -1;
             }
             if (zoomtipo == _zoomTipo.ZoomMenos)
             {
-                ex = true;
-                ey.X = e.X + 5;
-                ey.Y = e.Y + 5;
-                ez.X = -1;
-                ez.Y = -1;
+                isDrawing = true;
+                dragStart.X = e.X + 5;
+                dragStart.Y = e.Y + 5;
+                dragEnd.X = -1;
+                dragEnd.Y = -1;
             }
         }
         private void DibujaMarco(Point a, Point d)
         {
-            ei = new Rectangle();
+            selectionRect = new Rectangle();
             // DrawReversibleFrame works in screen coordinates, so both corners are converted
             // first. The rectangle is normalised so its width and height are never negative,
             // whatever the drag direction.
@@ -279,25 +278,25 @@ namespace selroria
             d = this.PointToScreen(d);
             if (a.X < d.X)
             {
-                ei.X = a.X;
-                ei.Width = d.X - a.X;
+                selectionRect.X = a.X;
+                selectionRect.Width = d.X - a.X;
             }
             else
             {
-                ei.X = d.X;
-                ei.Width = a.X - d.X;
+                selectionRect.X = d.X;
+                selectionRect.Width = a.X - d.X;
             }
             if (a.Y < d.Y)
             {
-                ei.Y = a.Y;
-                ei.Height = d.Y - a.Y;
+                selectionRect.Y = a.Y;
+                selectionRect.Height = d.Y - a.Y;
             }
             else
             {
-                ei.Y = d.Y;
-                ei.Height = a.Y - d.Y;
+                selectionRect.Y = d.Y;
+                selectionRect.Height = a.Y - d.Y;
             }
-            System.Windows.Forms.ControlPaint.DrawReversibleFrame(ei, Color.Black, System.Windows.Forms.FrameStyle.Dashed);
+            System.Windows.Forms.ControlPaint.DrawReversibleFrame(selectionRect, Color.Black, System.Windows.Forms.FrameStyle.Dashed);
 
         }
 
@@ -305,12 +304,12 @@ namespace selroria
         {
 
             base.OnMouseUp(e);
-            eu = e.Location;
+            endPoint = e.Location;
             // Map distance between the press point and the release point. Adding it to the centre
             // moves the map so the grabbed point ends up under the cursor.
-            double lx = ((et.X - eo / 2) / Math.Abs(er)) + Center.X - (((eu.X - eo / 2) / Math.Abs(er)) + Center.X);
-            float ly = (float)((et.Y - en / 2) / er + Center.Y) - (float)((eu.Y - en / 2) / er + Center.Y);
-            if (em == _zoomTipo.Pan)
+            double lx = ((startPoint.X - viewWidth / 2) / Math.Abs(viewScale)) + Center.X - (((endPoint.X - viewWidth / 2) / Math.Abs(viewScale)) + Center.X);
+            float ly = (float)((startPoint.Y - viewHeight / 2) / viewScale + Center.Y) - (float)((endPoint.Y - viewHeight / 2) / viewScale + Center.Y);
+            if (zoomMode == _zoomTipo.Pan)
             {
                 Center.X = Center.X + (float)lx;
                 Center.Y = Center.Y + (float)ly;
@@ -318,18 +317,18 @@ namespace selroria
                 Reload();
 
             }
-            ex = false;
-            if (zoomtipo == _zoomTipo.SelectC && ez.X != -1)
+            isDrawing = false;
+            if (zoomtipo == _zoomTipo.SelectC && dragEnd.X != -1)
             {
                 System.Drawing.Point pp = new Point(e.X, e.Y);
                 // Drawing the last frame once more erases it before the selection runs, as long as
                 // the release point matches the last move point.
-                DibujaMarco(ey, pp);
-                SeleccionaEnRectangulo(ey, pp);
+                DibujaMarco(dragStart, pp);
+                SeleccionaEnRectangulo(dragStart, pp);
                 // Resetting the anchor and end point to -1 keeps the next click from being treated
                 // as a drag.
-                ez.X = -1; ez.Y = -1;
-                ey.X = -1; ey.Y = -1;
+                dragEnd.X = -1; dragEnd.Y = -1;
+                dragStart.X = -1; dragStart.Y = -1;
             }
             else if (zoomtipo == _zoomTipo.SelectC)
             {
@@ -339,29 +338,29 @@ namespace selroria
 
             }
 
-            if (zoomtipo == _zoomTipo.Select && ez.X != -1)
+            if (zoomtipo == _zoomTipo.Select && dragEnd.X != -1)
             {
                 Point pr = new Point(e.X, e.Y);
                 seleccionaecerca(e.Location);
-                ez.X = -1; ez.Y = -1;
-                ey.X = -1; ey.Y = -1;
+                dragEnd.X = -1; dragEnd.Y = -1;
+                dragStart.X = -1; dragStart.Y = -1;
 
             }
-            if (zoomtipo == _zoomTipo.ZoomMas && ez.X != -1)
+            if (zoomtipo == _zoomTipo.ZoomMas && dragEnd.X != -1)
             {
                 Point pr1 = new Point(e.X, e.Y);
-                ZoomInRec(ey, pr1);
-                ez.X = -1; ez.Y = -1;
-                ey.X = -1; ey.Y = -1;
+                ZoomInRec(dragStart, pr1);
+                dragEnd.X = -1; dragEnd.Y = -1;
+                dragStart.X = -1; dragStart.Y = -1;
 
             }
 
-            if (zoomtipo == _zoomTipo.ZoomMenos && ez.X != -1)
+            if (zoomtipo == _zoomTipo.ZoomMenos && dragEnd.X != -1)
             {
                 Point pr2 = new Point(e.X, e.Y);
-                ZoomOutRec(ey, pr2);
-                ez.X = -1; ez.Y = -1;
-                ey.X = -1; ey.Y = -1;
+                ZoomOutRec(dragStart, pr2);
+                dragEnd.X = -1; dragEnd.Y = -1;
+                dragStart.X = -1; dragStart.Y = -1;
 
             }
 
@@ -394,10 +393,10 @@ namespace selroria
                 t = fin.Y;
             }
             // Ratio of the current view size to the dragged rectangle size, in map units. The
-            // larger ratio is chosen and ek is divided by it, so a smaller rectangle zooms out
+            // larger ratio is chosen and zoomFactor is divided by it, so a smaller rectangle zooms out
             // further.
             double pray1 = (GetX(Width) - GetX(0)) / (y - x);
-            double pray2 = (GetX(0) - GetX(Height)) / (t - z);
+            double pray2 = (GetY(0) - GetY(Height)) / (t - z);
             double pray3 = 0;
 
             if (pray1 > pray2)
@@ -406,8 +405,8 @@ namespace selroria
                 pray3 = pray2;
 
 
-            ek /= pray3;
-            er = er * ek;
+            zoomFactor /= pray3;
+            viewScale = viewScale * zoomFactor;
             Reload();
         }
         public void ZoomInRec(System.Drawing.Point s, System.Drawing.Point d)
@@ -440,11 +439,11 @@ namespace selroria
             // Candidate scales that fit the rectangle into 90% of the view on each axis. The one
             // with the smaller magnitude is kept, so the whole rectangle stays visible on both
             // axes.
-            ep = (eo * 0.9 / (x - y) * ek * 1);
-            eq = (en * 0.9 / (z - t) * ek * 1);
-            er = 0;
-            if (Math.Abs(ep) < Math.Abs(eq)) er = ep;
-            if (Math.Abs(ep) > Math.Abs(eq)) er = eq;
+            offsetX = (viewWidth * 0.9 / (x - y) * zoomFactor * 1);
+            offsetY = (viewHeight * 0.9 / (z - t) * zoomFactor * 1);
+            viewScale = 0;
+            if (Math.Abs(offsetX) < Math.Abs(offsetY)) viewScale = offsetX;
+            if (Math.Abs(offsetX) >= Math.Abs(offsetY)) viewScale = offsetY;
             // The bounding box becomes the dragged rectangle in map units, with min and max
             // already sorted above.
             BoudingBox.Xmin = x; BoudingBox.Xmax = y;
@@ -477,9 +476,9 @@ namespace selroria
             Tuple<PointF, PointF> ppp2 = new Tuple<PointF, PointF>(p1, p2);
 
             int c = 0;
-            // When fe is false a new selection replaces the old one; when it is true the hits are
+            // When shiftPressed is false a new selection replaces the old one; when it is true the hits are
             // added to the current selection.
-            if (fe == false)
+            if (shiftPressed == false)
             {
                 SelectedMap.SelectedLayer.ShapeFile.selecclayer.Clear();
                 SelectedMap.SelectedLayer.SelectedParts.Clear();
@@ -490,7 +489,7 @@ namespace selroria
             Layer[] l = SelectedMap.SelectedLayer.ShapeFile.Layers;
             for (int i = 0; i < l.Length; i++)
             {
-                if (largotiempo(ppp2, l[i]))
+                if (EstaEnRectangulo(ppp2, l[i]))
                     if (l[i].punto.DistanciaA((double)(a.X), (double)(a.Y)) <= radio)
                     {
                         SelectedMap.SelectedLayer.SelectedParts.Add(c);
@@ -518,7 +517,7 @@ namespace selroria
             Tuple<PointF, PointF> ppp2 = new Tuple<PointF, PointF>(p1, p2);
 
             int c = 0;
-            if (fe == false)
+            if (shiftPressed == false)
             {
                 SelectedMap.SelectedLayer.ShapeFile.selecclayer.Clear();
                 SelectedMap.SelectedLayer.SelectedParts.Clear();
@@ -529,7 +528,7 @@ namespace selroria
             Layer[] l = SelectedMap.SelectedLayer.ShapeFile.Layers;
             for (int i = 0; i < l.Length; i++)
             {
-                if (largotiempo(ppp2, l[i]))
+                if (EstaEnRectangulo(ppp2, l[i]))
                 {
                     SelectedMap.SelectedLayer.SelectedParts.Add(c);
                     SelectedMap.SelectedLayer.ShapeFile.selecclayer.Add(c);
@@ -553,13 +552,13 @@ namespace selroria
             System.Drawing.PointF p2 = new PointF();
 
             // Both corners are converted from pixels to map units before the test, because
-            // largotiempo is given map coordinates.
+            // EstaEnRectangulo is given map coordinates.
             p1 = new System.Drawing.PointF((float)GetX(a.X), (float)GetY(a.Y)); p2 = new System.Drawing.PointF((float)(GetX(bb.X)), (float)GetY(bb.Y));
 
             Tuple<PointF, PointF> ppp2 = new Tuple<PointF, PointF>(p1, p2);
 
             int c = 0;
-            if (fe == false)
+            if (shiftPressed == false)
             {
                 SelectedMap.SelectedLayer.ShapeFile.selecclayer.Clear();
                 SelectedMap.SelectedLayer.SelectedParts.Clear();
@@ -570,7 +569,7 @@ namespace selroria
             Layer[] l = SelectedMap.SelectedLayer.ShapeFile.Layers;
             for (int i = 0; i < l.Length; i++)
             {
-                if (largotiempo(ppp2, l[i]))
+                if (EstaEnRectangulo(ppp2, l[i]))
                 {
                     SelectedMap.SelectedLayer.SelectedParts.Add(c);
                     SelectedMap.SelectedLayer.ShapeFile.selecclayer.Add(c);

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Drawing;
 using MathLib;
 using System.Windows.Forms;
-using shrw;
 
 namespace selroria
 {
@@ -13,10 +12,10 @@ namespace selroria
         /// Item1 and Item2 are opposite corners in either order. For a point, the first X test
         /// picks which side Item2 must lie on. The Y tests then accept either vertical orientation.
         /// </summary>
-        bool EstaEnRectangulo(Tuple<PointF, PointF> en,shrw.ShapeRW.Layer Ln){
+        bool EstaEnRectangulo(Tuple<PointF, PointF> en,ShapeRW.Layer Ln){
             switch (Ln.tipo)
             {
-                case shrw.ShapeRW.Shape_Tipo.Punto:
+                case ShapeRW.Shape_Tipo.Punto:
                     if (Ln.punto.X >= en.Item1.X)
                     {
                         if (Ln.punto.Y <= en.Item1.Y)
@@ -27,11 +26,11 @@ namespace selroria
                         return Ln.punto.X >= en.Item2.X && Ln.punto.Y <= en.Item2.Y;
                     return Ln.punto.X >= en.Item2.X && Ln.punto.Y >= en.Item2.Y;
                     
-                case shrw.ShapeRW.Shape_Tipo.Poligono:
+                case ShapeRW.Shape_Tipo.Poligono:
                     // A polygon counts as inside if it contains either corner or if it partly
                     // overlaps the rectangle.
                     return Ln.poligono.IsInside(en.Item1) || Ln.poligono.IsInside(en.Item2) || Ln.poligono.IsPartialIntoRectangle(en.Item1, en.Item2);
-                case shrw.ShapeRW.Shape_Tipo.Linea:
+                case ShapeRW.Shape_Tipo.Linea:
                     return Ln.plinea.IsPartialIntoRectangle(en.Item1, en.Item2) || Ln.plinea.IsCorsing(en.Item1, en.Item2);
             }
             return false;
@@ -68,28 +67,30 @@ namespace selroria
         
         public void zoommas()
         {
-            // ek grows by 1.11 each step and er is multiplied by the new ek, so the zoom
-            // compounds. From ek = 1 and er = 2: ek = 1.11, er = 2.22. On the next step: ek =
-            // 1.2321, er = 2.735.
-            ek *= 1.11;
-            er *= ek;
+            // zoomFactor grows by 1.11 each step and viewScale is multiplied by the new zoomFactor, so the zoom
+            // compounds. From zoomFactor = 1 and viewScale = 2: zoomFactor = 1.11, viewScale = 2.22. On the next step: zoomFactor =
+            // 1.2321, viewScale = 2.735.
+            zoomFactor *= 1.11;
+            viewScale *= zoomFactor;
             Reload();
         }
        
         public void zoomenos()
         {
-            // ek shrinks by 1.11, and er is again multiplied by the resulting ek. From ek = 1, er
+            // zoomFactor shrinks by 1.11, and viewScale is again multiplied by the resulting zoomFactor. From zoomFactor = 1, viewScale
             // is scaled by 0.9009.
-            ek /= 1.11;
-            er *= ek;
+            zoomFactor /= 1.11;
+            viewScale *= zoomFactor;
             Reload();
 
         }
         public void FullScrean()
         {
-            // Resetting ek to 1 lets LoadMap recompute er from the bounding box, which shows the
-            // full extent.
-            ek = 1;
+            // The bounding box becomes the extent of every layer, centred, and resetting zoomFactor
+            // to 1 lets LoadMap recompute viewScale from it, which shows the full extent.
+            zoomFactor = 1;
+            BoudingBox = new ShapeRW.bounding(SelectedMap.Layers.Min(l => l.BoudingBox.Xmin), SelectedMap.Layers.Max(l => l.BoudingBox.Xmax), SelectedMap.Layers.Min(l => l.BoudingBox.Ymin), SelectedMap.Layers.Max(l => l.BoudingBox.Ymax));
+            Center = new PointF((float)((BoudingBox.Xmin + BoudingBox.Xmax) / 2), (float)((BoudingBox.Ymin + BoudingBox.Ymax) / 2));
             LoadMap();
 
         }
@@ -102,18 +103,16 @@ namespace selroria
         }
         public void cambiacentroide(double x, double y)
         {
-            x = GetX(x);
-            y = GetY(y);
             // The offset of the clicked screen point from the control centre is divided by the
             // scale to get a world offset, and the centre moves by that. The X/Y sign handling
             // matches the drawing formula in LoadMap.
-            Center.X = (float)(((x - (eo / 2)) / Math.Abs(er)) + Center.X);
-            Center.Y = (float)(((y - (en / 2)) / er) + Center.Y);
-            // The current zoom factor is divided out of er before the fixed factor of 7 is
-            // applied. With er = 2 and ek = 1.11, er becomes 1.8018 and then 12.61.
-            er /= ek;
-            ek = 7;
-            er *= ek;
+            Center.X = (float)(((x - (viewWidth / 2)) / Math.Abs(viewScale)) + Center.X);
+            Center.Y = (float)(((y - (viewHeight / 2)) / viewScale) + Center.Y);
+            // The current zoom factor is divided out of viewScale before the fixed factor of 7 is
+            // applied. With viewScale = 2 and zoomFactor = 1.11, viewScale becomes 1.8018 and then 12.61.
+            viewScale /= zoomFactor;
+            zoomFactor = 7;
+            viewScale *= zoomFactor;
             Reload();
         }
         
@@ -121,9 +120,9 @@ namespace selroria
         {
             // The attribute form gets a reference to this map and is shown modally, so the call
             // returns only after the form closes.
-            fd = new atribform2();
-            fd.map = this;
-            fd.ShowDialog();
+            attributeForm = new atribform2();
+            attributeForm.map = this;
+            attributeForm.ShowDialog();
         }
        
         static SolidBrush RandColorBrush()
@@ -150,23 +149,25 @@ namespace selroria
         private void LoadMap()
         {
             // The scale is 90% of the control width over the extent width, which leaves a margin.
-            // Xmin - Xmax is negative, so ep is negative: with eo = 500 and an extent of 1000
-            // units, ep = 450 / -1000 * 1 = -0.45. ek is the zoom factor and is 1 after
+            // Xmin - Xmax is negative, so offsetX is negative: with viewWidth = 500 and an extent of 1000
+            // units, offsetX = 450 / -1000 * 1 = -0.45. zoomFactor is the zoom factor and is 1 after
             // FullScrean.
-            ep = (eo * 0.9) / (BoudingBox.Xmin - BoudingBox.Xmax) * ek * 1;
-            eq = (en * 0.9) / (BoudingBox.Ymin - BoudingBox.Ymax) * ek * 1;
-            er = 0;
+            offsetX = (viewWidth * 0.9) / (BoudingBox.Xmin - BoudingBox.Xmax) * zoomFactor * 1;
+            offsetY = (viewHeight * 0.9) / (BoudingBox.Ymin - BoudingBox.Ymax) * zoomFactor * 1;
+            viewScale = 0;
 
 
-            // er takes whichever axis scale has the smaller magnitude, so the whole extent fits on
-            // both axes. If the two magnitudes are equal, neither branch runs and er stays 0.
-            if (Math.Abs(ep) < Math.Abs(eq))
-                er = (double)ep;
-            if (Math.Abs(ep) > Math.Abs(eq))
-                er = (double)eq;
+            // viewScale takes whichever axis scale has the smaller magnitude, so the whole extent fits on
+            // both axes.
+            if (Math.Abs(offsetX) < Math.Abs(offsetY))
+                viewScale = (double)offsetX;
+            if (Math.Abs(offsetX) >= Math.Abs(offsetY))
+                viewScale = (double)offsetY;
 
             ///////normal draw
-            g = ef.Graphics;
+            doubleBuffer = new DoubleBufferedGraphics(Width, Height); doubleBuffer.Initialize(Width, Height);
+            g = doubleBuffer.Graphics;
+            g.Clear(BackColor);
             int epreee = SelectedMap.Layers.Count;
             int dfe = 0;
             float puntozise = 0;
@@ -183,7 +184,7 @@ namespace selroria
                     if (SelectedMap.Layers[dfe].Type == MapLayerType.Shapefile)
                     {
                         var pmm = 0;
-                        Graphics pediu = ef.Graphics;
+                        Graphics pediu = doubleBuffer.Graphics;
                         // SourceCopy writes pixels without blending, and low interpolation with
                         // HighSpeed smoothing favours drawing speed over antialiasing.
                         pediu.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
@@ -199,7 +200,7 @@ namespace selroria
                             var py = SelectedMap.Layers[dfe].ShapeFile.Layers[pmm];
                             PointF[] ponrra = new PointF[0];
                             PointF[] ponrra2 = new PointF[0];
-                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.Poligono)
+                            if (py.tipo == ShapeRW.Shape_Tipo.Poligono)
                             {
                                 ponrra = new PointF[py.poligono.puntos.Count()];
                                 int pyry = ponrra.Count();
@@ -237,12 +238,12 @@ namespace selroria
                                     while (fff < pyry && fff < aw)
                                     {
                                         // This maps world to screen as (world - Center) * scale +
-                                        // half the control size. X uses Math.Abs(er) so it keeps
-                                        // its direction. Y uses the signed er, which is normally
+                                        // half the control size. X uses Math.Abs(viewScale) so it keeps
+                                        // its direction. Y uses the signed viewScale, which is normally
                                         // negative, so north ends up upward on screen where y
                                         // grows downward.
-                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
-                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
+                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
                                         dd++;
                                         fff++;
                                     }
@@ -261,7 +262,7 @@ namespace selroria
                                 }
                             }
                             //poligono Z
-                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.PoligonoZ)
+                            if (py.tipo == ShapeRW.Shape_Tipo.PoligonoZ)
                             {
                                 ponrra = new PointF[py.poligonoZ.puntos.Count()];
                                 int pyry = ponrra.Count();
@@ -292,8 +293,8 @@ namespace selroria
                                     dd = 0;
                                     while (fff < pyry && fff < aw)
                                     {
-                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
-                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
+                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
                                         dd++;
                                         fff++;
                                     }
@@ -312,7 +313,7 @@ namespace selroria
                                 }
                             }
                             //linea
-                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.Linea)
+                            if (py.tipo == ShapeRW.Shape_Tipo.Linea)
                             {
                                 ponrra = new PointF[py.plinea.puntos.Count()];
                                 int pyry = ponrra.Count();
@@ -344,8 +345,8 @@ namespace selroria
                                     int cf;
                                     for (cf = 0; fff < pyry && fff < aw; cf++)
                                     {
-                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
-                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
+                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
                                         // Convert.ToInt32 rounds to the nearest integer, using
                                         // banker's rounding on .5, because DrawLines is given
                                         // integer points here.
@@ -363,7 +364,7 @@ namespace selroria
                                 }
                             }
                             //linea Z
-                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.LineaZ)
+                            if (py.tipo == ShapeRW.Shape_Tipo.LineaZ)
                             {
                                 ponrra = new PointF[py.plineaZ.puntos.Count()];
                                 int pyry = ponrra.Count();
@@ -395,8 +396,8 @@ namespace selroria
                                     int cf;
                                     for (cf = 0; fff < pyry && fff < aw; cf++)
                                     {
-                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(er) + (eo / 2)));
-                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * er + (en / 2)));
+                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
+                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
                                         df[cf].X = Convert.ToInt32(ponrra2[cf].X);
                                         df[cf].Y = Convert.ToInt32(ponrra2[cf].Y);
                                         fff++;
@@ -408,13 +409,13 @@ namespace selroria
                                     ppp++;
                                 }
                             }
-                            if (py.tipo == shrw.ShapeRW.Shape_Tipo.Punto)
+                            if (py.tipo == ShapeRW.Shape_Tipo.Punto)
                             {
                                 PointF ponpunto = new PointF();
-                                // Points go through GetX/GetY and are drawn as a circle of
+                                // Points go through GetCX/GetCY and are drawn as a circle of
                                 // diameter puntozise, centred on the point.
-                                ponpunto.X = (float)GetX(py.punto.X);
-                                ponpunto.Y = (float)GetY(py.punto.Y);
+                                ponpunto.X = (float)GetCX(py.punto.X);
+                                ponpunto.Y = (float)GetCY(py.punto.Y);
                                 if (muestrepola == true)
                                 {
                                     g.FillEllipse(SelectedColor, ponpunto.X - puntozise / 2, ponpunto.Y - puntozise / 2, puntozise, puntozise);
@@ -427,7 +428,7 @@ namespace selroria
                         }
                         // The buffered map is copied to the screen before any labels, so labels
                         // are drawn directly over it on a separate Graphics.
-                        ef.Render(CreateGraphics());
+                        doubleBuffer.Render(CreateGraphics());
 
                         if (Ln.tags.Count > 0)
                         {
@@ -455,46 +456,46 @@ namespace selroria
 
                                     // The width of "!" is used as a small font-relative padding.
                                     // The label sits 0.2 of its height below the point.
-                                    ptt = new PointF((float)(GetX(t.Location.X) - (SzStrw / 2f) + g.MeasureString("!", t.font).Width), (float)(GetY(t.Location.Y) + (0.2f * SzStrH)));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) - (SzStrw / 2f) + g.MeasureString("!", t.font).Width), (float)(GetCY(t.Location.Y) + (0.2f * SzStrH)));
                                 }
                                 if (t.Aling == TagAling.Arriba)
                                 {
 
                                     // Raising the label by 0.8 of its height plus half the point
                                     // size keeps the text clear of the point symbol.
-                                    ptt = new PointF((float)(GetX(t.Location.X) - (SzStrw / 2f) + g.MeasureString("!", t.font).Width), (float)(GetY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) - (SzStrw / 2f) + g.MeasureString("!", t.font).Width), (float)(GetCY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
                                 }
                                 if (t.Aling == TagAling.Izquierda)
                                 {
 
                                     // The label's right edge is placed half a point size left of
                                     // the point, and the text is centred vertically.
-                                    ptt = new PointF((float)(GetX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetY(t.Location.Y) - (SzStrH / 2f)));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetCY(t.Location.Y) - (SzStrH / 2f)));
                                 }
                                 if (t.Aling == TagAling.Derecha)
                                 {
 
-                                    ptt = new PointF((float)(GetX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetY(t.Location.Y) - (SzStrH / 2f)));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetCY(t.Location.Y) - (SzStrH / 2f)));
                                 }
                                 if (t.Aling == TagAling.Izquierda_Arriba)
                                 {
 
-                                    ptt = new PointF((float)(GetX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetCY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
                                 }
                                 if (t.Aling == TagAling.Derecha_Arriba)
                                 {
 
-                                    ptt = new PointF((float)(GetX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetCY(t.Location.Y) - ((0.8f) * SzStrH) - puntozise / 2f));
                                 }
                                 if (t.Aling == TagAling.Izquierda_Abajo)
                                 {
 
-                                    ptt = new PointF((float)(GetX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetY(t.Location.Y) + (0.1f * SzStrH)));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) - SzStrw - puntozise / 2f), (float)(GetCY(t.Location.Y) + (0.1f * SzStrH)));
                                 }
                                 if (t.Aling == TagAling.Derecha_Abajo)
                                 {
 
-                                    ptt = new PointF((float)(GetX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetY(t.Location.Y) + (0.1f * SzStrH)));
+                                    ptt = new PointF((float)(GetCX(t.Location.X) + g.MeasureString("!", t.font).Width + puntozise / 2f), (float)(GetCY(t.Location.Y) + (0.1f * SzStrH)));
                                 }
                                 // A label is drawn only when its top-left corner lies strictly
                                 // inside the control, so a label left at (0,0) is never drawn.

@@ -44,16 +44,16 @@ namespace selroria
 	    // el valor de "escala" del mapa, como no hay escala nominal calculo la escala con la mayor diferencia entre lo anchos o los largos del mapa con respecto del espesi del control en pixeles
 	    void _Escale()
 	    {
-	        ep = ((eo * .9) / (BoudingBox.Xmin - BoudingBox.Xmax)) * ek *1;
-	        eq = en * .9 / (BoudingBox.Ymin - BoudingBox.Ymax) * ek * 1;
-	        er = 0;
-	        if (Math.Abs(ep) < Math.Abs(eq))
+	        offsetX = ((viewWidth * .9) / (BoudingBox.Xmin - BoudingBox.Xmax)) * zoomFactor *1;
+	        offsetY = viewHeight * .9 / (BoudingBox.Ymin - BoudingBox.Ymax) * zoomFactor * 1;
+	        viewScale = 0;
+	        if (Math.Abs(offsetX) < Math.Abs(offsetY))
 	        {
-	            er = ep;
+	            viewScale = offsetX;
 	        }
-	        if (Math.Abs(ep) > Math.Abs(eq))
+	        if (Math.Abs(offsetX) >= Math.Abs(offsetY))
 	        {
-	            er = eq;
+	            viewScale = offsetY;
 	        }
 	
 	        g = this.CreateGraphics();
@@ -118,8 +118,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.er) + (this.eo / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.er + (this.en / 2));
+	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    valorfin++;
 	                                    fin++;
 	                                }
@@ -170,8 +170,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.er) + (this.eo / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.er + (this.en / 2));
+	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    valorfin++;
 	                                    fin++;
 	                                }
@@ -225,8 +225,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.er) + (this.eo / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.er + (this.en / 2));
+	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    pt[valorfin].X = Convert.ToInt32(p1[valorfin].X);
 	                                    pt[valorfin].Y = Convert.ToInt32(p1[valorfin].Y);
 	                                    valorfin++;
@@ -278,8 +278,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.er) + (this.eo / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.er + (this.en / 2));
+	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    pt[valorfin].X = Convert.ToInt32(p1[valorfin].X);
 	                                    pt[valorfin].Y = Convert.ToInt32(p1[valorfin].Y);
 	                                    valorfin++;
@@ -300,8 +300,8 @@ namespace selroria
 	                        if (l0.tipo == Shape_Tipo.Point)
 	                        {
 	                            PointF p0_t = new PointF();
-	                            p0_t.X = (float)fx(l0.punto.X);
-	                            p0_t.Y = (float)fy(l0.punto.Y);
+	                            p0_t.X = (float)GetCX(l0.punto.X);
+	                            p0_t.Y = (float)GetCY(l0.punto.Y);
 	                            if (Selected==true)
 	                            {
 	                                g.FillEllipse(this.SelectedColor,p0_t.X - tamñovert/2, p0_t.Y - tamñovert / 2,tamñovert, tamñovert);
@@ -332,39 +332,39 @@ namespace selroria
 	                            PointF p0_t = new PointF();
 	                            if (a0.Aling == TagAling.Abajo)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) - (tamñohorizon / 2) + g.MeasureString("!", a0.font).Width, (float)fy(a0.Location.Y) + ((float)0.1 * tamñovert1));
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) - (tamñohorizon / 2) + g.MeasureString("!", a0.font).Width, (float)GetCY(a0.Location.Y) + ((float)0.1 * tamñovert1));
 	                            }
 	                            if (a0.Aling == TagAling.Arriba)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) - (tamñohorizon / 2) + g.MeasureString("!", a0.font).Width, (float)fy(a0.Location.Y) - ((float)0.8 * tamñovert1) - Layer.ShapeFile.puntozise/2);
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) - (tamñohorizon / 2) + g.MeasureString("!", a0.font).Width, (float)GetCY(a0.Location.Y) - ((float)0.8 * tamñovert1) - Layer.ShapeFile.puntozise/2);
 	                            }
 	                            if (a0.Aling == TagAling.Izquierda)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) - tamñohorizon - Layer.ShapeFile.puntozise/2, (float)fy(a0.Location.Y) - (tamñovert1 / 2));
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) - tamñohorizon - Layer.ShapeFile.puntozise/2, (float)GetCY(a0.Location.Y) - (tamñovert1 / 2));
 	                            }
 	                            if (a0.Aling == TagAling.Derecha)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) + g.MeasureString("!", a0.font).Width + Layer.ShapeFile.puntozise/2, (float)fy(a0.Location.Y) - (tamñovert1 / 2));
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) + g.MeasureString("!", a0.font).Width + Layer.ShapeFile.puntozise/2, (float)GetCY(a0.Location.Y) - (tamñovert1 / 2));
 	                            }
 	
 	                            if (a0.Aling == TagAling.Izquierda_Arriba)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) - tamñohorizon - Layer.ShapeFile.puntozise/2, (float)fy(a0.Location.Y) - ((float)0.8 * tamñovert1) - Layer.ShapeFile.puntozise/ 2);
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) - tamñohorizon - Layer.ShapeFile.puntozise/2, (float)GetCY(a0.Location.Y) - ((float)0.8 * tamñovert1) - Layer.ShapeFile.puntozise/ 2);
 	                            }
 	
 	                            if (a0.Aling == TagAling.Derecha_Arriba)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) + g.MeasureString("!", a0.font).Width + Layer.ShapeFile.puntozise/2, (float)fy(a0.Location.Y) - ((float)0.8 * tamñovert1) - Layer.ShapeFile.puntozise / 2);
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) + g.MeasureString("!", a0.font).Width + Layer.ShapeFile.puntozise/2, (float)GetCY(a0.Location.Y) - ((float)0.8 * tamñovert1) - Layer.ShapeFile.puntozise / 2);
 	                            }
 	
 	                            if (a0.Aling == TagAling.Izquierda_Abajo)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) - tamñohorizon - Layer.ShapeFile.puntozise/2, (float)fy(a0.Location.Y) + ((float)0.1*tamñovert1));
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) - tamñohorizon - Layer.ShapeFile.puntozise/2, (float)GetCY(a0.Location.Y) + ((float)0.1*tamñovert1));
 	                            }
 	
 	                            if (a0.Aling == TagAling.Derecha_Abajo)
 	                            {
-	                                p0_t = new PointF((float)fx(a0.Location.X) + g.MeasureString("!", a0.font).Width + Layer.ShapeFile.puntozise/2, (float)fy(a0.Location.Y) + ((float)0.1 * tamñovert1));
+	                                p0_t = new PointF((float)GetCX(a0.Location.X) + g.MeasureString("!", a0.font).Width + Layer.ShapeFile.puntozise/2, (float)GetCY(a0.Location.Y) + ((float)0.1 * tamñovert1));
 	                            }
 	
 	                            g.DrawString(a0.Text, a0.font, a0.brush, p0_t.X, p0_t.Y, StringFormat.GenericDefault);
@@ -457,7 +457,7 @@ namespace selroria
                 {
                     try
                     {
-                        this.Layers.Insert(0, new MapLayer(a, MapLayerType.Shapefile));
+                        this.Layers.Insert(0, new MapLayer(a, MapLayerType.Shapefile, b));
                         List<int> o = new List<int>();
                         o.Add(0);
                         foreach (int or in this.OrderLayers)
@@ -496,10 +496,10 @@ namespace selroria
 	            for (; i < c; i++)
 	            {
 	                int t = o[i];
-	                if (t != or)
+	                if (t != a)
 	                {
 	                    int p = t;
-	                    if (p > or)
+	                    if (p > a)
 	                    {
 	                        this.OrderLayers.Add(t - 1);
 	                    }
@@ -525,12 +525,12 @@ namespace selroria
 	            this.OrderLayers = new List<int>();
 	            while (i < o)
 	            {
-	                this.OrderLayers.Add(en[i]);
+	                this.OrderLayers.Add(en[i] > h ? en[i] - 1 : en[i]);
 	                i++;
 	            }
-	            while (i + 1 < c)
+	            while (i < c)
 	            {
-	                this.OrderLayers.Add(en[i + 1]);
+	                this.OrderLayers.Add(en[i + 1] > h ? en[i + 1] - 1 : en[i + 1]);
 	                i++;
 	            }
 	        }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-using Tools;
 using System.Drawing;
 using System.Linq;
 
@@ -13,7 +12,6 @@ using MathLib;
 using Datos;
 using Surface;
 using ShapeRW;
-using ACCflex;
 
 namespace selroria
 {
@@ -212,12 +210,20 @@ namespace selroria
 			zoomMode = _zoomTipo.None;
 			Dock = DockStyle.Fill;
 			this.estacionselect = new System.Collections.Generic.List<string>();
-			highlightBrush = new System.Drawing.SolidBrush(fn());
+			highlightBrush = new System.Drawing.SolidBrush(RandColor());
 			this.eselectst = new System.Collections.Generic.List<string>();
 			this.esectint = new System.Collections.Generic.List<int>();
 			g = this.CreateGraphics();
 			changeselect = false;
 			SelectedColor = new SolidBrush(Color.Yellow);
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			viewHeight = this.Size.Height;
+			viewWidth = this.Size.Width;
+			Invalidate();
 		}
 
 		protected override void OnKeyDown(KeyEventArgs e)

@@ -168,7 +168,7 @@ namespace selroria
             //para que se seleccione el nodo de este nuevo mapa debe contabilizarse y aun no esta cargado
             if (mapa.SelectedMap.Layers.Count > 0)
             {
-                SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[mapa.SelectedMap.SelectedLayerIndex];
+                SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[mapa.GetOrderLayer(mapa.SelectedMap.SelectedLayerIndex)];
             }
             else
             {
@@ -214,7 +214,7 @@ namespace selroria
 
                 if (mapa.SelectedMap.Layers.Count > 0)
                 {
-                    SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[mapa.SelectedMap.SelectedLayerIndex];
+                    SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[mapa.GetOrderLayer(mapa.SelectedMap.SelectedLayerIndex)];
                 }
                 else
                 {
@@ -329,7 +329,7 @@ namespace selroria
                 //para que se seleccione el nodo de este nuevo mapa debe contabilizarse y aun no esta cargado
                 if (mapa.SelectedMap.Layers.Count > 0)
                 {
-                    SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[mapa.SelectedMap.SelectedLayerIndex];
+                    SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[mapa.GetOrderLayer(mapa.SelectedMap.SelectedLayerIndex)];
                 }
                 else
                 {

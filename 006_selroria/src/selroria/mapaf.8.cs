@@ -62,9 +62,21 @@ namespace selroria
                 }
             }
 
-
-
-
+            /// <summary>
+            /// Partes de la capa a que selecciona la parte k de la capa de: las que tocan su rectángulo envolvente
+            /// </summary>
+            public List<int> SelTemToTem(MapLayer de, MapLayer a, int k)
+            {
+                bounding caja = de.ShapeFile.Layers[k].BoudingBox;
+                List<int> partes = new List<int>();
+                for (int j = 0; j < a.ShapeFile.Layers.Length; j++)
+                {
+                    bounding b = a.ShapeFile.Layers[j].BoudingBox;
+                    if (b.Xmin <= caja.Xmax && b.Xmax >= caja.Xmin && b.Ymin <= caja.Ymax && b.Ymax >= caja.Ymin)
+                        partes.Add(j);
+                }
+                return partes;
+            }
         }
         public class MapLayer
         {
@@ -87,7 +99,7 @@ namespace selroria
 
             public int LayerCount;
 
-            public MapLayerType Type;
+            public MapLayerType Type { get { return LayType; } set { LayType = value; } }
 
             public Shape_Tipo SubType;
 
@@ -113,9 +125,9 @@ namespace selroria
                 if (LayType == MapLayerType.Shapefile)
                 {
                     ShapeFile = new Shapefile(path);
-                    AtribTable = ShapeFile.dbf.BData;
+                    AtribTable = ShapeFile.Table;
                     BoudingBox = ShapeFile.Box;
-                    ColorLayer = new_();
+                    ColorLayer = RandColorBrush();
                     LayerCount = ShapeFile.layerscount;
                     Center = ShapeFile.centroide;
                     Name = ShapeFile.name;
@@ -149,7 +161,7 @@ namespace selroria
                 if (LayType == MapLayerType.Shapefile)
                 {
                     ShapeFile = new Shapefile(path);
-                    AtribTable = ShapeFile.dbf.BData;
+                    AtribTable = ShapeFile.Table;
                     BoudingBox = ShapeFile.Box;
                     ColorLayer = new SolidBrush(color);
                     LayerCount = ShapeFile.layerscount;

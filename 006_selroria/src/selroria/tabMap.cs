@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
-using twg2.utils;
 namespace selroria
 {
     [ToolboxBitmap(typeof(TabControl))]

@@ -1,0 +1,324 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Climatologia;
+using selroria;
+using ShapeRW;
+using Xunit;
+
+namespace Climatologia.Tests
+{
+    /// <summary>
+    /// El mapa de la ventana principal sobre shapefiles escritos por la prueba. Todas las capas caben en
+    /// el cuadro (0,0)-(100,100): dos cuadrados "zonas" (0..50 y 50..100 en X, 0..50 en Y), una línea
+    /// "rios" en Y = 75 y tres "estaciones" en (25,25), (75,25) y (25,100).
+    /// </summary>
+    public class MapaTests : IDisposable
+    {
+        void Cerca(double esperado, double real, double tolerancia = 0.5) { Assert.InRange(real, esperado - tolerancia, esperado + tolerancia); }
+
+        readonly string dir = Path.Combine(Path.GetTempPath(), "mapa" + Guid.NewGuid().ToString("N"));
+        readonly VentanaPrincipal v;
+        readonly MapaF m;
+
+        public MapaTests()
+        {
+            Directory.CreateDirectory(dir);
+            v = new VentanaPrincipal();
+            v.Show();
+            v.pestañas.SelectedTab = v.pestañas.TabPages.Cast<TabPage>().First(t => t.Text == "Mapa");
+            m = v.mapa;
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            v.Close();
+            v.Dispose();
+            try { Directory.Delete(dir, true); } catch { }
+        }
+
+        static DataTable Tabla(params object[] ids)
+        {
+            DataTable t = new DataTable();
+            t.Columns.Add("ID", typeof(int));
+            t.Columns.Add("NOMBRE", typeof(string));
+            foreach (int i in ids) t.Rows.Add(i, "n" + i);
+            return t;
+        }
+
+        static Layer Cuadro(float x0, float x1, float y0, float y1, Shape_Tipo tipo)
+        {
+            PointF[] p = { new PointF(x0, y0), new PointF(x0, y1), new PointF(x1, y1), new PointF(x1, y0), new PointF(x0, y0) };
+            return new Layer(tipo, p, new bounding(x0, x1, y0, y1), new[] { 0 });
+        }
+
+        string Zonas()
+        {
+            string r = Path.Combine(dir, "zonas.shp");
+            crear.shapefile(r, Tabla(1, 2), Shape_Tipo.Polygon, new bounding(0, 100, 0, 50),
+                new[] { Cuadro(0, 50, 0, 50, Shape_Tipo.Polygon), Cuadro(50, 100, 0, 50, Shape_Tipo.Polygon) });
+            return r;
+        }
+
+        string Rios()
+        {
+            string r = Path.Combine(dir, "rios.shp");
+            crear.shapefile(r, Tabla(1), Shape_Tipo.PolyLine, new bounding(0, 100, 75, 75),
+                new[] { new Layer(Shape_Tipo.PolyLine, new[] { new PointF(0, 75), new PointF(100, 75) }, new bounding(0, 100, 75, 75), new[] { 0 }) });
+            return r;
+        }
+
+        string Estaciones()
+        {
+            string r = Path.Combine(dir, "estaciones.shp");
+            crear.shapefile(r, Tabla(1, 2, 3), Shape_Tipo.Point, new bounding(25, 75, 25, 100),
+                new[] { new Layer(Shape_Tipo.Point, new PointF(25, 25)), new Layer(Shape_Tipo.Point, new PointF(75, 25)), new Layer(Shape_Tipo.Point, new PointF(25, 100)) });
+            return r;
+        }
+
+        /// <summary>
+        /// Shapefile Z (13 PolyLineZ, 15 PolygonZ) de una sola forma con Z = 7 y M = 0, escrito byte a byte.
+        /// </summary>
+        string FormaZ(string nombre, int tipo, PointF[] p)
+        {
+            string r = Path.Combine(dir, nombre + ".shp");
+            int n = p.Length, palabras = (44 + 4 + n * 16 + 16 + n * 8 + 16 + n * 8) / 2;
+            double x0 = p.Min(q => q.X), x1 = p.Max(q => q.X), y0 = p.Min(q => q.Y), y1 = p.Max(q => q.Y);
+            Action<BinaryWriter, int> big = (w, i) => w.Write(Enumerable.Reverse(BitConverter.GetBytes(i)).ToArray());
+            Action<BinaryWriter, int> cabeza = (w, largo) =>
+            {
+                big(w, 9994); for (int i = 0; i < 5; i++) w.Write(0); big(w, largo); w.Write(1000); w.Write(tipo);
+                foreach (double d in new[] { x0, y0, x1, y1, 7, 7, 0, 0 }) w.Write(d);
+            };
+            using (BinaryWriter w = new BinaryWriter(File.Create(r)))
+            {
+                cabeza(w, 50 + 4 + palabras); big(w, 1); big(w, palabras); w.Write(tipo);
+                foreach (double d in new[] { x0, y0, x1, y1 }) w.Write(d);
+                w.Write(1); w.Write(n); w.Write(0);
+                foreach (PointF q in p) { w.Write((double)q.X); w.Write((double)q.Y); }
+                foreach (double d in new double[] { 7, 7 }.Concat(Enumerable.Repeat(7.0, n)).Concat(new double[n + 2])) w.Write(d);
+            }
+            using (BinaryWriter w = new BinaryWriter(File.Create(Path.ChangeExtension(r, ".shx"))))
+            { cabeza(w, 54); big(w, 50); big(w, palabras); }
+            DBF.WriteDBF(Path.ChangeExtension(r, ".dbf"), Tabla(1), System.Text.Encoding.Default);
+            return r;
+        }
+
+        /// <summary>Píxel de pantalla del punto (x, y) del mapa cuando se ve el cuadro (x0..x1, y0..y1) completo:
+        /// escala = 0.9 * min(ancho / dx, alto / dy), centrado, con Y hacia arriba.</summary>
+        Point Pixel(double x, double y, double x0 = 0, double x1 = 100, double y0 = 0, double y1 = 100)
+        {
+            double e = 0.9 * Math.Min(m.Width / (x1 - x0), m.Height / (y1 - y0));
+            return new Point((int)Math.Round((x - (x0 + x1) / 2) * e + m.Width / 2.0), (int)Math.Round(m.Height / 2.0 - (y - (y0 + y1) / 2) * e));
+        }
+
+        Color En(Point p) { using (Bitmap b = m.DrawImg()) return b.GetPixel(p.X, p.Y); }
+
+        void Ve(Color c, Point p) { Color h = En(p); Assert.True(Igual(c, h), c + " en " + p + ": " + h); }
+
+        static bool Igual(Color a, Color b) { return a.R == b.R && a.G == b.G && a.B == b.B; }
+
+        Color ColorDe(string nombre) { return m.SelectedMap.Layers.First(l => l.Name == nombre).ColorLayer.Color; }
+
+        void Raton(string metodo, MouseButtons b, int x, int y, int delta = 0)
+        {
+            typeof(MapaF).GetMethod(metodo, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m, new object[] { new MouseEventArgs(b, 1, x, y, delta) });
+        }
+
+        void Arrastra(Point a, Point b)
+        {
+            Raton("OnMouseDown", MouseButtons.Left, a.X - 5, a.Y - 5);
+            Raton("OnMouseMove", MouseButtons.Left, b.X, b.Y);
+            Raton("OnMouseUp", MouseButtons.Left, b.X, b.Y);
+        }
+
+        void Clic(Point a, MouseButtons b = MouseButtons.Left)
+        {
+            Raton("OnMouseDown", b, a.X, a.Y);
+            Raton("OnMouseClick", b, a.X, a.Y);
+            Raton("OnMouseUp", b, a.X, a.Y);
+        }
+
+        void Menu(string texto) { v.menuMapa.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == texto).PerformClick(); Application.DoEvents(); }
+
+        void AbreTodas()
+        {
+            v.AbreCapaMapa(Zonas());
+            v.AbreCapaMapa(Rios());
+            v.AbreCapaMapa(Estaciones());
+            Menu("Extensión total");
+        }
+
+        TreeNodeCollection Capas { get { return v.leyenda.TreeLayers.Nodes[0].Nodes; } }
+
+        [Fact]
+        public void AbreCapasLasDibujaYLasListaEnLaLeyenda()
+        {
+            AbreTodas();
+            v.AbreCapaMapa(FormaZ("lineaz", 13, new[] { new PointF(0, 60), new PointF(100, 60) }));
+            v.AbreCapaMapa(FormaZ("poligonoz", 15, new[] { new PointF(60, 80), new PointF(60, 100), new PointF(80, 100), new PointF(80, 80), new PointF(60, 80) }));
+            // La última abierta queda arriba en la leyenda y se pinta encima.
+            Assert.Equal(new[] { "poligonoz", "lineaz", "estaciones", "rios", "zonas" }, Capas.Cast<TreeNode>().Select(n => n.Text));
+            Ve(ColorDe("zonas"), Pixel(10, 10));
+            Ve(ColorDe("zonas"), Pixel(90, 40));
+            Ve(ColorDe("estaciones"), Pixel(25, 25));
+            Ve(ColorDe("rios"), Pixel(40, 75));
+            Ve(ColorDe("lineaz"), Pixel(40, 60));
+            Ve(ColorDe("poligonoz"), Pixel(70, 90));
+            Ve(m.BackColor, Pixel(40, 90));
+            // Lo que se dibuja en la pantalla es lo mismo.
+            Point p = m.PointToScreen(Pixel(70, 90));
+            using (Bitmap b = new Bitmap(1, 1))
+            {
+                using (Graphics g = Graphics.FromImage(b)) g.CopyFromScreen(p, Point.Empty, new Size(1, 1));
+                Assert.True(Igual(ColorDe("poligonoz"), b.GetPixel(0, 0)));
+            }
+        }
+
+        [Fact]
+        public void LaLeyendaOcultaReordenaYQuitaCapas()
+        {
+            AbreTodas();
+            // Oculta las zonas: en (10,10) queda el fondo.
+            Capas[2].Checked = false;
+            Application.DoEvents();
+            Ve(m.BackColor, Pixel(10, 10));
+            Capas[2].Checked = true;
+            Application.DoEvents();
+            // Arrastra las zonas (abajo) sobre las estaciones (arriba): las zonas tapan los puntos.
+            TreeView t = v.leyenda.TreeLayers;
+            Point destino = t.PointToScreen(new Point(Capas[0].Bounds.X + 5, Capas[0].Bounds.Y + 3));
+            DataObject datos = new DataObject("System.Windows.Forms.TreeNode", Capas[2]);
+            typeof(TreeView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(t, new object[] { new DragEventArgs(datos, 0, destino.X, destino.Y, DragDropEffects.Move, DragDropEffects.Move) });
+            Application.DoEvents();
+            Assert.Equal(new[] { "zonas", "estaciones", "rios" }, Capas.Cast<TreeNode>().Select(n => n.Text));
+            Ve(ColorDe("zonas"), Pixel(25, 25));
+            // Quita la capa seleccionada (las zonas, recién movidas); las otras se siguen dibujando.
+            Menu("Quitar capa");
+            Application.DoEvents();
+            Assert.Equal(new[] { "estaciones", "rios" }, Capas.Cast<TreeNode>().Select(n => n.Text));
+            Ve(ColorDe("estaciones"), Pixel(25, 25));
+            Ve(ColorDe("rios"), Pixel(40, 75));
+            Ve(m.BackColor, Pixel(10, 10));
+        }
+
+        [Fact]
+        public void AcercaAlejaDesplazaYVuelveALaExtension()
+        {
+            AbreTodas();
+            Point centro = new Point(m.Width / 2, m.Height / 2);
+            // Clic con "Acercar": el punto pulsado pasa al centro y la escala crece 1.6 veces.
+            Menu("Acercar");
+            Clic(Pixel(25, 25));
+            Cerca(25, m.GetX(centro.X));
+            Cerca(25, m.GetY(centro.Y));
+            double e = 0.9 * Math.Min(m.Width, m.Height) / 100 * 1.6;
+            Cerca(25 + 100 / e, m.GetX(centro.X + 100));
+            // Extensión total.
+            Menu("Extensión total");
+            Cerca(50, m.GetX(centro.X));
+            Cerca(50, m.GetY(centro.Y));
+            // Rectángulo con "Acercar" sobre el cuadro (0,0)-(50,50): queda ajustado a la vista.
+            Arrastra(Pixel(0, 50), Pixel(50, 0));
+            Ve(ColorDe("estaciones"), Pixel(25, 25, 0, 50, 0, 50));
+            Cerca(25, m.GetX(centro.X));
+            // "Zoom a la capa" sobre las estaciones: su caja (25..75, 25..100) centrada en el promedio de sus
+            // puntos (125/3, 50). Un rectángulo después no cambia la caja de la capa: la segunda vez es igual.
+            v.leyenda.TreeLayers.SelectedNode = Capas[0];
+            for (int vez = 0; vez < 2; vez++)
+            {
+                Menu("Zoom a la capa");
+                Cerca(125 / 3.0, m.GetX(centro.X));
+                Cerca(50, m.GetY(centro.Y));
+                Cerca(100 / (0.9 * Math.Min(m.Width / 50.0, m.Height / 75.0)), m.GetX(centro.X + 100) - m.GetX(centro.X), 0.05);
+                Arrastra(centro, new Point(centro.X + 50, centro.Y + 50));
+            }
+            // Rectángulo con "Alejar", ancho y bajo (mitad del ancho, un octavo del alto): se aleja 8 veces.
+            Menu("Extensión total");
+            double antes = m.GetX(centro.X + 100) - m.GetX(centro.X);
+            Menu("Alejar");
+            Arrastra(new Point(centro.X - m.Width / 4, centro.Y - m.Height / 16), new Point(centro.X + m.Width / 4, centro.Y + m.Height / 16));
+            Cerca(8, (m.GetX(centro.X + 100) - m.GetX(centro.X)) / antes);
+            // Rueda: acerca 1.11 veces sobre el punto bajo el ratón.
+            Menu("Extensión total");
+            Raton("OnMouseWheel", MouseButtons.None, Pixel(75, 25).X, Pixel(75, 25).Y, 120);
+            Cerca(75, m.GetX(centro.X));
+            Assert.Equal(1 / 1.11, (m.GetX(centro.X + 100) - m.GetX(centro.X)) / antes, 2);
+            // Desplazar: arrastrar de (75,25) a (25,25) mueve el mapa 50 unidades.
+            Menu("Extensión total");
+            Menu("Desplazar");
+            Raton("OnMouseDown", MouseButtons.Left, Pixel(75, 25).X, Pixel(75, 25).Y);
+            Raton("OnMouseUp", MouseButtons.Left, Pixel(25, 25).X, Pixel(25, 25).Y);
+            Cerca(100, m.GetX(centro.X));
+            Ve(ColorDe("estaciones"), Pixel(25, 25, 50, 150, 0, 100));
+        }
+
+        [Fact]
+        public void SeleccionaPorClicYRectanguloYMuestraLasTablas()
+        {
+            AbreTodas();
+            // Capa seleccionada: las zonas. Clic en la segunda zona.
+            v.leyenda.TreeLayers.SelectedNode = Capas[2];
+            Assert.Equal(2, v.tablaAtributos.Rows.Count);
+            Menu("Seleccionar");
+            v.mapa.SelectedColor = new SolidBrush(Color.Yellow);
+            Clic(Pixel(90, 10));
+            Assert.Equal(new[] { 1 }, m.SelectedMap.SelectedLayer.SelectedParts);
+            Assert.Equal(1, v.tablaSeleccion.Rows.Count);
+            Assert.Equal(2, Convert.ToInt32(v.tablaSeleccion.Rows[0].Cells[0].Value));
+            Ve(Color.Yellow, Pixel(90, 10));
+            Ve(ColorDe("zonas"), Pixel(10, 10));
+            // Rectángulo sobre las estaciones: (20..80, 20..30) toma las dos de abajo.
+            v.leyenda.TreeLayers.SelectedNode = Capas[0];
+            Menu("Seleccionar en rectángulo");
+            Arrastra(Pixel(20, 30), Pixel(80, 20));
+            Assert.Equal(new[] { 0, 1 }, m.SelectedMap.SelectedLayer.SelectedParts);
+            Assert.Equal(new[] { 1, 2 }, v.tablaSeleccion.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToInt32(r.Cells[0].Value)));
+            Ve(Color.Yellow, Pixel(75, 25));
+            // Zoom a la selección: centro en (50,25).
+            Menu("Zoom a la selección");
+            Cerca(50, m.GetX(m.Width / 2));
+            Cerca(25, m.GetY(m.Height / 2));
+            // La tabla de atributos abre con la tabla de la capa seleccionada.
+            int filas = -1;
+            Timer reloj = new Timer { Interval = 200 };
+            reloj.Tick += (s, e) =>
+            {
+                atribform2 f = Application.OpenForms.OfType<atribform2>().FirstOrDefault();
+                if (f == null) return;
+                reloj.Stop();
+                filas = f.tabla.Rows.Count;
+                f.Close();
+            };
+            reloj.Start();
+            Menu("Tabla de atributos");
+            Assert.Equal(3, filas);
+        }
+
+        [Fact]
+        public void GuardaYCopiaLaImagenDelMapa()
+        {
+            AbreTodas();
+            string jpg = Path.Combine(dir, "mapa.jpg");
+            m.SaveImagen(jpg);
+            using (Bitmap b = new Bitmap(jpg))
+            {
+                Assert.Equal(m.Size, b.Size);
+                Color c = b.GetPixel(Pixel(10, 10).X, Pixel(10, 10).Y), z = ColorDe("zonas");
+                Assert.InRange(Math.Abs(c.R - z.R) + Math.Abs(c.G - z.G) + Math.Abs(c.B - z.B), 0, 30);
+            }
+            // Mono guarda la imagen en el portapapeles pero no la devuelve (GetImage da null): sólo se ve que la hay.
+            Clipboard.SetText("texto");
+            Assert.False(Clipboard.ContainsImage());
+            Menu("Copiar imagen");
+            Assert.True(Clipboard.ContainsImage());
+        }
+    }
+}
