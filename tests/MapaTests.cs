@@ -172,17 +172,18 @@ namespace Climatologia.Tests
             Ve(ColorDe("lineaz"), Pixel(40, 60));
             Ve(ColorDe("poligonoz"), Pixel(70, 90));
             Ve(m.BackColor, Pixel(40, 90));
-            // Lo que se dibuja en la pantalla es lo mismo.
-            Point p = m.PointToScreen(Pixel(70, 90));
-            using (Bitmap b = new Bitmap(1, 1))
-            {
-                using (Graphics g = Graphics.FromImage(b)) g.CopyFromScreen(p, Point.Empty, new Size(1, 1));
-                Assert.True(Igual(ColorDe("poligonoz"), b.GetPixel(0, 0)));
-            }
+            // Lo que "Extensión total" dibuja en la pantalla es lo mismo.
+            Menu("Extensión total");
+            foreach (var c in new[] { Tuple.Create("poligonoz", Pixel(70, 90)), Tuple.Create("estaciones", Pixel(75, 25)) })
+                using (Bitmap b = new Bitmap(1, 1))
+                {
+                    using (Graphics g = Graphics.FromImage(b)) g.CopyFromScreen(m.PointToScreen(c.Item2), Point.Empty, new Size(1, 1));
+                    Assert.True(Igual(ColorDe(c.Item1), b.GetPixel(0, 0)), c.Item1);
+                }
         }
 
         [Fact]
-        public void LaLeyendaOcultaReordenaYQuitaCapas()
+        public void LaLeyendaOcultaReordenaRenombraYQuitaCapas()
         {
             AbreTodas();
             // Oculta las zonas: en (10,10) queda el fondo.
@@ -200,6 +201,20 @@ namespace Climatologia.Tests
             Application.DoEvents();
             Assert.Equal(new[] { "zonas", "estaciones", "rios" }, Capas.Cast<TreeNode>().Select(n => n.Text));
             Ve(ColorDe("zonas"), Pixel(25, 25));
+            // Doble clic en la capa: el cuadro de personalizar le cambia el nombre.
+            Timer reloj = new Timer { Interval = 200 };
+            reloj.Tick += (s, e) =>
+            {
+                Fpersonaliza f = Application.OpenForms.OfType<Fpersonaliza>().FirstOrDefault();
+                if (f == null) return;
+                reloj.Stop();
+                f.nombre.Text = "cuencas";
+                f.aceptar.PerformClick();
+            };
+            reloj.Start();
+            typeof(TreeView).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(t, new object[] { EventArgs.Empty });
+            Assert.Equal(new[] { "cuencas", "estaciones", "rios" }, Capas.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal("cuencas", m.SelectedMap.SelectedLayer.Name);
             // Quita la capa seleccionada (las zonas, recién movidas); las otras se siguen dibujando.
             Menu("Quitar capa");
             Application.DoEvents();

@@ -485,7 +485,7 @@ namespace selroria
                         Counter++;
                     }
 
-                    Nodes[0].Nodes.Clear();
+                    Nodes[mapa.SelectedMapIndex].Nodes.Clear();
                     Counter = 0;
 
                     while (Counter < Nodos.Count)
@@ -534,12 +534,12 @@ namespace selroria
                             NodosOr.Add(Nodos[Counter]);
                         }
 
-                        Nodes[0].Nodes.Add(NodosOr[Counter]);
+                        Nodes[mapa.SelectedMapIndex].Nodes.Add(NodosOr[Counter]);
                         Counter++;
                     }
                     #endregion
 
-                    SelectedNode = Nodes[0].Nodes[llReconstructorNodo];
+                    SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[llReconstructorNodo];
 
 
                     #region reordena el nodo del mapa
@@ -612,7 +612,7 @@ namespace selroria
 
 
 
-            Nodes[0].Nodes.Clear();
+            Nodes[mapa.SelectedMapIndex].Nodes.Clear();
             Counter = 0;
             while (Counter < tla)
             {
@@ -660,13 +660,13 @@ namespace selroria
                     NodosOr.Add(Nodos[Counter]);
                 }
 
-                Nodes[0].Nodes.Add(NodosOr[Counter]);
+                Nodes[mapa.SelectedMapIndex].Nodes.Add(NodosOr[Counter]);
                 Counter++;
             }
             #endregion
 
 
-            SelectedNode = Nodes[0].Nodes[NewIndex];
+            SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[NewIndex];
 
             #endregion
 
