@@ -11,6 +11,9 @@ using selroria;
 using ShapeRW;
 using Xunit;
 
+// WinForms en Mono no admite dos hilos con ventanas a la vez: las pruebas de todas las partes corren una tras otra.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Climatologia.Tests
 {
     /// <summary>
