@@ -22,7 +22,7 @@ namespace MathLib
 			var bondad = new DataTable ();
 			bondad.Columns.Add ("h", typeof(int));
 			bondad.Columns.Add ("Wi ordenadas", typeof(double));
-			bondad.Columns.Add ("h", typeof(int));
+			bondad.Columns.Add ("", typeof(double));
 			bondad.Columns.Add ("Wden ordenadas", typeof(double));
 
 			bondad.Columns.Add ("", typeof(double));
@@ -87,7 +87,7 @@ namespace MathLib
 				for (int i = 0; i < adi.Count; i++)
 					sum += adi [i];
 				adjust = 1d / count * sum;
-				res = count - adjust;
+				res = -count - adjust;
 			} else {
 				res = 0;
 			}

@@ -61,6 +61,7 @@ namespace MathLib
                 else
                 {
                     Valores.Clear();
+                    Valores.Add(Datos[cont]);
                 }
 
                 if (Valores.Count == x)
@@ -103,6 +104,7 @@ namespace MathLib
                 else
                 {
                     Valores.Clear();
+                    Valores.Add(Datos[cont]);
                 }
 
                 if (Valores.Count == x)
@@ -149,7 +151,7 @@ namespace MathLib
                     Upper = (-1 + 1.96 * Math.Pow((double)N - k - 1, 1 / 2.0)) / (N - k);
                     Lower = (-1 - 1.96 * Math.Pow((double)N - k - 1, 1 / 2.0)) / (N - k);
 
-                    Anderson.Rows.Add(k, Math.Round(rk, 3), Math.Round(Upper, 3), Math.Round(Lower, 3));
+                    Anderson.Rows.Add(k, Math.Round(rk, 3), Math.Round(Lower, 3), Math.Round(Upper, 3));
 
                     if (rk > 0)
                     {

@@ -216,7 +216,7 @@ namespace MathLib
             double termValRaizVarianza_S = 0;
             string literal;
 
-            int secondColumn = 2;
+            int secondColumn = 3;
 
             if (tablaRangosYPares.Rows.Count > 1)
             {
@@ -248,7 +248,7 @@ namespace MathLib
                     sumaDeParesLuegoDeConsiderarSignos += parSegunSigno;
                     i++;
 
-                    secondColumn = i + 1;
+                    secondColumn = i + 2;
                 }
 
                 if (sumaDeParesLuegoDeConsiderarSignos > 0)
@@ -308,12 +308,12 @@ namespace MathLib
             resultado = RangosYParesSinEncabezado(x, y);
             resultado.Columns.Add(FORMAT.NORMALIZE("WŶɯ͠"), typeof(double));
             double varianzaDeEstadisticaDeMannKendall, U;
-            int parcialCantidadDePares = resultado.Rows.Count - 1;
+            int parcialCantidadDePares = resultado.Rows.Count;
             varianzaDeEstadisticaDeMannKendall = parcialCantidadDePares * (parcialCantidadDePares - 1d) * (2d * parcialCantidadDePares + 5d) / 18d;
 
             double xIesimaComparadaConxJ, xJ;
             int k = 0;
-            int jB = 0;
+            int jB = 1;
 
             if (resultado.Rows.Count > 1)
             {
@@ -553,8 +553,8 @@ namespace MathLib
                 qTT = (mediaSeriesCorregida - media) / desvEst;
                 q = Math.Pow(cantParejaDeSerieACorregir * (longitudDatos - 2) / ((longitudDatos - cantParejaDeSerieACorregir) * (1 + Math.Pow(qT, 2))), 0.5) * qT;
                 qh = Math.Pow(cantSerieYaCorregida * (longitudDatos - 2) / ((longitudDatos - cantSerieYaCorregida) * (1 + Math.Pow(qTT, 2))), 0.5) * qTT;
-                FC = FuncionesDeDistribucion.TStudentDobleCola(0.05, cantParejaDeSerieACorregir + cantSerieYaCorregida - 2);
-                FCUnaCola = FuncionesDeDistribucion.TStudentUnaColaDer(0.05, cantParejaDeSerieACorregir + cantSerieYaCorregida - 2);
+                FC = FuncionesDeDistribucion.TStudentCritico(0.05 / 2, cantParejaDeSerieACorregir + cantSerieYaCorregida - 2);
+                FCUnaCola = FuncionesDeDistribucion.TStudentCritico(0.05, cantParejaDeSerieACorregir + cantSerieYaCorregida - 2);
                 rTable.Columns.Add(FORMAT.NORMALIZE("wŵȰ"), typeof(double));
                 rTable.Columns.Add(FORMAT.NORMALIZE("wŵȳ"), typeof(double));
                 rTable.Rows.Add(new object[] { q, qh });
@@ -734,8 +734,8 @@ namespace MathLib
                 desviacionEstandar = Estadistica.GetDesvEst(parejaDeSerieACorregir);
                 desviacionEstandarDelaSerieCorregida = Estadistica.GetDesvEst(serieYaCorregida);
 
-                ft = FuncionesDeDistribucion.TStudentDobleCola(0.05, gl);
-                ftUnaCola = FuncionesDeDistribucion.TStudentUnaColaDer(0.05, gl);
+                ft = FuncionesDeDistribucion.TStudentCritico(0.05 / 2, gl);
+                ftUnaCola = FuncionesDeDistribucion.TStudentCritico(0.05, gl);
 
                 t = (mediaDelaSerieACorregir - mediaDelaSerieCorregida) / Math.Pow((nex * Math.Pow(desviacionEstandar, 2) + ny * Math.Pow(desviacionEstandarDelaSerieCorregida, 2)) / (nex + ny - 2d) * (1d / nex + 1d / ny), 0.5);
 

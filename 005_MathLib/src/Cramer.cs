@@ -51,8 +51,8 @@ namespace MathLib
                 tw1 = Math.Pow(n1 * (nj - 2) / ((nj - n1) * (1 + Math.Pow(twj1, 2))), 0.5) * twj1;
                 tw2 = Math.Pow(n2 * (nj - 2) / ((nj - n2) * (1 + Math.Pow(twj2, 2))), 0.5) * twj2;
 
-                LimStudentDobleCola = FuncionesDeDistribucion.TStudentDobleCola(0.05, n1 + n2 - 2);
-                LimStudentUnaCola = FuncionesDeDistribucion.TStudentUnaColaDer(0.05, n1 + n2 - 2);
+                LimStudentDobleCola = FuncionesDeDistribucion.TStudentCritico(0.05 / 2, n1 + n2 - 2);
+                LimStudentUnaCola = FuncionesDeDistribucion.TStudentCritico(0.05, n1 + n2 - 2);
                 if (tw1 < LimStudentDobleCola && tw2 < LimStudentDobleCola)
                     resultado = "Aprueba la Hipótesis (No es significativamente diferente el diseño de fabricación).";
                 else

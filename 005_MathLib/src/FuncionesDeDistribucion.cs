@@ -20,17 +20,15 @@ namespace MathLib
             if (acumulada == true)
             {
                 double n = 100000.0; //Número de segmentos
-                double x = -t;
-                // Step is 2t/n only in spirit: it is t/n, so the loop walks from -t to t in 2n
-                // steps; for t <= 0 the step is not positive and the result stays 0.
-                double long_x = t / n;
-                // The positive-step guard keeps the loop from running forever when t is zero or
-                // negative.
-                while (long_x > 0 && x <= t)
+                // Regla del punto medio de 0 a |t|; la mitad izquierda (0.5) se suma por simetría
+                double long_x = Math.Abs(t) / n;
+                double x = long_x / 2;
+                while (long_x > 0 && x < Math.Abs(t))
                 {
                     pix += DensidadTStudent(x, b) * long_x;
                     x = x + long_x;
                 }
+                pix = 0.5 + Math.Sign(t) * pix;
             }
             else
             {
@@ -44,8 +42,6 @@ namespace MathLib
         public static double TStudentUnaColaDer(double t, double b)
         {
 
-            // Right tail is the complement of the integral from -t to t, not of the full left
-            // tail, so it depends on the symmetric integration above.
             double Probtcola_der = 1 - TStudentUnaColaIzq(t, b, true);
 
             return Probtcola_der;
@@ -60,11 +56,21 @@ namespace MathLib
             return Probtdobcola;
         }
 
+        //Valor crítico: t cuya cola derecha tiene probabilidad alfa (Newton sobre la acumulada)
+        public static double TStudentCritico(double alfa, double b)
+        {
+            double t = 2, dif = TStudentUnaColaDer(t, b) - alfa;
+            for (int i = 0; i < 50 && Math.Abs(dif) > 1e-7; i++)
+            {
+                t += dif / DensidadTStudent(t, b);
+                dif = TStudentUnaColaDer(t, b) - alfa;
+            }
+            return t;
+        }
+
         //Densidad de la T de Student
         private static double DensidadTStudent(double t, double b)
         {
-            // Uses FGamma, which is exact only for whole arguments and a Stirling estimate
-            // otherwise, so odd b goes through the approximation.
             double densidad = FGamma((b + 1) / 2) / (Math.Pow(b * Math.PI, 0.5) * FGamma(b / 2)) * Math.Pow(1 + Math.Pow(t, 2) / b, -(b + 1) / 2);
             return densidad;
         }
@@ -131,12 +137,11 @@ namespace MathLib
         public static double DistNormalAcumulada(double x, double media, double desv)
         {
             double dfdnornum = 0;
-            // Step of 2x/5000 covers -x to x in 5000 steps; with x <= 0 the step is not positive
-            // and the result is 0.
-            double x1 = (2 * x / 5000);
-
-            double z = -x;
-            while (x1 > 0 && z <= x)
+            // Regla del punto medio en 5000 pasos desde media - 10 desv (la cola inferior es despreciable)
+            double z = media - 10 * desv;
+            double x1 = (x - z) / 5000;
+            z = z + x1 / 2;
+            while (x1 > 0 && z < x)
             {
                 dfdnornum = dfdnornum + DistNormal(z, media, desv) * x1;
                 z = z + x1;
@@ -488,19 +493,19 @@ namespace MathLib
         {
             double t = 0;
             double y = 0;
-            // Non-whole values use Stirling on x - 1 with a fixed correction factor of 1.00287757;
-            // whole values use the factorial loop.
+            // Non-whole values use Stirling on x - 1 with the first terms of its series,
+            // 1 + 1/(12y) + 1/(288y²); whole values use the factorial loop.
             if (Estadistica.IsDecimal(x))
             {
                 y = x - 1;
-                t = Math.Pow(2 * Math.PI * y, 0.5) * Math.Pow(y / Math.Exp(1), y) * 1.00287757;
+                t = Math.Pow(2 * Math.PI * y, 0.5) * Math.Pow(y / Math.Exp(1), y) * (1 + 1 / (12 * y) + 1 / (288 * y * y));
             }
             else
             {
 
                 // Computes (x-1)! by multiplying down from x - 1; for x = 5 this gives 4*3*2*1 =
-                // 24.
-                t = x - 1;
+                // 24; 0! = 1.
+                t = Math.Max(x - 1, 1);
                 x = x - 2;
 
                 while (x > 0)

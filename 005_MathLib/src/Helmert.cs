@@ -39,7 +39,7 @@ namespace MathLib
         public Helmert(double[] z, double[] d)
         {
             media = Estadistica.GetMedia(d);
-            mediana = Estadistica.GetMedia(d);
+            mediana = Estadistica.GetMedian(d);
             int cont = 0;
             s = 0;
             c = 0;
@@ -60,9 +60,9 @@ namespace MathLib
                 {
                     if (d[cont] - media > 0)
                     {
-                        Ld = true;
+                        flag = true;
                     }
-                    else { Ld = false; }
+                    else { flag = false; }
 
                     if (Ld == flag)
                     {

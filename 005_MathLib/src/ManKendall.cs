@@ -17,7 +17,7 @@ namespace MathLib
         {
             S = 0;
             N = d.Count();
-            VarS = N * (N - 1) * ((2 * N) + 5) / 18;
+            VarS = N * (N - 1.0) * ((2 * N) + 5) / 18;
             double valor1;
             double valor2;
             int j = 1;
@@ -32,10 +32,10 @@ namespace MathLib
                     mov_k = 0;
                     valor1 = d[j - 1];
 
-                    while (k < N)
+                    while (k <= N)
                     {
 
-                        valor2 = d[k - 2];
+                        valor2 = d[k - 1];
                         if ((valor1 - valor2) > 0)
                         {
                             mov_k = mov_k + 1;
@@ -101,11 +101,11 @@ namespace MathLib
                 {
                     if (Zs < -Zc)
                     {
-                        resultado = Validaciones.NoFail;
+                        resultado = Validaciones.Fail;
                     }
                     else
                     {
-                        resultado = Validaciones.Fail;
+                        resultado = Validaciones.NoFail;
                     }
                 }
 

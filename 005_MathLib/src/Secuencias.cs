@@ -72,11 +72,11 @@ namespace MathLib
                 {
                     if (d[cont] - mediana > 0)
                     {
-                        flag = true;
+                        DL = true;
                     }
                     else
                     {
-                        flag = false;
+                        DL = false;
                     }
 
                     if (flag != DL)

@@ -36,8 +36,8 @@ namespace MathLib
                 DesvE1 = Estadistica.GetDesvEst(x);
                 DesvE2 = Estadistica.GetDesvEst(w);
 
-                LimStudentDobleCola = FuncionesDeDistribucion.TStudentDobleCola(0.05, GradosLibertad);        // 5 Por ciento de nivel de confianza alpha
-                LimStudentUnaCola = FuncionesDeDistribucion.TStudentUnaColaDer(0.05, GradosLibertad);     // 5 Por ciento de nivel de confianza alpha
+                LimStudentDobleCola = FuncionesDeDistribucion.TStudentCritico(0.05 / 2, GradosLibertad);        // 5 Por ciento de nivel de confianza alpha
+                LimStudentUnaCola = FuncionesDeDistribucion.TStudentCritico(0.05, GradosLibertad);     // 5 Por ciento de nivel de confianza alpha
 
                 td = (media1 - media2) / (Math.Pow((double)(n1 * Math.Pow(DesvE1, 2) + n2 * Math.Pow(DesvE2, 2)) / ((double)n1 + (double)n2 - 2) * (1.0 / (double)n1 + 1.0 / (double)n2), 0.5));
 

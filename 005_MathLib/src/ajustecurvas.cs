@@ -578,7 +578,7 @@ namespace MathLib
                         last_X1 = X;
                     }
 
-                    if (TF.Elapsed.Milliseconds > epsilon)
+                    if (TF.Elapsed.TotalMilliseconds > epsilon)
                     {
                         return 0;
                     }
@@ -861,7 +861,7 @@ namespace MathLib
                         last_X1 = X;
                     }
 
-                    if (TF.Elapsed.Milliseconds > epsilonn)
+                    if (TF.Elapsed.TotalMilliseconds > epsilonn)
                     {
                         // On timeout this overload returns 1.1111111111111, not 0 like the other
                         // overloads, so callers must test for that value.
@@ -1026,7 +1026,7 @@ namespace MathLib
             public double GetValue(double a)
             {
                 double _ReturnValue;
-                _ReturnValue = C * Math.Pow(a, Ax);
+                _ReturnValue = C * Math.Exp(Ax * a);
                 return _ReturnValue;
             }
         }
@@ -1092,8 +1092,8 @@ namespace MathLib
             }
             public PointF GetIntersec(AjusteLineal C)
             {
-                double x = (alfa - C.alfa) / (beta - C.beta);
-                double y = (C.alfa * beta + alfa) / (1 - beta / C.beta);
+                double x = (C.alfa - alfa) / (beta - C.beta);
+                double y = alfa + beta * x;
                 return new PointF((float)x, (float)y);
             }
         }

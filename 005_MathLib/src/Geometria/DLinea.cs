@@ -54,8 +54,7 @@ namespace MathLib.Geometria
             var coef = Funciones.GetCoefAlfaBeta(x.ToArray(), y.ToArray());
             A = coef.Item1;
             B = coef.Item2;
-            // m starts equal to A. setm later replaces it with the slope taken from the endpoints.
-            m = this.A;
+            m = this.B;
 
             xMin = x.Min();
             xMax = x.Max();
