@@ -123,6 +123,11 @@ namespace Climatologia.Tests
         {
             // A² = -n - (1/n) suma (2i-1)[ln F(x_i) + ln(1 - F(x_n+1-i))], media 3, s = 1.5811
             Assert.Equal(0.1436, BondadAjuste.AndersonDarling(new double[] { 1, 2, 3, 4, 5 }), 3);
+            // La forma de tabla arma sus columnas sin repetir nombres
+            DataTable t = new DataTable();
+            t.Columns.Add("v", typeof(double));
+            foreach (double v in new double[] { 1, 2, 3, 4, 5 }) t.Rows.Add(v);
+            BondadAjuste.AndersonDarling(t);
         }
 
         [Fact]
