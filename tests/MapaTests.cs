@@ -29,10 +29,17 @@ namespace Climatologia.Tests
         readonly VentanaPrincipal v;
         readonly MapaF m;
 
+        // Mono coloca cada ventana nueva 22 px más abajo y a la derecha que la anterior; los cuadros de diálogo de
+        // estas pruebas no deben empujar las ventanas de las demás pruebas fuera de la pantalla.
+        static readonly FieldInfo cascada = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd")?.GetField("previous_main_startup_location", BindingFlags.NonPublic | BindingFlags.Static);
+        readonly object cascadaAntes = cascada?.GetValue(null);
+
         public MapaTests()
         {
             Directory.CreateDirectory(dir);
             v = new VentanaPrincipal();
+            v.StartPosition = FormStartPosition.Manual;
+            v.Location = Point.Empty;
             v.Show();
             v.pestañas.SelectedTab = v.pestañas.TabPages.Cast<TabPage>().First(t => t.Text == "Mapa");
             m = v.mapa;
@@ -44,6 +51,7 @@ namespace Climatologia.Tests
             v.Close();
             v.Dispose();
             try { Directory.Delete(dir, true); } catch { }
+            cascada?.SetValue(null, cascadaAntes);
         }
 
         static DataTable Tabla(params object[] ids)
