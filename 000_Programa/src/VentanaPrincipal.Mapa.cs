@@ -75,6 +75,7 @@ namespace Climatologia
             AgregaAccionMapa("Tabla de atributos", (s, e) => mapa.OpenAtribTable());
             AgregaAccionMapa("Guardar imagen...", (s, e) => GuardaImagenMapa());
             AgregaAccionMapa("Copiar imagen", (s, e) => mapa.CopyToClipboard());
+            IniciaMapa2();
             menuPrincipal.Items.Add(menuMapa);
 
             Panel contenido = new Panel();

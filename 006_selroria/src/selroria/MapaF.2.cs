@@ -319,12 +319,13 @@ namespace selroria
             Reload();
         }
         /// <summary>
-        /// Labels a layer without the dialog, using the same rules as AppTagsForm. Tags are
-        /// appended to those already on the layer, so calling this twice adds a second set.
+        /// Labels a layer without the dialog, using the same rules as AppTagsForm. Existing tags of
+        /// the layer are replaced.
         /// </summary>
         public void AppTagsFormII(int MapIndex, int FieldIndex, string typename, Color color, int size, TagAling TagalingL)
         {
             MapLayer cl = SelectedMap.Layers[MapIndex];
+            cl.tags.Clear();
 
             int ie = 0;
             foreach (DataRow dr in cl.AtribTable.Rows)

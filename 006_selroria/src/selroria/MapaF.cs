@@ -494,12 +494,6 @@ namespace selroria
 														System.Drawing.PointF(point.X, point.Y), tipo);
 					}
 
-					for (int i = 0; i < spline.Interpoint.Count; i++)
-					{
-						System.Drawing.PointF point = spline.Interpoint[i];
-						spline.Points[i] = proyeccion.togeo(SistemaReferencia.UTMWGS84, new
-														System.Drawing.PointF(point.X, point.Y), tipo);
-					}
 				}
 			}
 

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Climatologia;
+using MathLib;
+using selroria;
+using ShapeRW;
+using Xunit;
+
+namespace Climatologia.Tests
+{
+    /// <summary>
+    /// Trabajos del mapa desde la ventana principal: tema de puntos desde un CSV, curvas de nivel
+    /// de puntos tomados de un plano conocido, etiquetas y su estilo, estilo de capa desde la
+    /// leyenda y área en UTM.
+    /// </summary>
+    public class MapaContornosTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "mapa2" + Guid.NewGuid().ToString("N"));
+        readonly VentanaPrincipal v;
+        readonly MapaF m;
+
+        // Como en MapaTests: los diálogos de estas pruebas no deben empujar (cascada de Mono) las
+        // ventanas de las demás pruebas fuera de la pantalla.
+        static readonly FieldInfo cascada = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd")?.GetField("previous_main_startup_location", BindingFlags.NonPublic | BindingFlags.Static);
+        readonly object cascadaAntes = cascada?.GetValue(null);
+
+        public MapaContornosTests()
+        {
+            Directory.CreateDirectory(dir);
+            v = new VentanaPrincipal();
+            v.StartPosition = FormStartPosition.Manual;
+            v.Location = Point.Empty;
+            v.Show();
+            v.pestañas.SelectedTab = v.pestañas.TabPages.Cast<TabPage>().First(t => t.Text == "Mapa");
+            m = v.mapa;
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            v.Close();
+            v.Dispose();
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                f.Dispose();
+            try { Directory.Delete(dir, true); } catch { }
+            cascada?.SetValue(null, cascadaAntes);
+        }
+
+        /// <summary>Hace accion sobre el primer formulario T visible que cumpla cual, cuando se abra.</summary>
+        static void AlAbrir<T>(Action<T> accion, Func<T, bool> cual = null) where T : Form
+        {
+            Timer t = new Timer { Interval = 50 };
+            t.Tick += (s, e) =>
+            {
+                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible && (cual == null || cual(x)));
+                if (f == null) return;
+                t.Stop();
+                t.Dispose();
+                accion(f);
+            };
+            t.Start();
+        }
+
+        void Menu(string texto)
+        {
+            v.menuMapa.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == texto).PerformClick();
+        }
+
+        /// <summary>Capa de puntos abierta desde un CSV con el trabajo "tema de puntos".</summary>
+        MapaF.MapLayer Puntos(string nombre, string csv)
+        {
+            string ruta = Path.Combine(dir, nombre + ".csv"), shp = Path.Combine(dir, nombre + ".shp");
+            File.WriteAllText(ruta, csv);
+            v.TemaDePuntos(ruta, shp);
+            return m.SelectedMap.Layers.First(l => l.Path == shp);
+        }
+
+        /// <summary>Rejilla de 6 x 6 puntos (x0 + paso·i, y0 + paso·j) con Z = i + 2j.</summary>
+        static string Rejilla(double x0, double y0, double paso)
+        {
+            StringBuilder sb = new StringBuilder("X,Y,Z\n");
+            for (int i = 0; i <= 5; i++)
+                for (int j = 0; j <= 5; j++)
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", x0 + paso * i, y0 + paso * j, i + 2 * j));
+            return sb.ToString();
+        }
+
+        [Fact]
+        public void TemaDePuntosDesdeUnaTablaConXY()
+        {
+            MapaF.MapLayer capa = Puntos("pozos", "X;Y;NOMBRE\n10;20;a\n30.5;40;b\n-5;60;c\n");
+            Assert.Equal(Shape_Tipo.Point, capa.ShapeFile.Tipo);
+            Assert.Equal(new[] { new PointF(10, 20), new PointF(30.5f, 40), new PointF(-5, 60) }, capa.Centroides);
+            Assert.Equal(new[] { "a", "b", "c" }, capa.AtribTable.Rows.Cast<System.Data.DataRow>().Select(r => r["NOMBRE"].ToString()));
+        }
+
+        [Fact]
+        public void CurvasDeNivelDeUnPlano()
+        {
+            // Z = i + 2j entre 0 y 15 sobre (0..50, 0..50): con intervalo 2.5 las curvas son 2.5 .. 12.5
+            // (15 sólo toca la esquina) y cada vértice cumple x/10 + 2y/10 = nivel.
+            MapaF.MapLayer puntos = Puntos("plano", Rejilla(0, 0, 10));
+            string shp = Path.Combine(dir, "curvas.shp");
+            Assert.True(v.CurvasDeNivel(puntos, 2, 2.5, 0, shp));
+            MapaF.MapLayer curvas = m.SelectedMap.Layers.First(l => l.Path == shp);
+            Assert.Equal(Shape_Tipo.PolyLine, curvas.ShapeFile.Tipo);
+            List<double> niveles = curvas.AtribTable.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDouble(r[1])).ToList();
+            Assert.Equal(new[] { 2.5, 5, 7.5, 10, 12.5 }, niveles.Distinct().OrderBy(z => z));
+            for (int k = 0; k < niveles.Count; k++)
+                foreach (Point_ p in curvas.ShapeFile.Layers[k].plinea.puntos)
+                    Assert.InRange(p.X / 10 + 2 * p.Y / 10 - niveles[k], -0.01, 0.01);
+        }
+
+        [Fact]
+        public void CurvasDeNivelEnGeograficasDesdeUTM()
+        {
+            // Los mismos niveles sobre puntos UTM de la zona 14 cada 1000 m: las curvas salen en
+            // grados y, vueltas a UTM, están sobre el plano.
+            MapaF.MapLayer puntos = Puntos("planoutm", Rejilla(500000, 2000000, 1000));
+            string shp = Path.Combine(dir, "curvasgeo.shp");
+            Assert.True(v.CurvasDeNivel(puntos, 2, 2.5, 14, shp));
+            MapaF.MapLayer curvas = m.SelectedMap.Layers.First(l => l.Path == shp);
+            List<double> niveles = curvas.AtribTable.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDouble(r[1])).ToList();
+            Assert.Equal(new[] { 2.5, 5, 7.5, 10, 12.5 }, niveles.Distinct().OrderBy(z => z));
+            for (int k = 0; k < niveles.Count; k++)
+                foreach (Point_ p in curvas.ShapeFile.Layers[k].plinea.puntos)
+                {
+                    Assert.InRange(p.X, -99.01, -98.95);
+                    Assert.InRange(p.Y, 18.08, 18.14);
+                    PointF u = proyeccion.ToUTM(SistemaReferencia.Geograficas, new PointF((float)p.X, (float)p.Y), 14);
+                    Assert.InRange((u.X - 500000) / 1000 + 2 * (u.Y - 2000000) / 1000 - niveles[k], -0.02, 0.02);
+                }
+        }
+
+        [Fact]
+        public void EtiquetasConElEstiloPredeterminado()
+        {
+            MapaF.MapLayer capa = Puntos("nombres", "X,Y,NOMBRE\n10,20,a\n30,40,b\n");
+            AlAbrir<GenericFormTags>(f => { f.sizetext.Value = 14; f.top.Checked = true; ((Button)f.AcceptButton).PerformClick(); });
+            Menu("Estilo de etiquetas...");
+            Assert.Equal(14, Ftag.Estilo.tamaño);
+            Assert.Equal(TagAling.Arriba, Ftag.Estilo.Aling);
+            for (int vez = 0; vez < 2; vez++)
+            {
+                AlAbrir<Ftag>(f => { f.campos.SelectedItem = "NOMBRE"; f.aceptar.PerformClick(); });
+                Menu("Etiquetar capa...");
+            }
+            // Etiquetar otra vez reemplaza las etiquetas de la capa.
+            Assert.Equal(new[] { "a", "b" }, capa.tags.Select(t => t.Text));
+            Assert.Equal(new[] { new PointF(10, 20), new PointF(30, 40) }, capa.tags.Select(t => t.Location));
+            Assert.All(capa.tags, t => { Assert.Equal(14, t.Size); Assert.Equal(TagAling.Arriba, t.Aling); });
+        }
+
+        [Fact]
+        public void ColorYTamañoDeLaCapaDesdeLaLeyenda()
+        {
+            MapaF.MapLayer capa = Puntos("estilo", "X,Y\n1,2\n3,4\n");
+            TreeMap arbol = v.leyenda.TreeLayers;
+            arbol.SelectedNode = arbol.Nodes[0].Nodes[0];
+            AlAbrir<Fpersonaliza>(f => { f.nombre.Text = "pozos"; f.tamaño.Value = 9; f.color.SetColor(Color.Red); f.aceptar.PerformClick(); });
+            arbol.FormPersonalizaShow();
+            Assert.Equal(Color.Red.ToArgb(), capa.ColorLayer.Color.ToArgb());
+            Assert.Equal(9, capa.ShapeFile.puntozise);
+            Assert.Equal("pozos", capa.Name);
+        }
+
+        [Fact]
+        public void AreaDeUnPoligonoEnUTM()
+        {
+            // Cuadro de 0.01° en el ecuador junto al meridiano central de la zona 30 (-3°):
+            // 0.01° de latitud = 1105.744 m, de longitud = 1113.195 m (WGS84), por k0² = 0.9996²
+            // da 1 229 932 m².
+            string shp = Path.Combine(dir, "cuadro.shp");
+            PointF[] p = { new PointF(-3, 0), new PointF(-3, 0.01f), new PointF(-2.99f, 0.01f), new PointF(-2.99f, 0), new PointF(-3, 0) };
+            System.Data.DataTable t = new System.Data.DataTable();
+            t.Columns.Add("ID", typeof(int));
+            t.Rows.Add(1);
+            crear.shapefile(shp, t, Shape_Tipo.Polygon, new bounding(-3, -2.99, 0, 0.01), new[] { new Layer(Shape_Tipo.Polygon, p, new bounding(-3, -2.99, 0, 0.01), new[] { 0 }) });
+            v.AbreCapaMapa(shp);
+            string texto = null;
+            AlAbrir<Form>(f => { texto = f.Controls["texto"].Text; f.Close(); }, f => f.Text.StartsWith("Área en UTM"));
+            Menu("Área en UTM de la capa...");
+            Assert.InRange(double.Parse(Regex.Match(texto, @"Área \(m²\): ([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture), 1229832, 1230032);
+            Assert.Contains("Zona UTM: 30", texto);
+            // El vértice (-2.99, 0.01) va a E 500000 + 0.9996 · 1113.195 = 501112.7, N 1105.3.
+            Match q = Regex.Match(texto, @"-2\.99, 0\.01 -> ([\d.]+), ([\d.]+) -> (-?[\d.]+), ([\d.]+)");
+            Assert.InRange(double.Parse(q.Groups[1].Value, CultureInfo.InvariantCulture), 501112.2, 501113.2);
+            Assert.InRange(double.Parse(q.Groups[2].Value, CultureInfo.InvariantCulture), 1104.8, 1105.8);
+            Assert.Equal(-2.99, double.Parse(q.Groups[3].Value, CultureInfo.InvariantCulture), 4);
+        }
+    }
+}
