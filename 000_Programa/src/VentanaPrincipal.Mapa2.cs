@@ -66,13 +66,15 @@ namespace Climatologia
             f.Controls.AddRange(new Control[] { campo, intervalo, zona, aceptar });
             f.AcceptButton = aceptar;
             bool ok = f.ShowDialog(this) == DialogResult.OK && campo.SelectedIndex >= 0;
+            int iCampo = campo.SelectedIndex, iZona = (int)zona.Value;
+            double paso = (double)intervalo.Value;
             f.Dispose();
             if (!ok)
                 return;
             SaveFileDialog sf = new SaveFileDialog() { Filter = "Shapefile (*.shp)|*.shp" };
             if (sf.ShowDialog(this) != DialogResult.OK)
                 return;
-            if (!CurvasDeNivel(capa, campo.SelectedIndex, (double)intervalo.Value, (int)zona.Value, sf.FileName))
+            if (!CurvasDeNivel(capa, iCampo, paso, iZona, sf.FileName))
                 MessageBox.Show("No resultó ninguna curva.");
         }
 
