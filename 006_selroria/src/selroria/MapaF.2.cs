@@ -119,8 +119,8 @@ namespace selroria
 
         }
         /// <summary>
-        /// Same as the overload above, but it triangulates with Triangular(). When grados is true,
-        /// it also passes spline points through togeo using UTM zone zona.
+        /// Same as the overload above. When grados is true, it also passes spline points through
+        /// togeo using UTM zone zona.
         /// </summary>
         public bool CreateContourTheme(List<PointF> PointsXY, List<double> zp, double h, int m, double s, string out_path,
                                         bool grados, int zona)
