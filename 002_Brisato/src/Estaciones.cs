@@ -185,7 +185,7 @@ namespace Brisato
             #region Validación de insumos
 
             DirectoryInfo ruta = new DirectoryInfo(BaseDatos());
-            if (Fuente == basesclimatologicas.FuenteDatos.Tablas)
+            if (Fuente == basesclimatologicas.FuenteDatos.Local)
             {
                 if (!ruta.Exists)
                 {
@@ -204,11 +204,11 @@ namespace Brisato
             PuntoBusqueda = Punto;
             SistemaRef = Sistema;
             zona = Huso;
-            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
             if (SistemaRef == SistemaReferencia.Geograficas)
             {
                 this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
+            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
             UpperBound.Y = PuntoBusqueda.Y + Distancia;
@@ -315,6 +315,7 @@ namespace Brisato
 
             int i = 0;
             EstacionesT = new List<Estacion>();
+            Ubicaciones = new List<Ubicacion>();
 
             foreach (string a in estaciones_tmp)
             {
@@ -343,6 +344,7 @@ namespace Brisato
 
             int i = 0;
             EstacionesT = new List<Estacion>();
+            Ubicaciones = new List<Ubicacion>();
 
             foreach (string a in estaciones_tmp)
             {
@@ -384,6 +386,7 @@ namespace Brisato
 
             int num = 0;
             EstacionesT = new List<Estacion>();
+            Ubicaciones = new List<Ubicacion>();
 
             Parallel.ForEach<String>(estaciones_tmp, i =>
             {
@@ -405,6 +408,14 @@ namespace Brisato
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Carpeta de las tablas de la base de datos de estaciones (ajuste del programa)
+        /// </summary>
+        public static string BaseDatos()
+        {
+            return basesclimatologicas.buscar.Carpeta;
+        }
 
         #region Modify
 
@@ -686,13 +697,13 @@ namespace Brisato
                 Ubicacion[] array = this.Ubicaciones.ToArray();
                 ShapeRW.Layer[] array2 = new ShapeRW.Layer[num];
                 int i = 0;
-                bounding.Xmin = this.UpperBound.X;
-                bounding.Xmax = this.LowerBound.X;
-                bounding.Ymin = this.UpperBound.Y;
-                bounding.Ymax = this.LowerBound.Y;
+                bounding.Xmin = array[0].X;
+                bounding.Xmax = array[0].X;
+                bounding.Ymin = array[0].Y;
+                bounding.Ymax = array[0].Y;
                 while (i < num)
                 {
-                    array2[i] = new ShapeRW.Layer(ShapeRW.Shape_Tipo.PolyLine, new PointF((float)array[i].X, (float)array[i].Y));
+                    array2[i] = new ShapeRW.Layer(ShapeRW.Shape_Tipo.Point, new PointF((float)array[i].X, (float)array[i].Y));
                     if (array[i].X < bounding.Xmin)
                     { 
                         bounding.Xmin = array[i].X;
@@ -711,9 +722,9 @@ namespace Brisato
                     }
                     i++;
                 }
-                string rutain = Rutain + "\n";
+                string rutain = Rutain;
                 
-                ShapeRW.crear.shapefile(rutain, T, ShapeRW.Shape_Tipo.PolyLine, bounding, array2);
+                ShapeRW.crear.shapefile(rutain, T, ShapeRW.Shape_Tipo.Point, bounding, array2);
             }
         }
 

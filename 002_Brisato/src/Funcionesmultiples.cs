@@ -162,7 +162,7 @@ namespace Brisato
                                     MaxYear.Add(Math.Round(limpiadatos.Max(), ndec));
                                     int diasYear = 365;
                                     if (DateTime.IsLeapYear(year_a)) { diasYear = 366; }
-                                    VacDatYear.Add(Math.Round(100d * (limpiadatos.Count / diasYear), ndec));
+                                    VacDatYear.Add(Math.Round(100d - 100d * limpiadatos.Count / diasYear, ndec));
                                     MinYear.Add(Math.Round(limpiadatos.Min(), ndec));
                                     AveYearP.Add(Math.Round((limpiadatos.Average()), 2));
                                     DatOKAnual.Add(limpiadatos.Where(i => i > 0).Count());
@@ -382,12 +382,12 @@ namespace Brisato
                         int ini, fin;
                         if (((string)(fechaini.ToString())).Length < 7)
                         {
-                            ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "1");
+                            ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
                         if (((string)(fechafin.ToString())).Length < 7)
                         {
-                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "1");
+                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
                         vnum = (12 * years) + (12 - ini) + fin - datos.Count(); ;
@@ -398,12 +398,12 @@ namespace Brisato
                         int years1 = yearfind - yearsd + 1;
                         if (((string)(fechaini.ToString())).Length < 7)
                         {
-                            ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "1");
+                            ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
                         if (((string)(fechafin.ToString())).Length < 7)
                         {
-                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "1");
+                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
                         vnum = 365 * years1 + (365 - ((12 - ini) * 30)) + (fin * 30) - datos.Count();
@@ -448,12 +448,12 @@ namespace Brisato
                         int ini, fin;
                         if (((string)(fechaini.ToString())).Length < 7)
                         {
-                            ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "1");
+                            ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
                         if (((string)(fechafin.ToString())).Length < 7)
                         {
-                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "1");
+                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
                         vacios = (12 * years) + (12 - ini) + fin - Datos.Count(); ;
@@ -465,12 +465,12 @@ namespace Brisato
                         int years1 = yearfind - yearsd + 1;
                         if (((string)(fechaini.ToString())).Length < 7)
                         {
-                            ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "1");
+                            ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
                         if (((string)(fechafin.ToString())).Length < 7)
                         {
-                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "1");
+                            fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
                         vacios = 365 * years1 + (365 - ((12 - ini) * 30)) + (fin * 30) - Datos.Count(); ;
@@ -591,6 +591,25 @@ namespace Brisato
 
         #region Correlacion
 
+        /// <summary>
+        /// Datos de las dos series en las fechas que ambas tienen
+        /// </summary>
+        public static Tuple<double[], double[]> GetCoincidencias(Serie serie1, Serie serie2)
+        {
+            List<double> d1 = new List<double>();
+            List<double> d2 = new List<double>();
+            for (int i = 0; i < serie1.Fechas.Length; i++)
+            {
+                int j = Array.IndexOf(serie2.Fechas, serie1.Fechas[i]);
+                if (j >= 0)
+                {
+                    d1.Add(serie1.Datos[i]);
+                    d2.Add(serie2.Datos[j]);
+                }
+            }
+            return new Tuple<double[], double[]>(d1.ToArray(), d2.ToArray());
+        }
+
 
         /// <summary>
         /// Determina el coeficiente de correlacion entre dos series
@@ -643,7 +662,7 @@ namespace Brisato
             {
                 if (serie.Fechas[i].ToString().Length < 7)
                 {
-                    mes = Convert.ToInt32((serie.Fechas[i].ToString().Substring(5, 1) + "1"));
+                    mes = Convert.ToInt32((serie.Fechas[i].ToString().Substring(5, 1) + "0"));
 
                 }
                 else { mes = Convert.ToInt32(serie.Fechas[i].ToString().Substring(5, 2)); }
@@ -665,7 +684,7 @@ namespace Brisato
             {
                 if (fechas[i].ToString().Length < 7)
                 {
-                    month = Convert.ToInt32(fechas[i].ToString().Substring(5, 1) + "1");
+                    month = Convert.ToInt32(fechas[i].ToString().Substring(5, 1) + "0");
 
                 }
                 else { month = Convert.ToInt32(fechas[i].ToString().Substring(5, 2)); }
@@ -940,7 +959,7 @@ namespace Brisato
                     int month = 0;
                     if (Convert.ToString(Fechastemp[k]).Length < 7)
                     {
-                        month = MathLib.Estadistica.GetIndex(months.ToArray(), Convert.ToInt32((Convert.ToString((Fechastemp[k])).Substring(5, 1) + "1")));
+                        month = MathLib.Estadistica.GetIndex(months.ToArray(), Convert.ToInt32((Convert.ToString((Fechastemp[k])).Substring(5, 1) + "0")));
                     }
                     else { month = MathLib.Estadistica.GetIndex(months.ToArray(), Convert.ToInt32((Convert.ToString((Fechastemp[k])).Substring(5, 2)))); }
 
@@ -953,14 +972,14 @@ namespace Brisato
                         cont2++;
                     }
                 }
-                if (months.Count > 0) { vser = 100 * (cont1 / months.Count); } else { vser = 0; }                           //porcentaje de veranos
-                if (monthsno.Count > 0) { simil = 100 * (cont2 / monthsno.Count); } else { simil = 0; }//porcentaje de inviernos
+                if (months.Count > 0) { vser = 100d * cont1 / months.Count; } else { vser = 0; }                           //porcentaje de veranos
+                if (monthsno.Count > 0) { simil = 100d * cont2 / monthsno.Count; } else { simil = 0; }//porcentaje de inviernos
 
                 if ((vser < nreg[0]) && (simil < nreg[1]))
                 {
 
-                    if (serie.TipoS == Tipo.Precipitacion) { datostemss[yearj - yeari] = (region).ToString(); }
-                    else if (serie.TipoS == Tipo.TemperaturaMax)
+                    if (serie.parametro == Parametro.Precipitacion) { datostemss[yearj - yeari] = (region).ToString(); }
+                    else if (serie.parametro == Parametro.Temp_max)
                     {
                         if (datostemp.Count > 0) { datostemss[yearj - yeari] = datostemp.Max().ToString(); }
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using BLIBQ;
 using System.Data;
 using System.Windows.Forms;
 using MathLib;
@@ -58,14 +57,14 @@ namespace Brisato
                         break;
                     case Temporalidad.Mensual:
                         int año0 = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año9 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int s0; int s9;
-                        if (finicial.ToString().Length < 7) { s0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "1")); } else { s0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
-                        if (ffinal.ToString().Length < 7) { s9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "1")); } else { s9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
+                        if (finicial.ToString().Length < 7) { s0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { s0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
+                        if (ffinal.ToString().Length < 7) { s9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { s9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
                         NumVac = 12 * (año9 - (año0 + 1)) + (13 - s0) + s9 - Datos.Count();
                         break;
                     case Temporalidad.Diaria:
                         int año = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año1 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int mes0; int mes9;
-                        if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "1")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
-                        if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "1")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
+                        if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
+                        if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
                         NumVac = 365 * (año1 - 1 - (año + 1)) + (365 - (11 - mes0) * 30) + mes9 * 30 - Datos.Count();
                         break;
                 }
@@ -81,7 +80,7 @@ namespace Brisato
             DataTable Data = FuncionesMultiples.SerieToColumLimpia(Datum, period);
             procedencia = Procedencia.Original;
             TipoS = T;
-            Fechas = Estadistica.ColumToDouble(Data, 0, 0, Data.Rows.Count);
+            Fechas = Data.Rows.Cast<DataRow>().Select(r => FechaStandardToSistem(r[0].ToString())).ToArray();
             Datos = Estadistica.ColumToDouble(Data, 1, 0, Data.Rows.Count);
             if (Fechas.Count() > 0)
             {
@@ -94,14 +93,14 @@ namespace Brisato
                         break;
                     case Temporalidad.Mensual:
                         int año0 = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año9 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int s0; int s9;
-                        if (finicial.ToString().Length < 7) { s0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "1")); } else { s0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
-                        if (ffinal.ToString().Length < 7) { s9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "1")); } else { s9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
+                        if (finicial.ToString().Length < 7) { s0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { s0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
+                        if (ffinal.ToString().Length < 7) { s9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { s9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
                         NumVac = 12 * (año9 - (año0 + 1)) + (13 - s0) + s9 - Datos.Count();
                         break;
                     case Temporalidad.Diaria:
                         int año = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año1 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int mes0; int mes9;
-                        if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "1")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
-                        if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "1")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
+                        if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
+                        if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
                         NumVac = 365 * (año1 - 1 - (año + 1)) + (365 - (11 - mes0) * 30) + mes9 * 30 - Datos.Count();
                         break;
                 }
@@ -111,6 +110,16 @@ namespace Brisato
 
         public Serie()
         {
+        }
+
+        //Fecha dd/mm/aaaa, mm/aaaa o aaaa (FechaSistemToStandard) a fecha decimal año + mes/100 + día/10000
+        static double FechaStandardToSistem(string fecha)
+        {
+            string[] c = fecha.Split('/');
+            double f = Convert.ToDouble(c[c.Length - 1]);
+            if (c.Length > 1) f += Convert.ToDouble(c[c.Length - 2]) / 100;
+            if (c.Length > 2) f += Convert.ToDouble(c[0]) / 10000;
+            return Math.Round(f, 4);
         }
         public Serie(double[] fechas, double[] datos, Temporalidad period)
         {
@@ -262,17 +271,17 @@ namespace Brisato
                         break;
                     case Temporalidad.Mensual:
                         int año0 = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año9 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int s0; int s9;
-                        if (finicial.ToString().Length < 7) { s0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "1")); } else { s0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
-                        if (ffinal.ToString().Length < 7) { s9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "1")); } else { s9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
+                        if (finicial.ToString().Length < 7) { s0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { s0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
+                        if (ffinal.ToString().Length < 7) { s9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { s9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
                         NumVac = 12 * (año9 - (año0 + 1)) + (13 - s0) + s9 - Datos.Count();
                         break;
                     case Temporalidad.Diaria:
                         int año = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año1 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int mes0; int mes9; int dia0; int dia9;
-                        if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "1")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
-                        if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "1")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
+                        if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
+                        if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
                         dia0 = 0; dia9 = 0;
-                        if (finicial.ToString().Length < 9) { dia0 = Convert.ToInt32((finicial.ToString().Substring(7, 1) + "1")); } else { dia0 = Convert.ToInt32(finicial.ToString().Substring(7, 2)); }
-                        if (ffinal.ToString().Length < 9) { dia9 = Convert.ToInt32((ffinal.ToString().Substring(7, 1) + "1")); } else { dia9 = Convert.ToInt32(ffinal.ToString().Substring(7, 2)); }
+                        if (finicial.ToString().Length < 9) { dia0 = Convert.ToInt32((finicial.ToString().Substring(7, 1) + "0")); } else { dia0 = Convert.ToInt32(finicial.ToString().Substring(7, 2)); }
+                        if (ffinal.ToString().Length < 9) { dia9 = Convert.ToInt32((ffinal.ToString().Substring(7, 1) + "0")); } else { dia9 = Convert.ToInt32(ffinal.ToString().Substring(7, 2)); }
                         NumVac = 365 * (año1 - año - 1) + (365 - mes0 * 30) + mes9 * 30 + (año1 - año) / 4 + (30 - dia0) + dia9 - Datos.Count();
                         break;
                 }
@@ -311,7 +320,7 @@ namespace Brisato
                         foreach (double f in Fechas)
                         {
                             año = (int)Math.Truncate(f);
-                            mes = (int)(100 * (f - año));
+                            mes = (int)Math.Round(100 * (f - año));
                             ListDT.Add(new DateTime(año, mes, 1));
                         }
                     }
@@ -325,7 +334,7 @@ namespace Brisato
                         {
                             año = (int)Math.Truncate(f);
                             mes = (int)(100 * (f - año));
-                            dia = (int)(100 * (f - año - mes / 100.0));
+                            dia = (int)Math.Round(10000 * (f - año - mes / 100.0));
                             ListDT.Add(new DateTime(año, mes, dia));
                         }
                     }
@@ -502,7 +511,7 @@ namespace Brisato
                             año9 = Convert.ToInt32(Fechas[pos].ToString().Substring(0, 4));
                             mes9 = Convert.ToInt32(Fechas[pos].ToString().Substring(5, 2));
                             fila = 12 * ((int)año9 - ((int)año + 1)) + (12 - (int)mes) + (int)mes9;
-                            if (Fechas[pos].ToString().Length < 9) { dia = Convert.ToInt32(Fechas[pos].ToString().Substring(7, 1) + "1"); } else { dia = Convert.ToInt32(Fechas[pos].ToString().Substring(7, 2)); }
+                            if (Fechas[pos].ToString().Length < 9) { dia = Convert.ToInt32(Fechas[pos].ToString().Substring(7, 1) + "0"); } else { dia = Convert.ToInt32(Fechas[pos].ToString().Substring(7, 2)); }
                             Data.Rows[fila][(int)dia + 1] = Datos[pos];
                             pos++;
                         }
@@ -536,7 +545,7 @@ namespace Brisato
                         {
                             double año = Convert.ToInt32(Fechas[i].ToString().Substring(0, 4));
                             double mes;
-                            if (Fechas[i].ToString().Length < 7) { mes = Convert.ToInt32(Fechas[i].ToString().Substring(5, 1) + "1"); } else { mes = Convert.ToInt32(Fechas[i].ToString().Substring(5, 2)); }
+                            if (Fechas[i].ToString().Length < 7) { mes = Convert.ToInt32(Fechas[i].ToString().Substring(5, 1) + "0"); } else { mes = Convert.ToInt32(Fechas[i].ToString().Substring(5, 2)); }
                             int fila = (int)año - (int)años;
                             Data.Rows[fila][(int)mes] = Datos[i];
                         }
