@@ -1008,7 +1008,7 @@ namespace Brisato
                         {
                             CorAux = Math.Round((100) * (ts[i].Datos.Average() / ts[j].Datos.Average()), Precision);
                             result.Rows[i][j + 1] = CorAux;
-                            result.Rows[j][i + 1] = CorAux;
+                            result.Rows[j][i + 1] = Math.Round((100) * (ts[j].Datos.Average() / ts[i].Datos.Average()), Precision);
                         }
                 }
             }

@@ -398,7 +398,7 @@ namespace Brisato
                 {
                     if (this.Datos.Length != 0)
                     {
-                        double numder = Math.Truncate(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
+                        double numder = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
 
                         if (numder == mes)
                         {
@@ -423,7 +423,7 @@ namespace Brisato
                 {
                     if (this.Datos.Length != 0)
                     {
-                        double numder = Math.Truncate(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
+                        double numder = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
 
                         if (numder == mes)
                         {
