@@ -98,7 +98,7 @@ namespace Climatologia
             {
                 string carpeta = Path.Combine(Path.GetTempPath(), "estaciones");
                 Directory.CreateDirectory(carpeta);
-                temaEstaciones = Path.Combine(carpeta, "estaciones_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".shp");
+                temaEstaciones = Path.Combine(carpeta, "estaciones_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".shp");
                 estaciones.CreaTema(temaEstaciones, estaciones.Catalogo);
             }
         }
@@ -177,6 +177,17 @@ namespace Climatologia
             textoEstadisticos.Text = string.Format("Media {0:0.##}  Desv. est. {1:0.##}  Asimetría {2:0.###}  Curtosis {3:0.###}  Llenado {4:0.##} %",
                 s.Media, s.desv, s.asimetria, s.kurtosis, s.GetPorcLlenado());
             pestañasEstaciones.SelectedIndex = 0;
+            if (grafica != null)
+            {
+                // Eje X en años: año + fracción del año de cada fecha de la serie
+                double[] x = s.GetFechasDT().Select(d => d.Year + (d.DayOfYear - 1) / 365.25).ToArray();
+                grafica.SeriesGrafica.Clear();
+                grafica.SeriesGrafica.Add(new EvbeTia.SerieGraf { Name = s.Name + " " + s.parametro + " " + s.TipoS, tipo = EvbeTia.SerieGraf.Tipo.LineaPoint, _Color = Color.Blue, Xval = x, Yval = s.Datos });
+                grafica.TituloGraf = new EvbeTia.GraF.Titulo("Estación " + s.estacion.Codigo + " " + s.estacion.Name + ": " + s.parametro + " " + s.temporalidad + " " + s.TipoS, new Font("Times New Roman", 11, FontStyle.Bold), new SolidBrush(Color.Black));
+                grafica.TituloX.Text = "Año";
+                grafica.TituloY.Text = s.parametro.ToString();
+                grafica.Refresh();
+            }
         }
 
         public void MuestraMatriz(DataTable matriz)

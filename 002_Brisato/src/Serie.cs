@@ -519,7 +519,7 @@ namespace Brisato
                     break;
                 case Temporalidad.Mensual:
                     Data.Columns.Add("Años", typeof(string));
-                    Data.Columns[0].MaxLength = 20; Data.Columns.Add("E", typeof(double));
+                    Data.Columns[0].MaxLength = 25; Data.Columns.Add("E", typeof(double));
                     Data.Columns.Add("F", typeof(double));
                     Data.Columns.Add("M", typeof(double));
                     Data.Columns.Add("A", typeof(double));
@@ -579,7 +579,7 @@ namespace Brisato
                     break;
                 case Temporalidad.Anual:
                     Data.Columns.Add("Años", typeof(string));
-                    Data.Columns[0].MaxLength = 10;
+                    Data.Columns[0].MaxLength = 25;
                     Data.Columns.Add("Dato", typeof(double));
                     for (int i = 0; i < Datos.Count(); i++)
                     {

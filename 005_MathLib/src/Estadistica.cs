@@ -82,7 +82,7 @@ namespace MathLib
         public static double[] ColumToDouble(DataTable t, int col, int desde, int hasta)
         {
             List<double> ret = new List<double>();
-            for (int i = desde; i < hasta; i++) ret.Add(Convert.ToDouble(t.Rows[i][col]));
+            for (int i = desde; i < hasta; i++) if (t.Rows[i][col] != DBNull.Value) ret.Add(Convert.ToDouble(t.Rows[i][col]));
             return ret.ToArray();
         }
 

@@ -35,7 +35,8 @@ namespace basesclimatologicas
             dt.Columns.Add("Longitud", typeof(double));
             dt.Columns.Add("Latitud", typeof(double));
             dt.Columns.Add("Altitud", typeof(double));
-            foreach (string p in Enum.GetNames(typeof(parametrosclimatologicos)))
+            // Un indicador por parámetro (en el orden de parametrosclimatologicos), cabe en un campo dBASE del tema
+            foreach (string p in new[] { "PRESGPT", "EVAP", "TEMM", "TEMXABS", "TEMNABS", "GRANIZO", "NEBLINA", "CTIPO", "TOETIPO" })
                 dt.Columns.Add(p, typeof(int));
             return dt;
         }
