@@ -12,8 +12,13 @@ using Xunit;
 
 namespace Climatologia.Tests
 {
+    // Ventanas y avisos propios, y buscar.Carpeta cambia: sin otras pruebas en paralelo.
+    [CollectionDefinition("Estaciones", DisableParallelization = true)]
+    public class ColeccionEstaciones { }
+
     // Datos: la muestra de 001_basesclimatologicas/datos (Primaria: 9001 Tacubaya, 9002 Coyoacán, 9003 Tlalpan
     // sólo lluvia, 15001 Toluca; Secundaria: 9101 Xochimilco). Los esperados salen de las tablas de texto.
+    [Collection("Estaciones")]
     public class EstacionesTests
     {
         internal static readonly bool[] LluviaYTmax = { true, false, false, true, false, false, false, false, false };
@@ -186,11 +191,7 @@ namespace Climatologia.Tests
         }
     }
 
-    // Cambia buscar.Carpeta: sin otras pruebas en paralelo.
-    [CollectionDefinition("EstacionesCarpeta", DisableParallelization = true)]
-    public class ColeccionEstacionesCarpeta { }
-
-    [Collection("EstacionesCarpeta")]
+    [Collection("Estaciones")]
     public class EstacionesErroresTests
     {
         [Fact]
