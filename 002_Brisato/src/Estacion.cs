@@ -144,14 +144,16 @@ namespace Brisato
                     AgregaSerie(r[3], r[4], param, Tipo.Maximos, Temporalidad.Mensual);
                     AgregaSerie(r[0], r[5], param, Tipo.Minima, Temporalidad.Mensual);
                     AgregaSerie(r[0], r[6], param, Tipo.Media, Temporalidad.Mensual);
-                    AgregaSerie(r[0], r[7], param, Tipo.Diasclluvia, Temporalidad.Mensual);
+                    if (param == Parametro.Precipitacion)
+                        AgregaSerie(r[0], r[7], param, Tipo.Diasclluvia, Temporalidad.Mensual);
                     AgregaSerie(r[0], r[9], param, Tipo.CantidadDatos, Temporalidad.Mensual);
                     AgregaSerie(r[10], r[11], param, Tipo.Totales, Temporalidad.Anual);
                     AgregaSerie(r[10], r[12], param, Tipo.Vacios, Temporalidad.Anual);
                     AgregaSerie(r[13], r[14], param, Tipo.Maximos, Temporalidad.Anual);
                     AgregaSerie(r[10], r[15], param, Tipo.Minima, Temporalidad.Anual);
                     AgregaSerie(r[10], r[16], param, Tipo.Media, Temporalidad.Anual);
-                    AgregaSerie(r[10], r[17], param, Tipo.Diasclluvia, Temporalidad.Anual);
+                    if (param == Parametro.Precipitacion)
+                        AgregaSerie(r[10], r[17], param, Tipo.Diasclluvia, Temporalidad.Anual);
                     AgregaSerie(r[10], r[19], param, Tipo.CantidadDatos, Temporalidad.Anual);
                 }
                 catch (Exception ex)
