@@ -37,6 +37,9 @@ namespace Climatologia.Tests
             };
             v.Disposed += (s, e) => t.Dispose();
             t.Start();
+            // Sin la cascada de Mono (cada ventana nueva más abajo): las de otras pruebas no salen de la pantalla
+            v.StartPosition = FormStartPosition.Manual;
+            v.Location = Point.Empty;
             v.Show();
             Application.DoEvents();
             v.BuscaEstaciones(punto, sistema, 14, 20, LluviaYTmax, b);
@@ -76,6 +79,10 @@ namespace Climatologia.Tests
                 Assert.Equal(new[] { "9001", "9002", "9003" }, Codigos(v.tablaCatalogo));
                 Assert.Contains("9003", v.textoErrores.Text);
                 Assert.Contains("Temp_max", v.textoErrores.Text);
+                // El tema de puntos se abre en el mapa con el catálogo como tabla de atributos
+                selroria.MapaF.MapLayer capa = v.mapa.SelectedMap.Layers.Single();
+                Assert.Equal(3, capa.ShapeFile.Layers.Length);
+                Assert.Equal(3, capa.AtribTable.Rows.Count);
                 using (ShapeRW.Shapefile tema = new ShapeRW.Shapefile(v.temaEstaciones))
                 {
                     Assert.Equal(3, tema.Layers.Length);
@@ -205,6 +212,8 @@ namespace Climatologia.Tests
             Assert.Throws<NotSupportedException>(() => new Estaciones(EstacionesTests.Zocalo, 20000, EstacionesTests.LluviaYTmax, SistemaReferencia.Geograficas, 14,
                 BasesDatos.Primaria, FuenteDatos.Online, 0, Unidades.Metros, new[] { 20, 80 }, 2, ""));
             string antes = buscar.Carpeta;
+            System.Reflection.FieldInfo cascada = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd")?.GetField("previous_main_startup_location", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object cascadaAntes = cascada?.GetValue(null);
             bool aviso = false;
             Timer t = new Timer { Interval = 200 };
             t.Tick += (s, e) =>
@@ -224,6 +233,7 @@ namespace Climatologia.Tests
             {
                 t.Stop();
                 buscar.Carpeta = antes;
+                cascada?.SetValue(null, cascadaAntes);
             }
         }
     }

@@ -87,7 +87,7 @@ namespace Climatologia
 
         /// <summary>
         /// Busca las estaciones del radio (km) alrededor del punto (longitud oeste negativa y latitud, o UTM de la zona)
-        /// en la base elegida de las tablas locales; muestra el catálogo y los errores y escribe el tema de puntos.
+        /// en la base elegida de las tablas locales; muestra el catálogo y los errores, y el tema de puntos se abre en el mapa.
         /// </summary>
         public void BuscaEstaciones(PointF punto, SistemaReferencia sistema, int zona, double radioKm, bool[] parametros, BasesDatos baseDatos)
         {
@@ -100,6 +100,7 @@ namespace Climatologia
                 Directory.CreateDirectory(carpeta);
                 temaEstaciones = Path.Combine(carpeta, "estaciones_" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".shp");
                 estaciones.CreaTema(temaEstaciones, estaciones.Catalogo);
+                AbreCapaMapa(temaEstaciones);
             }
         }
 
