@@ -119,8 +119,8 @@ namespace selroria
 
         }
         /// <summary>
-        /// Same as the overload above, but it triangulates with Triangular(). When grados is true,
-        /// it also passes spline points through togeo using UTM zone zona.
+        /// Same as the overload above. When grados is true, it also passes spline points through
+        /// togeo using UTM zone zona.
         /// </summary>
         public bool CreateContourTheme(List<PointF> PointsXY, List<double> zp, double h, int m, double s, string out_path,
                                         bool grados, int zona)
@@ -319,12 +319,13 @@ namespace selroria
             Reload();
         }
         /// <summary>
-        /// Labels a layer without the dialog, using the same rules as AppTagsForm. Tags are
-        /// appended to those already on the layer, so calling this twice adds a second set.
+        /// Labels a layer without the dialog, using the same rules as AppTagsForm. Existing tags of
+        /// the layer are replaced.
         /// </summary>
         public void AppTagsFormII(int MapIndex, int FieldIndex, string typename, Color color, int size, TagAling TagalingL)
         {
             MapLayer cl = SelectedMap.Layers[MapIndex];
+            cl.tags.Clear();
 
             int ie = 0;
             foreach (DataRow dr in cl.AtribTable.Rows)
