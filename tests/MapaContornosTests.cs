@@ -21,38 +21,9 @@ namespace Climatologia.Tests
     /// de puntos tomados de un plano conocido, etiquetas y su estilo, estilo de capa desde la
     /// leyenda y área en UTM.
     /// </summary>
-    public class MapaContornosTests : IDisposable
+    public class MapaContornosTests : VentanaMapaPrueba
     {
-        readonly string dir = Path.Combine(Path.GetTempPath(), "mapa2" + Guid.NewGuid().ToString("N"));
-        readonly VentanaPrincipal v;
-        readonly MapaF m;
-
-        // Como en MapaTests: los diálogos de estas pruebas no deben empujar (cascada de Mono) las
-        // ventanas de las demás pruebas fuera de la pantalla.
-        static readonly FieldInfo cascada = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd")?.GetField("previous_main_startup_location", BindingFlags.NonPublic | BindingFlags.Static);
-        readonly object cascadaAntes = cascada?.GetValue(null);
-
-        public MapaContornosTests()
-        {
-            Directory.CreateDirectory(dir);
-            v = new VentanaPrincipal();
-            v.StartPosition = FormStartPosition.Manual;
-            v.Location = Point.Empty;
-            v.Show();
-            v.pestañas.SelectedTab = v.pestañas.TabPages.Cast<TabPage>().First(t => t.Text == "Mapa");
-            m = v.mapa;
-            Application.DoEvents();
-        }
-
-        public void Dispose()
-        {
-            v.Close();
-            v.Dispose();
-            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                f.Dispose();
-            try { Directory.Delete(dir, true); } catch { }
-            cascada?.SetValue(null, cascadaAntes);
-        }
+        public MapaContornosTests() : base("mapa2") { }
 
         /// <summary>Hace accion sobre el primer formulario T visible que cumpla cual, cuando se abra.</summary>
         static void AlAbrir<T>(Action<T> accion, Func<T, bool> cual = null) where T : Form

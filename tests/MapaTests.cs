@@ -21,38 +21,11 @@ namespace Climatologia.Tests
     /// el cuadro (0,0)-(100,100): dos cuadrados "zonas" (0..50 y 50..100 en X, 0..50 en Y), una línea
     /// "rios" en Y = 75 y tres "estaciones" en (25,25), (75,25) y (25,100).
     /// </summary>
-    public class MapaTests : IDisposable
+    public class MapaTests : VentanaMapaPrueba
     {
         void Cerca(double esperado, double real, double tolerancia = 0.5) { Assert.InRange(real, esperado - tolerancia, esperado + tolerancia); }
 
-        readonly string dir = Path.Combine(Path.GetTempPath(), "mapa" + Guid.NewGuid().ToString("N"));
-        readonly VentanaPrincipal v;
-        readonly MapaF m;
-
-        // Mono coloca cada ventana nueva 22 px más abajo y a la derecha que la anterior; los cuadros de diálogo de
-        // estas pruebas no deben empujar las ventanas de las demás pruebas fuera de la pantalla.
-        static readonly FieldInfo cascada = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd")?.GetField("previous_main_startup_location", BindingFlags.NonPublic | BindingFlags.Static);
-        readonly object cascadaAntes = cascada?.GetValue(null);
-
-        public MapaTests()
-        {
-            Directory.CreateDirectory(dir);
-            v = new VentanaPrincipal();
-            v.StartPosition = FormStartPosition.Manual;
-            v.Location = Point.Empty;
-            v.Show();
-            v.pestañas.SelectedTab = v.pestañas.TabPages.Cast<TabPage>().First(t => t.Text == "Mapa");
-            m = v.mapa;
-            Application.DoEvents();
-        }
-
-        public void Dispose()
-        {
-            v.Close();
-            v.Dispose();
-            try { Directory.Delete(dir, true); } catch { }
-            cascada?.SetValue(null, cascadaAntes);
-        }
+        public MapaTests() : base("mapa") { }
 
         static DataTable Tabla(params object[] ids)
         {
