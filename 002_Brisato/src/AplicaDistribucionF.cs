@@ -48,7 +48,7 @@ namespace Brisato
                     FDistribuciones = FDistribuciones.OrderByDescending(q => q.NS).ToList();
                     break;
                 case CriterioBAj.Anderson_Darling:
-                     FDistribuciones = FDistribuciones.OrderByDescending(q => q.AndersonD).ToList();
+                     FDistribuciones = FDistribuciones.OrderBy(q => q.AndersonD).ToList();
                     break;
                 default:
                     break;
@@ -185,7 +185,7 @@ namespace Brisato
             Stopwatch sw = new Stopwatch();
             sw.Start();
             int i1 = 0;
-            int Max =29;
+            int Max = 34;
             Thread u1p =new Thread(delegate(){ i1 = 0; });
             Thread u2p = new Thread(delegate(){ i1 = 0; });
             Thread u3p2 = new Thread(delegate () { i1 = 0; });
@@ -295,7 +295,7 @@ namespace Brisato
             SerieT = new SerieData(i, Decimales, n);
             KolmogorovLim = KolmogorovConf(SerieT.N - 2, 0.05);
             List<int> DeSD = new List<int>();
-            int Max = 29;
+            int Max = 34;
 
               Parallel.For(0,Max,i1 => {  if (Sel[i1] == true)
               {
@@ -316,6 +316,7 @@ namespace Brisato
         {
             ErroresF eF = new ErroresF();
             eF.textBox1.Text = Errores;
+            eF.Show();
         }
         /// <summary>
         /// Evalua todas  las Gumbel Doble a buscar la mejor cota
