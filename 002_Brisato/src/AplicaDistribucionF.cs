@@ -305,9 +305,9 @@ namespace Brisato
                 });
             foreach (Distribucion r in FDistribuciones)
             {
-                Errores = Errores + r.ErroresSt + "\n";
+                if (r.ErroresSt != "") Errores = Errores + r.ErroresSt + "\n";
             }
-            Errores = "Total # de Errores: " + Errores.Split('\n').Length.ToString() + "\n" + Errores;
+            Errores = "Total # de Errores: " + Errores.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length.ToString() + "\n" + Errores;
              Ordena(p);
              ShowErrores();
               

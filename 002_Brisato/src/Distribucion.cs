@@ -66,17 +66,12 @@ namespace Brisato
         /// </summary>
         public double GetExtrapol(int periodoRetorno)
         {
-            return Cuantil(periodoRetorno);
+            return GetExtrapol((double)periodoRetorno);
         }
 
         public double GetExtrapol(double periodoRetorno)
         {
-            return Cuantil(periodoRetorno);
-        }
-
-        public double GetProbabilidad(double x)
-        {
-            return Acumulada(x);
+            return ErroresSt == "" ? Cuantil(periodoRetorno) : double.NaN;
         }
 
         #region Estimación de parámetros
@@ -386,7 +381,7 @@ namespace Brisato
 
         double[][] Poblaciones()
         {
-            double[] asc = Serie.Datos.Reverse().ToArray();
+            double[] asc = Serie.Datos.OrderBy(v => v).ToArray();
             int n1 = (int)Math.Round(Serie.N * Serie.P);
             if (n1 < 2 || Serie.N - n1 < 2) throw new ArgumentException("con P = " + Math.Round(Serie.P, 3) + " una población queda con menos de 2 datos");
             return new[] { asc.Take(n1).ToArray(), asc.Skip(n1).ToArray() };
@@ -545,7 +540,7 @@ namespace Brisato
             }
             CoefCalib = sxy * sxy / (sxx * syy);
 
-            double[] asc = x.Reverse().ToArray();
+            double[] asc = x.OrderBy(v => v).ToArray();
             double[] F = asc.Select(v => Math.Min(Math.Max(Acumulada(v), 1e-12), 1 - 1e-12)).ToArray();
             KolmogorovD = 0;
             double ad = 0;

@@ -41,7 +41,7 @@ namespace Brisato
                 ResultadosMes = new List<string>[12];
                 for (int i = 0; i < 12; i++)
                 {
-                    SeriesMes[i] = s.GetSerieMes(i);
+                    SeriesMes[i] = s.GetSerieMes(i + 1);
                     outilers depuraMes = new outilers(SeriesMes[i]);
                     ResultadosMes[i] = depuraMes.Resultado;
                 }
@@ -67,13 +67,13 @@ namespace Brisato
             else if (Seriet.temporalidad == Temporalidad.Mensual)
             {
                 List<FechaDato> TS = new List<FechaDato>();
-                for (int i = 0; i < Resultado.Count; i++)
+                for (int i = 0; i < Seriet.Datos.Length; i++)
                 {
                     double sF=Seriet.Fechas[i];
-                    int month = (int)Math.Truncate(sF);
-                    int year=(int)Math.Truncate((sF-month)*100);
-                    int indice=Estadistica.GetIndex(SeriesMes[i].Fechas,sF);
-                    string sR = ResultadosMes[i][indice];
+                    int year = (int)Math.Truncate(sF);
+                    int month=(int)Math.Round((sF-year)*100);
+                    int indice=Estadistica.GetIndex(SeriesMes[month - 1].Fechas,sF);
+                    string sR = ResultadosMes[month - 1][indice];
                     if (sR != "Y")
                     {
                         TS.Add(new FechaDato(Seriet.Fechas[i], Seriet.Datos[i]));
