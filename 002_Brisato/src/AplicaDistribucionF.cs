@@ -342,6 +342,7 @@ namespace Brisato
             while (h < FDistribuciones.Count)
             {
                 Distribucion D=FDistribuciones[h];
+                Errores.Clear(); PosProb.Clear(); paso = 0;
                 Proba = (double)(NoDatos + paso) / (double)SerieT.N;
                 switch (D.Tipo)
                 {
@@ -513,6 +514,7 @@ namespace Brisato
                 while (h < FDistribuciones.Count)
                 {
                     Distribucion D = FDistribuciones[h];
+                    Errores.Clear(); PosProb.Clear(); paso = 0;
                     Proba = (double)(NoDatos + paso) / (double)SerieT.N;
                     switch (D.Tipo)
                     {
