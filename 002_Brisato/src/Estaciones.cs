@@ -1034,7 +1034,7 @@ namespace Brisato
         public DataTable CalculaConsistencia(Parametro _param, Tipo _tipo, Temporalidad _temp)
         {
             DataTable result = new DataTable();
-            SeriesConsiste = new List<Serie>();
+            SeriesConsiste = GetSeries(_param, _tipo, _temp);
 
             result.Columns.Add("Cod", typeof(string));
 
@@ -1044,9 +1044,10 @@ namespace Brisato
             foreach (Serie ts in SeriesConsiste)
             {
                 result.Columns.Add(ts.estacion.Codigo, typeof(double));
-                result.Rows.Add();
                 i++;
             }
+            foreach (string prueba in new[] { "Helmert S", "Helmert C", "Secuencias u", "Secuencias mín", "Secuencias máx", "Mann-Kendall Zs", "Mann-Kendall Zc", "Anderson errores", "t de Student td", "t de Student límite", "Cramer tw1", "Cramer tw2", "Cramer límite" })
+                result.Rows.Add(prueba);
 
             i = 0;
             int j = 0;
@@ -1056,6 +1057,10 @@ namespace Brisato
             {
                 CONSIST = new Consistencia(SeriesConsiste[i].Fechas, SeriesConsiste[i].Datos);
                 j = i + 1;
+                double[] valores = { CONSIST.HelmartAn.s, CONSIST.HelmartAn.c, CONSIST.SecuenciasA.u, CONSIST.SecuenciasA.min, CONSIST.SecuenciasA.max, CONSIST.TKendall.Zs, CONSIST.TKendall.Zc,
+                    CONSIST.TAnderson.errores, CONSIST.Tstudent.td, CONSIST.Tstudent.LimStudentDobleCola, CONSIST.TCramer.tw1, CONSIST.TCramer.tw2, CONSIST.TCramer.LimStudentDobleCola };
+                for (int k = 0; k < valores.Length; k++)
+                    result.Rows[k][j] = valores[k];
             }
 
             return result;
