@@ -183,6 +183,7 @@ namespace Climatologia
                 // Eje X en años: año + fracción del año de cada fecha de la serie
                 double[] x = s.GetFechasDT().Select(d => d.Year + (d.DayOfYear - 1) / 365.25).ToArray();
                 grafica.SeriesGrafica.Clear();
+                grafica.EjeH.Escala = EvbeTia.GraF.escala.Aritmetica;
                 grafica.SeriesGrafica.Add(new EvbeTia.SerieGraf { Name = s.Name + " " + s.parametro + " " + s.TipoS, tipo = EvbeTia.SerieGraf.Tipo.LineaPoint, _Color = Color.Blue, Xval = x, Yval = s.Datos });
                 grafica.TituloGraf = new EvbeTia.GraF.Titulo("Estación " + s.estacion.Codigo + " " + s.estacion.Name + ": " + s.parametro + " " + s.temporalidad + " " + s.TipoS, new Font("Times New Roman", 11, FontStyle.Bold), new SolidBrush(Color.Black));
                 grafica.TituloX.Text = "Año";
