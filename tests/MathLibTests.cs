@@ -106,10 +106,12 @@ namespace Climatologia.Tests
             Assert.Equal(0.69146, FuncionesDeDistribucion.DistNormalAcumulada(0.5, 0, 1), 4);
             Assert.Equal(0.15866, FuncionesDeDistribucion.DistNormalAcumulada(-1, 0, 1), 4);
             Assert.Equal(0.84134, FuncionesDeDistribucion.DistNormalAcumulada(12, 10, 2), 4);
-            // Gamma: 0! = 1, 4! = 24, Gamma(5.5) = 52.343; gamma de forma 1 es exponencial: 1 - e^-2
+            // Gamma: 0! = 1, 4! = 24, Gamma(5.5) = 52.343, Gamma(1.5) = raíz(pi)/2, Gamma(0.5) = raíz(pi); gamma de forma 1 es exponencial: 1 - e^-2
             Assert.Equal(1, FuncionesDeDistribucion.FGamma(1));
             Assert.Equal(24, FuncionesDeDistribucion.FGamma(5));
             Assert.Equal(52.343, FuncionesDeDistribucion.FGamma(5.5), 2);
+            Assert.Equal(0.88623, FuncionesDeDistribucion.FGamma(1.5), 4);
+            Assert.Equal(1.772454, FuncionesDeDistribucion.FGamma(0.5), 5);
             Assert.InRange(FuncionesDeDistribucion.DistGammaAcumulada(2, 1, 1), 0.862, 0.867);
             // t de Student, gl 10: P(T <= 2.228) = 0.975, P(|T| > 2.228) = 0.05, P(T <= -1.812) = 0.05
             Assert.Equal(0.975, FuncionesDeDistribucion.TStudentUnaColaIzq(2.228, 10, true), 3);

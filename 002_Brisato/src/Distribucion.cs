@@ -230,7 +230,7 @@ namespace Brisato
                             double z = 1 - at;
                             a = (0.36067 * z - 0.59567 * z * z + 0.25361 * z * z * z) / (1 - 2.78861 * z + 2.56096 * z * z - 0.77045 * z * z * z);
                         }
-                        double sd = l.Landa2 * Math.Sqrt(Math.PI * a) * Math.Exp(LnGamma(a) - LnGamma(a + 0.5));
+                        double sd = l.Landa2 * Math.Sqrt(Math.PI * a) * Math.Exp(FuncionesDeDistribucion.LnGamma(a) - FuncionesDeDistribucion.LnGamma(a + 0.5));
                         double b = Math.Sign(t3) * sd / Math.Sqrt(a);
                         PearsonIII(l.Landa1 - a * b, b, a, 3);
                     }
@@ -297,8 +297,8 @@ namespace Brisato
                         MomentosL l = new MomentosL(Serie);
                         double c = 2 / (3 + l.Landa3 / l.Landa2) - Math.Log(2) / Math.Log(3);
                         double k = 7.8590 * c + 2.9554 * c * c;
-                        double a = l.Landa2 * k / ((1 - Math.Pow(2, -k)) * Math.Exp(LnGamma(1 + k)));
-                        double u = l.Landa1 - a * (1 - Math.Exp(LnGamma(1 + k))) / k;
+                        double a = l.Landa2 * k / ((1 - Math.Pow(2, -k)) * Math.Exp(FuncionesDeDistribucion.LnGamma(1 + k)));
+                        double u = l.Landa1 - a * (1 - Math.Exp(FuncionesDeDistribucion.LnGamma(1 + k))) / k;
                         NumParametros = 3;
                         Acumulada = v =>
                         {
@@ -315,7 +315,7 @@ namespace Brisato
                         // escala y el origen de la media y la desviación.
                         Func<double, double> sesgo = c =>
                         {
-                            double g1 = Math.Exp(LnGamma(1 + 1 / c)), g2 = Math.Exp(LnGamma(1 + 2 / c)), g3 = Math.Exp(LnGamma(1 + 3 / c));
+                            double g1 = Math.Exp(FuncionesDeDistribucion.LnGamma(1 + 1 / c)), g2 = Math.Exp(FuncionesDeDistribucion.LnGamma(1 + 2 / c)), g3 = Math.Exp(FuncionesDeDistribucion.LnGamma(1 + 3 / c));
                             return (g3 - 3 * g1 * g2 + 2 * g1 * g1 * g1) / Math.Pow(g2 - g1 * g1, 1.5);
                         };
                         double lo = 0.3, hi = 50;
@@ -326,7 +326,7 @@ namespace Brisato
                             if (sesgo(c) > g) lo = c; else hi = c;
                         }
                         double cf = (lo + hi) / 2;
-                        double G1 = Math.Exp(LnGamma(1 + 1 / cf)), G2 = Math.Exp(LnGamma(1 + 2 / cf));
+                        double G1 = Math.Exp(FuncionesDeDistribucion.LnGamma(1 + 1 / cf)), G2 = Math.Exp(FuncionesDeDistribucion.LnGamma(1 + 2 / cf));
                         double esc = s / Math.Sqrt(G2 - G1 * G1);
                         double x1 = m - esc * G1;
                         NumParametros = 3;
@@ -489,7 +489,7 @@ namespace Brisato
             Func<double, double> logv = x0 =>
             {
                 double[] p = Gamma2pMV(z, x0);
-                return z.Sum(v => (p[0] - 1) * Math.Log(v - x0) - (v - x0) / p[1]) - z.Length * (p[0] * Math.Log(p[1]) + LnGamma(p[0]));
+                return z.Sum(v => (p[0] - 1) * Math.Log(v - x0) - (v - x0) / p[1]) - z.Length * (p[0] * Math.Log(p[1]) + FuncionesDeDistribucion.LnGamma(p[0]));
             };
             double a = min - 10 * s, b = min - 1e-3 * s, r = (Math.Sqrt(5) - 1) / 2;
             for (int i = 0; i < 100; i++)
@@ -502,17 +502,6 @@ namespace Brisato
             return new[] { sg * o, sg * q[1], q[0] };
         }
 
-        static double LnGamma(double x)
-        {
-            // Aproximación de Lanczos (g = 7, 9 términos).
-            double[] c = { 0.99999999999980993, 676.5203681218851, -1259.1392167224028, 771.32342877765313, -176.61502916214059,
-                12.507343278686905, -0.13857109526572012, 9.9843695780195716e-6, 1.5056327351493116e-7 };
-            if (x < 0.5) return Math.Log(Math.PI / Math.Abs(Math.Sin(Math.PI * x))) - LnGamma(1 - x);
-            x -= 1;
-            double a = c[0], t = x + 7.5;
-            for (int i = 1; i < 9; i++) a += c[i] / (x + i);
-            return 0.5 * Math.Log(2 * Math.PI) + (x + 0.5) * Math.Log(t) - t + Math.Log(a);
-        }
         #endregion
 
         #region Bondad de ajuste

@@ -488,17 +488,29 @@ namespace MathLib
 
         #region Funciones Auxiliares
 
+        //Logaritmo natural de la función GAMMA
+        public static double LnGamma(double x)
+        {
+            // Aproximación de Lanczos (g = 7, 9 términos).
+            double[] c = { 0.99999999999980993, 676.5203681218851, -1259.1392167224028, 771.32342877765313, -176.61502916214059,
+                12.507343278686905, -0.13857109526572012, 9.9843695780195716e-6, 1.5056327351493116e-7 };
+            if (x < 0.5) return Math.Log(Math.PI / Math.Abs(Math.Sin(Math.PI * x))) - LnGamma(1 - x);
+            x -= 1;
+            double a = c[0], t = x + 7.5;
+            for (int i = 1; i < 9; i++) a += c[i] / (x + i);
+            return 0.5 * Math.Log(2 * Math.PI) + (x + 0.5) * Math.Log(t) - t + Math.Log(a);
+        }
+
         //Función GAMMA de EULER
         public static double FGamma(double x)
         {
             double t = 0;
             double y = 0;
-            // Non-whole values use Stirling on x - 1 with the first terms of its series,
-            // 1 + 1/(12y) + 1/(288y²); whole values use the factorial loop.
+            // Non-whole values use the Lanczos approximation (LnGamma); whole values use the
+            // factorial loop.
             if (Estadistica.IsDecimal(x))
             {
-                y = x - 1;
-                t = Math.Pow(2 * Math.PI * y, 0.5) * Math.Pow(y / Math.Exp(1), y) * (1 + 1 / (12 * y) + 1 / (288 * y * y));
+                t = Math.Exp(LnGamma(x));
             }
             else
             {
