@@ -4,7 +4,7 @@ using System.IO;
 namespace trhashlib
 {
     /// <summary>
-    /// Cifrado del archivo de la tabla K de outilers: el archivo cifrado guarda su contenido en
+    /// Sustituto (stand-in) del cifrado del archivo de la tabla K de outilers, cuyo esquema no se conoce: el archivo cifrado guarda su contenido en
     /// Base64; Dencripta lo deja en claro en el mismo lugar y encripta lo vuelve a cifrar.
     /// </summary>
     public static class FileEncript
