@@ -32,11 +32,7 @@ namespace MathLib
         public static double GetSesgo(double[] x)
         {
             double n = x.Length;
-            double media = GetMedia(x);
-            double s = GetDesvEst(x);
-            double suma = 0;
-            foreach (double v in x) suma += Math.Pow((v - media) / s, 3);
-            return n / ((n - 1) * (n - 2)) * suma;
+            return n / ((n - 1) * (n - 2)) * SumaEstandarizada(x, 3);
         }
 
         public static double AsimetriaAx(double[] x)
@@ -48,11 +44,15 @@ namespace MathLib
         public static double KurtosisAx(double[] x)
         {
             double n = x.Length;
+            return n * (n + 1) / ((n - 1) * (n - 2) * (n - 3)) * SumaEstandarizada(x, 4) - 3 * Math.Pow(n - 1, 2) / ((n - 2) * (n - 3));
+        }
+
+        //Suma de ((x - media) / s)^potencia
+        private static double SumaEstandarizada(double[] x, int potencia)
+        {
             double media = GetMedia(x);
             double s = GetDesvEst(x);
-            double suma = 0;
-            foreach (double v in x) suma += Math.Pow((v - media) / s, 4);
-            return n * (n + 1) / ((n - 1) * (n - 2) * (n - 3)) * suma - 3 * Math.Pow(n - 1, 2) / ((n - 2) * (n - 3));
+            return x.Sum(v => Math.Pow((v - media) / s, potencia));
         }
 
         public static double GetMedian(double[] x)
