@@ -1,4 +1,3 @@
-using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -10,9 +9,7 @@ namespace basesclimatologicas
         /// <summary>
         /// Dirección del servidor de actualizaciones: el ajuste "ServidorActualizaciones" del programa, o esta máquina.
         /// </summary>
-        public static string Servidor = string.IsNullOrEmpty(ConfigurationManager.AppSettings["ServidorActualizaciones"])
-            ? "http://127.0.0.1:8000/"
-            : ConfigurationManager.AppSettings["ServidorActualizaciones"];
+        public static string Servidor = Ajuste("ServidorActualizaciones", "http://127.0.0.1:8000/");
 
         /// <summary>
         /// Versión de la base local de ese nombre: el número del archivo "nombre.version" en la carpeta de datos; 0 si no está.

@@ -20,9 +20,14 @@ namespace basesclimatologicas
         /// <summary>
         /// Carpeta de las tablas: el ajuste "CarpetaDatos" del programa, o la carpeta "datos" junto al ejecutable.
         /// </summary>
-        public static string Carpeta = string.IsNullOrEmpty(ConfigurationManager.AppSettings["CarpetaDatos"])
-            ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "datos")
-            : ConfigurationManager.AppSettings["CarpetaDatos"];
+        public static string Carpeta = Ajuste("CarpetaDatos", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "datos"));
+
+        //Valor del ajuste del programa, o el valor por omisión si está vacío o no existe
+        private static string Ajuste(string clave, string porOmision)
+        {
+            string valor = ConfigurationManager.AppSettings[clave];
+            return string.IsNullOrEmpty(valor) ? porOmision : valor;
+        }
 
         /// <summary>
         /// Catálogo sin estaciones: sólo sus columnas.
