@@ -141,12 +141,31 @@ namespace Climatologia.Tests
 
         TreeNodeCollection Capas { get { return v.leyenda.TreeLayers.Nodes[0].Nodes; } }
 
+        /// <summary>Abre un archivo .shp que no es un shapefile y cuenta los avisos que cierra.</summary>
+        int AbreMalo()
+        {
+            string r = Path.Combine(dir, "malo.shp");
+            File.WriteAllText(r, "no es un shapefile");
+            HashSet<Form> avisos = new HashSet<Form>();
+            Timer t = new Timer { Interval = 100 };
+            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { avisos.Add(f); f.Close(); } };
+            t.Start();
+            try { v.AbreCapaMapa(r); } finally { t.Dispose(); }
+            return avisos.Count;
+        }
+
         [Fact]
         public void AbreCapasLasDibujaYLasListaEnLaLeyenda()
         {
+            // Un archivo que no es shapefile da sólo los dos avisos de la lectura (ShapeRW y la capa) y no agrega capa
+            // ni entrada en la leyenda.
+            Assert.Equal(2, AbreMalo());
+            Assert.Empty(m.SelectedMap.Layers);
             AbreTodas();
             v.AbreCapaMapa(FormaZ("lineaz", 13, new[] { new PointF(0, 60), new PointF(100, 60) }));
             v.AbreCapaMapa(FormaZ("poligonoz", 15, new[] { new PointF(60, 80), new PointF(60, 100), new PointF(80, 100), new PointF(80, 80), new PointF(60, 80) }));
+            AbreMalo();
+            Assert.Equal(5, m.SelectedMap.Layers.Count);
             // La última abierta queda arriba en la leyenda y se pinta encima.
             Assert.Equal(new[] { "poligonoz", "lineaz", "estaciones", "rios", "zonas" }, Capas.Cast<TreeNode>().Select(n => n.Text));
             Ve(ColorDe("zonas"), Pixel(10, 10));
@@ -179,7 +198,7 @@ namespace Climatologia.Tests
             // Arrastra las zonas (abajo) sobre las estaciones (arriba): las zonas tapan los puntos.
             TreeView t = v.leyenda.TreeLayers;
             Point destino = t.PointToScreen(new Point(Capas[0].Bounds.X + 5, Capas[0].Bounds.Y + 3));
-            DataObject datos = new DataObject("System.Windows.Forms.TreeNode", Capas[2]);
+            DataObject datos = new DataObject(Capas[2]);
             typeof(TreeView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(t, new object[] { new DragEventArgs(datos, 0, destino.X, destino.Y, DragDropEffects.Move, DragDropEffects.Move) });
             Application.DoEvents();
@@ -220,16 +239,18 @@ namespace Climatologia.Tests
             Cerca(25, m.GetY(centro.Y));
             double e = 0.9 * Math.Min(m.Width, m.Height) / 100 * 1.6;
             Cerca(25 + 100 / e, m.GetX(centro.X + 100));
+            // Rectángulo con "Acercar" sobre el cuadro (0,0)-(50,50), desde 5 px antes, en la vista del clic (caja
+            // -6.25..56.25): queda ajustado a la vista, sin volver a multiplicar el acercamiento del clic.
+            Arrastra(Pixel(0, 50, -6.25, 56.25, -6.25, 56.25), Pixel(50, 0, -6.25, 56.25, -6.25, 56.25));
+            Ve(ColorDe("estaciones"), Pixel(25, 25, 0, 50, 0, 50));
+            Cerca(25, m.GetX(centro.X));
+            Cerca(100 * (50 + 5 / e) / (0.9 * Math.Min(m.Width, m.Height)), m.GetX(centro.X + 100) - m.GetX(centro.X), 0.2);
             // Extensión total.
             Menu("Extensión total");
             Cerca(50, m.GetX(centro.X));
             Cerca(50, m.GetY(centro.Y));
-            // Rectángulo con "Acercar" sobre el cuadro (0,0)-(50,50): queda ajustado a la vista.
-            Arrastra(Pixel(0, 50), Pixel(50, 0));
-            Ve(ColorDe("estaciones"), Pixel(25, 25, 0, 50, 0, 50));
-            Cerca(25, m.GetX(centro.X));
             // "Zoom a la capa" sobre las estaciones: su caja (25..75, 25..100) centrada en el promedio de sus
-            // puntos (125/3, 50). Un rectángulo después no cambia la caja de la capa: la segunda vez es igual.
+            // puntos (125/3, 50). Un rectángulo y un clic después no cambian la caja ni la escala: la segunda vez es igual.
             v.leyenda.TreeLayers.SelectedNode = Capas[0];
             for (int vez = 0; vez < 2; vez++)
             {
@@ -238,6 +259,7 @@ namespace Climatologia.Tests
                 Cerca(50, m.GetY(centro.Y));
                 Cerca(100 / (0.9 * Math.Min(m.Width / 50.0, m.Height / 75.0)), m.GetX(centro.X + 100) - m.GetX(centro.X), 0.05);
                 Arrastra(centro, new Point(centro.X + 50, centro.Y + 50));
+                Clic(centro);
             }
             // Rectángulo con "Alejar", ancho y bajo (mitad del ancho, un octavo del alto): se aleja 8 veces.
             Menu("Extensión total");

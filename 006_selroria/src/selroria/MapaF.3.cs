@@ -572,6 +572,7 @@ namespace selroria
             Yminl = Ys.Min();
 
             //nuevo bounding box
+            zoomFactor = 1;
             BoudingBox = new ShapeRW.bounding(Xminl, Xmaxl, Yminl, Ymaxl);//bounding min y bounding max.
 
             // The cast to float comes before the halving, and a float keeps about seven

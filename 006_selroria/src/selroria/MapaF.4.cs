@@ -19,6 +19,8 @@ namespace selroria
             int layerCount;
             layerCount = SelectedMap.Layers.Count;
             MapasSS[mapIndex].AddLayer(path);
+            if (SelectedMap.Layers.Count == layerCount)
+                return;
             // Selection resets to index 0 on every add, which the code takes to be the new layer.
             SelectedMap.SelectedLayerIndex = 0;
             // The first layer of a map goes through FullScrean, which handles the initial setup. Any
@@ -50,6 +52,8 @@ namespace selroria
             layerCount = SelectedMap.Layers.Count;
             int mapIndex = SelectedMapIndex;
             MapasSS[mapIndex].AddLayer(path);
+            if (SelectedMap.Layers.Count == layerCount)
+                return;
             SelectedMap.SelectedLayerIndex = 0;
             if (MapasSS[mapIndex].Layers.Count == 1)
             {

@@ -140,7 +140,8 @@ namespace selroria
         }
         public void ZoomToLayer(int a)
         {
-            // The view takes the layer's bounding box and centre. zoomFactor and viewScale are left unchanged.
+            // The view takes the layer's bounding box and centre, and zoomFactor returns to 1 so Reload fits the layer.
+            zoomFactor = 1;
             bounding caja = SelectedMap.Layers[a].BoudingBox;
             BoudingBox = new bounding(caja.Xmin, caja.Xmax, caja.Ymin, caja.Ymax);
             Center.X = (float)SelectedMap.Layers[a].Center.X;
@@ -439,6 +440,7 @@ namespace selroria
             // Candidate scales that fit the rectangle into 90% of the view on each axis. The one
             // with the smaller magnitude is kept, so the whole rectangle stays visible on both
             // axes.
+            zoomFactor = 1;
             offsetX = (viewWidth * 0.9 / (x - y) * zoomFactor * 1);
             offsetY = (viewHeight * 0.9 / (z - t) * zoomFactor * 1);
             viewScale = 0;

@@ -441,7 +441,7 @@ namespace selroria
         }
         private void treeViewMenu_DragDrop(object sender, DragEventArgs e)
         {
-            if (e.Data.GetDataPresent("System.Windows.Forms.TreeNode", false))
+            if (e.Data.GetDataPresent(typeof(NodeE)))
             {
                 //punto de referencia cliente de posicion en el TreeView
                 //punto de soltar el nodo nodo a ReConstruir
@@ -458,7 +458,7 @@ namespace selroria
                 //flecha arriba o abajo y veo como se pasan de un mado al otro.
                 if (ReconstructorNodo != null && ReconstructorNodo.Level > 0)
                 {
-                    NodeE MoverNodo = (NodeE)e.Data.GetData("System.Windows.Forms.TreeNode");
+                    NodeE MoverNodo = (NodeE)e.Data.GetData(typeof(NodeE));
 
                     NodeE MoverNodo1 = ReconstructorNodo;
 
