@@ -118,6 +118,16 @@ namespace Climatologia.Tests
                 Assert.Equal(new[] { "GVE", "Gumbel", "Normal" }, lineas.Skip(1).Select(l => l.Split(':')[0]).OrderBy(n => n, StringComparer.Ordinal));
                 Assert.Equal(3, ((DataTable)v.tablaResumen.DataSource).Rows.Count);
                 CierraErrores();
+                // 30 máximos con logaritmos de sesgo 0.159: la Log-Pearson III de momentos tiene forma 158, su gamma se
+                // desborda y da K-S = 1, A-D = 798.9 y Ji² NaN. Va a los errores como ajuste fallido y no encabeza el resumen por Ji².
+                sel = new bool[34];
+                sel[(int)Distribuciones.Normal] = sel[(int)Distribuciones.Log_Person_TipoIII] = true;
+                v.AjustaDistribuciones(Anual(Enumerable.Range(0, 30).Select(i => Math.Exp(4 + 0.02 * (i - 14.5) + 0.033 * Math.Pow((i - 14.5) / 15, 2))).ToArray()), sel, CriterioBAj.JiCuadrado, 0.8, false);
+                Assert.StartsWith("Total # de Errores: 1", Application.OpenForms.OfType<ErroresF>().Single().textBox1.Text);
+                DataTable resumen = (DataTable)v.tablaResumen.DataSource;
+                Assert.Equal(AplicaDistribucionF.GetNameDi(Distribuciones.Normal), resumen.Rows[0][0]);
+                Assert.DoesNotContain(resumen.Rows.Cast<DataRow>().SelectMany(r => r.ItemArray), x => x is double && double.IsNaN((double)x));
+                CierraErrores();
             }
         }
 

@@ -137,6 +137,8 @@ namespace Climatologia.Tests
                 Assert.Equal(1 / Math.Pow(1000 * (double)e.Rows[1]["9002"], 2), (double)((DataTable)v.tablaMatriz.DataSource).Rows[1]["9002"], 12);
                 Clic(v, "Matrices", "Inversos de distancia");
                 Assert.Equal(1 / Math.Pow(1000 * (double)d.Rows[0]["9003"], 2), (double)((DataTable)v.tablaMatriz.DataSource).Rows[0]["9003"], 12);
+                // De estación a estación: 9001-9002 a 6.95 km, no el valor del centroide
+                Assert.Equal(1 / Math.Pow(1000 * (double)d.Rows[1]["9002"], 2), (double)((DataTable)v.tablaMatriz.DataSource).Rows[1]["9002"], 12);
 
                 Elige(v, "9001", "Precipitacion Mensual Totales");
                 Clic(v, "Matrices", "Correlación");
@@ -150,6 +152,8 @@ namespace Climatologia.Tests
                 // medias anuales 1177.23 (9001) y 1039.13 (9002)
                 Assert.Equal(113.29, (double)m.Rows[0][2], 6);
                 Assert.Equal(88.27, (double)m.Rows[1][1], 6);
+                // Cada fila lleva el código de su serie
+                Assert.Equal(m.Columns.Cast<DataColumn>().Skip(1).Select(c => (object)c.ColumnName), m.Rows.Cast<DataRow>().Select(r => r[0]));
             }
         }
 

@@ -50,7 +50,8 @@ namespace Brisato
             {
                 Estima();
                 Evalua();
-                if (double.IsNaN(Error) || double.IsInfinity(Error) || double.IsNaN(KolmogorovD))
+                if (double.IsNaN(Error) || double.IsInfinity(Error) || double.IsNaN(KolmogorovD)
+                    || double.IsNaN(JiCuadrado) || double.IsNaN(AndersonD))
                     throw new ArithmeticException("el ajuste no da valores finitos (N = " + serie.N + ")");
             }
             catch (Exception e)

@@ -883,7 +883,7 @@ namespace Brisato
             {
                 for (j = 0; j < result.Columns.Count - 2; j++)
                 {
-                    result.Rows[i1 + 1][j + 2] = 1 / Math.Pow(GetDistancia.DosDim(this.Centroide, EstacionesT[j].CoorUTM), 2);
+                    result.Rows[i1 + 1][j + 2] = 1 / Math.Pow(GetDistancia.DosDim(EstacionesT[i1].CoorUTM, EstacionesT[j].CoorUTM), 2);
                 }
             }
             return result;
@@ -993,6 +993,7 @@ namespace Brisato
             {
                 result.Columns.Add(t.estacion.Codigo, typeof(double));
                 result.Rows.Add();
+                result.Rows[i][0] = t.Name;
                 i++;
             }
 
