@@ -17,9 +17,9 @@ namespace selroria
             if (Tabla != null)
             { Tabla.cargado = false; }
             int layerCount;
-            layerCount = SelectedMap.Layers.Count;
+            layerCount = MapasSS[mapIndex].Layers.Count;
             MapasSS[mapIndex].AddLayer(path);
-            if (SelectedMap.Layers.Count == layerCount)
+            if (MapasSS[mapIndex].Layers.Count == layerCount)
                 return;
             // Selection resets to index 0 on every add, which the code takes to be the new layer.
             SelectedMap.SelectedLayerIndex = 0;
@@ -52,7 +52,7 @@ namespace selroria
             layerCount = SelectedMap.Layers.Count;
             int mapIndex = SelectedMapIndex;
             MapasSS[mapIndex].AddLayer(path);
-            if (SelectedMap.Layers.Count == layerCount)
+            if (MapasSS[mapIndex].Layers.Count == layerCount)
                 return;
             SelectedMap.SelectedLayerIndex = 0;
             if (MapasSS[mapIndex].Layers.Count == 1)
