@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
@@ -51,19 +52,25 @@ namespace Climatologia.Tests
         }
 
         /// <summary>
-        /// Ejecuta la acción cerrando los mensajes modales que abra (CalculateK avisa que no halla la tabla K).
+        /// Ejecuta la acción cerrando los mensajes modales que abra (CalculateK avisa que no halla la tabla K) y
+        /// devuelve cuántos cerró.
         /// </summary>
-        static void CierraMensajes(Action accion)
+        internal static int CierraMensajes(Action accion)
         {
+            HashSet<Form> mensajes = new HashSet<Form>();
             Timer t = new Timer { Interval = 100 };
             t.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    mensajes.Add(f);
                     f.Close();
+                }
             };
             t.Start();
             try { accion(); }
             finally { t.Stop(); t.Dispose(); }
+            return mensajes.Count;
         }
 
         static void CierraErrores()

@@ -146,12 +146,7 @@ namespace Climatologia.Tests
         {
             string r = Path.Combine(dir, "malo.shp");
             File.WriteAllText(r, "no es un shapefile");
-            HashSet<Form> avisos = new HashSet<Form>();
-            Timer t = new Timer { Interval = 100 };
-            t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { avisos.Add(f); f.Close(); } };
-            t.Start();
-            try { v.AbreCapaMapa(r); } finally { t.Dispose(); }
-            return avisos.Count;
+            return AnalisisTests.CierraMensajes(() => v.AbreCapaMapa(r));
         }
 
         [Fact]
