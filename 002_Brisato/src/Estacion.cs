@@ -139,22 +139,19 @@ namespace Brisato
                     Serie diaria = new Serie(Codigo, this, tabla, param, Tipo.Totales, Temporalidad.Diaria);
                     Series.Add(diaria);
                     List<double[]> r = FuncionesMultiples.ProcesaSeriesDiarias(diaria.Fechas, diaria.Datos, ValDepura[0], ValDepura[1], Decimales);
-                    AgregaSerie(r[0], r[1], param, Tipo.Totales, Temporalidad.Mensual);
-                    AgregaSerie(r[0], r[2], param, Tipo.Vacios, Temporalidad.Mensual);
-                    AgregaSerie(r[3], r[4], param, Tipo.Maximos, Temporalidad.Mensual);
-                    AgregaSerie(r[0], r[5], param, Tipo.Minima, Temporalidad.Mensual);
-                    AgregaSerie(r[0], r[6], param, Tipo.Media, Temporalidad.Mensual);
-                    if (param == Parametro.Precipitacion)
-                        AgregaSerie(r[0], r[7], param, Tipo.Diasclluvia, Temporalidad.Mensual);
-                    AgregaSerie(r[0], r[9], param, Tipo.CantidadDatos, Temporalidad.Mensual);
-                    AgregaSerie(r[10], r[11], param, Tipo.Totales, Temporalidad.Anual);
-                    AgregaSerie(r[10], r[12], param, Tipo.Vacios, Temporalidad.Anual);
-                    AgregaSerie(r[13], r[14], param, Tipo.Maximos, Temporalidad.Anual);
-                    AgregaSerie(r[10], r[15], param, Tipo.Minima, Temporalidad.Anual);
-                    AgregaSerie(r[10], r[16], param, Tipo.Media, Temporalidad.Anual);
-                    if (param == Parametro.Precipitacion)
-                        AgregaSerie(r[10], r[17], param, Tipo.Diasclluvia, Temporalidad.Anual);
-                    AgregaSerie(r[10], r[19], param, Tipo.CantidadDatos, Temporalidad.Anual);
+                    // r trae las series mensuales desde r[0] y las anuales desde r[10], en el mismo orden.
+                    foreach (Temporalidad temporalidad in new[] { Temporalidad.Mensual, Temporalidad.Anual })
+                    {
+                        int o = temporalidad == Temporalidad.Mensual ? 0 : 10;
+                        AgregaSerie(r[o], r[o + 1], param, Tipo.Totales, temporalidad);
+                        AgregaSerie(r[o], r[o + 2], param, Tipo.Vacios, temporalidad);
+                        AgregaSerie(r[o + 3], r[o + 4], param, Tipo.Maximos, temporalidad);
+                        AgregaSerie(r[o], r[o + 5], param, Tipo.Minima, temporalidad);
+                        AgregaSerie(r[o], r[o + 6], param, Tipo.Media, temporalidad);
+                        if (param == Parametro.Precipitacion)
+                            AgregaSerie(r[o], r[o + 7], param, Tipo.Diasclluvia, temporalidad);
+                        AgregaSerie(r[o], r[o + 9], param, Tipo.CantidadDatos, temporalidad);
+                    }
                 }
                 catch (Exception ex)
                 {
