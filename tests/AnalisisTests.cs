@@ -154,8 +154,27 @@ namespace Climatologia.Tests
             }
         }
 
+        // D crítica de Kolmogorov-Smirnov: con más de 50 datos c / raíz(n), c = 1.36 (5 %), 1.48 (2.5 %), 1.73 (0.5 %);
+        // con 50 o menos, a 10 % el polinomio 9E-10 n^6 - 2E-7 n^5 + 1E-5 n^4 - ... da 0.454 para n = 10. El nivel se
+        // reconoce también con coma decimal (es-ES).
+        [Fact]
+        public void ValorCriticoDeKolmogorov()
+        {
+            System.Globalization.CultureInfo antes = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+                Assert.Equal(0.136, AplicaDistribucionF.KolmogorovConf(100, 0.05), 6);
+                Assert.Equal(0.4025, AplicaDistribucionF.KolmogorovConf(10, 0.05), 4);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = antes; }
+            Assert.Equal(0.148, AplicaDistribucionF.KolmogorovConf(100, 0.025), 6);
+            Assert.Equal(0.173, AplicaDistribucionF.KolmogorovConf(100, 0.005), 6);
+            Assert.Equal(0.4544, AplicaDistribucionF.KolmogorovConf(10, 0.1), 4);
+        }
+
         // Dos poblaciones: 32 valores alrededor de 20 y 8 alrededor de 80 (cuantiles de Gumbel), más un 0
-        // que deja a la Frechet doble sin ajuste. Cada doble busca su propia P desde 0.5.
+        // que deja a la Frechet doble sin ajuste. Cada doble busca su propia P desde 0.5, con y sin las precisiones.
         [Fact]
         public void OptimizaDosPBuscaLaPDeCadaDistribucion()
         {
@@ -168,6 +187,9 @@ namespace Climatologia.Tests
             double inicial = af.FDistribuciones[1].Error;
             af.Tmaxt = 1000;
             Assert.True(af.OptimizaDosP(0.5, 0.9, true));
+            Assert.InRange(af.FDistribuciones[1].Error, 0, 0.5 * inicial);
+            af = new AplicaDistribucionF(datos, 2, 0.5, CriterioBAj.Alfabetico, sel);
+            Assert.True(af.OptimizaDosP(0.5, 0.9));
             Assert.InRange(af.FDistribuciones[1].Error, 0, 0.5 * inicial);
         }
 

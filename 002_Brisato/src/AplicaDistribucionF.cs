@@ -688,7 +688,7 @@ namespace Brisato
             double D;
             if (n > 50)
             {
-                string s = a.ToString();
+                string s = a.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 if (s == "0.01")
                 { D = 1.63 / Math.Pow(n, 0.5); }
                 else if (s == "0.05")
@@ -696,19 +696,19 @@ namespace Brisato
                 else if (s == "0.1")
                 { D = 1.22 / Math.Pow(n, 0.5); }
                 else if (s == "0.025")
-                { D = 1.14 / Math.Pow(n, 0.5); }
+                { D = 1.48 / Math.Pow(n, 0.5); }
                 else if (s == "0.005")
-                { D = 1.07 / Math.Pow(n, 0.5); }
+                { D = 1.73 / Math.Pow(n, 0.5); }
                 else
                 { D = 0; }
 
             }
             else
             {
-                string s = a.ToString();
+                string s = a.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 if (s == "0.1")
                 {
-                    D = 9 * Math.Exp(-10) * Math.Pow(n, 6) - 2 * Math.Exp(-7) * Math.Pow(n, 5) + 1 * Math.Exp(-5) * Math.Pow(n, 4) - 0.0005 * Math.Pow(n, 3) + 0.0109 * Math.Pow(n, 2) - 0.1353 * Math.Pow(n, 1) + 1.1365;
+                    D = 9E-10 * Math.Pow(n, 6) - 2E-7 * Math.Pow(n, 5) + 1E-5 * Math.Pow(n, 4) - 0.0005 * Math.Pow(n, 3) + 0.0109 * Math.Pow(n, 2) - 0.1353 * Math.Pow(n, 1) + 1.1365;
                 }
                 else if (s == "0.05")
                 { D = 1.1214 * Math.Pow(n, -0.445); }
