@@ -105,8 +105,8 @@ namespace Brisato
                 foreach (string l in lines)
                 {
                     string[] campos = l.Split(',');
-                    Column0.Add(Convert.ToDouble(campos[0]));
-                    Column1.Add(Convert.ToDouble(campos[1]));
+                    Column0.Add(Convert.ToDouble(campos[0], System.Globalization.CultureInfo.InvariantCulture));
+                    Column1.Add(Convert.ToDouble(campos[1], System.Globalization.CultureInfo.InvariantCulture));
                 }
                 FileEncript.encripta(Url);
                 int index = Estadistica.GetIndexMax(Column0.ToArray(), count)-1;
