@@ -171,6 +171,46 @@ namespace Climatologia.Tests
             Assert.Equal(2, p.Table.Rows.Count);
         }
 
+        // Un registro de un solo punto, uno nulo (solo el tipo) y un anillo 2x2, con ambos constructores
+        [Fact]
+        public void LeePolilineaDeUnPuntoRegistroNuloYArea()
+        {
+            string ruta = Shp("caminos", 3, D(0, 0, 5, 5), Partes(3, new[] { 0 }, new double[] { 5, 5 }), I(0),
+                Partes(3, new[] { 0 }, new double[] { 0, 0, 0, 2, 2, 2, 2, 0, 0, 0 }));
+            Dbf(ruta, new[] { "ID N 1 0" }, new[] { "1" }, new[] { "2" }, new[] { "3" });
+
+            foreach (var s in new[] { new Shapefile(ruta, true), new Shapefile(ruta) })
+            {
+                PolyLine_ a = s.Layers[0].plinea;
+                Assert.Equal(new double[] { 5, 5, 5, 0 }, new[] { a.puntos[0].X, a.puntos[0].Y, a.centroide.Y, a.area });
+                Assert.Equal(Shape_Tipo.Null, s.Layers[1].tipo);
+                Assert.Equal(4, s.Layers[2].plinea.area, 9);
+                Assert.Equal(3, s.Table.Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void LeePolilineaZDeVariasPartesYDeUnPunto()
+        {
+            string ruta = Shp("perfiles", 13, D(0, 0, 7, 7),
+                Partes(13, new[] { 0, 2 }, new double[] { 0, 0, 1, 1, 2, 0, 3, 2 }, new double[] { 1, 2, 3, 4 }),
+                Partes(13, new[] { 0 }, new double[] { 0, 0, 0, 2, 2, 2, 2, 0, 0, 0 }, new double[] { 5, 5, 5, 5, 5 }),
+                Partes(13, new[] { 0 }, new double[] { 7, 7 }, new double[] { 9 }));
+            Dbf(ruta, new[] { "ID N 1 0" }, new[] { "1" }, new[] { "2" }, new[] { "3" });
+
+            foreach (var s in new[] { new Shapefile(ruta, true), new Shapefile(ruta) })
+            {
+                PolyLineZ_ a = s.Layers[0].plineaZ, b = s.Layers[1].plineaZ, c = s.Layers[2].plineaZ;
+                Assert.Equal(new[] { 0, 2 }, a.limites);
+                Assert.Equal(new double[] { 0, 0, 1, 1, 2, 0, 3, 2 }, a.puntos.SelectMany(p => new[] { p.X, p.Y }));
+                Assert.Equal(new double[] { 1, 2, 3, 4 }, a.Zarray);
+                Caja(a.full, 0, 0, 3, 2);
+                Assert.Equal(new double[] { 5, 5, 5, 5, 5 }, b.Zarray);
+                Assert.Equal(4, b.area, 9);
+                Assert.Equal(new double[] { 7, 9, 0 }, new[] { c.puntos[0].Y, c.Zarray[0], c.area });
+            }
+        }
+
         // ---- escritura y relectura (como la llaman MapaF y Estaciones) ----
         [Fact]
         public void EscribeYReleePuntosLineasYPoligonos()

@@ -70,17 +70,17 @@ namespace ShapeRW
                     if (i > 0)
                     {
                         H1 = H1 + puntos[i - 1].X * puntos[i].Y;
-                        H2 = -1 * (H2 + puntos[i].X * puntos[i - 1].Y);
+                        H2 = H2 + puntos[i].X * puntos[i - 1].Y;
                     }
                     if (i == (NumPoints - 1))
                     {
-                        H1 = H1 + puntos[NumPoints - 1].X * puntos[1].Y;
-                        H2 = H2 + puntos[1].X * puntos[i].Y;
+                        H1 = H1 + puntos[NumPoints - 1].X * puntos[0].Y;
+                        H2 = H2 + puntos[0].X * puntos[i].Y;
                     }
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 * H2);
+                double aa = (0.5) * (H1 - H2);
                 area = Math.Abs(aa);
             }
             centroide.X = centroide.X / NumPoints;
@@ -164,17 +164,17 @@ namespace ShapeRW
                     if (i > 0)
                     {
                         H1 = H1 + puntos[i - 1].X * puntos[i].Y;
-                        H2 = -1 * (H2 + puntos[i].X * puntos[i - 1].Y);
+                        H2 = H2 + puntos[i].X * puntos[i - 1].Y;
                     }
                     if (i == (NumPoints - 1))
                     {
-                        H1 = H1 + puntos[NumPoints - 1].X * puntos[1].Y;
-                        H2 = H2 + puntos[1].X * puntos[i].Y;
+                        H1 = H1 + puntos[NumPoints - 1].X * puntos[0].Y;
+                        H2 = H2 + puntos[0].X * puntos[i].Y;
                     }
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 * H2);
+                double aa = (0.5) * (H1 - H2);
                 area = Math.Abs(aa);
             }
             centroide.X = centroide.X / NumPoints;

@@ -71,18 +71,18 @@ namespace ShapeRW
                     if (i > 0)
                     {
                         H1 = H1 + puntos[i - 1].X * puntos[i].Y;
-                        H2 = -1 * (H2 + puntos[i].X * puntos[i - 1].Y);
+                        H2 = H2 + puntos[i].X * puntos[i - 1].Y;
                     }
                     if (i == (NumPoints - 1))
                     {
-                        H1 = H1 + puntos[NumPoints - 1].X * puntos[1].Y;
-                        H2 = H2 + puntos[1].X * puntos[i].Y;
+                        H1 = H1 + puntos[NumPoints - 1].X * puntos[0].Y;
+                        H2 = H2 + puntos[0].X * puntos[i].Y;
                     }
                     // The raw sums are kept here and divided by the point count after the loop.
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 * H2);
+                double aa = (0.5) * (H1 - H2);
                 area = Math.Abs(aa);
             }
             // The centroid is the plain mean of the vertices, not weighted by area. For (0,0),
@@ -140,17 +140,17 @@ namespace ShapeRW
                     if (i > 0)
                     {
                         H1 = H1 + puntos[i - 1].X * puntos[i].Y;
-                        H2 = -1 * (H2 + puntos[i].X * puntos[i - 1].Y);
+                        H2 = H2 + puntos[i].X * puntos[i - 1].Y;
                     }
                     if (i == (NumPoints - 1))
                     {
-                        H1 = H1 + puntos[NumPoints - 1].X * puntos[1].Y;
-                        H2 = H2 + puntos[1].X * puntos[i].Y;
+                        H1 = H1 + puntos[NumPoints - 1].X * puntos[0].Y;
+                        H2 = H2 + puntos[0].X * puntos[i].Y;
                     }
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 * H2);
+                double aa = (0.5) * (H1 - H2);
                 area = Math.Abs(aa);
             }
             centroide.X = centroide.X / NumPoints;
