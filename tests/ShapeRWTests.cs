@@ -269,5 +269,16 @@ namespace Climatologia.Tests
             Assert.False(linea.IsIntoRectangle(new PointF(-1, -1), new PointF(3, 3)));
             Assert.Equal(5, new Point_(1, 1).DistanciaA(4, 5), 12);
         }
+
+        // a lleva la x menor; b y c siguen por x creciente y, con x igual, la y mayor va primero
+        [Fact]
+        public void TriangulacionOrdenaSusVertices()
+        {
+            Func<float, float, Surface.Punto3D> P = (x, y) => new Surface.Punto3D(x, y, 0);
+            int[][] ordenes = { new[] { 0, 1, 2 }, new[] { 0, 2, 1 }, new[] { 1, 0, 2 }, new[] { 1, 2, 0 }, new[] { 2, 0, 1 }, new[] { 2, 1, 0 } };
+            foreach (var t in new[] { new[] { P(0, 0), P(1, 5), P(2, 1) }, new[] { P(0, 0), P(1, 1), P(1, 0) } })
+                foreach (int[] o in ordenes)
+                    Assert.Equal(t, new Superficie.Triangulacion(t[o[0]], t[o[1]], t[o[2]]).ToPoints());
+        }
     }
 }

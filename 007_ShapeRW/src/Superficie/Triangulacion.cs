@@ -7,8 +7,8 @@ using Surface;
 namespace Superficie
 {
     /// <summary>
-    /// Triangle whose constructor fixes a vertex order: a gets the smallest x, with ties broken by
-    /// larger y, so equal triangles compare equal.
+    /// Triangle whose constructor fixes a vertex order: a gets the smallest x, then b and c by
+    /// increasing x, with ties broken by larger y, so equal triangles compare equal.
     /// </summary>
     public class Triangulacion: ICloneable
     {
@@ -47,15 +47,16 @@ namespace Superficie
                         c = y;
                         return true;
                     }
-                }else if(y.x>z.x){
-                    a = z;
-                    b = x;
+                }else if(y.x>z.x || (y.x==z.x && y.y<z.y)){
+                    a = x;
+                    b = z;
                     c = y;
                     return true;
                 }else{
-                    a = y;
-                    b = x;
+                    a = x;
+                    b = y;
                     c = z;
+                    return true;
                 }
             }
             return false;
@@ -69,8 +70,8 @@ namespace Superficie
                 throw new Exception("2 puntos son iguales");
             double mi=Math.Min(x.x, y.x);
             mi = Math.Min(mi, z.x);
-            // Each call overwrites a, b and c when it matches, so the last successful call decides
-            // the final order.
+            // The first call whose first point holds the minimum x sets a, b and c and stops the
+            // chain.
             if (!Ordenar(x, y, z, mi))
                 if (!Ordenar(y, x, z, mi))
                     Ordenar(z, x, y, mi);         
