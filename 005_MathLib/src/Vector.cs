@@ -96,7 +96,7 @@ namespace MathLib
         /// </returns>
         public override bool Equals(object obj)
         {
-            if ((((Vector)(obj)).x == x) && (((Vector)(obj)).y == y) && ((((Vector)(obj)).z == z) && (((Vector)(obj)).w == w)))
+            if ((obj is Vector) && (((Vector)(obj)).x == x) && (((Vector)(obj)).y == y) && ((((Vector)(obj)).z == z) && (((Vector)(obj)).w == w)))
             {
                 return true;
             }

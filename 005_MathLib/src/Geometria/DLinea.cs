@@ -122,16 +122,15 @@ namespace MathLib.Geometria
             this.m = (a.Y - b.Y) / (a.X - b.X);
         }
         /// <summary>
-        /// Determina si la linea es paralela con otra linea, si |m1| = |m2|
+        /// Determina si la linea es paralela con otra linea, si m1 = m2
         /// </summary>
         /// <param name="l2"></param>
         /// <returns></returns>
         public bool IsParalela(DLinea l2)
         {
 
-            // Absolute values are compared, so slopes 1 and -1 also count as parallel. NaN never
-            // compares equal, so a line with a NaN slope is never parallel.
-            if (System.Math.Abs(m) == System.Math.Abs(l2.m))
+            // NaN never compares equal, so a line with a NaN slope is never parallel.
+            if (m == l2.m)
             {
                 return true;
             }

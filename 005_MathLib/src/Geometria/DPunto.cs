@@ -58,9 +58,7 @@ namespace MathLib.Geometria
         /// <returns></returns>
         public DPunto Clone()
         {
-            // This returns the same instance, so changes made through the result also change this
-            // point.
-            return this;
+            return new DPunto(X, Y);
 
         }
     }

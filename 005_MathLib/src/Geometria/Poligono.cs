@@ -31,10 +31,9 @@ namespace MathLib.Geometria
         /// <param name="puntos">Puntos que conforman el poligono ordenados en sentido anti horario</param>
         public Poligono(List<DPunto> puntos)
         {
-            // Puntos is assigned only when exactly three points are given, and any other count
-            // leaves it null. The caller's list is stored, not copied, so the caller's later
-            // changes show here.
-            if (puntos.Count == 3)
+            // Puntos is assigned when at least three points are given; fewer leave it null. The
+            // caller's list is stored, not copied, so the caller's later changes show here.
+            if (puntos.Count >= 3)
                 this.Puntos = puntos;
             // Area is the sum of the triangle areas in Etapa. Etapa is still empty here, so Area
             // starts at 0.
@@ -70,21 +69,20 @@ namespace MathLib.Geometria
             {
                 if (EsConvexo(p))//si el punto es convexo
                 {
-                    // Neighbours are taken by index lugar-1 and lugar+1, so p needs an element on
-                    // each side of it in the list.
-                    var v1 = puntos[lugar - 1];// punto vecino n-1
-                    var v2 = puntos[lugar + 1];//punto vecino n+1
+                    // Neighbours wrap around the ring, so the first and last vertices have them too.
+                    var v1 = puntos[(lugar + puntos.Length - 1) % puntos.Length];// punto vecino n-1
+                    var v2 = puntos[(lugar + 1) % puntos.Length];//punto vecino n+1
                     var trg = new Triangulacion(v1, p, v2);//se crea el triangulo con el punto y sus dos vecinos
 
 
-                    for (int index = puntos.GetLowerBound(0); index < puntos.GetUpperBound(0); index++)
+                    for (int index = puntos.GetLowerBound(0); index <= puntos.GetUpperBound(0); index++)
                     {
                         if (puntos[index].Equals(p) || puntos[index].Equals(v1) || puntos[index].Equals(v2))
                             //Si el punto existe en la triangulacion
                             continue;
                         else
                         {
-                            if (LaLineaVaPorPunto(trg, p))
+                            if (LaLineaVaPorPunto(trg, puntos[index]))
                                 //si se cruza el triangulo con los demareciones del poligono entonces return Falso
                                 return false;
                         }
@@ -146,13 +144,13 @@ namespace MathLib.Geometria
         {
 
             int lugar = GetPlugar(p);//Lugar en que esta el punto en el poligono
-            var v1 = Puntos[lugar - 1];// punto vecino n-1
-            var v2 = Puntos[lugar + 1];//punto vecino n+1
+            var v1 = Puntos[(lugar + Puntos.Count - 1) % Puntos.Count];// punto vecino n-1
+            var v2 = Puntos[(lugar + 1) % Puntos.Count];//punto vecino n+1
             var trg = new Triangulacion(v1, p, v2);//se crea el triangulo con el punto y sus dos vecinos
             // GetArea is positive when v1, p, v2 run counterclockwise. For example
-            // (0,1),(0,0),(1,0) gives 0.5. So only a clockwise turn at p returns true.
+            // (0,1),(0,0),(1,0) gives 0.5. So only a counterclockwise turn at p returns true.
             var t = trg.GetArea();//área del triangulo generado
-            if (t < 0)//Si el área es negativa entonces el punto es convexo pues el poligono tiene la numeración de puntos antihorario
+            if (t > 0)//Si el área es positiva entonces el punto es convexo pues el poligono tiene la numeración de puntos antihorario
             {
                 return true;
             }

@@ -25,7 +25,7 @@ namespace MathLib.Geometria
         }
 
         /// <summary>
-        /// Shoelace area of the closed ring, with the sign taken from the turn direction. Example:
+        /// Shoelace area of the closed ring, with the sign taken from its winding. Example:
         /// the square (0,0),(1,0),(1,1),(0,1) gives Acumulador1 = 2 and Acumulador2 = 0, so the
         /// magnitude is 0.5 * 2 = 1.
         /// </summary>
@@ -41,15 +41,12 @@ namespace MathLib.Geometria
 
             try
             {
-                // This appends the first vertex to the caller's own lists, so every call leaves
-                // them one point longer. Later code depends on the closing point: the loop pairs
-                // each vertex with the next one, and Calcular_Direccion reads index 3.
+                // The first vertex is appended to copies, so the caller's lists stay as they were.
+                // The loop pairs each vertex with the next one, closing the ring.
+                axis_X = new List<double>(axis_X);
+                axis_Y = new List<double>(axis_Y);
                 axis_X.Insert(axis_X.Count, axis_X[0]);
                 axis_Y.Insert(axis_Y.Count, axis_Y[0]);
-
-                // Only the first three vertices (plus the closing copy) decide the orientation.
-                // The area sum itself uses all of them.
-                Direccion_Rotacion Direccion = Calcular_Direccion(axis_X, axis_Y);
 
                 int i = 0;
                 double Acumulador1 = 0, Acumulador2 = 0;
@@ -58,6 +55,11 @@ namespace MathLib.Geometria
                     Acumulador1 = Acumulador1 + axis_X[i] * axis_Y[i + 1];
                     Acumulador2 = Acumulador2 + axis_Y[i] * axis_X[i + 1];
                 }
+
+                // The winding is the sign of the whole sum, positive counterclockwise. The turn at
+                // one vertex (Calcular_Direccion) gives it only when that vertex is convex.
+                Direccion_Rotacion Direccion = Acumulador1 > Acumulador2 ? Direccion_Rotacion.antihorario
+                    : Acumulador1 < Acumulador2 ? Direccion_Rotacion.horario : Direccion_Rotacion.None;
 
                 // Counter-clockwise gives a negative area and clockwise a positive one. Callers
                 // can add signed areas so that opposite windings cancel.
@@ -69,8 +71,7 @@ namespace MathLib.Geometria
                 {
                     return System.Math.Abs(0.5 * (Acumulador1 - Acumulador2));
                 }
-                // None covers collinear or repeated leading vertices and any direction pair the
-                // switch does not list. All of these give zero area.
+                // None means the ring encloses no area.
                 if (Direccion == Direccion_Rotacion.None)
                 {
                     return 0f;
@@ -125,9 +126,10 @@ namespace MathLib.Geometria
                 Axis_X_Tri = new List<double>();
                 Axis_Y_Tri = new List<double>();
                 P = 2;
-                // For n vertices, P runs from 2 to n - 3, so the triangles after (0,1,2) are
-                // (0,P,P+1). With n = 6 this gives (0,2,3) and (0,3,4).
-                while (P < (axis_X.Count - 2))
+                // For n vertices, P runs from 2 to n - 2, so the triangles after (0,1,2) are
+                // (0,P,P+1). With n = 6 this gives (0,2,3), (0,3,4) and (0,4,5). A closed ring
+                // (last vertex equal to the first) only adds a flat last triangle.
+                while (P < (axis_X.Count - 1))
                 {
                     int i = 0;
                     Axis_X_Tri.Add(axis_X[0]);
@@ -142,8 +144,7 @@ namespace MathLib.Geometria
                         i++;
                     }
 
-                    // Each GetArea call adds the closing vertex to Axis_X_Tri and Axis_Y_Tri. The
-                    // lists are replaced right after, so nothing accumulates between triangles.
+                    // The lists are replaced right after, so nothing accumulates between triangles.
                     Res = Res + GetArea(Axis_X_Tri, Axis_Y_Tri);
                     Axis_X_Tri = new List<double>();
                     Axis_Y_Tri = new List<double>();
@@ -229,7 +230,7 @@ namespace MathLib.Geometria
             axis_Ang.Add(57.29577951308232 * System.Math.Atan(axis_m[2]));
 
             // A zero angle between any two sides of the first triangle means its vertices lie on
-            // one line. There is then no turn direction, and the area becomes zero.
+            // one line. There is then no turn direction.
             if (axis_Ang[3] == 0)
             {
                 return Direccion_Rotacion.None;
@@ -603,7 +604,7 @@ namespace MathLib.Geometria
 
             }
 
-            // Reached for any unlisted pair of headings. GetArea turns this result into zero area.
+            // Reached for any unlisted pair of headings.
             return Direccion_Rotacion.None;
 
         }
