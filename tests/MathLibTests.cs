@@ -121,6 +121,23 @@ namespace Climatologia.Tests
         }
 
         [Fact]
+        public void AcumuladasIntegranLaDensidad()
+        {
+            // Gumbel u = 50, alfa = 15 en 80: exp(-e^-2) = 0.8734; por momentos (media 10, desv 2: u = 9.1,
+            // alfa = 1.56) en 12: exp(-e^(-2.9/1.56)) = 0.8557
+            Assert.InRange(FuncionesDeDistribucion.DistGumbAcumulada(80, 50, 15), 0.868, 0.878);
+            Assert.InRange(FuncionesDeDistribucion.DistGumbelAcumulada(80, 50, 15), 0.868, 0.878);
+            Assert.Equal(0.8557, FuncionesDeDistribucion.Gumbel2p(12, 10, 2), 4);
+            // Exponencial de lambda 0.5 en 2: 1 - e^-1 = 0.6321; de origen 2 y escala 4 en 10: 1 - e^-2
+            Assert.InRange(FuncionesDeDistribucion.DistExpAcumulada(2, 0.5), 0.630, 0.634);
+            Assert.Equal(0.86466, FuncionesDeDistribucion.DistExpAcumulada(10, 2, 4), 5);
+            // Lognormal de origen 10 (mu 1, sigma 0.5) en su mediana 10 + e: 0.5
+            Assert.InRange(FuncionesDeDistribucion.DistLogNormalAcum3pMV(10 + Math.E, 1, 0.5, 10), 0.495, 0.505);
+            // Densidad gamma de origen 1, escala 2 y forma 2.5 en 3: 2^1.5 e^-1 / (2^2.5 Gamma(2.5))
+            Assert.Equal(0.13837, FuncionesDeDistribucion.DistGamma(3, 2, 2.5, 1), 5);
+        }
+
+        [Fact]
         public void AndersonDarlingDeUnaMuestraNormal()
         {
             // A² = -n - (1/n) suma (2i-1)[ln F(x_i) + ln(1 - F(x_n+1-i))], media 3, s = 1.5811

@@ -108,8 +108,8 @@ namespace MathLib
         {
 
             double d_expo = 0;
-            // The loop only advances d_expo past x in steps of x/100 and sums nothing; the value
-            // passed on is the first multiple of x/100 above x.
+            // The loop only advances d_expo past x in steps of x/100 and sums nothing; the
+            // distribution is taken at x itself.
             double ddes = x / 100;
             d_expo = ddes;
             while (ddes > 0 && d_expo <= x)
@@ -117,7 +117,7 @@ namespace MathLib
                 d_expo = d_expo + ddes;
             }
             double d_acexpo = 0;
-            d_acexpo = 1 - DistExpo2p(d_expo, lambda, mu);
+            d_acexpo = 1 - DistExpo2p(x, lambda, mu);
 
             return d_acexpo;
         }
@@ -211,9 +211,9 @@ namespace MathLib
         public static double DistGamma(double x, double b, double n, double r)
         {
 
-            // Math.Pow of a negative base with a non-integer exponent yields NaN, so only whole n
-            // give a finite value.
-            double fx = Math.Pow(-Math.Abs(x - r), n - 1) * Math.Exp(-Math.Abs(x - r) / b) / (Math.Pow(b, n) * Estadistica.gamma(n));
+            // Abs keeps the base of the power non-negative, so non-whole shapes n give a finite
+            // value.
+            double fx = Math.Pow(Math.Abs(x - r), n - 1) * Math.Exp(-Math.Abs(x - r) / b) / (Math.Pow(b, n) * Estadistica.gamma(n));
 
             return fx;
         }
@@ -229,11 +229,13 @@ namespace MathLib
 
             double d_gumbelu = 0;
             double d_gumbela = 0;
+            // Rectangle rule on the density (derivative of DistGumbel) from 0 to x; the tail below
+            // 0 is left out.
             double ddes = x / 200;
             d_gumbelu = ddes;
             while (ddes > 0 && d_gumbelu <= x)
             {
-                d_gumbela += DistGumbel(d_gumbelu, u, alfa) * ddes;
+                d_gumbela += DistGumbel(d_gumbelu, u, alfa) * Math.Exp(-(d_gumbelu - u) / alfa) / alfa * ddes;
                 d_gumbelu = d_gumbelu + ddes;
             }
 
@@ -305,7 +307,7 @@ namespace MathLib
             while (ddes > 0 && d_exponencial <= t)
             {
 
-                d_exponencia += DistExpo1p(d_exponencial, l) * ddes;
+                d_exponencia += l * (1 - DistExpo1p(d_exponencial, l)) * ddes;
                 d_exponencial = d_exponencial + ddes;
             }
             double d_acumulado = 0;
@@ -398,9 +400,9 @@ namespace MathLib
             double vardig = 0.0001;
             double dig = 0;
             double papo = dx / 500;
-            // The 0.0001 start is overwritten; integration really begins at dx/500, independent of
-            // origin.
-            vardig = papo;
+            // The 0.0001 start is overwritten; integration begins one step past origin, where the
+            // density is defined.
+            vardig = origen + papo;
             while (papo > 0 && vardig <= dx)
             {
                 dig = dig + (DistLogN3p(vardig, media, des, origen)) * papo;
@@ -463,7 +465,7 @@ namespace MathLib
             // would also skip the loop and return 0.
             while (acumulada <= x)
             {
-                dig = dig + DistGumb(acumulada, media, desviacion) * dydx;
+                dig = dig + DistGumb(acumulada, media, desviacion) * Math.Exp(-(acumulada - media) / desviacion) / desviacion * dydx;
                 acumulada = acumulada + dydx;
             }
             return dig;
@@ -538,9 +540,8 @@ namespace MathLib
             // sd 2 give u = 9.1, alpha = 1.56.
             double u = media - 0.45 * desviacion;
             double alfa = 0.78 * desviacion;
-            // The inner exponent is +(x - u)/alpha, so this is the minimum-type double
-            // exponential, not the maximum-type form in DistGumb.
-            ans = Math.Pow(Math.Exp(1), -Math.Pow(Math.Exp(1), ((x - u) / alfa)));
+            // The inner exponent is -(x - u)/alpha: the maximum-type form, as in DistGumb.
+            ans = Math.Pow(Math.Exp(1), -Math.Pow(Math.Exp(1), -((x - u) / alfa)));
             return ans;
         }
         #endregion Funciones Auxiliares
