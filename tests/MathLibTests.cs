@@ -146,7 +146,10 @@ namespace Climatologia.Tests
             DataTable t = new DataTable();
             t.Columns.Add("v", typeof(double));
             foreach (double v in new double[] { 1, 2, 3, 4, 5 }) t.Rows.Add(v);
-            BondadAjuste.AndersonDarling(t);
+            // y la devuelve: la columna ADJ suma -n (A² + n)
+            DataTable r = BondadAjuste.AndersonDarling(t);
+            Assert.Equal(5, r.Rows.Count);
+            Assert.Equal(-5 * 5.1436, r.Rows.Cast<DataRow>().Sum(f => (double)f["ADJ"]), 2);
         }
 
         [Fact]

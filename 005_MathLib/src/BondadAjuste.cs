@@ -16,8 +16,9 @@ namespace MathLib
 		/// Arma la tabla del algoritmo de Anderson Darling a partir de la serie histórica,
 		/// calculando su media y desviación estándar
 		/// </summary>
+		/// <returns>La tabla armada, sin renglones si no hay datos.</returns>
 		/// <param name="dataDist"> The Data Distribution.</param>
-		public static void AndersonDarling (DataTable dataDist)
+		public static DataTable AndersonDarling (DataTable dataDist)
 		{
 			var bondad = new DataTable ();
 			bondad.Columns.Add ("h", typeof(int));
@@ -55,6 +56,7 @@ namespace MathLib
 					bondad.Rows.Add (i + 1, Math.Round (listWi [i], 5), Math.Round (ListWden [i], 5), Math.Round (listiWi [i], 5), Math.Round (ldataWi [i], 5), Math.Round (lWden [i], 5), Math.Round (lIFi [i], 5), Math.Round (lIFden [i], 5), Math.Round (adi [i], 5));
 				}
 			}
+			return bondad;
 		}
 
 		/// <summary>
