@@ -34,11 +34,11 @@ namespace Climatologia.Tests
             Assert.Equal(3 / Math.Sqrt(212.6667), a.TKendall.Zs, 4);
             // Anderson: r1 = -0.364, r2 = 0.247, r3 = -0.240, todos dentro de los límites
             Assert.Equal(0, a.TAnderson.errores);
-            // t crítica al 5 %: gl 10 -> 2.228 (dos colas), 1.812 (una); Cramer gl 9 + 5 - 2 = 12 -> 2.179, 1.782
+            // t crítica al 5 %: gl 10 -> 2.228 (dos colas), 1.812 (una); Cramer gl 8 + 4 - 2 = 10, igual
             Assert.InRange(a.Tstudent.LimStudentDobleCola, 2.227, 2.229);
             Assert.InRange(a.Tstudent.LimStudentUnaCola, 1.811, 1.813);
-            Assert.InRange(a.TCramer.LimStudentDobleCola, 2.178, 2.180);
-            Assert.InRange(a.TCramer.LimStudentUnaCola, 1.781, 1.783);
+            Assert.InRange(a.TCramer.LimStudentDobleCola, 2.227, 2.229);
+            Assert.InRange(a.TCramer.LimStudentUnaCola, 1.811, 1.813);
             foreach (string r in new[] { a.HelmartAn.resultado, a.SecuenciasA.resultado, a.TKendall.resultado, a.TAnderson.resultado })
                 Assert.Equal(Validaciones.NoFail, r);
             Assert.Equal("Acepta la Hipótesis", a.Tstudent.resultado);
@@ -76,14 +76,48 @@ namespace Climatologia.Tests
             Assert.Equal(-0.654, (double)an.Rows[0][Titulos.lower]);
             Assert.Equal(0.473, (double)an.Rows[0][Titulos.upper]);
             Assert.Equal(-0.364, (double)ConsistenciaGetTable.Anderson(Años, SerieA).Rows[0][1]);
-            // Cramer: media 12.958, del último 70 % 13.167, del último 40 % 12.5
+            // Cramer: media 12.958, de los últimos 4 (30 %) 12.875, de los últimos 8 (60 %) 13.0625
             DataRow cr = ConsistenciaGetTable.Cramer(Años, SerieA).Rows[12];
-            Assert.Equal(13.1667, (double)cr[3], 4);
-            Assert.Equal(12.5, (double)cr[5], 4);
+            Assert.Equal(12.875, (double)cr[3], 4);
+            Assert.Equal(13.0625, (double)cr[5], 4);
             // t-Student: mitades de 6, medias 12.667 y 13.25, t crítica gl 10 = 2.228
             DataTable ts = ConsistenciaGetTable.TStudent(Años, SerieA);
             Assert.Equal(12.6667, (double)ts.Rows[6][1], 4);
             Assert.InRange((double)ts.Rows[8][3], 2.227, 2.229);
+        }
+
+        [Fact]
+        public void CramerComparaElUltimo60YEl30PorCiento()
+        {
+            Cramer a = new Cramer(Años, SerieA);
+            Assert.Equal(13.0625, a.Qjm60, 4);
+            Assert.Equal(12.875, a.Qjm30, 4);
+            // Cuatro años de 30 y ocho de 10: el 60 % final queda muy por debajo de la media, tw1 = -2.507
+            Cramer b = new Cramer(Años, new double[] { 30, 30, 30, 30, 10, 10, 10, 10, 10, 10, 10, 10 });
+            Assert.Equal(-2.507, b.tw1, 3);
+            Assert.StartsWith("NO aprueba", b.resultado);
+        }
+
+        [Fact]
+        public void HelmertFallaTambienConDemasiadosCambios()
+        {
+            // 10, 20, 10, 20...: ninguna secuencia y 9 cambios, |S - C| = 9 > raíz(9)
+            double[] alterna = Enumerable.Range(0, 10).Select(i => i % 2 == 0 ? 10.0 : 20).ToArray();
+            Assert.Equal(Validaciones.Fail, new Helmert(Años, alterna).resultado);
+        }
+
+        [Fact]
+        public void ManKendallNoCuentaLosEmpates()
+        {
+            // Mes seco: ceros salvo un 5 y un 3; los empates valen 0, S = -2 + 9 - 7 + 3 = 3
+            double[] seco = { 0, 0, 5, 0, 0, 0, 0, 0, 3, 0, 0, 0 };
+            ManKendall m = new ManKendall(Años, seco);
+            Assert.Equal(3, m.S);
+            Assert.Equal(Validaciones.NoFail, m.resultado);
+            // Primer renglón: el 0 contra el 5 y el 3 (los demás ceros no cuentan)
+            Assert.Equal(-2.0, (double)ConsistenciaGetTable.ManKendall(Años, seco).Rows[0][2]);
+            DataTable mk2 = ConsistenciaGetTable.ManKendallII(Años, seco, 3);
+            Assert.Equal(-2.0, (double)mk2.Rows[1][mk2.Columns.Count - 1]);
         }
 
         [Fact]

@@ -82,7 +82,7 @@ namespace MathLib
                     i++;
                 }
 
-                if (cantidadDeCambios - numeroDeValoresSobreLaMedia > Math.Pow(cantidadDeDatos - 1, 0.5))
+                if (Math.Abs(cantidadDeCambios - numeroDeValoresSobreLaMedia) > Math.Pow(cantidadDeDatos - 1, 0.5))
                 {
                     dataTable.Rows.Add(new object[] { FORMAT.NORMALIZE("R"), cantidadDeCambios });
                     dataTable.Rows.Add(new object[] { FORMAT.NORMALIZE("B"), numeroDeValoresSobreLaMedia, FORMAT.NORMALIZE(""), FORMAT.NORMALIZE("") });
@@ -234,7 +234,7 @@ namespace MathLib
                         {
                             parSegunSigno = parSegunSigno + 1;
                         }
-                        else
+                        else if (yIesimo - yJesimo < 0)
                         {
                             parSegunSigno--;
                         }
@@ -330,7 +330,7 @@ namespace MathLib
                         {
                             parSegunSigno = parSegunSigno + 1;
                         }
-                        else
+                        else if (xIesimaComparadaConxJ - xJ < 0)
                         {
                             parSegunSigno -= 1;
                         }
@@ -516,9 +516,9 @@ namespace MathLib
                 double qT, qTT, q, qh, FC, FCUnaCola;
                 datosNormalizados = y;
                 longitudDatos = datosNormalizados.Count();
-                Tuple<double[], double[]> tupleCorregirCorregida_De_30 = DatafilteredOp(datosNormalizados, 30);
+                Tuple<double[], double[]> tupleCorregirCorregida_De_30 = DatafilteredOp(datosNormalizados, 70);
                 double[] parejaDeSerieACorregir = tupleCorregirCorregida_De_30.Item2;
-                Tuple<double[], double[]> tupleCorregirCorregida_De_60 = DataFiltrada(datosNormalizados, 60);
+                Tuple<double[], double[]> tupleCorregirCorregida_De_60 = DatafilteredOp(datosNormalizados, 40);
                 double[] serieYaCorregida = tupleCorregirCorregida_De_60.Item2;
 
                 cantParejaDeSerieACorregir = parejaDeSerieACorregir.Count();
@@ -559,9 +559,9 @@ namespace MathLib
                 rTable.Columns.Add(FORMAT.NORMALIZE("wŵȳ"), typeof(double));
                 rTable.Rows.Add(new object[] { q, qh });
                 dataTable.Rows.Add(new object[] { FORMAT.NORMALIZE("Sū"), media, FORMAT.NORMALIZE("Uũȴ̱"), mediaParejaDeSerieACorregir, FORMAT.NORMALIZE("Uũȱ̱"), mediaSeriesCorregida });
-                if (q < FC)
+                if (Math.Abs(q) < FC)
                 {
-                    if (qh < FC)
+                    if (Math.Abs(qh) < FC)
                     {
                         dataTable.Rows.Add(new object[] { FORMAT.NORMALIZE("wŵȰ"), q, FORMAT.NORMALIZE("wŵȳ"), qh, FORMAT.NORMALIZE("") });
                         literal = FORMAT.NORMALIZE("");

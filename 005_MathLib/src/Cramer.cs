@@ -33,9 +33,9 @@ namespace MathLib
                 double[] x = b;
 
                 nj = x.Count();
-                var division = Split(x, 30);
+                var division = Split(x, 40);
                 var z = division.Item2;
-                division = Split(x, 60);
+                division = Split(x, 70);
                 var z2 = division.Item2;
                 n1 = z.Count();
                 n2 = z2.Count();
@@ -53,7 +53,7 @@ namespace MathLib
 
                 LimStudentDobleCola = FuncionesDeDistribucion.TStudentCritico(0.05 / 2, n1 + n2 - 2);
                 LimStudentUnaCola = FuncionesDeDistribucion.TStudentCritico(0.05, n1 + n2 - 2);
-                if (tw1 < LimStudentDobleCola && tw2 < LimStudentDobleCola)
+                if (Math.Abs(tw1) < LimStudentDobleCola && Math.Abs(tw2) < LimStudentDobleCola)
                     resultado = "Aprueba la Hipótesis (No es significativamente diferente el diseño de fabricación).";
                 else
                     resultado = "NO aprueba la Hipótesis (Hay Evidencia Estadísticamente de que no hay mejora de fabricación.";

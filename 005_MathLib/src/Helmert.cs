@@ -76,7 +76,7 @@ namespace MathLib
                     cont = cont + 1;
                 }
 
-                if (s - c > Math.Pow((N - 1), 0.5))
+                if (Math.Abs(s - c) > Math.Pow((N - 1), 0.5))
                 {
                     resultado = Validaciones.Fail;
                 }

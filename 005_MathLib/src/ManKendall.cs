@@ -40,7 +40,7 @@ namespace MathLib
                         {
                             mov_k = mov_k + 1;
                         }
-                        else
+                        else if ((valor1 - valor2) < 0)
                         {
                             mov_k = mov_k - 1;
                         }
