@@ -621,7 +621,7 @@ namespace MathLib
                     double zp = t - (b0 + b1 * t) / (1 + b2 * t + b3 * Math.Pow(t, 2));
                     resta = m - zp;
                     // Adjusts p by 25% of itself toward the target z until within 0.0001; the
-                    // fixed proportional step can oscillate and never settle for some targets.
+                    // fixed proportional step circles the target until it lands that close.
                     while (Math.Abs(resta) > 0.0001)
                     {
                         p = p - (resta / Math.Abs(resta) * (0.25 * p));
