@@ -49,9 +49,15 @@ namespace Climatologia.Tests
             t.Start();
         }
 
+        // En la esquina de la pantalla, para que la captura no quede fuera de ella.
+        static VentanaPrincipal Nueva()
+        {
+            return new VentanaPrincipal { StartPosition = FormStartPosition.Manual, Location = Point.Empty };
+        }
+
         static VentanaPrincipal Abre(params SerieGraf[] series)
         {
-            VentanaPrincipal v = new VentanaPrincipal();
+            VentanaPrincipal v = Nueva();
             v.Show();
             Espera();
             v.grafica.SeriesGrafica.AddRange(series);
@@ -102,7 +108,7 @@ namespace Climatologia.Tests
         public void EjeLogaritmicoPorDecadas()
         {
             SerieGraf curva = new SerieGraf { Name = "Q", tipo = SerieGraf.Tipo.Curva, _Color = Color.Green, Whidt = 3, Xval = new double[] { 1, 10, 100, 1000 }, Yval = new double[] { 1, 2, 3, 4 } };
-            VentanaPrincipal v = new VentanaPrincipal();
+            VentanaPrincipal v = Nueva();
             v.grafica.EjeH.Escala = GraF.escala.Logaritmica;
             using (v)
             {
@@ -165,6 +171,45 @@ namespace Climatologia.Tests
                 Assert.True(HayColor(b, g.GetX(3), g.GetY(5) + 6, Color.Blue));
                 Assert.False(HayColor(b, g.GetX(3), g.GetY(5) + 6, Color.Red));
             }
+        }
+
+        // Algún píxel del color en el rectángulo [x0, x1] x [y0, y1].
+        static bool HayColorEn(Bitmap b, int x0, int x1, int y0, int y1, Color c)
+        {
+            for (int x = x0; x <= x1; x++)
+                for (int y = y0; y <= y1; y++)
+                    if (Parecido(b.GetPixel(x, y), c))
+                        return true;
+            return false;
+        }
+
+        static SerieGraf Serie(SerieGraf.Tipo tipo, Color color, double[] x, double[] y)
+        {
+            return new SerieGraf { Name = "S", tipo = tipo, _Color = color, Whidt = 2, Xval = x, Yval = y };
+        }
+
+        [Fact]
+        public void PasosYMarcasDelEjeLogaritmico()
+        {
+            GraF g = new GraF();
+            System.Globalization.CultureInfo cultura = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                foreach (string c in new[] { "en-US", "es-ES" })
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(c);
+                    // El dígito principal avanza uno dentro de su década.
+                    Assert.Equal(0.03, g.GetNextLogVal(0.02), 10);
+                    Assert.Equal(0.1, g.GetNextLogVal(0.09), 10);
+                    Assert.Equal(0.4, g.GetNextLogVal(0.3), 10);
+                    Assert.Equal(3.5, g.GetNextLogVal(2.5), 10);
+                    Assert.Equal(300, g.GetNextLogVal(200), 10);
+                    // Solo las potencias de diez son marcas principales.
+                    Assert.True(g.IsCloseLogVal(1000) && g.IsCloseLogVal(0.1) && g.IsCloseLogVal(0.01), c);
+                    Assert.False(g.IsCloseLogVal(105) || g.IsCloseLogVal(2.5) || g.IsCloseLogVal(0) || g.IsCloseLogVal(0.2), c);
+                }
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = cultura; }
         }
 
         [Fact]

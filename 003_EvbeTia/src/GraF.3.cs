@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using MathLib;
 using System.Linq;
+using System.Globalization;
 
 namespace EvbeTia
 {
@@ -110,28 +111,32 @@ namespace EvbeTia
             double valToReturn;
             double expo = 1;//for calculating accuracy
             double valToAdd;
-            string _var = Convert.ToString(val);
+            // The text is taken in the invariant culture, so the decimal point is always '.'.
+            string _var = Convert.ToString(val, CultureInfo.InvariantCulture);
             if (val < 1)
             {
                 
                 try
                 {
-                  // The number of decimal digits sets the rounding precision. Without a '.', expo
-                  // stays 1.
+                  // The number of decimal digits sets the step and the rounding precision. E.g.
+                  // 0.02 plus 0.01 gives 0.03. Without a '.', expo stays 1.
                   _var = _var.Split('.')[1];
                     expo = _var.Length;
                 }
                 catch { }
 
-                valToAdd = GetMinLog(val,1/expo);
+                valToAdd = Antilog(-expo, 10);
             }
             else
             {
-                expo = 0;
+                // Only the integer digits build the step, and the decimals are kept when rounding.
+                // E.g. 2.5 plus 1 gives 3.5.
+                string[] partes = _var.Split('.');
+                expo = partes.Length > 1 ? partes[1].Length : 0;
                 // Builds 10^(digits-1), so the leading digit steps by one. E.g. 250 plus 100 gives
                 // 350.
                 string _add = 1.ToString();
-                for (int i = 1; i < _var.Length; i++)
+                for (int i = 1; i < partes[0].Length; i++)
                 {
                     _add += 0;
                 }
@@ -145,16 +150,18 @@ namespace EvbeTia
 
         /// <summary>
         /// True when the only digit left after removing zeros and the point is a 1. E.g. 1000
-        /// becomes "1   ", which parses to 1.
+        /// becomes "1   ", which parses to 1. Inner blanks (105 gives "1 5") or none but blanks
+        /// (0) do not parse, and give false.
         /// </summary>
         public bool IsCloseLogVal(double val)
         {
             bool result = false;
-            string _var = Convert.ToString(val);
+            string _var = Convert.ToString(val, CultureInfo.InvariantCulture);
             _var = _var.Replace('0', ' ');
             _var = _var.Replace('.', ' ');
 
-            double _res = Convert.ToDouble(_var);
+            double _res;
+            double.TryParse(_var, out _res);
 
             if (_res==1)
             {
