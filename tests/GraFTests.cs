@@ -84,8 +84,8 @@ namespace Climatologia.Tests
             using (VentanaPrincipal v = Abre(Puntos(), barras))
             {
                 GraF g = v.grafica;
-                // Los ejes abarcan los datos de las dos series: X 1..4, Y 2..8.
-                Assert.Equal(new[] { 1.0, 4, 2, 8 }, new[] { g.Ejex.VMenor, g.Ejex.VMayor, g.Ejey.VMenor, g.Ejey.VMayor });
+                // Los ejes abarcan los datos de las dos series: X 1..4, Y 2..8; con barras, Y parte de 0.
+                Assert.Equal(new[] { 1.0, 4, 0, 8 }, new[] { g.Ejex.VMenor, g.Ejex.VMayor, g.Ejey.VMenor, g.Ejey.VMayor });
                 Assert.Equal((g.GetX(1) + g.GetX(4)) / 2, g.GetX(2.5), 0);
                 Assert.True(g.GetY(8) < g.GetY(5) && g.GetY(5) < g.GetY(2));
                 Bitmap b = Captura(g);
@@ -210,6 +210,95 @@ namespace Climatologia.Tests
                 }
             }
             finally { System.Threading.Thread.CurrentThread.CurrentCulture = cultura; }
+        }
+
+        [Fact]
+        public void EjeLogaritmicoAbarcaTodasLasSeries()
+        {
+            VentanaPrincipal v = Nueva();
+            v.grafica.EjeH.Escala = GraF.escala.Logaritmica;
+            using (v)
+            {
+                v.Show();
+                Espera();
+                GraF g = v.grafica;
+                g.SeriesGrafica.Add(Serie(SerieGraf.Tipo.LineaPoint, Color.Red, new double[] { 1, 10 }, new double[] { 1, 2 }));
+                g.SeriesGrafica.Add(Serie(SerieGraf.Tipo.LineaPoint, Color.Blue, new double[] { 100, 1000 }, new double[] { 3, 4 }));
+                g.Refresh();
+                Espera();
+                Assert.Equal(0.1, g.Ejex.MinLog, 9);
+                Assert.Equal(10000, g.Ejex.MaxLog, 9);
+                Bitmap b = Captura(g);
+                Assert.True(HayColor(b, g.GetX(1), g.GetY(1), Color.Red));
+                Assert.True(HayColor(b, g.GetX(1000), g.GetY(4), Color.Blue));
+            }
+        }
+
+        [Fact]
+        public void SerieConstanteOUnPuntoSeGrafica()
+        {
+            using (VentanaPrincipal v = Abre(Serie(SerieGraf.Tipo.LineaPoint, Color.Red, new double[] { 1, 2, 3, 4 }, new double[] { 5, 5, 5, 5 })))
+            {
+                GraF g = v.grafica;
+                Assert.True(g.Ejey.VMenor < 5 && 5 < g.Ejey.VMayor);
+                Bitmap b = Captura(g);
+                for (int i = 1; i <= 4; i++)
+                    Assert.True(HayColor(b, g.GetX(i), g.GetY(5), Color.Red), "punto " + i);
+
+                g.SeriesGrafica.Clear();
+                g.SeriesGrafica.Add(Serie(SerieGraf.Tipo.BarrasPoint, Color.Blue, new double[] { 3 }, new double[] { 5 }));
+                g.Refresh();
+                Espera();
+                Assert.True(g.Ejex.VMenor < 3 && 3 < g.Ejex.VMayor);
+                Assert.True(HayColor(Captura(g), g.GetX(3), g.GetY(5), Color.Blue));
+            }
+        }
+
+        [Fact]
+        public void BarrasDesdeCeroConSuLeyenda()
+        {
+            using (VentanaPrincipal v = Abre(Serie(SerieGraf.Tipo.BarrasPoint, Color.Blue, new double[] { 1, 2, 3 }, new double[] { 3, 4, 7 })))
+            {
+                GraF g = v.grafica;
+                // La barra más baja (3) no queda en el borde del área: el eje parte de 0.
+                Assert.Equal(0, g.Ejey.VMenor);
+                int ley = 5 + g.TituloGraf.fuente.Height;
+                Bitmap b = Captura(g);
+                Assert.True(HayColor(b, g.GetX(1), (g.GetY(3) + g.GetY(0)) / 2, Color.Blue));
+                Assert.True(HayColorEn(b, 60, 90, ley + 1, ley + 12, Color.Blue), "leyenda");
+                Menu(g, "Zoom");
+                Assert.True(HayColorEn(Captura(g), 60, 90, ley + 1, ley + 12, Color.Blue), "leyenda con zoom");
+            }
+        }
+
+        [Fact]
+        public void ZoomConservaTituloYBarrasYTermina()
+        {
+            double[] x = Enumerable.Range(1, 30).Select(i => (double)i).ToArray();
+            using (VentanaPrincipal v = Abre(Serie(SerieGraf.Tipo.BarraOpaca, Color.Blue, x, x.Select(i => 5 + i % 3).ToArray())))
+            {
+                GraF g = v.grafica;
+                g.TituloGraf = new GraF.Titulo("T", new Font("Times New Roman", 14, FontStyle.Bold), new SolidBrush(Color.Black));
+                Espera();
+                Menu(g, "Zoom");
+                Assert.Equal("T", g.TituloGraf.Text);
+                Bitmap b = Captura(g);
+                // Junto al título no se dibuja otro texto.
+                Assert.False(HayColorEn(b, g.Width / 2 + 40, g.Width / 2 + 200, 5, 5 + g.TituloGraf.fuente.Height - 4, Color.Black));
+                // Con X hasta 15 quedan 15 barras; las de la 12 en adelante se dibujan con su punto.
+                Assert.Equal(15, g.Ejex.VMayor);
+                foreach (int i in new[] { 2, 12, 14 })
+                    Assert.True(HayColor(b, g.GetX(i), g.GetY(5 + i % 3), Color.Blue), "barra " + i);
+
+                // Otro zoom deja VMayor igual a VMenor en la siguiente serie (1..4 -> 2 -> 1) y aun así termina.
+                g.SeriesGrafica.Clear();
+                g.SeriesGrafica.Add(Puntos());
+                g.IsZoom = false;
+                g.Refresh();
+                Menu(g, "Zoom");
+                Menu(g, "Zoom");
+                Assert.Equal(g.Ejex.VMenor, g.Ejex.VMayor);
+            }
         }
 
         [Fact]

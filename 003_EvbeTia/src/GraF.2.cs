@@ -12,9 +12,6 @@ namespace EvbeTia
         public void ZoomApp()
         {
             #region Dibujar Titulo //..............................................>
-            // A new title is built on every call, so the title text and font come from Titulo's
-            // defaults.
-            TituloGraf = new Titulo();
             // Drawing goes straight to the control's surface through CreateGraphics, not through a
             // Paint event, so the surface is cleared first and the whole chart is redrawn.
             gr = this.CreateGraphics();
@@ -31,7 +28,8 @@ namespace EvbeTia
             pos = (this.Width / 2) - ((int)ancho / 2);
             int ejey = 5;
             gr.DrawString(TituloGraf.Text, TituloGraf.fuente, TituloGraf.brush, new Point(pos, ejey));
-            gr.DrawString("Gráfico generado por SIHIMax V 0.5", new Font(TituloGraf.fuente.FontFamily, 15, TituloGraf.fuente.Style), TituloGraf.brush, new Point(pos, ejey));
+            // The banner goes to the lower left corner, as in Load, so it does not cover the title.
+            gr.DrawString("Gráfico generado por SIHIMax V 0.5", new Font(TituloGraf.fuente.FontFamily, 7, FontStyle.Italic), TituloGraf.brush, new Point(0, Height - 21));
             #endregion
             // Moves the layout cursor below the title. The legend and the plot area are stacked
             // under it.
@@ -101,7 +99,7 @@ namespace EvbeTia
                         gr.DrawString(ser.Name, LeyendFont, TituloY.brush, new Point(colx + 17, coly - (int)(alt / 2)));
                         colx = colx + 17 + (int)ancho + 4;
                     }
-                    else if (ser.tipo == SerieGraf.Tipo.Barras)// dibujar simbolo de barras traslucido
+                    else if (ser.tipo == SerieGraf.Tipo.Barras || ser.tipo == SerieGraf.Tipo.BarrasPoint)// dibujar simbolo de barras traslucido
                     {
                         // Bar types use a small filled block instead of a line, so their label
                         // starts 8 px to the right rather than 17 px.
@@ -171,8 +169,9 @@ namespace EvbeTia
 
             // Both sides are rounded to 5 decimals because val grows by repeated divi/5 additions,
             // and float drift could otherwise drop the last major tick. For example, with range
-            // 0..10 and Divisiones 5, majors fall at 0, 2 … 10 with minors every 0.4.
-            while (Math.Round(val, 5) <= Math.Round(Ejey.VMayor, 5))
+            // 0..10 and Divisiones 5, majors fall at 0, 2 … 10 with minors every 0.4. A divi of 0
+            // (VMenor equal to VMayor) would leave val unchanged, so it is excluded, as in Load.
+            while (divi != 0 && Math.Round(val, 5) <= Math.Round(Ejey.VMayor, 5))
             {
                 // Maps a value to a pixel offset from the bottom edge. The Y term cancels out,
                 // leaving the height. For example, with height 200, range 0..10 and val 4, the
@@ -227,7 +226,7 @@ namespace EvbeTia
             pos = AreaGrafico.X;
             ejey = AreaGrafico.Y + AreaGrafico.Height + 5;
 
-            while (Math.Round(val, 5) <= Math.Round(Ejex.VMayor, 5))
+            while (divi != 0 && Math.Round(val, 5) <= Math.Round(Ejex.VMayor, 5))
             {
                 // Same mapping as the Y axis, but measured rightward from the left edge.
                 int posrelat = (int)((val - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
@@ -383,10 +382,10 @@ namespace EvbeTia
 
                         foreach (Point pto in brr)
                         {
-                            // Each later bar loses 25 from the series alpha, so the bars fade left
-                            // to right. For example, an alpha of 255 gives 255, 230, 205 and so
-                            // on.
-                            gr.FillRectangle(new SolidBrush(Color.FromArgb(cd._Color.A-pas,cd._Color.R,cd._Color.G,cd._Color.B)), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
+                            // Each later bar loses 25 from the series alpha, floored at 0, so the
+                            // bars fade left to right. For example, an alpha of 255 gives 255, 230,
+                            // 205 and so on.
+                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, cd._Color.A-pas),cd._Color.R,cd._Color.G,cd._Color.B)), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
                             gr.FillEllipse(new SolidBrush(cd._Color), pto.X - 4, pto.Y - 4, 8, 8);
                             pas += 25;
                         }

@@ -61,15 +61,20 @@ namespace EvbeTia
                             isy = Funciones.IsInt(valy);
                             Ymin = valy.Min() - 1;
                         }
+                        // Log values are pooled the same way, so the log range covers every series.
                         if (Ejex.Escala == escala.Logaritmica)
-                            valx = GetLog(ser, 10).Item1.ToList();
+                            valx = valx.Concat(GetLog(ser, 10).Item1).ToList();
                         if (Ejey.Escala == escala.Logaritmica)
-                            valy = GetLog(ser, 10).Item2.ToList();
-                        if (ser.tipo == SerieGraf.Tipo.Barras)
+                            valy = valy.Concat(GetLog(ser, 10).Item2).ToList();
+                        if (ser.tipo == SerieGraf.Tipo.Barras || ser.tipo == SerieGraf.Tipo.BarrasPoint)
                             barras = true;
                         if (ser.tipo == SerieGraf.Tipo.BarraOpaca)
                             barras = true;
                     }
+                    // Values that are all equal (a constant series or a single point) have no range,
+                    // so one unit is opened on each side; else the step and the axis span are zero.
+                    if (valx.Max() == valx.Min()) valx.AddRange(new[] { valx.Min() - 1, valx.Max() + 1 });
+                    if (valy.Max() == valy.Min()) valy.AddRange(new[] { valy.Min() - 1, valy.Max() + 1 });
                     //Verificar que los valores de los ejes tengan proporciones validas (maximo 10):
                     double rango = roundToPlass(valx.Max() - valx.Min(), 2);
                     auxval = 10000;
@@ -167,10 +172,11 @@ namespace EvbeTia
                     Ymax = valy.Max();
                     Ymin = valy.Min();
                     // Repeats the reset done after the X block. The same raw limits are set again,
-                    // so the axes always span exactly the data when not zoomed.
+                    // so the axes span exactly the data when not zoomed, except that bars start the
+                    // Y axis at 0 (or lower), so the smallest bar keeps its height.
                     Ejex.VMenor = Xmin;
                     Ejex.VMayor = Xmax;
-                    Ejey.VMenor = Ymin;
+                    Ejey.VMenor = barras ? Math.Min(0, Ymin) : Ymin;
                     Ejey.VMayor = Ymax;
                 }
             }
@@ -270,7 +276,7 @@ namespace EvbeTia
                         posx2 = posx2 + 17 + (int)StringWidh + 4;
 
                     }
-                    else if (ser.tipo == SerieGraf.Tipo.Barras)
+                    else if (ser.tipo == SerieGraf.Tipo.Barras || ser.tipo == SerieGraf.Tipo.BarrasPoint)
                     {
                         gr.FillRectangle(new SolidBrush(ser._Color), posx2, posy2-5, 5, LeyendFont.Height - 3);
                         StringWidh = gr.MeasureString(ser.Name, LeyendFont).Width;
