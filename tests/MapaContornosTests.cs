@@ -112,6 +112,31 @@ namespace Climatologia.Tests
         }
 
         [Fact]
+        public void CurvasDeNivelSobreLasAristasDeLaRejilla()
+        {
+            // Z = j en puntos (0.125 + 10i, 0.125 + 10j): cada nivel 1 .. 5 corre sobre una fila de la
+            // rejilla (aristas planas en el nivel, compartidas por dos triángulos) y sale como una sola
+            // línea de punta a punta de la fila.
+            StringBuilder sb = new StringBuilder("X,Y,Z\n");
+            for (int i = 0; i <= 5; i++)
+                for (int j = 0; j <= 5; j++)
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", 0.125 + 10 * i, 0.125 + 10 * j, j));
+            MapaF.MapLayer puntos = Puntos("filas", sb.ToString());
+            string shp = Path.Combine(dir, "curvasfilas.shp");
+            Assert.True(v.CurvasDeNivel(puntos, 2, 1, 0, shp));
+            MapaF.MapLayer curvas = m.SelectedMap.Layers.First(l => l.Path == shp);
+            List<double> niveles = curvas.AtribTable.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDouble(r[1])).ToList();
+            Assert.Equal(new double[] { 1, 2, 3, 4, 5 }, niveles);
+            for (int k = 0; k < niveles.Count; k++)
+            {
+                List<Point_> p = curvas.ShapeFile.Layers[k].plinea.puntos.ToList();
+                Assert.All(p, q => Assert.InRange(q.Y - (0.125 + 10 * niveles[k]), -0.01, 0.01));
+                Assert.InRange(p.Min(q => q.X), 0.11, 0.13);
+                Assert.InRange(p.Max(q => q.X), 50.11, 50.13);
+            }
+        }
+
+        [Fact]
         public void EtiquetasConElEstiloPredeterminado()
         {
             MapaF.MapLayer capa = Puntos("nombres", "X,Y,NOMBRE\n10,20,a\n30,40,b\n");

@@ -166,10 +166,12 @@ namespace Surface
 
                     // A single point cannot form a segment. The count is checked again after
                     // ordering because the stored line is built from the list OrderPointsDist
-                    // returns.
+                    // returns. Points are rounded to 2 decimals as GetInterpolPoint rounds them, so
+                    // a vertex added from an edge flat on the level joins the same vertex found by
+                    // a neighbouring triangle.
                     if (points_aux.Count >= 2)
                     {
-                        points_aux = OrderPointsDist(points_aux.ToArray());
+                        points_aux = OrderPointsDist(points_aux.Select(p => new PointF((float)Math.Round(p.X, 2), (float)Math.Round(p.Y, 2))).ToArray());
 
                         if (points_aux.Count >= 2)
                             linequeryall.Add(new LineZ(points_aux.ToArray(), zwork));
@@ -426,7 +428,7 @@ namespace Surface
 
                     if (points_aux.Count >= 2)
                     {
-                        points_aux = OrderPointsDist(points_aux.ToArray());
+                        points_aux = OrderPointsDist(points_aux.Select(p => new PointF((float)Math.Round(p.X, 2), (float)Math.Round(p.Y, 2))).ToArray());
 
                         if (points_aux.Count >= 2)
                             linequeryall.Add(new LineZ(points_aux.ToArray(), zwork));
@@ -512,8 +514,8 @@ namespace Surface
         }
 
         /// <summary>
-        /// Same pipeline over the de-duplicated points, without the duplicate-segment removal step. Only
-        /// chains with more than 4 points become splines.
+        /// Same pipeline over the de-duplicated points. Only chains with more than 4 points become
+        /// splines.
         /// </summary>
         public static List<CSpline> GetSplines(Punto3D[] a, double b, int c, double g)
         {
@@ -681,7 +683,7 @@ namespace Surface
 
                     if (points_aux.Count >= 2)
                     {
-                        points_aux = OrderPointsDist(points_aux.ToArray());
+                        points_aux = OrderPointsDist(points_aux.Select(p => new PointF((float)Math.Round(p.X, 2), (float)Math.Round(p.Y, 2))).ToArray());
 
                         if (points_aux.Count >= 2)
                             linequeryall.Add(new LineZ(points_aux.ToArray(), zwork));
@@ -707,6 +709,27 @@ namespace Surface
             while (zwork <= zmax)
             {
                 linequeryaux = linequeryall.Where(x => x.z == zwork).ToList();
+
+                int reff = 0;
+                int igual = 0;
+                for (igual = 0; igual < linequeryaux.Count; igual++)
+                {
+                    for (reff = 0; reff < linequeryaux.Count; reff++)
+                    {
+                        if (reff != igual)
+                        {
+                            if (IsEqualLine(linequeryaux[igual], linequeryaux[reff]))
+                            {
+                                linequeryaux.RemoveAt(reff);
+
+                                if (igual > reff)
+                                    igual--;
+
+                                reff--;
+                            }
+                        }
+                    }
+                }
 
                 while (linequeryaux.Count > 0)
                 {
