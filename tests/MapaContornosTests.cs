@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Climatologia;
 using MathLib;
@@ -134,6 +135,40 @@ namespace Climatologia.Tests
                 Assert.InRange(p.Min(q => q.X), 0.11, 0.13);
                 Assert.InRange(p.Max(q => q.X), 50.11, 50.13);
             }
+        }
+
+        [Fact]
+        public void CurvasDeNivelDeUnSoloPuntoTerminan()
+        {
+            // Un punto no da triángulos ni curvas; la triangulación no debe quedarse en un ciclo.
+            string shp = Path.Combine(dir, "uno.shp");
+            Task<bool> t = Task.Run(() => m.CreateContourTheme(new List<PointF> { new PointF(10, 20) }, new List<double> { 5 }, 2.5, 3, 0, shp));
+            Assert.True(t.Wait(10000));
+            Assert.False(t.Result);
+        }
+
+        [Fact]
+        public void CircuncentroDeTriangulosConLadosHorizontalesOVerticales()
+        {
+            // Rectángulos en (0,0): el circuncentro es el punto medio de la hipotenusa, (1, 1), radio √2.
+            PointF[][] casos = { new[] { new PointF(0, 0), new PointF(2, 0), new PointF(0, 2) }, new[] { new PointF(0, 2), new PointF(0, 0), new PointF(2, 0) } };
+            foreach (PointF[] c in casos)
+            {
+                MathLib.Triangulacion.Delanui.Triangulo t = new MathLib.Triangulacion.Delanui.Triangulo(c[0], c[1], c[2]);
+                Assert.Equal(new PointF(1, 1), t.Circucentro);
+                Assert.Equal(Math.Sqrt(2), t.R, 6);
+            }
+        }
+
+        [Fact]
+        public void TriangulosAdyacentesPorCualquierLado()
+        {
+            // Comparten el lado (2,0)-(0,2), que en el segundo es Pb-Pc.
+            MathLib.Triangulacion.Delanui.Triangulo a = new MathLib.Triangulacion.Delanui.Triangulo(new PointF(0, 0), new PointF(2, 0), new PointF(0, 2));
+            MathLib.Triangulacion.Delanui.Triangulo b = new MathLib.Triangulacion.Delanui.Triangulo(new PointF(2, 2), new PointF(2, 0), new PointF(0, 2));
+            Assert.True(a.IsAdyacente(b));
+            Assert.True(b.IsAdyacente(a));
+            Assert.Equal(new[] { b }, a.GetAdyacentes(new List<MathLib.Triangulacion.Delanui.Triangulo> { a, b }));
         }
 
         [Fact]

@@ -46,6 +46,11 @@ namespace MathLib.Triangulacion
             {
                 dx = dy;
             }
+            // Un solo punto o todos iguales: sin extensión el triángulo inicial no tendría tamaño
+            if (dx == 0)
+            {
+                dx = 1;
+            }
             double xmid = (xmax + xmin) * 0.5;
             double ymid = (ymax + ymin) * 0.5;
             List<System.Drawing.PointF> p = new List<System.Drawing.PointF>();
@@ -295,6 +300,17 @@ namespace MathLib.Triangulacion
                 double Coeficiente2 = BM.Y - Mpendiente2 * BM.X;
                 double xp = (Coeficiente2 - Coeficiente) / (Mpendiente - Mpendiente2);
                 double yp = Mpendiente * xp + Coeficiente;
+                // Un lado horizontal tiene la mediatriz vertical (pendiente infinita): x es la del punto medio de ese lado
+                if (double.IsInfinity(Mpendiente))
+                {
+                    xp = AM.X;
+                    yp = Mpendiente2 * xp + Coeficiente2;
+                }
+                else if (double.IsInfinity(Mpendiente2))
+                {
+                    xp = BM.X;
+                    yp = Mpendiente * xp + Coeficiente;
+                }
                 this.Circucentro = new System.Drawing.PointF((float)xp, (float)yp);
                 this.R = Math.Pow((Math.Pow((Pa.X - this.Circucentro.X), 2) + Math.Pow((Pa.Y - this.Circucentro.Y), 2)), 0.5);
                 Mpendiente = 1 / -this.mPbPc;//(Pc.Y-Pb.Y)/(Pc.X-Pb.X);
@@ -424,6 +440,11 @@ namespace MathLib.Triangulacion
                     }
                 }
 
+                // El lado común puede ser el Pb-Pc del otro triángulo, con su Pa fuera de este
+                if ((triangulo.Pb == Pa || triangulo.Pb == Pb || triangulo.Pb == Pc) && (triangulo.Pc == Pa || triangulo.Pc == Pb || triangulo.Pc == Pc))
+                {
+                    return true;
+                }
                 return false;
             }
 
