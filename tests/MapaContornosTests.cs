@@ -172,6 +172,53 @@ namespace Climatologia.Tests
         }
 
         [Fact]
+        public void SplineLlegaAlUltimoPunto()
+        {
+            PointF[] s = Surface._CSpline.Genera(new[] { new PointF(0, 0), new PointF(1, 1), new PointF(2, 0) }, 4, 0.5);
+            Assert.Equal(9, s.Length);
+            Assert.Equal(new PointF(0, 0), s[0]);
+            Assert.Equal(new PointF(1, 1), s[4]);
+            Assert.Equal(new PointF(2, 0), s[8]);
+        }
+
+        [Fact]
+        public void LineaQueCruzaUnaSpline()
+        {
+            // La spline pasa por (10, 8), vértice interior de la línea; sus otros puntos quedan fuera.
+            Surface.LineZ l = new Surface.LineZ(new[] { new PointF(0, 5), new PointF(10, 8), new PointF(20, 0) }, 1);
+            Surface.CSpline s = new Surface.CSpline(new[] { new PointF(-5, 0), new PointF(10, 8), new PointF(30, 1) }, 1, 0, 3);
+            Assert.True(Surface.InterpolCSpline.IsCrossLine(l, new List<Surface.CSpline> { s }));
+            Surface.CSpline otra = new Surface.CSpline(new[] { new PointF(-5, 0), new PointF(10, 7), new PointF(30, 1) }, 1, 0, 3);
+            Assert.False(Surface.InterpolCSpline.IsCrossLine(l, new List<Surface.CSpline> { otra }));
+        }
+
+        [Fact]
+        public void TrianguloQueContieneUnPunto()
+        {
+            // El cuadro de 4 x 4 partido por su diagonal (4,0)-(0,4), también desplazado a x negativas.
+            foreach (float x0 in new[] { 0f, -10f })
+            {
+                Surface.Triangulacion abajo = new Surface.Triangulacion(new Surface.Punto3D(x0, 0, 0), new Surface.Punto3D(x0 + 4, 0, 0), new Surface.Punto3D(x0, 4, 0));
+                Surface.Triangulacion arriba = new Surface.Triangulacion(new Surface.Punto3D(x0 + 4, 0, 0), new Surface.Punto3D(x0 + 4, 4, 0), new Surface.Punto3D(x0, 4, 0));
+                List<Surface.Triangulacion> t = new List<Surface.Triangulacion> { abajo, arriba };
+                Assert.Equal(new[] { abajo }, Surface.InterpolCSpline.GetTriangule(t, new PointF(x0 + 1, 1)));
+                Assert.Equal(new[] { arriba }, Surface.InterpolCSpline.GetTriangule(t, new PointF(x0 + 3, 3)));
+                Assert.Empty(Surface.InterpolCSpline.GetTriangule(t, new PointF(x0 + 5, 1)));
+            }
+        }
+
+        [Fact]
+        public void PuntoALaDistanciaDadaSobreUnaLinea()
+        {
+            // y = 2x + 2 con punto medio en x = 0: el punto a distancia 1 del origen más cercano es (-0.6, 0.8).
+            Surface.Line l = new Surface.Line(new Surface.Punto2D(-1, 0), new Surface.Punto2D(1, 4));
+            Task<PointF> t = Task.Run(() => l.GetXYDist(1));
+            Assert.True(t.Wait(10000));
+            Assert.Equal(-0.6, t.Result.X, 4);
+            Assert.Equal(0.8, t.Result.Y, 4);
+        }
+
+        [Fact]
         public void EtiquetasConElEstiloPredeterminado()
         {
             MapaF.MapLayer capa = Puntos("nombres", "X,Y,NOMBRE\n10,20,a\n30,40,b\n");

@@ -181,6 +181,8 @@ namespace Surface
                         Punto.Add(PointCurva(PunInt[i], PunInt[i + 1], PunInt[i + 2], PunInt[i + 3], 1.0 /PuntiInterpolare*j,C));
                     }
                 }
+                // t no llega a 1 en cada tramo: el último punto (t = 1 del último tramo) se agrega aquí.
+                Punto.Add(Punti[Punti.Count() - 1]);
                 return Punto.ToArray();
             
         }

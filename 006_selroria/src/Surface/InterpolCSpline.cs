@@ -946,10 +946,10 @@ namespace Surface
             bool rez = false;
 
             double
-                xmin = a.Points.OrderByDescending(x => x.X).ToList()[0].X,
-                xmax = a.Points.OrderByDescending(x => x.X).ToList()[a.Points.OrderByDescending(x => x.X).ToList().Count - 1].X,
-                ymin = a.Points.OrderByDescending(x => x.Y).ToList()[0].X,
-                ymax = a.Points.OrderByDescending(x => x.Y).ToList()[a.Points.OrderByDescending(x => x.Y).ToList().Count - 1].X;
+                xmin = a.Points.OrderBy(x => x.X).ToList()[0].X,
+                xmax = a.Points.OrderBy(x => x.X).ToList()[a.Points.OrderBy(x => x.X).ToList().Count - 1].X,
+                ymin = a.Points.OrderBy(x => x.Y).ToList()[0].Y,
+                ymax = a.Points.OrderBy(x => x.Y).ToList()[a.Points.OrderBy(x => x.Y).ToList().Count - 1].Y;
 
             foreach (CSpline z in b)
             {
@@ -1308,23 +1308,27 @@ namespace Surface
             var pr = new List<PointF>();
 
             pr.Add(new PointF(a.X, a.Y));
-            pr.Add(new PointF(a.X, a.Y));
+            pr.Add(new PointF(a.X + 1, a.Y));
 
             MathLib.AjusteCurvas.AjusteLineal al = new MathLib.AjusteCurvas.AjusteLineal(pr.ToArray());
 
-            while (i < (b.Count()) - 1)
+            // The ray runs from a to the right along its horizontal line. Each edge, the closing one
+            // included, counts when the ray crosses it: to the right of a and within the edge's y
+            // span, taken open below and closed above so a vertex on the ray counts once.
+            while (i < b.Count())
             {
                 List<PointF> pr1 = new List<PointF>();
                 pr1.Add(b[i]);
-                pr1.Add(b[i + 1]);
+                pr1.Add(b[(i + 1) % b.Count()]);
 
                 MathLib.AjusteCurvas.AjusteLineal al1 = new MathLib.AjusteCurvas.AjusteLineal(pr1.ToArray());
 
-                double xxxx = Math.Abs(al.GetIntersec(al1).X);
+                // A vertical edge has no fitted line y = f(x): the ray meets it at its own x.
+                double xxxx = pr1[0].X == pr1[1].X ? pr1[0].X : al.GetIntersec(al1).X;
 
-                if (xxxx > xmax)
+                if (xxxx > a.X)
                 {
-                    if (xxxx < xmin)
+                    if (a.Y > Math.Min(pr1[0].Y, pr1[1].Y) && a.Y <= Math.Max(pr1[0].Y, pr1[1].Y))
                     {
                         crossNumber++;
                     }

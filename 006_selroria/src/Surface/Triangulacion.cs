@@ -173,11 +173,13 @@ namespace Surface
             double xr = (this.p1.X + this.p2.X) / 2;
 
             // Iterates xr until the residual s drops to 0.00001 or below; if s starts at or below
-            // that, xr stays at the segment midpoint.
+            // that, xr stays at the segment midpoint. Each step is a Newton step on s (its slope
+            // is 2m(m*xr + A) + 2xr), so xr moves toward the point of the line at distance q
+            // from the origin.
             double s = Math.Pow((m * xr + A), 2) - Math.Pow(a, 2) + Math.Pow(xr, 2);
             while (s > 0.00001)
             {
-                xr = xr * (1 + s);
+                xr = xr - s / (2 * m * (m * xr + A) + 2 * xr);
                 s = Math.Pow((m * xr + A), 2) - Math.Pow(a, 2) + Math.Pow(xr, 2);
             }
             double x = m * xr;
