@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Climatologia;
 using MathLib;
@@ -109,6 +110,112 @@ namespace Climatologia.Tests
                     PointF u = proyeccion.ToUTM(SistemaReferencia.Geograficas, new PointF((float)p.X, (float)p.Y), 14);
                     Assert.InRange((u.X - 500000) / 1000 + 2 * (u.Y - 2000000) / 1000 - niveles[k], -0.02, 0.02);
                 }
+        }
+
+        [Fact]
+        public void CurvasDeNivelSobreLasAristasDeLaRejilla()
+        {
+            // Z = j en puntos (0.125 + 10i, 0.125 + 10j): cada nivel 1 .. 5 corre sobre una fila de la
+            // rejilla (aristas planas en el nivel, compartidas por dos triángulos) y sale como una sola
+            // línea de punta a punta de la fila.
+            StringBuilder sb = new StringBuilder("X,Y,Z\n");
+            for (int i = 0; i <= 5; i++)
+                for (int j = 0; j <= 5; j++)
+                    sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", 0.125 + 10 * i, 0.125 + 10 * j, j));
+            MapaF.MapLayer puntos = Puntos("filas", sb.ToString());
+            string shp = Path.Combine(dir, "curvasfilas.shp");
+            Assert.True(v.CurvasDeNivel(puntos, 2, 1, 0, shp));
+            MapaF.MapLayer curvas = m.SelectedMap.Layers.First(l => l.Path == shp);
+            List<double> niveles = curvas.AtribTable.Rows.Cast<System.Data.DataRow>().Select(r => Convert.ToDouble(r[1])).ToList();
+            Assert.Equal(new double[] { 1, 2, 3, 4, 5 }, niveles);
+            for (int k = 0; k < niveles.Count; k++)
+            {
+                List<Point_> p = curvas.ShapeFile.Layers[k].plinea.puntos.ToList();
+                Assert.All(p, q => Assert.InRange(q.Y - (0.125 + 10 * niveles[k]), -0.01, 0.01));
+                Assert.InRange(p.Min(q => q.X), 0.11, 0.13);
+                Assert.InRange(p.Max(q => q.X), 50.11, 50.13);
+            }
+        }
+
+        [Fact]
+        public void CurvasDeNivelDeUnSoloPuntoTerminan()
+        {
+            // Un punto no da triángulos ni curvas; la triangulación no debe quedarse en un ciclo.
+            string shp = Path.Combine(dir, "uno.shp");
+            Task<bool> t = Task.Run(() => m.CreateContourTheme(new List<PointF> { new PointF(10, 20) }, new List<double> { 5 }, 2.5, 3, 0, shp));
+            Assert.True(t.Wait(10000));
+            Assert.False(t.Result);
+        }
+
+        [Fact]
+        public void CircuncentroDeTriangulosConLadosHorizontalesOVerticales()
+        {
+            // Rectángulos en (0,0): el circuncentro es el punto medio de la hipotenusa, (1, 1), radio √2.
+            PointF[][] casos = { new[] { new PointF(0, 0), new PointF(2, 0), new PointF(0, 2) }, new[] { new PointF(0, 2), new PointF(0, 0), new PointF(2, 0) } };
+            foreach (PointF[] c in casos)
+            {
+                MathLib.Triangulacion.Delanui.Triangulo t = new MathLib.Triangulacion.Delanui.Triangulo(c[0], c[1], c[2]);
+                Assert.Equal(new PointF(1, 1), t.Circucentro);
+                Assert.Equal(Math.Sqrt(2), t.R, 6);
+            }
+        }
+
+        [Fact]
+        public void TriangulosAdyacentesPorCualquierLado()
+        {
+            // Comparten el lado (2,0)-(0,2), que en el segundo es Pb-Pc.
+            MathLib.Triangulacion.Delanui.Triangulo a = new MathLib.Triangulacion.Delanui.Triangulo(new PointF(0, 0), new PointF(2, 0), new PointF(0, 2));
+            MathLib.Triangulacion.Delanui.Triangulo b = new MathLib.Triangulacion.Delanui.Triangulo(new PointF(2, 2), new PointF(2, 0), new PointF(0, 2));
+            Assert.True(a.IsAdyacente(b));
+            Assert.True(b.IsAdyacente(a));
+            Assert.Equal(new[] { b }, a.GetAdyacentes(new List<MathLib.Triangulacion.Delanui.Triangulo> { a, b }));
+        }
+
+        [Fact]
+        public void SplineLlegaAlUltimoPunto()
+        {
+            PointF[] s = Surface._CSpline.Genera(new[] { new PointF(0, 0), new PointF(1, 1), new PointF(2, 0) }, 4, 0.5);
+            Assert.Equal(9, s.Length);
+            Assert.Equal(new PointF(0, 0), s[0]);
+            Assert.Equal(new PointF(1, 1), s[4]);
+            Assert.Equal(new PointF(2, 0), s[8]);
+        }
+
+        [Fact]
+        public void LineaQueCruzaUnaSpline()
+        {
+            // La spline pasa por (10, 8), vértice interior de la línea; sus otros puntos quedan fuera.
+            Surface.LineZ l = new Surface.LineZ(new[] { new PointF(0, 5), new PointF(10, 8), new PointF(20, 0) }, 1);
+            Surface.CSpline s = new Surface.CSpline(new[] { new PointF(-5, 0), new PointF(10, 8), new PointF(30, 1) }, 1, 0, 3);
+            Assert.True(Surface.InterpolCSpline.IsCrossLine(l, new List<Surface.CSpline> { s }));
+            Surface.CSpline otra = new Surface.CSpline(new[] { new PointF(-5, 0), new PointF(10, 7), new PointF(30, 1) }, 1, 0, 3);
+            Assert.False(Surface.InterpolCSpline.IsCrossLine(l, new List<Surface.CSpline> { otra }));
+        }
+
+        [Fact]
+        public void TrianguloQueContieneUnPunto()
+        {
+            // El cuadro de 4 x 4 partido por su diagonal (4,0)-(0,4), también desplazado a x negativas.
+            foreach (float x0 in new[] { 0f, -10f })
+            {
+                Surface.Triangulacion abajo = new Surface.Triangulacion(new Surface.Punto3D(x0, 0, 0), new Surface.Punto3D(x0 + 4, 0, 0), new Surface.Punto3D(x0, 4, 0));
+                Surface.Triangulacion arriba = new Surface.Triangulacion(new Surface.Punto3D(x0 + 4, 0, 0), new Surface.Punto3D(x0 + 4, 4, 0), new Surface.Punto3D(x0, 4, 0));
+                List<Surface.Triangulacion> t = new List<Surface.Triangulacion> { abajo, arriba };
+                Assert.Equal(new[] { abajo }, Surface.InterpolCSpline.GetTriangule(t, new PointF(x0 + 1, 1)));
+                Assert.Equal(new[] { arriba }, Surface.InterpolCSpline.GetTriangule(t, new PointF(x0 + 3, 3)));
+                Assert.Empty(Surface.InterpolCSpline.GetTriangule(t, new PointF(x0 + 5, 1)));
+            }
+        }
+
+        [Fact]
+        public void PuntoALaDistanciaDadaSobreUnaLinea()
+        {
+            // y = 2x + 2 con punto medio en x = 0: el punto a distancia 1 del origen más cercano es (-0.6, 0.8).
+            Surface.Line l = new Surface.Line(new Surface.Punto2D(-1, 0), new Surface.Punto2D(1, 4));
+            Task<PointF> t = Task.Run(() => l.GetXYDist(1));
+            Assert.True(t.Wait(10000));
+            Assert.Equal(-0.6, t.Result.X, 4);
+            Assert.Equal(0.8, t.Result.Y, 4);
         }
 
         [Fact]

@@ -166,10 +166,12 @@ namespace Surface
 
                     // A single point cannot form a segment. The count is checked again after
                     // ordering because the stored line is built from the list OrderPointsDist
-                    // returns.
+                    // returns. Points are rounded to 2 decimals as GetInterpolPoint rounds them, so
+                    // a vertex added from an edge flat on the level joins the same vertex found by
+                    // a neighbouring triangle.
                     if (points_aux.Count >= 2)
                     {
-                        points_aux = OrderPointsDist(points_aux.ToArray());
+                        points_aux = OrderPointsDist(points_aux.Select(p => new PointF((float)Math.Round(p.X, 2), (float)Math.Round(p.Y, 2))).ToArray());
 
                         if (points_aux.Count >= 2)
                             linequeryall.Add(new LineZ(points_aux.ToArray(), zwork));
@@ -426,7 +428,7 @@ namespace Surface
 
                     if (points_aux.Count >= 2)
                     {
-                        points_aux = OrderPointsDist(points_aux.ToArray());
+                        points_aux = OrderPointsDist(points_aux.Select(p => new PointF((float)Math.Round(p.X, 2), (float)Math.Round(p.Y, 2))).ToArray());
 
                         if (points_aux.Count >= 2)
                             linequeryall.Add(new LineZ(points_aux.ToArray(), zwork));
@@ -512,8 +514,8 @@ namespace Surface
         }
 
         /// <summary>
-        /// Same pipeline over the de-duplicated points, without the duplicate-segment removal step. Only
-        /// chains with more than 4 points become splines.
+        /// Same pipeline over the de-duplicated points. Only chains with more than 4 points become
+        /// splines.
         /// </summary>
         public static List<CSpline> GetSplines(Punto3D[] a, double b, int c, double g)
         {
@@ -681,7 +683,7 @@ namespace Surface
 
                     if (points_aux.Count >= 2)
                     {
-                        points_aux = OrderPointsDist(points_aux.ToArray());
+                        points_aux = OrderPointsDist(points_aux.Select(p => new PointF((float)Math.Round(p.X, 2), (float)Math.Round(p.Y, 2))).ToArray());
 
                         if (points_aux.Count >= 2)
                             linequeryall.Add(new LineZ(points_aux.ToArray(), zwork));
@@ -707,6 +709,27 @@ namespace Surface
             while (zwork <= zmax)
             {
                 linequeryaux = linequeryall.Where(x => x.z == zwork).ToList();
+
+                int reff = 0;
+                int igual = 0;
+                for (igual = 0; igual < linequeryaux.Count; igual++)
+                {
+                    for (reff = 0; reff < linequeryaux.Count; reff++)
+                    {
+                        if (reff != igual)
+                        {
+                            if (IsEqualLine(linequeryaux[igual], linequeryaux[reff]))
+                            {
+                                linequeryaux.RemoveAt(reff);
+
+                                if (igual > reff)
+                                    igual--;
+
+                                reff--;
+                            }
+                        }
+                    }
+                }
 
                 while (linequeryaux.Count > 0)
                 {
@@ -923,10 +946,10 @@ namespace Surface
             bool rez = false;
 
             double
-                xmin = a.Points.OrderByDescending(x => x.X).ToList()[0].X,
-                xmax = a.Points.OrderByDescending(x => x.X).ToList()[a.Points.OrderByDescending(x => x.X).ToList().Count - 1].X,
-                ymin = a.Points.OrderByDescending(x => x.Y).ToList()[0].X,
-                ymax = a.Points.OrderByDescending(x => x.Y).ToList()[a.Points.OrderByDescending(x => x.Y).ToList().Count - 1].X;
+                xmin = a.Points.OrderBy(x => x.X).ToList()[0].X,
+                xmax = a.Points.OrderBy(x => x.X).ToList()[a.Points.OrderBy(x => x.X).ToList().Count - 1].X,
+                ymin = a.Points.OrderBy(x => x.Y).ToList()[0].Y,
+                ymax = a.Points.OrderBy(x => x.Y).ToList()[a.Points.OrderBy(x => x.Y).ToList().Count - 1].Y;
 
             foreach (CSpline z in b)
             {
@@ -1285,23 +1308,27 @@ namespace Surface
             var pr = new List<PointF>();
 
             pr.Add(new PointF(a.X, a.Y));
-            pr.Add(new PointF(a.X, a.Y));
+            pr.Add(new PointF(a.X + 1, a.Y));
 
             MathLib.AjusteCurvas.AjusteLineal al = new MathLib.AjusteCurvas.AjusteLineal(pr.ToArray());
 
-            while (i < (b.Count()) - 1)
+            // The ray runs from a to the right along its horizontal line. Each edge, the closing one
+            // included, counts when the ray crosses it: to the right of a and within the edge's y
+            // span, taken open below and closed above so a vertex on the ray counts once.
+            while (i < b.Count())
             {
                 List<PointF> pr1 = new List<PointF>();
                 pr1.Add(b[i]);
-                pr1.Add(b[i + 1]);
+                pr1.Add(b[(i + 1) % b.Count()]);
 
                 MathLib.AjusteCurvas.AjusteLineal al1 = new MathLib.AjusteCurvas.AjusteLineal(pr1.ToArray());
 
-                double xxxx = Math.Abs(al.GetIntersec(al1).X);
+                // A vertical edge has no fitted line y = f(x): the ray meets it at its own x.
+                double xxxx = pr1[0].X == pr1[1].X ? pr1[0].X : al.GetIntersec(al1).X;
 
-                if (xxxx > xmax)
+                if (xxxx > a.X)
                 {
-                    if (xxxx < xmin)
+                    if (a.Y > Math.Min(pr1[0].Y, pr1[1].Y) && a.Y <= Math.Max(pr1[0].Y, pr1[1].Y))
                     {
                         crossNumber++;
                     }
