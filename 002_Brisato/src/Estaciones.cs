@@ -118,11 +118,11 @@ namespace Brisato
             PuntoBusqueda = puntoBusqueda;
             SistemaRef = referencia_h;
             this.zona = huso;
-            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
             if (SistemaRef == SistemaReferencia.Geograficas)
             {
                 this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
+            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
             UpperBound.Y = PuntoBusqueda.Y + Distancia;
@@ -227,6 +227,9 @@ namespace Brisato
                     parametros.Add(0);
 
             this.Catalogo = basesclimatologicas.buscar.Catalogo(Base.ToString(), parametros.ToArray(), GeoUpperBound, GeoLowerBound, Fuente);
+            //En el orden por código de la lista de estaciones, para que catálogo, ubicaciones y estaciones vayan renglón a renglón
+            Catalogo.DefaultView.Sort = Catalogo.Columns[0].ColumnName;
+            Catalogo = Catalogo.DefaultView.ToTable();
 
             int j = Catalogo.Rows.Count;
 
