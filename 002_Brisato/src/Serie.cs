@@ -65,7 +65,7 @@ namespace Brisato
                         int año = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año1 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int mes0; int mes9;
                         if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
                         if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
-                        NumVac = 365 * (año1 - 1 - (año + 1)) + (365 - (11 - mes0) * 30) + mes9 * 30 - Datos.Count();
+                        NumVac = 365 * (año1 - (año + 1)) + (365 - (mes0 - 1) * 30) + mes9 * 30 - Datos.Count();
                         break;
                 }
             }
@@ -101,7 +101,7 @@ namespace Brisato
                         int año = Convert.ToInt32(finicial.ToString().Substring(0, 4)); int año1 = Convert.ToInt32(ffinal.ToString().Substring(0, 4)); int mes0; int mes9;
                         if (finicial.ToString().Length < 7) { mes0 = Convert.ToInt32((finicial.ToString().Substring(5, 1) + "0")); } else { mes0 = Convert.ToInt32(finicial.ToString().Substring(5, 2)); }
                         if (ffinal.ToString().Length < 7) { mes9 = Convert.ToInt32((ffinal.ToString().Substring(5, 1) + "0")); } else { mes9 = Convert.ToInt32(ffinal.ToString().Substring(5, 2)); }
-                        NumVac = 365 * (año1 - 1 - (año + 1)) + (365 - (11 - mes0) * 30) + mes9 * 30 - Datos.Count();
+                        NumVac = 365 * (año1 - (año + 1)) + (365 - (mes0 - 1) * 30) + mes9 * 30 - Datos.Count();
                         break;
                 }
             }
@@ -166,7 +166,7 @@ namespace Brisato
             temporalidad = (Temporalidad)format[2];
             procedencia = (Procedencia)format[3];
             Byte[] butnmedium = Bytes.GetRange(Camp + 4 + 16, 8).ToArray();
-            NMediaPre = BitConverter.ToDouble(butnmedium, 0);
+            NMediaPre = BitWorker.ToDouble(butnmedium, 0, orden.Alreves);
             int poslim = Camp + 4 + 16 + 8;
             Camp = (Bytum.Length - poslim) / 2;
 
@@ -703,7 +703,7 @@ namespace Brisato
         public double[] SerieDataToDouble()
         {
             List<double> R = new List<double>();
-            DataTable Data = new DataTable();
+            DataTable Data = SerieToDataTableLimpia();
             foreach (DataRow Dr in Data.Rows)
             {
 
@@ -716,11 +716,11 @@ namespace Brisato
         public double[] SerieDateToDouble()
         {
             List<double> R = new List<double>();
-            DataTable Data = new DataTable();
+            DataTable Data = SerieToDataTableLimpia();
             foreach (DataRow Dr in Data.Rows)
             {
 
-                R.Add(Convert.ToDouble(Dr.ItemArray[0]));
+                R.Add(FechaStandardToSistem(Dr.ItemArray[0].ToString()));
 
             }
             double[] Re = R.ToArray();
@@ -729,10 +729,10 @@ namespace Brisato
         public string[] SerieDateToString()
         {
             List<string> R = new List<string>();
-            DataTable Data = new DataTable();
+            DataTable Data = SerieToDataTableLimpia();
             foreach (DataRow Dr in Data.Rows)
             {
-                R.Add(Dr.ItemArray[1].ToString());
+                R.Add(Dr.ItemArray[0].ToString());
 
             }
             string[] Re = R.ToArray();
