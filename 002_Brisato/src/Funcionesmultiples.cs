@@ -390,7 +390,7 @@ namespace Brisato
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
-                        vnum = (12 * years) + (12 - ini) + fin - datos.Count(); ;
+                        vnum = (12 * (years - 2)) + (13 - ini) + fin - datos.Count(); ;
                         break;
                     case Temporalidad.Diaria:
                         int yearsd = System.Convert.ToInt32(Math.Truncate(fechaini));
@@ -406,7 +406,7 @@ namespace Brisato
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
-                        vnum = 365 * years1 + (365 - ((12 - ini) * 30)) + (fin * 30) - datos.Count();
+                        vnum = 365 * (years1 - 2) + (365 - ((ini - 1) * 30)) + (fin * 30) - datos.Count();
                         break;
                 }
                 return vnum;
@@ -456,8 +456,8 @@ namespace Brisato
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
-                        vacios = (12 * years) + (12 - ini) + fin - Datos.Count(); ;
-                        max = (12 * years) + (12 - ini) + fin;
+                        vacios = (12 * (years - 2)) + (13 - ini) + fin - Datos.Count(); ;
+                        max = (12 * (years - 2)) + (13 - ini) + fin;
                         break;
                     case Temporalidad.Diaria:
                         int yearsd = System.Convert.ToInt32(Math.Truncate(fechaini));
@@ -473,8 +473,8 @@ namespace Brisato
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
                         else { fin = Convert.ToInt32(fechafin.ToString().Substring(5, 2)); }
-                        vacios = 365 * years1 + (365 - ((12 - ini) * 30)) + (fin * 30) - Datos.Count(); ;
-                        max = 365 * years1 + (365 - ((12 - ini) * 30)) + (fin * 30);
+                        vacios = 365 * (years1 - 2) + (365 - ((ini - 1) * 30)) + (fin * 30) - Datos.Count(); ;
+                        max = 365 * (years1 - 2) + (365 - ((ini - 1) * 30)) + (fin * 30);
                         break;
                 }
                 double res = 0;
@@ -821,10 +821,10 @@ namespace Brisato
                     table.Rows.Add(new object[] { });
                     table.Rows.Add(new object[] { });
                     table.Rows.Add(new object[] { });
-                    table.Rows[table.Rows.Count - 1][0] = ("Promedio");
-                    table.Rows[table.Rows.Count - 1][0] = ("Maximo");
-                    table.Rows[table.Rows.Count - 1][0] = ("Minimo");
-                    table.Rows[table.Rows.Count - 1][0] = ("Desv");
+                    table.Rows[table.Rows.Count - 5][0] = ("Promedio");
+                    table.Rows[table.Rows.Count - 4][0] = ("Maximo");
+                    table.Rows[table.Rows.Count - 3][0] = ("Minimo");
+                    table.Rows[table.Rows.Count - 2][0] = ("Desv");
                     table.Rows[table.Rows.Count - 1][0] = ("Sesgo");
                     for (months = 1; months < 13; months++)
                     {
@@ -833,7 +833,11 @@ namespace Brisato
                         minimo = Estadistica.ColumToDouble(table, months, 0, table.Rows.Count - 5).Min();
                         desv = Estadistica.GetDesvEst(Estadistica.ColumToDouble(table, months, 0, table.Rows.Count - 5));
                         sesgo = Estadistica.GetSesgo(Estadistica.ColumToDouble(table, months, 0, table.Rows.Count - 5));
-                        table.Rows[table.Rows.Count - 1][months] = prom;
+                        table.Rows[table.Rows.Count - 5][months] = prom;
+                        table.Rows[table.Rows.Count - 4][months] = maximo;
+                        table.Rows[table.Rows.Count - 3][months] = minimo;
+                        table.Rows[table.Rows.Count - 2][months] = desv;
+                        table.Rows[table.Rows.Count - 1][months] = sesgo;
                     }
                 }
 
@@ -842,7 +846,7 @@ namespace Brisato
                     {
 
                         table.Columns.Add("Fecha", typeof(string));
-                        table.Columns[0].MaxLength = 6;
+                        table.Columns[0].MaxLength = 20;
                         table.Columns.Add("Datos", typeof(Double));
 
 
@@ -852,9 +856,9 @@ namespace Brisato
                     for (i = 0; i < tabla.Rows.Count; i++)
                     {
                         year = Convert.ToDouble(tabla.Rows[i][0].ToString());
-                        dato = Convert.ToDouble(tabla.Rows[i][1].ToString());
                         if (tabla.Rows[i][1].ToString() != "")
                         {
+                            dato = Convert.ToDouble(tabla.Rows[i][1].ToString());
                             {
 
                                 table.Rows.Add(new object[] { });
@@ -871,10 +875,10 @@ namespace Brisato
                     table.Rows.Add(new object[] { });
                     table.Rows.Add(new object[] { });
                     table.Rows.Add(new object[] { });
-                    table.Rows[table.Rows.Count - 1][0] = ("Promedio");
-                    table.Rows[table.Rows.Count - 1][0] = ("Maximo");
-                    table.Rows[table.Rows.Count - 1][0] = ("Minimo");
-                    table.Rows[table.Rows.Count - 1][0] = ("Desv");
+                    table.Rows[table.Rows.Count - 5][0] = ("Promedio");
+                    table.Rows[table.Rows.Count - 4][0] = ("Maximo");
+                    table.Rows[table.Rows.Count - 3][0] = ("Minimo");
+                    table.Rows[table.Rows.Count - 2][0] = ("Desv");
                     table.Rows[table.Rows.Count - 1][0] = ("Sesgo");
                     for (int months = 1; months < table.Columns.Count; months++)
                     {
@@ -884,7 +888,11 @@ namespace Brisato
 
                         desv = Estadistica.GetDesvEst(Estadistica.ColumToDouble(table, months, 0, table.Rows.Count - 5));
                         sesgo = Estadistica.GetSesgo(Estadistica.ColumToDouble(table, months, 0, table.Rows.Count - 5));
-                        table.Rows[table.Rows.Count - 1][months] = prom;
+                        table.Rows[table.Rows.Count - 5][months] = prom;
+                        table.Rows[table.Rows.Count - 4][months] = maximo;
+                        table.Rows[table.Rows.Count - 3][months] = minimo;
+                        table.Rows[table.Rows.Count - 2][months] = desv;
+                        table.Rows[table.Rows.Count - 1][months] = sesgo;
                     }
 
                 }
@@ -1042,7 +1050,7 @@ namespace Brisato
                     if (altura < 12.5) { tm = -0.0007 * Math.Pow(temmax603, 2.0) + 0.3575 * temmax603 - 0.2297; }
                     else
                     {
-                        if (altura < 17.5) { tm = -0.0009 * Math.Pow(temmax603, 2) + 43225 * temmax603 - 0.229; }
+                        if (altura < 17.5) { tm = -0.0009 * Math.Pow(temmax603, 2) + 0.43225 * temmax603 - 0.229; }
                         else
                         {
                             if (altura < 22.5) { tm = -0.0015 * Math.Pow(temmax603, 2) + 0.5365 * temmax603 - 0.4084; }
@@ -1169,7 +1177,7 @@ namespace Brisato
                     {
                         if (Temmax < 17.5)
                         {
-                            Tm = -0.0009 * Math.Pow(Pt603, 2) + 43225 * Pt603 - 0.229;
+                            Tm = -0.0009 * Math.Pow(Pt603, 2) + 0.43225 * Pt603 - 0.229;
                         }
                         else
                         {
