@@ -241,4 +241,111 @@ namespace Climatologia.Tests
             }
         }
     }
+
+    // Series, fechas decimales (año + mes/100 + día/10000) y funciones de FuncionesMultiples, con datos armados aquí
+    [Collection("Estaciones")]
+    public class SeriesYFuncionesTests
+    {
+        [Fact]
+        public void CatalogoEstacionesYUbicacionesEnUnOrdenYCentroideEnUTM()
+        {
+            Estaciones e = new Estaciones(EstacionesTests.Zocalo, 60000, EstacionesTests.LluviaYTmax, SistemaReferencia.Geograficas, 14,
+                BasesDatos.Primaria, FuenteDatos.Local, 0, Unidades.Metros, new[] { 20, 80 }, 2, "");
+            // Toluca (a 55 km) entra; por código (texto) va antes que 9001, en la lista y en el catálogo
+            Assert.Equal(new[] { "15001", "9001", "9002", "9003" }, e.EstacionesT.Select(x => x.Codigo));
+            Assert.Equal(e.EstacionesT.Select(x => x.Codigo), e.Catalogo.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            string tema = Path.Combine(Path.GetTempPath(), "estaciones_" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            e.RemoveEstacion(0, tema + ".shp");
+            foreach (string f in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(tema) + ".*")) File.Delete(f);
+            Assert.Equal(new[] { "9001", "9002", "9003" }, e.Catalogo.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            Assert.Equal(e.EstacionesT.Select(x => Math.Round(x.CoorGeo.Y, 3)), e.Ubicaciones.Select(u => Math.Round(u.Y, 3)));
+            // El constructor sin búsqueda también lleva el centroide a UTM: la misma distancia centroide-9001
+            Estaciones vacia = new Estaciones(EstacionesTests.LluviaYTmax, 2, EstacionesTests.Zocalo, SistemaReferencia.Geograficas, 14, 0, "");
+            vacia.EstacionesT.AddRange(e.EstacionesT);
+            Assert.Equal((double)e.CalculaMatDist2D(Unidades.Metros).Rows[0][2], (double)vacia.CalculaMatDist2D(Unidades.Metros).Rows[0][2], 6);
+        }
+
+        static Serie Mensual(params double[] fechas)
+        {
+            return new Serie("9001", null, fechas, fechas.Select((f, i) => i + 1.0).ToArray(), Parametro.Precipitacion, Tipo.Totales, Temporalidad.Mensual);
+        }
+
+        [Fact]
+        public void MesesYDiasDeLasFechasDecimales()
+        {
+            Serie s = Mensual(1990.07, 1990.1, 1991.07);
+            Assert.Equal(new[] { 1.0, 3.0 }, s.GetSerieMes(7).Datos);
+            Assert.Equal(new[] { 1.0, 3.0 }, s.GetMes(7).Item2);
+            Assert.Equal(new[] { 2.0 }, FuncionesMultiples.GetMes(s, 10));   // octubre: "1990.1"
+            Assert.Equal(new[] { new DateTime(1990, 7, 1), new DateTime(1990, 10, 1), new DateTime(1991, 7, 1) }, s.GetFechasDT());
+            Serie d = new Serie(new[] { 1990.0105, 1990.1231 }, new[] { 1.0, 2.0 }, Temporalidad.Diaria);
+            Assert.Equal(new[] { new DateTime(1990, 1, 5), new DateTime(1990, 12, 31) }, d.GetFechasDT());
+            // Datos, fechas y fechas en texto de la serie
+            Assert.Equal(s.Datos, s.SerieDataToDouble());
+            Assert.Equal(s.Fechas, s.SerieDateToDouble());
+            Assert.Equal(new[] { "07/1990", "10/1990", "07/1991" }, s.SerieDateToString());
+            // La media previa se guarda invertida y así se lee
+            s.NMediaPre = 30;
+            Assert.Equal(30, new Serie(s.GetByte(true), null, true).NMediaPre);
+        }
+
+        [Fact]
+        public void VaciosDeSeriesMensualesYDiarias()
+        {
+            // 1990-1991 sin mayo de 1990 ni agosto de 1991: 2 vacíos de 24 meses
+            double[] meses = Enumerable.Range(0, 24).Select(i => Math.Round(1990 + i / 12 + (i % 12 + 1) / 100.0, 2)).Where(f => f != 1990.05 && f != 1991.08).ToArray();
+            Assert.Equal(2, FuncionesMultiples.GetVacNum(meses, meses, Temporalidad.Mensual));
+            Assert.Equal(100 * 2 / 24.0, FuncionesMultiples.GetVacPorcentaje(meses, meses, Temporalidad.Mensual), 6);
+            // 1990-1991 sin junio de 1990: 30 vacíos; las cuentas diarias toman meses de 30 días (725 días)
+            DataTable tabla = new DataTable();
+            tabla.Columns.Add("Año", typeof(int));
+            tabla.Columns.Add("Mes", typeof(int));
+            for (int k = 1; k <= 31; k++) tabla.Columns.Add("D" + k, typeof(double));
+            for (int a = 1990; a <= 1991; a++)
+                for (int m = 1; m <= 12; m++)
+                {
+                    DataRow r = tabla.Rows.Add(a, m);
+                    for (int k = 1; k <= DateTime.DaysInMonth(a, m) && (a, m) != (1990, 6); k++) r[k + 1] = 1.0;
+                }
+            Serie d = new Serie("9001", null, tabla, Parametro.Precipitacion, Tipo.Totales, Temporalidad.Diaria);
+            Assert.Equal(700, d.Datos.Length);
+            Assert.Equal(25, d.NumVac);
+            Assert.Equal(25, new Serie("9001", null, d.Fechas, d.Datos, Parametro.Precipitacion, Tipo.Totales, Temporalidad.Diaria).NumVac);
+            Assert.Equal(25, FuncionesMultiples.GetVacNum(d.Fechas, d.Datos, Temporalidad.Diaria));
+            Assert.Equal(100 * 25 / 725.0, FuncionesMultiples.GetVacPorcentaje(d.Fechas, d.Datos, Temporalidad.Diaria), 6);
+        }
+
+        [Fact]
+        public void MatrizMensualYAnualConSusEstadisticos()
+        {
+            // Mensual: tres años, cada mes m vale m, m + 2 y m + 4
+            DataTable t = new DataTable();
+            t.Columns.Add("Fecha");
+            t.Columns.Add("Dato");
+            t.Columns.Add("Otro");
+            for (int a = 0; a < 3; a++)
+                for (int m = 1; m <= 12; m++)
+                    t.Rows.Add((1990 + a) + m.ToString("00"), (m + 2 * a).ToString());
+            DataTable r = FuncionesMultiples.SerieToColumMatriz(t, Temporalidad.Mensual);
+            Assert.Equal(new[] { "Promedio", "Maximo", "Minimo", "Desv", "Sesgo" }, r.Rows.Cast<DataRow>().Skip(3).Select(x => x[0].ToString()));
+            Assert.Equal(new[] { 3.0, 5, 1, 2, 0 }, r.Rows.Cast<DataRow>().Skip(3).Select(x => Math.Round((double)x["Ene"], 6)));
+            // Anual, con un año sin dato
+            t.Rows.Clear();
+            t.Rows.Add("1990", "10");
+            t.Rows.Add("1991", "");
+            t.Rows.Add("1992", "20");
+            t.Rows.Add("1993", "30");
+            r = FuncionesMultiples.SerieToColumMatriz(t, Temporalidad.Anual);
+            Assert.Equal(new[] { "1990", "1992", "1993", "Promedio", "Maximo", "Minimo", "Desv", "Sesgo" }, r.Rows.Cast<DataRow>().Select(x => x[0].ToString()));
+            Assert.Equal(new[] { 20.0, 30, 10, 10, 0 }, r.Rows.Cast<DataRow>().Skip(3).Select(x => Math.Round((double)x[1], 6)));
+        }
+
+        [Fact]
+        public void CoeficienteEntre12Y17Grados()
+        {
+            // Banda de 12.5 a 17.5: -0.0009 * 10² + 0.43225 * 10 - 0.229 = 4.0035
+            Assert.Equal(4.0035, FuncionesMultiples.GetP602(10, 15), 6);
+            Assert.Equal(4.0035 / 2, FuncionesMultiples.GetR(2, 10, 15), 6);
+        }
+    }
 }
