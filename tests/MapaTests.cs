@@ -318,6 +318,126 @@ namespace Climatologia.Tests
             Assert.Equal(3, filas);
         }
 
+        Bitmap Pantalla(Rectangle r)
+        {
+            Bitmap b = new Bitmap(r.Width, r.Height);
+            using (Graphics g = Graphics.FromImage(b)) g.CopyFromScreen(m.PointToScreen(r.Location), Point.Empty, r.Size);
+            return b;
+        }
+
+        Color Pantalla(Point p) { using (Bitmap b = Pantalla(new Rectangle(p, new Size(1, 1)))) return b.GetPixel(0, 0); }
+
+        void Suelta(TreeView t, TreeNode nodo, TreeNode sobre)
+        {
+            Point destino = t.PointToScreen(new Point(sobre.Bounds.X + 5, sobre.Bounds.Y + 3));
+            typeof(TreeView).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(t, new object[] { new DragEventArgs(new DataObject(nodo), 0, destino.X, destino.Y, DragDropEffects.Move, DragDropEffects.Move) });
+            Application.DoEvents();
+        }
+
+        /// <summary>Abre el cuadro de personalizar de la capa elegida en la leyenda, le aplica cambia y lo acepta.</summary>
+        void Personaliza(Action<Fpersonaliza> cambia)
+        {
+            Timer reloj = new Timer { Interval = 100 };
+            reloj.Tick += (s, e) =>
+            {
+                Fpersonaliza f = Application.OpenForms.OfType<Fpersonaliza>().FirstOrDefault();
+                if (f == null) return;
+                reloj.Stop();
+                cambia(f);
+                f.aceptar.PerformClick();
+            };
+            reloj.Start();
+            v.leyenda.TreeLayers.FormPersonalizaShow();
+        }
+
+        [Fact]
+        public void QuitarCapasPorOrdenYSoltarUnaCapaSobreSiMismaConservanElOrden()
+        {
+            AbreTodas();
+            // Capas por índice: estaciones 0, ríos 1, zonas 2. Soltar los ríos sobre sí mismos no cambia nada.
+            Suelta(v.leyenda.TreeLayers, Capas[1], Capas[1]);
+            Assert.Equal(new[] { 0, 1, 2 }, m.SelectedMap.OrderLayers);
+            Ve(ColorDe("rios"), Pixel(40, 75));
+            // Las zonas arriba: orden 2, 0, 1. Quitar las estaciones (orden 1) deja ríos 0 y zonas 1 en orden 1, 0.
+            Suelta(v.leyenda.TreeLayers, Capas[2], Capas[0]);
+            m.RemoveLayerByOreder(1);
+            Assert.Equal(new[] { 1, 0 }, m.SelectedMap.OrderLayers);
+            Assert.Equal(new[] { "zonas", "rios" }, Capas.Cast<TreeNode>().Select(n => n.Text));
+            Ve(ColorDe("zonas"), Pixel(10, 10));
+            Ve(ColorDe("rios"), Pixel(40, 75));
+            // Las estaciones otra vez, con su color, van al índice y al orden 0: orden 0, 2, 1. Quitarlas deja 1, 0.
+            m.SelectedMap.AddLayer(Estaciones(), Color.Red);
+            Assert.Equal(Color.Red.ToArgb(), ColorDe("estaciones").ToArgb());
+            m.SelectedMap.RemoveLayerByOrden(0);
+            Assert.Equal(new[] { 1, 0 }, m.SelectedMap.OrderLayers);
+            // Quitar todas vacía el mapa y la leyenda.
+            m.RemoveAllLayers();
+            Assert.Empty(m.SelectedMap.Layers);
+            Assert.Empty(Capas);
+        }
+
+        [Fact]
+        public void LaLeyendaTrataCadaCapaEnSuMapa()
+        {
+            // Doble clic en una leyenda sin nodos: no hace nada.
+            TreeMap vacia = new TreeMap();
+            v.Controls.Add(vacia);
+            typeof(TreeMap).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vacia, new object[] { EventArgs.Empty });
+            // Mapa 1: zonas. Mapa 2: estaciones (orden 0) y ríos (orden 1).
+            v.AbreCapaMapa(Zonas());
+            m.MapasSS.AddMap();
+            m.AddLayer(Rios(), 1);
+            m.AddLayer(Estaciones(), 1);
+            MapaF.MapLayers mapa2 = m.MapasSS[1];
+            TreeMap t = v.leyenda.TreeLayers;
+            v.leyenda.SelectedIndex = 1;
+            v.leyenda.SelectedIndex = 0;
+            t.Nodes[1].Expand();
+            // Ocultar, elegir y reordenar en el mapa 2 no toca el mapa 1.
+            t.Nodes[1].Nodes[0].Checked = false;
+            Assert.False(mapa2.Layers[0].Visible);
+            Assert.True(m.SelectedMap.Layers[0].Visible);
+            t.SelectedNode = t.Nodes[1].Nodes[1];
+            Assert.Equal("rios", mapa2.SelectedLayer.Name);
+            Assert.Equal(1, v.tablaAtributos.Rows.Count);
+            Suelta(t, t.Nodes[1].Nodes[1], t.Nodes[1].Nodes[0]);
+            Assert.Equal(new[] { 1, 0 }, mapa2.OrderLayers);
+            Assert.Equal(new[] { "rios", "estaciones" }, t.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(new[] { "zonas" }, t.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            // Una capa soltada sobre otro mapa no se mueve.
+            Suelta(t, t.Nodes[0].Nodes[0], t.Nodes[1].Nodes[0]);
+            Assert.Equal(new[] { 1, 0 }, mapa2.OrderLayers);
+            Assert.Equal(new[] { "zonas" }, t.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            // MoverNodo pasa los ríos, elegidos, al lugar 1, y siguen elegidos.
+            t.SelectedNode = t.Nodes[1].Nodes[0];
+            t.MoverNodo(0, 1);
+            Assert.Equal(new[] { 0, 1 }, mapa2.OrderLayers);
+            Assert.Equal("rios", mapa2.SelectedLayer.Name);
+            Assert.Equal(new[] { "zonas" }, t.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            // Personalizar los ríos les cambia el nombre a ellos.
+            Personaliza(f => f.nombre.Text = "arroyos");
+            Assert.Equal("arroyos", mapa2.Layers[1].Name);
+            Assert.Equal("zonas", m.SelectedMap.Layers[0].Name);
+        }
+
+        [Fact]
+        public void LaPantallaMuestraEtiquetasYColoresNuevos()
+        {
+            AbreTodas();
+            // "Extensión total" con etiquetas en las zonas, que se pintan primero: siguen en la pantalla con los
+            // ríos y las estaciones pintados después.
+            m.SelectedMap.Layers[2].tags.Add(new TagLayer("MMMM", new PointF(55, 40), "DejaVu Sans", 20, Color.Blue, TagAling.Derecha));
+            Menu("Extensión total");
+            using (Bitmap b = Pantalla(new Rectangle(Pixel(55, 40).X, Pixel(55, 40).Y - 20, 120, 40)))
+                Assert.Contains(Enumerable.Range(0, b.Width * b.Height), i => Igual(Color.Blue, b.GetPixel(i % b.Width, i / b.Width)));
+            Assert.True(Igual(ColorDe("estaciones"), Pantalla(Pixel(25, 25))));
+            // El color nuevo de una capa está en la pantalla al cerrar el cuadro de personalizar.
+            v.leyenda.TreeLayers.SelectedNode = Capas[2];
+            Personaliza(f => f.color.SetColor(Color.Red));
+            Assert.True(Igual(Color.Red, Pantalla(Pixel(10, 10))));
+        }
+
         [Fact]
         public void GuardaYCopiaLaImagenDelMapa()
         {

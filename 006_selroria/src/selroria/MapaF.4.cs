@@ -87,6 +87,7 @@ namespace selroria
         {
             int layerIndex = GetLayer_byOrder(order);
             SelectedMap.Layers.RemoveAt(layerIndex);
+            SelectedMap.SelectedLayerIndex = 0;
             // The position is looked up after RemoveAt has already run, so it comes from the order
             // state as it is after the removal.
             int position = GetOrderLayer(layerIndex);
@@ -118,6 +119,10 @@ namespace selroria
             SelectedMap.Layers = new List<MapLayer>();
             SelectedMap.OrderLayers = new List<int>();
             ClearMap();
+            if (Tab != null)
+            {
+                Tab.Refresh();
+            }
         }
         public void ClearMap()
         {
@@ -192,9 +197,9 @@ namespace selroria
                         {
                             viewScale = offsetY;
                         }
-                        Bitmap initFloor = DrawImg();
-                        Graphics screen = CreateGraphics();
-                        screen.DrawImage(initFloor, new Rectangle(0, 0, initFloor.Width, initFloor.Height));
+                        using (Bitmap initFloor = DrawImg())
+                        using (Graphics screen = CreateGraphics())
+                            screen.DrawImage(initFloor, new Rectangle(0, 0, initFloor.Width, initFloor.Height));
                         IsInUse = false;
                     }
                 }

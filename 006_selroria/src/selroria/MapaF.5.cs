@@ -394,8 +394,8 @@ namespace selroria
                 t = fin.Y;
             }
             // Ratio of the current view size to the dragged rectangle size, in map units. The
-            // larger ratio is chosen and zoomFactor is divided by it, so a smaller rectangle zooms out
-            // further.
+            // larger ratio is chosen and zoomFactor and viewScale are divided by it, so a smaller
+            // rectangle zooms out further.
             double pray1 = (GetX(Width) - GetX(0)) / (y - x);
             double pray2 = (GetY(0) - GetY(Height)) / (t - z);
             double pray3 = 0;
@@ -407,7 +407,7 @@ namespace selroria
 
 
             zoomFactor /= pray3;
-            viewScale = viewScale * zoomFactor;
+            viewScale = viewScale / pray3;
             Reload();
         }
         public void ZoomInRec(System.Drawing.Point s, System.Drawing.Point d)

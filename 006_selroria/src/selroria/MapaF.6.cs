@@ -67,20 +67,18 @@ namespace selroria
         
         public void zoommas()
         {
-            // zoomFactor grows by 1.11 each step and viewScale is multiplied by the new zoomFactor, so the zoom
-            // compounds. From zoomFactor = 1 and viewScale = 2: zoomFactor = 1.11, viewScale = 2.22. On the next step: zoomFactor =
-            // 1.2321, viewScale = 2.735.
+            // zoomFactor and viewScale grow by 1.11 each step. From zoomFactor = 1 and viewScale = 2:
+            // zoomFactor = 1.11, viewScale = 2.22. On the next step: zoomFactor = 1.2321, viewScale = 2.4642.
             zoomFactor *= 1.11;
-            viewScale *= zoomFactor;
+            viewScale *= 1.11;
             Reload();
         }
        
         public void zoomenos()
         {
-            // zoomFactor shrinks by 1.11, and viewScale is again multiplied by the resulting zoomFactor. From zoomFactor = 1, viewScale
-            // is scaled by 0.9009.
+            // zoomFactor and viewScale shrink by 1.11 each step, so viewScale is scaled by 0.9009.
             zoomFactor /= 1.11;
-            viewScale *= zoomFactor;
+            viewScale /= 1.11;
             Reload();
 
         }
@@ -426,13 +424,13 @@ namespace selroria
                                 }
                             }
                         }
-                        // The buffered map is copied to the screen before any labels, so labels
-                        // are drawn directly over it on a separate Graphics.
-                        doubleBuffer.Render(CreateGraphics());
 
                         if (Ln.tags.Count > 0)
                         {
-                            g = this.CreateGraphics();
+                            // The labels are drawn into the buffer too, blended over the shapes, so
+                            // the copy of a later layer to the screen keeps them.
+                            g = doubleBuffer.Graphics;
+                            g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceOver;
                             int j = 0;
                             foreach (TagLayer t in Ln.tags)
                             {
@@ -508,11 +506,14 @@ namespace selroria
                                 j++;
                             }
                         }
+                        // The buffered map, with this layer's labels, is copied to the screen.
+                        using (Graphics screen = CreateGraphics())
+                            doubleBuffer.Render(screen);
                     }
 
                 }
             }
-            // This disposes only the Graphics last held in g.
+            // This disposes the buffer's Graphics, held in g.
             g.Dispose();
             // The in-use flag is cleared only after drawing and labelling have finished.
             IsInUse = false;

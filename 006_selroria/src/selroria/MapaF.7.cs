@@ -313,6 +313,7 @@ namespace selroria
 	
 	
 	                    }
+	                    gr.Dispose();
 	
 	                    if (Layer.tags.Count > 0)
 	                    {

@@ -357,7 +357,7 @@ namespace selroria
             }
 
             base.OnDoubleClick(e);
-            if (SelectedNode.Level > 0)
+            if (SelectedNode != null && SelectedNode.Level > 0)
             {
                 FormPersonalizaShow();
             }
@@ -367,17 +367,19 @@ namespace selroria
             if (SelectedNode != null && (SelectedNode.Level > 0))
             {
                 int SshiftIndex = SelectedNode.Index;
-                int LayerIndex = mapa.GetLayer_byOrder(SshiftIndex);
-                mapa.SelectedMap.SelectedLayerIndex = LayerIndex;
+                //la capa se busca en el mapa del nodo, que puede no ser el mapa seleccionado
+                MapaF.MapLayers Map = mapa.MapasSS[SelectedNode.Parent.Index];
+                int LayerIndex = Map.getlayer(SshiftIndex);
+                Map.SelectedLayerIndex = LayerIndex;
 
-                if (mapa.SelectedMap.Layers.Count > 0)
+                if (Map.Layers.Count > 0)
                 {
-                    mapa.SelectedMap.SelectedLayer = mapa.SelectedMap.Layers[LayerIndex];
+                    Map.SelectedLayer = Map.Layers[LayerIndex];
 
                     if (Atribtable != null)
                     {
-                        AtribTable.DataSource = mapa.SelectedMap.Layers[LayerIndex].AtribTable;
-                        Atribtable.Tabla = mapa.SelectedMap.Layers[LayerIndex].AtribTable;
+                        AtribTable.DataSource = Map.Layers[LayerIndex].AtribTable;
+                        Atribtable.Tabla = Map.Layers[LayerIndex].AtribTable;
                         mapa.TablaSeleccion.Refresh();
                     }
                 }
@@ -395,14 +397,14 @@ namespace selroria
             {
                 if (e.Node.Checked == true)
                 {
-                    int Index = mapa.GetLayer_byOrder(e.Node.Index);
-                    mapa.SelectedMap.Layers[Index].Visible = true;
+                    int Index = mapa.MapasSS[e.Node.Parent.Index].getlayer(e.Node.Index);
+                    mapa.MapasSS[e.Node.Parent.Index].Layers[Index].Visible = true;
                     mapa.ClearMap();
                 }
                 else if (!e.Node.Checked)//es falso
                 {
-                    int Index = mapa.GetLayer_byOrder(e.Node.Index);
-                    mapa.SelectedMap.Layers[Index].Visible = false;
+                    int Index = mapa.MapasSS[e.Node.Parent.Index].getlayer(e.Node.Index);
+                    mapa.MapasSS[e.Node.Parent.Index].Layers[Index].Visible = false;
                     mapa.ClearMap();
                 }
 
@@ -456,7 +458,8 @@ namespace selroria
 
                 //esto evita que si un mapa se mueve se pueda mover en otro mapa, sin embargo, funciona muy bien si me paro en mapa2; capa1, presiono control y selecciono mapa1; capa2 y luego oprimo
                 //flecha arriba o abajo y veo como se pasan de un mado al otro.
-                if (ReconstructorNodo != null && ReconstructorNodo.Level > 0)
+                //una capa sólo se reordena entre las capas de su propio mapa.
+                if (ReconstructorNodo != null && ReconstructorNodo.Level > 0 && ReconstructorNodo.Parent == ((NodeE)e.Data.GetData(typeof(NodeE))).Parent)
                 {
                     NodeE MoverNodo = (NodeE)e.Data.GetData(typeof(NodeE));
 
@@ -471,6 +474,7 @@ namespace selroria
 
 
                     NodeE localP = (NodeE)(MoverNodo).Parent;
+                    MapaF.MapLayers Map = mapa.MapasSS[localP.Index];
 
 
                     #region Reordenar el TreeView
@@ -485,7 +489,7 @@ namespace selroria
                         Counter++;
                     }
 
-                    Nodes[mapa.SelectedMapIndex].Nodes.Clear();
+                    localP.Nodes.Clear();
                     Counter = 0;
 
                     while (Counter < Nodos.Count)
@@ -534,21 +538,21 @@ namespace selroria
                             NodosOr.Add(Nodos[Counter]);
                         }
 
-                        Nodes[mapa.SelectedMapIndex].Nodes.Add(NodosOr[Counter]);
+                        localP.Nodes.Add(NodosOr[Counter]);
                         Counter++;
                     }
                     #endregion
 
-                    SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[llReconstructorNodo];
+                    SelectedNode = localP.Nodes[llReconstructorNodo];
 
 
                     #region reordena el nodo del mapa
 
-                    int LayerIndex = mapa.GetLayer_byOrder(MoverNodoIndex);
+                    int LayerIndex = Map.getlayer(MoverNodoIndex);
 
 
 
-                    mapa.SetOrderLayer(LayerIndex, llReconstructorNodo);
+                    Map.setorder(LayerIndex, llReconstructorNodo);
 
                     mapa.Reload();
                     #endregion
@@ -557,18 +561,18 @@ namespace selroria
                     if (SelectedNode != null && (SelectedNode.Level > 0))
                     {
                         MoverNodoIndex = SelectedNode.Index;
-                        int indice1 = mapa.GetLayer_byOrder(MoverNodoIndex);
-                        mapa.SelectedMap.SelectedLayerIndex = indice1;
+                        int indice1 = Map.getlayer(MoverNodoIndex);
+                        Map.SelectedLayerIndex = indice1;
 
-                        if (mapa.SelectedMap.Layers.Count > 0)
+                        if (Map.Layers.Count > 0)
                         {
-                            mapa.SelectedMap.SelectedLayer = mapa.SelectedMap.Layers[indice1];
+                            Map.SelectedLayer = Map.Layers[indice1];
 
                             if (Atribtable != null)
                             {
 
-                                AtribTable.DataSource = mapa.SelectedMap.Layers[indice1].AtribTable;
-                                Atribtable.Tabla = mapa.SelectedMap.Layers[indice1].AtribTable;
+                                AtribTable.DataSource = Map.Layers[indice1].AtribTable;
+                                Atribtable.Tabla = Map.Layers[indice1].AtribTable;
                                 mapa.TablaSeleccion.Refresh();
                             }
                         }
@@ -612,7 +616,7 @@ namespace selroria
 
 
 
-            Nodes[mapa.SelectedMapIndex].Nodes.Clear();
+            localP.Nodes.Clear();
             Counter = 0;
             while (Counter < tla)
             {
@@ -660,20 +664,20 @@ namespace selroria
                     NodosOr.Add(Nodos[Counter]);
                 }
 
-                Nodes[mapa.SelectedMapIndex].Nodes.Add(NodosOr[Counter]);
+                localP.Nodes.Add(NodosOr[Counter]);
                 Counter++;
             }
             #endregion
 
-
-            SelectedNode = Nodes[mapa.SelectedMapIndex].Nodes[NewIndex];
-
             #endregion
 
             #region reordena el nodo del mapa
-            int LayerIndex = mapa.GetLayer_byOrder(OldIndex);
+            int LayerIndex = mapa.MapasSS[localP.Index].getlayer(OldIndex);
 
-            mapa.SetOrderLayer(LayerIndex, NewIndex);
+            mapa.MapasSS[localP.Index].setorder(LayerIndex, NewIndex);
+
+            //el nodo se selecciona con el orden nuevo, para que la capa seleccionada sea la movida
+            SelectedNode = localP.Nodes[NewIndex];
 
             mapa.Reload();
             #endregion
@@ -685,12 +689,13 @@ namespace selroria
         //Formulario de personaliza nodo
         public void FormPersonalizaShow()
         {
-
-            int Index = mapa.GetLayer_byOrder(this.SelectedNode.Index);
+            //la capa de un nodo se busca en el mapa del nodo
+            MapaF.MapLayers Map = this.SelectedNode.Level > 0 ? mapa.MapasSS[this.SelectedNode.Parent.Index] : mapa.SelectedMap;
+            int Index = Map.getlayer(this.SelectedNode.Index);
 
             int Level = this.SelectedNode.Level;
             string name = this.SelectedNode.Text;
-            MapaF.MapLayer play = mapa.SelectedMap.Layers[Index];
+            MapaF.MapLayer play = Map.Layers[Index];
             //Crea la capa Shape, si es el caso, con el fin de personalizarla          
 
 
@@ -764,10 +769,9 @@ namespace selroria
 
                     SelectedNode = SelectedNodo;
 
-                    System.Threading.Thread view;
-                    view = new System.Threading.Thread(new System.Threading.ThreadStart(Looker_));
+                    //el mapa se vuelve a dibujar en el hilo de la ventana, después de la leyenda
                     this.Refresh();
-                    view.Start();
+                    Looker_();
                 }
             }
 

@@ -48,7 +48,7 @@ namespace selroria
                             if (inl2 > inl) OrderLayers.Add(ord[inl2]);
                         }
                     }
-                    if (obj > inl)
+                    if (obj >= inl)
                     {
                         if (inl2 < inl) OrderLayers.Add(ord[inl2]);
                         else if (inl2 == inl) OrderLayers.Add(ord[obj]);
