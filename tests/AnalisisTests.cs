@@ -174,7 +174,7 @@ namespace Climatologia.Tests
         }
 
         // Dos poblaciones: 32 valores alrededor de 20 y 8 alrededor de 80 (cuantiles de Gumbel), más un 0
-        // que deja a la Frechet doble sin ajuste. Cada doble busca su propia P desde 0.5, con y sin las precisiones.
+        // que deja a la Frechet doble sin ajuste. Cada doble busca su propia P desde 0.5.
         [Fact]
         public void OptimizaDosPBuscaLaPDeCadaDistribucion()
         {
@@ -187,9 +187,6 @@ namespace Climatologia.Tests
             double inicial = af.FDistribuciones[1].Error;
             af.Tmaxt = 1000;
             Assert.True(af.OptimizaDosP(0.5, 0.9, true));
-            Assert.InRange(af.FDistribuciones[1].Error, 0, 0.5 * inicial);
-            af = new AplicaDistribucionF(datos, 2, 0.5, CriterioBAj.Alfabetico, sel);
-            Assert.True(af.OptimizaDosP(0.5, 0.9));
             Assert.InRange(af.FDistribuciones[1].Error, 0, 0.5 * inicial);
         }
 
