@@ -200,6 +200,7 @@ namespace Climatologia.Tests
                     System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(c);
                     // El dígito principal avanza uno dentro de su década.
                     Assert.Equal(0.03, g.GetNextLogVal(0.02), 10);
+                    Assert.Equal(0.035, g.GetNextLogVal(0.025), 10);
                     Assert.Equal(0.1, g.GetNextLogVal(0.09), 10);
                     Assert.Equal(0.4, g.GetNextLogVal(0.3), 10);
                     Assert.Equal(3.5, g.GetNextLogVal(2.5), 10);

@@ -111,6 +111,7 @@ namespace EvbeTia
             double valToReturn;
             double expo = 1;//for calculating accuracy
             double valToAdd;
+            double lugar = 1;//place of the leading decimal digit, for the step
             // The text is taken in the invariant culture, so the decimal point is always '.'.
             string _var = Convert.ToString(val, CultureInfo.InvariantCulture);
             if (val < 1)
@@ -118,14 +119,16 @@ namespace EvbeTia
                 
                 try
                 {
-                  // The number of decimal digits sets the step and the rounding precision. E.g.
-                  // 0.02 plus 0.01 gives 0.03. Without a '.', expo stays 1.
+                  // The number of decimal digits sets the rounding precision, and the place of the
+                  // first non-zero one the step, so the leading digit steps by one. E.g. 0.02 plus
+                  // 0.01 gives 0.03, and 0.25 plus 0.1 gives 0.35. Without a '.', both stay 1.
                   _var = _var.Split('.')[1];
                     expo = _var.Length;
+                    lugar = expo - _var.TrimStart('0').Length + 1;
                 }
                 catch { }
 
-                valToAdd = Antilog(-expo, 10);
+                valToAdd = Antilog(-lugar, 10);
             }
             else
             {
