@@ -299,6 +299,10 @@ namespace Climatologia.Tests
                 Menu(g, "Zoom");
                 Menu(g, "Zoom");
                 Assert.Equal(g.Ejex.VMenor, g.Ejex.VMayor);
+                // Lo mismo en el eje Y.
+                g.Ejey.VMayor = g.Ejey.VMenor;
+                Menu(g, "Zoom");
+                Assert.Equal(g.Ejey.VMenor, g.Ejey.VMayor);
             }
         }
 

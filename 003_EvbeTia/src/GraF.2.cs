@@ -12,6 +12,9 @@ namespace EvbeTia
         public void ZoomApp()
         {
             #region Dibujar Titulo //..............................................>
+            // A new title is built on every call from the text, font and brush set by the caller,
+            // so the configured title is kept.
+            TituloGraf = new Titulo(TituloGraf.Text, TituloGraf.fuente, TituloGraf.brush);
             // Drawing goes straight to the control's surface through CreateGraphics, not through a
             // Paint event, so the surface is cleared first and the whole chart is redrawn.
             gr = this.CreateGraphics();
