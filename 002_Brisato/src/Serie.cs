@@ -282,7 +282,7 @@ namespace Brisato
                         dia0 = 0; dia9 = 0;
                         if (finicial.ToString().Length < 9) { dia0 = Convert.ToInt32((finicial.ToString().Substring(7, 1) + "0")); } else { dia0 = Convert.ToInt32(finicial.ToString().Substring(7, 2)); }
                         if (ffinal.ToString().Length < 9) { dia9 = Convert.ToInt32((ffinal.ToString().Substring(7, 1) + "0")); } else { dia9 = Convert.ToInt32(ffinal.ToString().Substring(7, 2)); }
-                        NumVac = 365 * (año1 - año - 1) + (365 - mes0 * 30) + mes9 * 30 + (año1 - año) / 4 + (30 - dia0) + dia9 - Datos.Count();
+                        NumVac = 365 * (año1 - año - 1) + (365 - mes0 * 30) + (mes9 - 1) * 30 + (año1 - año) / 4 + (30 - dia0) + dia9 - Datos.Count();
                         break;
                 }
                 if (NumVac < 0) { NumVac = 0; }
