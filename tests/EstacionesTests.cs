@@ -259,10 +259,11 @@ namespace Climatologia.Tests
             foreach (string f in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(tema) + ".*")) File.Delete(f);
             Assert.Equal(new[] { "9001", "9002", "9003" }, e.Catalogo.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
             Assert.Equal(e.EstacionesT.Select(x => Math.Round(x.CoorGeo.Y, 3)), e.Ubicaciones.Select(u => Math.Round(u.Y, 3)));
-            // El constructor sin búsqueda también lleva el centroide a UTM: la misma distancia centroide-9001
+            // Centroide en UTM en los dos constructores: Zócalo-9001 a 7.41 km
             Estaciones vacia = new Estaciones(EstacionesTests.LluviaYTmax, 2, EstacionesTests.Zocalo, SistemaReferencia.Geograficas, 14, 0, "");
             vacia.EstacionesT.AddRange(e.EstacionesT);
-            Assert.Equal((double)e.CalculaMatDist2D(Unidades.Metros).Rows[0][2], (double)vacia.CalculaMatDist2D(Unidades.Metros).Rows[0][2], 6);
+            Assert.Equal(7.413, (double)e.CalculaMatDist2D(Unidades.Metros).Rows[0][2], 3);
+            Assert.Equal(7.413, (double)vacia.CalculaMatDist2D(Unidades.Metros).Rows[0][2], 3);
         }
 
         static Serie Mensual(params double[] fechas)
@@ -277,6 +278,7 @@ namespace Climatologia.Tests
             Assert.Equal(new[] { 1.0, 3.0 }, s.GetSerieMes(7).Datos);
             Assert.Equal(new[] { 1.0, 3.0 }, s.GetMes(7).Item2);
             Assert.Equal(new[] { 2.0 }, FuncionesMultiples.GetMes(s, 10));   // octubre: "1990.1"
+            Assert.Equal(new[] { 2.0 }, FuncionesMultiples.GetMes(s.Datos, s.Fechas, 10));
             Assert.Equal(new[] { new DateTime(1990, 7, 1), new DateTime(1990, 10, 1), new DateTime(1991, 7, 1) }, s.GetFechasDT());
             Serie d = new Serie(new[] { 1990.0105, 1990.1231 }, new[] { 1.0, 2.0 }, Temporalidad.Diaria);
             Assert.Equal(new[] { new DateTime(1990, 1, 5), new DateTime(1990, 12, 31) }, d.GetFechasDT());
@@ -310,6 +312,7 @@ namespace Climatologia.Tests
             Serie d = new Serie("9001", null, tabla, Parametro.Precipitacion, Tipo.Totales, Temporalidad.Diaria);
             Assert.Equal(700, d.Datos.Length);
             Assert.Equal(25, d.NumVac);
+            Assert.Equal(25, d.GetVacNum());
             Assert.Equal(25, new Serie("9001", null, d.Fechas, d.Datos, Parametro.Precipitacion, Tipo.Totales, Temporalidad.Diaria).NumVac);
             Assert.Equal(25, FuncionesMultiples.GetVacNum(d.Fechas, d.Datos, Temporalidad.Diaria));
             Assert.Equal(100 * 25 / 725.0, FuncionesMultiples.GetVacPorcentaje(d.Fechas, d.Datos, Temporalidad.Diaria), 6);
