@@ -1308,7 +1308,7 @@ namespace Surface
             var pr = new List<PointF>();
 
             pr.Add(new PointF(a.X, a.Y));
-            pr.Add(new PointF(a.X + 1, a.Y));
+            pr.Add(new PointF(a.X, a.Y));
 
             MathLib.AjusteCurvas.AjusteLineal al = new MathLib.AjusteCurvas.AjusteLineal(pr.ToArray());
 
