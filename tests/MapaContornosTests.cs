@@ -119,9 +119,13 @@ namespace Climatologia.Tests
             // rejilla (aristas planas en el nivel, compartidas por dos triángulos) y sale como una sola
             // línea de punta a punta de la fila.
             StringBuilder sb = new StringBuilder("X,Y,Z\n");
+            List<Surface.Punto3D> p3 = new List<Surface.Punto3D>();
             for (int i = 0; i <= 5; i++)
                 for (int j = 0; j <= 5; j++)
+                {
                     sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", 0.125 + 10 * i, 0.125 + 10 * j, j));
+                    p3.Add(new Surface.Punto3D(0.125f + 10 * i, 0.125f + 10 * j, j));
+                }
             MapaF.MapLayer puntos = Puntos("filas", sb.ToString());
             string shp = Path.Combine(dir, "curvasfilas.shp");
             Assert.True(v.CurvasDeNivel(puntos, 2, 1, 0, shp));
@@ -135,6 +139,10 @@ namespace Climatologia.Tests
                 Assert.InRange(p.Min(q => q.X), 0.11, 0.13);
                 Assert.InRange(p.Max(q => q.X), 50.11, 50.13);
             }
+            // Las curvas en geográficas salen de GetSplinesHermit: también una línea por nivel, de punta a punta.
+            List<Surface.CSpline> h = Surface.InterpolCSpline.GetSplinesHermit(p3.ToArray(), 1, 0, 3);
+            Assert.Equal(new double[] { 1, 2, 3, 4, 5 }, h.Select(s => s.z));
+            Assert.All(h, s => Assert.InRange(s.Points.Max(q => q.X) - s.Points.Min(q => q.X), 49.99, 50.01));
         }
 
         [Fact]

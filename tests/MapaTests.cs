@@ -274,6 +274,14 @@ namespace Climatologia.Tests
             Raton("OnMouseUp", MouseButtons.Left, Pixel(25, 25).X, Pixel(25, 25).Y);
             Cerca(100, m.GetX(centro.X));
             Ve(ColorDe("estaciones"), Pixel(25, 25, 50, 150, 0, 100));
+            // "Zoom a la capa" de un solo punto (caja sin tamaño) no se puede dibujar; el de las estaciones después sí.
+            string uno = Path.Combine(dir, "uno.shp");
+            crear.shapefile(uno, Tabla(1), Shape_Tipo.Point, new bounding(25, 25, 25, 25), new[] { new Layer(Shape_Tipo.Point, new PointF(25, 25)) });
+            v.AbreCapaMapa(uno);
+            Menu("Zoom a la capa");
+            v.leyenda.TreeLayers.SelectedNode = Capas[1];
+            Menu("Zoom a la capa");
+            Cerca(100 / (0.9 * Math.Min(m.Width / 50.0, m.Height / 75.0)), m.GetX(centro.X + 100) - m.GetX(centro.X), 0.05);
         }
 
         [Fact]
