@@ -395,16 +395,18 @@ namespace selroria
 
             if (e.Node.Level > 0)
             {
+                //la capa se busca en el mapa del nodo
+                MapaF.MapLayers Map = mapa.MapasSS[e.Node.Parent.Index];
                 if (e.Node.Checked == true)
                 {
-                    int Index = mapa.MapasSS[e.Node.Parent.Index].getlayer(e.Node.Index);
-                    mapa.MapasSS[e.Node.Parent.Index].Layers[Index].Visible = true;
+                    int Index = Map.getlayer(e.Node.Index);
+                    Map.Layers[Index].Visible = true;
                     mapa.ClearMap();
                 }
                 else if (!e.Node.Checked)//es falso
                 {
-                    int Index = mapa.MapasSS[e.Node.Parent.Index].getlayer(e.Node.Index);
-                    mapa.MapasSS[e.Node.Parent.Index].Layers[Index].Visible = false;
+                    int Index = Map.getlayer(e.Node.Index);
+                    Map.Layers[Index].Visible = false;
                     mapa.ClearMap();
                 }
 
@@ -672,9 +674,10 @@ namespace selroria
             #endregion
 
             #region reordena el nodo del mapa
-            int LayerIndex = mapa.MapasSS[localP.Index].getlayer(OldIndex);
+            MapaF.MapLayers Map = mapa.MapasSS[localP.Index];
+            int LayerIndex = Map.getlayer(OldIndex);
 
-            mapa.MapasSS[localP.Index].setorder(LayerIndex, NewIndex);
+            Map.setorder(LayerIndex, NewIndex);
 
             //el nodo se selecciona con el orden nuevo, para que la capa seleccionada sea la movida
             SelectedNode = localP.Nodes[NewIndex];
