@@ -16,7 +16,7 @@ namespace Climatologia.Tests
     [CollectionDefinition("Estaciones", DisableParallelization = true)]
     public class ColeccionEstaciones { }
 
-    // Datos: la muestra de 001_basesclimatologicas/datos (Primaria: 9001 Tacubaya, 9002 Coyoacán, 9003 Tlalpan
+    // Datos: la muestra de basesclimatologicas/datos (Primaria: 9001 Tacubaya, 9002 Coyoacán, 9003 Tlalpan
     // sólo lluvia, 15001 Toluca; Secundaria: 9101 Xochimilco). Los esperados salen de las tablas de texto.
     [Collection("Estaciones")]
     public class EstacionesTests
