@@ -7,10 +7,10 @@ namespace App.Updates
 {
     public class StringTable
     {
-        public string GetLabel(int @as)
+        public string GetLabel(int indice)
         {
             string cv;
-            switch (@as)
+            switch (indice)
             {
                 case 0:
                     cv = Resources.cu("");
@@ -186,20 +186,20 @@ namespace App.Updates
             cv.DownloadFile(@as, by);
         }
 
-        public static bool IsUpToDate(int @as)
+        public static bool IsUpToDate(int numeroBase)
         {
             double by = buscar.GetOnlineVersion();
             double cv = 0;
-            bool cw = @as < 10;
+            bool cw = numeroBase < 10;
             if (cw)
             {
                 string dc = Resources.cu("");
-                string dd = @as.ToString();
+                string dd = numeroBase.ToString();
                 cv = basesclimatologicas.buscar.CheckVersion(dc + dd);
             }
             else
             {
-                cv = basesclimatologicas.buscar.CheckVersion(@as.ToString());
+                cv = basesclimatologicas.buscar.CheckVersion(numeroBase.ToString());
             }
             bool cz = cv == by;
             if (cz)
@@ -211,15 +211,15 @@ namespace App.Updates
             return da;
         }
 
-        public static void EnsureDataFolders(UpdateKind @as, int by)
+        public static void EnsureDataFolders(UpdateKind tipo, int numeroBase)
         {
-            bool dd = by == 0;
+            bool dd = numeroBase == 0;
             if (dd)
             {
                 FetchFile();
                 return;
             }
-            int cv = by;
+            int cv = numeroBase;
 
             System.IO.DirectoryInfo cw, cx;
             cw = new System.IO.DirectoryInfo(Resources.cu(""));
@@ -238,7 +238,7 @@ namespace App.Updates
             
 
             string cy = Resources.cu("");
-            bool dg = @as == UpdateKind.O;
+            bool dg = tipo == UpdateKind.O;
             if (dg)
             {
                 cy = Resources.cu("");
