@@ -180,28 +180,28 @@ namespace App.Updates
 
         public static void FetchFile()
         {
-            string @as = Resources.cu("");
-            string by = Resources.cu("");
-            WebClient cv = new WebClient();
-            cv.DownloadFile(@as, by);
+            string direccion = Resources.cu("");
+            string destino = Resources.cu("");
+            WebClient cliente = new WebClient();
+            cliente.DownloadFile(direccion, destino);
         }
 
         public static bool IsUpToDate(int numeroBase)
         {
-            double by = buscar.GetOnlineVersion();
-            double cv = 0;
+            double versionEnLinea = buscar.GetOnlineVersion();
+            double versionLocal = 0;
             bool cw = numeroBase < 10;
             if (cw)
             {
-                string dc = Resources.cu("");
-                string dd = numeroBase.ToString();
-                cv = basesclimatologicas.buscar.CheckVersion(dc + dd);
+                string prefijo = Resources.cu("");
+                string numero = numeroBase.ToString();
+                versionLocal = basesclimatologicas.buscar.CheckVersion(prefijo + numero);
             }
             else
             {
-                cv = basesclimatologicas.buscar.CheckVersion(numeroBase.ToString());
+                versionLocal = basesclimatologicas.buscar.CheckVersion(numeroBase.ToString());
             }
-            bool cz = cv == by;
+            bool cz = versionLocal == versionEnLinea;
             if (cz)
             {
                 bool cy = true;
