@@ -115,8 +115,7 @@ namespace App.Updates
                     cv = Resources.cu("");
                     break;
             }
-            string cw = cv;
-            return cw;
+            return cv;
         }
 
         public StringTable()
@@ -190,8 +189,7 @@ namespace App.Updates
         {
             double versionEnLinea = buscar.GetOnlineVersion();
             double versionLocal = 0;
-            bool cw = numeroBase < 10;
-            if (cw)
+            if (numeroBase < 10)
             {
                 string prefijo = Resources.cu("");
                 string numero = numeroBase.ToString();
@@ -201,45 +199,37 @@ namespace App.Updates
             {
                 versionLocal = basesclimatologicas.buscar.CheckVersion(numeroBase.ToString());
             }
-            bool cz = versionLocal == versionEnLinea;
-            if (cz)
+            if (versionLocal == versionEnLinea)
             {
-                bool cy = true;
-                return cy;
+                return true;
             }
-            bool da = false;
-            return da;
+            return false;
         }
 
         public static void EnsureDataFolders(UpdateKind tipo, int numeroBase)
         {
-            bool dd = numeroBase == 0;
-            if (dd)
+            if (numeroBase == 0)
             {
                 FetchFile();
                 return;
             }
-            int cv = numeroBase;
 
             System.IO.DirectoryInfo cw, cx;
             cw = new System.IO.DirectoryInfo(Resources.cu(""));
             cx = new DirectoryInfo(Resources.cu(""));
 
-            bool de = !cw.Exists;
-            if (de)
+            if (!cw.Exists)
             {
                 cw.Create();
             }
-            bool df = !cx.Exists;
-            if (df)
+            if (!cx.Exists)
             {
                 cx.Create();
             }
             
 
             string cy = Resources.cu("");
-            bool dg = tipo == UpdateKind.O;
-            if (dg)
+            if (tipo == UpdateKind.O)
             {
                 cy = Resources.cu("");
             }
@@ -252,19 +242,18 @@ namespace App.Updates
             cz = Resources.cu("");
             da = Resources.cu("");
             db = Resources.cu("");
-            bool dh = cv < 10;
 
-            if (dh)
+            if (numeroBase < 10)
             {
                 string @do, dp;
                 @do = Resources.cu("");
-                dp = cv.ToString();
+                dp = numeroBase.ToString();
                 db = @do + dp;
             }
             else
             {
                 string dn = "1";
-                db = Resources.cu(dn) + cv.ToString();
+                db = Resources.cu(dn) + numeroBase.ToString();
             }
 
             cz = cz + Resources.cu("") + db + Resources.cu("");
