@@ -7,10 +7,10 @@ namespace App.Updates
 {
     public class StringTable
     {
-        public string GetLabel(int @as)
+        public string GetLabel(int indice)
         {
             string cv;
-            switch (@as)
+            switch (indice)
             {
                 case 0:
                     cv = Resources.cu("");
@@ -115,8 +115,7 @@ namespace App.Updates
                     cv = Resources.cu("");
                     break;
             }
-            string cw = cv;
-            return cw;
+            return cv;
         }
 
         public StringTable()
@@ -180,66 +179,57 @@ namespace App.Updates
 
         public static void FetchFile()
         {
-            string @as = Resources.cu("");
-            string by = Resources.cu("");
-            WebClient cv = new WebClient();
-            cv.DownloadFile(@as, by);
+            string direccion = Resources.cu("");
+            string destino = Resources.cu("");
+            WebClient cliente = new WebClient();
+            cliente.DownloadFile(direccion, destino);
         }
 
-        public static bool IsUpToDate(int @as)
+        public static bool IsUpToDate(int numeroBase)
         {
-            double by = buscar.GetOnlineVersion();
-            double cv = 0;
-            bool cw = @as < 10;
-            if (cw)
+            double versionEnLinea = buscar.GetOnlineVersion();
+            double versionLocal = 0;
+            if (numeroBase < 10)
             {
-                string dc = Resources.cu("");
-                string dd = @as.ToString();
-                cv = basesclimatologicas.buscar.CheckVersion(dc + dd);
+                string prefijo = Resources.cu("");
+                string numero = numeroBase.ToString();
+                versionLocal = basesclimatologicas.buscar.CheckVersion(prefijo + numero);
             }
             else
             {
-                cv = basesclimatologicas.buscar.CheckVersion(@as.ToString());
+                versionLocal = basesclimatologicas.buscar.CheckVersion(numeroBase.ToString());
             }
-            bool cz = cv == by;
-            if (cz)
+            if (versionLocal == versionEnLinea)
             {
-                bool cy = true;
-                return cy;
+                return true;
             }
-            bool da = false;
-            return da;
+            return false;
         }
 
-        public static void EnsureDataFolders(UpdateKind @as, int by)
+        public static void EnsureDataFolders(UpdateKind tipo, int numeroBase)
         {
-            bool dd = by == 0;
-            if (dd)
+            if (numeroBase == 0)
             {
                 FetchFile();
                 return;
             }
-            int cv = by;
 
             System.IO.DirectoryInfo cw, cx;
             cw = new System.IO.DirectoryInfo(Resources.cu(""));
             cx = new DirectoryInfo(Resources.cu(""));
 
-            bool de = !cw.Exists;
-            if (de)
+            if (!cw.Exists)
             {
                 cw.Create();
             }
-            bool df = !cx.Exists;
-            if (df)
+            if (!cx.Exists)
             {
                 cx.Create();
             }
             
 
             string cy = Resources.cu("");
-            bool dg = @as == UpdateKind.O;
-            if (dg)
+            if (tipo == UpdateKind.O)
             {
                 cy = Resources.cu("");
             }
@@ -252,19 +242,18 @@ namespace App.Updates
             cz = Resources.cu("");
             da = Resources.cu("");
             db = Resources.cu("");
-            bool dh = cv < 10;
 
-            if (dh)
+            if (numeroBase < 10)
             {
                 string @do, dp;
                 @do = Resources.cu("");
-                dp = cv.ToString();
+                dp = numeroBase.ToString();
                 db = @do + dp;
             }
             else
             {
                 string dn = "1";
-                db = Resources.cu(dn) + cv.ToString();
+                db = Resources.cu(dn) + numeroBase.ToString();
             }
 
             cz = cz + Resources.cu("") + db + Resources.cu("");
