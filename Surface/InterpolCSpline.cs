@@ -8,31 +8,30 @@ namespace Surface
    public static partial class InterpolCSpline
     {
         /// <summary>
-        /// Builds contour splines for every level that is a multiple of b strictly above the lowest
+        /// Builds contour splines for every level that is a multiple of intervalo strictly above the lowest
         /// surveyed z and not above the highest. Points are triangulated, each triangle is cut at
         /// each level, segments are joined into chains per level, and each chain of 2 or more
-        /// points becomes a CSpline built with c and g.
+        /// points becomes a CSpline built with C and puntosInterpolar.
         /// </summary>
-        public static List<CSpline> GetSplinesHermit(Punto3D[] a, double b, double c, int g)
+        public static List<CSpline> GetSplinesHermit(Punto3D[] puntos, double intervalo, double C, int puntosInterpolar)
         {
-            List<CSpline> f_ = new List<CSpline>();
+            List<CSpline> splines = new List<CSpline>();
             List<LineZ> linequeryall = new List<LineZ>();
             List<LineZ> linequeryall_border = new List<LineZ>();
-            TriangulacionDelaunay vd = new TriangulacionDelaunay(a.ToList());
+            TriangulacionDelaunay vd = new TriangulacionDelaunay(puntos.ToList());
             List<Triangulacion> triangles = vd.Triangular();
             List<double> z = new List<double>();
-            foreach (Punto3D x in a)
+            foreach (Punto3D x in puntos)
             {
                 z.Add(x.z);
             }
 
             var zmin = z.Min();
             var zmax = z.Max();
-            double zanalize = b;
             double zwork = 0;
             // The first level is strictly above zmin, so the lowest point never produces a contour
             // of its own.
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
             while (zwork <= zmax)
             {
                 List<PointF> points_aux = new List<PointF>();
@@ -181,14 +180,14 @@ namespace Surface
                     festh++;
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
 
             }
             linequeryall_border = new List<LineZ>();
             // Levels are recomputed from zmin with the same steps as above. This gives the same
             // double values, so the exact comparison below finds the segments stored for each
             // level.
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             List<LineZ> linequeryaux = new List<LineZ>();
 
@@ -249,38 +248,37 @@ namespace Surface
                         else
                         {
                             if (last.Points.Count > 1)
-                                f_.Add(new CSpline(last.Points.ToArray().ToArray(), last.z, c, g));
+                                splines.Add(new CSpline(last.Points.ToArray(), last.z, C, puntosInterpolar));
 
                             f = false;
                         }
                     }
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
             }
 
-            return f_;
+            return splines;
         }
 
         /// <summary>
-        /// Same pipeline as GetSplinesHermit, but g and c are passed to CSpline in the order (g,
-        /// c).
+        /// Same pipeline as GetSplinesHermit, with puntosInterpolar before C in the parameters.
         /// </summary>
-        public static List<CSpline> GetSplinesO(Punto3D[] a, double b, int c, double g)
+        public static List<CSpline> GetSplinesO(Punto3D[] puntos, double intervalo, int puntosInterpolar, double C)
         {
-            List<CSpline> f_ = new List<CSpline>();
+            List<CSpline> splines = new List<CSpline>();
 
             List<LineZ> linequeryall = new List<LineZ>();
 
             List<LineZ> linequeryall_border = new List<LineZ>();
 
-            TriangulacionDelaunay vd = new TriangulacionDelaunay(a.ToList());
+            TriangulacionDelaunay vd = new TriangulacionDelaunay(puntos.ToList());
 
             List<Triangulacion> triangles = vd.Triangular();
 
             List<double> z = new List<double>();
 
-            foreach (Punto3D x in a)
+            foreach (Punto3D x in puntos)
             {
                 z.Add(x.z);
             }
@@ -289,11 +287,10 @@ namespace Surface
 
             var zmax = z.Max();
 
-            double zanalize = b;
 
             double zwork = 0;
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             while (zwork <= zmax)
             {
@@ -439,14 +436,14 @@ namespace Surface
                     festh++;
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
 
             }
 
 
             linequeryall_border = new List<LineZ>();
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             List<LineZ> linequeryaux = new List<LineZ>();
 
@@ -499,33 +496,33 @@ namespace Surface
                         else
                         {
                             if (last.Points.Count > 1)
-                                f_.Add(new CSpline(last.Points.ToArray().ToArray(), last.z, g, c));
+                                splines.Add(new CSpline(last.Points.ToArray(), last.z, C, puntosInterpolar));
 
                             f = false;
                         }
                     }
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
             }
 
 
-            return f_;
+            return splines;
         }
 
         /// <summary>
         /// Same pipeline over the de-duplicated points. Only chains with more than 4 points become
         /// splines.
         /// </summary>
-        public static List<CSpline> GetSplines(Punto3D[] a, double b, int c, double g)
+        public static List<CSpline> GetSplines(Punto3D[] puntos, double intervalo, int puntosInterpolar, double C)
         {
-            List<CSpline> f_ = new List<CSpline>();
+            List<CSpline> splines = new List<CSpline>();
 
             List<LineZ> linequeryall = new List<LineZ>();
 
             List<LineZ> linequeryall_border = new List<LineZ>();
 
-            List<Punto3D> a3d = a.ToList();
+            List<Punto3D> a3d = puntos.ToList();
 
             a3d = a3d.Distinct().ToList();
 
@@ -535,7 +532,7 @@ namespace Surface
 
             List<double> z = new List<double>();
 
-            foreach (Punto3D x in a)
+            foreach (Punto3D x in puntos)
             {
                 z.Add(x.z);
             }
@@ -544,11 +541,10 @@ namespace Surface
 
             var zmax = z.Max();
 
-            double zanalize = b;
 
             double zwork = 0;
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             while (zwork <= zmax)
             {
@@ -694,14 +690,14 @@ namespace Surface
                     festh++;
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
 
             }
 
 
             linequeryall_border = new List<LineZ>();
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
 
             List<LineZ> linequeryaux = new List<LineZ>();
@@ -756,7 +752,7 @@ namespace Surface
                             // Chains of 4 points or fewer are dropped here, where the other two
                             // builders keep anything with 2 or more.
                             if (last.Points.Count > 4)
-                                f_.Add(new CSpline(last.Points.ToArray().ToArray(), last.z, g, c));
+                                splines.Add(new CSpline(last.Points.ToArray(), last.z, C, puntosInterpolar));
 
                             break;
                         }
@@ -764,12 +760,12 @@ namespace Surface
 
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
             }
 
 
 
-            return f_;
+            return splines;
         }
 
 
