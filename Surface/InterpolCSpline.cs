@@ -220,7 +220,7 @@ namespace Surface
                 }
 
                 // Each pass builds one chain. It starts from a segment with an open end when there
-                // is one, and keeps adding neighbours until GetNexLine reports no single
+                // is one, and keeps adding neighbours until GetNextLine reports no single
                 // continuation.
                 while (linequeryaux.Count > 0)
                 {
@@ -236,9 +236,9 @@ namespace Surface
 
                     while (f)
                     {
-                        r = GetNexLine(linequeryaux, last);
+                        r = GetNextLine(linequeryaux, last);
 
-                        // GetNexLine returns a.Count to mean no continuation, so any index within
+                        // GetNextLine returns a.Count to mean no continuation, so any index within
                         // range is a valid neighbour.
                         if (r <= linequeryaux.Count - 1)
                         {
@@ -486,7 +486,7 @@ namespace Surface
 
                     while (f)
                     {
-                        r = GetNexLine(linequeryaux, last);
+                        r = GetNextLine(linequeryaux, last);
 
                         if (r <= linequeryaux.Count - 1)
                         {
@@ -740,7 +740,7 @@ namespace Surface
 
                     while (true)
                     {
-                        r = GetNexLine(linequeryaux, last);
+                        r = GetNextLine(linequeryaux, last);
 
                         if (r <= linequeryaux.Count - 1)
                         {
@@ -874,12 +874,12 @@ namespace Surface
             return new LineZ(fp.ToArray(), a.z);
         }
 
-        public static int GetParnertCount(List<LineZ> a, LineZ b)
+        public static int GetPartnerCount(List<LineZ> a, LineZ b)
         {
             int cont = 0;
             foreach (LineZ x in a)
             {
-                if (IsLineParther(x, b))
+                if (IsLinePartner(x, b))
                     cont++;
             }
             return cont;
@@ -888,7 +888,7 @@ namespace Surface
         /// <summary>
         /// True only when exactly one of the three endpoint pairings checked here matches.
         /// </summary>
-        public static bool IsLineParther(LineZ a, LineZ b)
+        public static bool IsLinePartner(LineZ a, LineZ b)
         {
             int cont = 0;
 
@@ -968,7 +968,7 @@ namespace Surface
         /// Returns a.Count + 1 when no line contains b. Otherwise it returns the first line
         /// containing b, even if there are several.
         /// </summary>
-        public static int GetNexLine(List<LineZ> a, PointF b)
+        public static int GetNextLine(List<LineZ> a, PointF b)
         {
             List<int> lr = getlinesinvertex(a, b);
 
@@ -992,7 +992,7 @@ namespace Surface
         /// A result equal to a.Count means no single continuation. If more than one line touches
         /// the first point, the last point is not tried.
         /// </summary>
-        public static int GetNexLine(List<LineZ> a, LineZ b)
+        public static int GetNextLine(List<LineZ> a, LineZ b)
         {
             List<int> lr = getlinesinvertex(a, b.Points[0]);
 
