@@ -189,7 +189,7 @@ namespace Surface
     }
 
     /// <summary>
-    /// Triangle of three 3D points, reordered so that a, b, c follow the corner rules in ap, with
+    /// Triangle of three 3D points, reordered so that a, b, c follow the corner rules in OrdenaVertices, with
     /// its three edges kept in Lineas.
     /// </summary>
     public class Triangulacion : ICloneable
@@ -197,15 +197,15 @@ namespace Surface
         public Punto3D a, b, c;
         public List<Line> Lineas;
         /// <summary>
-        /// Tries to place the corners when the first argument lies at x == MaxX. Ties on x are
+        /// Tries to place the corners when the first argument lies at x == MinX. Ties on x are
         /// broken by taking the larger y as this.a. Returns false, leaving the corners untouched,
-        /// when the first argument is not at MaxX.
+        /// when the first argument is not at MinX.
         /// </summary>
-        private bool ap(Punto3D a, Punto3D b, Punto3D Pt, float MaxX)
+        private bool OrdenaVertices(Punto3D a, Punto3D b, Punto3D Pt, float MinX)
         {
-            if (a.x == MaxX)
+            if (a.x == MinX)
             {
-                if (b.x == MaxX)
+                if (b.x == MinX)
                 {
                     if (a.y > b.y)
                     {
@@ -219,7 +219,7 @@ namespace Surface
                     this.c = Pt;
                     return true;
                 }
-                if (Pt.x == MaxX)
+                if (Pt.x == MinX)
                 {
                     if (a.y > Pt.y)
                     {
@@ -233,7 +233,7 @@ namespace Surface
                     this.c = b;
                     return true;
                 }
-                // Only the first point is at MaxX; the other two are ordered by x.
+                // Only the first point is at MinX; the other two are ordered by x.
                 if (b.x > Pt.x)
                 {
                     this.a = Pt;
@@ -251,26 +251,26 @@ namespace Surface
             
         }
         /// <summary>
-        /// MaxX ends up as the smallest x of the three points despite its name; ap is then tried
+        /// MinX ends up as the smallest x of the three points; OrdenaVertices is then tried
         /// with each point first until one of them matches.
         /// </summary>
         public Triangulacion(Punto3D a, Punto3D b, Punto3D Pt)
         {
-            float MaxX;
-            if (a.x != b.x) MaxX = Math.Min(a.x, b.x);
+            float MinX;
+            if (a.x != b.x) MinX = Math.Min(a.x, b.x);
             else
-                MaxX = a.x;
-            if (MaxX != b.x) MaxX = Math.Min(MaxX, b.x);
-            MaxX = Math.Min(MaxX, Pt.x);
-            if (ap(a, b, Pt, MaxX))
+                MinX = a.x;
+            if (MinX != b.x) MinX = Math.Min(MinX, b.x);
+            MinX = Math.Min(MinX, Pt.x);
+            if (OrdenaVertices(a, b, Pt, MinX))
             {
             }
             else
-                if (ap(b, a, Pt, MaxX))
+                if (OrdenaVertices(b, a, Pt, MinX))
                 {
                 }
                 else
-                    if (ap(Pt, a, b, MaxX))
+                    if (OrdenaVertices(Pt, a, b, MinX))
                     {                       
                     }
 
