@@ -1178,24 +1178,24 @@ namespace Surface
         }
 
         /// <summary>
-        /// Returns the plan point on the edge from a to b where the height reaches c. dx is the
+        /// Returns the plan point on the edge from a to b where the height reaches nivel. dx is the
         /// horizontal edge length, and dx_ is the horizontal distance from a to that point.
-        /// Example: a.z = 10, b.z = 20, dx = 100, c = 15 gives slope -0.1 and dx_ = 5 / 0.1 = 50.
+        /// Example: a.z = 10, b.z = 20, dx = 100, nivel = 15 gives slope -0.1 and dx_ = 5 / 0.1 = 50.
         /// Callers only reach here when a.z != b.z.
         /// </summary>
-        public static PointF GetInterpolPoint(Punto3D a, Punto3D b, double c)
+        public static PointF GetInterpolPoint(Punto3D a, Punto3D b, double nivel)
         {
             double dz = a.z - b.z;
 
             double dx = Math.Pow(Math.Pow(a.x - b.x, 2) + Math.Pow(a.y - b.y, 2), 0.5),
-                dx_ = Math.Abs(((a.z - c)) / (dz / dx));
+                dx_ = Math.Abs(((a.z - nivel)) / (dz / dx));
 
             PointF p = new PointF();
 
             // Levels that hit a vertex exactly return the vertex itself. Coordinates are rounded
             // to 2 decimals, as on the interpolated path, because segment joining compares points
             // with exact equality.
-            if (c == a.z)
+            if (nivel == a.z)
             {
                 p = new PointF((float)Math.Round(a.x, 2), (float)Math.Round(a.y, 2));
 
@@ -1203,7 +1203,7 @@ namespace Surface
 
             }
 
-            if (c == b.z)
+            if (nivel == b.z)
             {
                 p = new PointF((float)Math.Round(b.x, 2), (float)Math.Round(b.y, 2));
 
@@ -1320,9 +1320,9 @@ namespace Surface
                 MathLib.AjusteCurvas.AjusteLineal al1 = new MathLib.AjusteCurvas.AjusteLineal(pr1.ToArray());
 
                 // A vertical edge has no fitted line y = f(x): the ray meets it at its own x.
-                double xxxx = pr1[0].X == pr1[1].X ? pr1[0].X : al.GetIntersec(al1).X;
+                double xCruce = pr1[0].X == pr1[1].X ? pr1[0].X : al.GetIntersec(al1).X;
 
-                if (xxxx > a.X)
+                if (xCruce > a.X)
                 {
                     if (a.Y > Math.Min(pr1[0].Y, pr1[1].Y) && a.Y <= Math.Max(pr1[0].Y, pr1[1].Y))
                     {
@@ -1346,19 +1346,19 @@ namespace Surface
         }
 
         /// <summary>
-        /// Returns the signed angle from the direction (a, b) to the direction (c, g), wrapped into
+        /// Returns the signed angle from the direction (x1, y1) to the direction (x2, y2), wrapped into
         /// (-pi, pi]. pi2 is 2 * pi, since atan(1) = pi/4. Example: going from 170 degrees to -170
         /// degrees gives -340 degrees, which is wrapped to +20 degrees.
         /// </summary>
-        static double ad(double a, double b, double c, double g)
+        static double DiferenciaAngulo(double x1, double y1, double x2, double y2)
         {
             var pi2 = 8 * Math.Atan(1d);
 
             double th1, th2, dth;
 
-            th1 = Math.Atan2(b, a);
+            th1 = Math.Atan2(y1, x1);
 
-            th2 = Math.Atan2(g, c);
+            th2 = Math.Atan2(y2, x2);
 
             dth = th2 - th1;
 
