@@ -998,9 +998,7 @@ namespace Surface
 
             if (lr.Count == 0)
             {
-                var ad = a;
-                var vr = b.Points;
-                lr = getlinesinvertex(ad, vr[b.Points.Count - 1]);
+                lr = getlinesinvertex(a, b.Points[b.Points.Count - 1]);
 
                 if (lr.Count == 0)
                 {
