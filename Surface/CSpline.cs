@@ -145,9 +145,9 @@ namespace Surface
         public List<PointF> GetPoints()
         {
             List<PointF> MyList = new List<PointF>();
-            foreach (PointF Electron in Points)
+            foreach (PointF p in Points)
         {
-            MyList.Add(Electron);
+            MyList.Add(p);
         }
              return MyList;
         }
