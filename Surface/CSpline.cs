@@ -54,7 +54,7 @@ namespace Surface
                 {
                     if(i != c)
                     { 
-                    Tuple<bool, PointF> tm = m.IsCorssingLine(M[c]);
+                    Tuple<bool, PointF> tm = m.IsCrossingLine(M[c]);
                     
                     bool p1 = tm.Item1;
                     if (p1)

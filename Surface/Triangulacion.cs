@@ -133,7 +133,7 @@ namespace Surface
         /// Crossing of this segment with b (Triangulacion.IsCrossing counts these between two
         /// triangles); Item2 is the crossing point.
         /// </summary>
-        public Tuple<bool, PointF> IsCorssingLine(Line b)
+        public Tuple<bool, PointF> IsCrossingLine(Line b)
         {
             Line m = this;
             // Edges with equal absolute slope are skipped, which also keeps the
@@ -353,7 +353,7 @@ namespace Surface
             {
                 foreach (Line s in g.Lineas)
                 {
-                    if (m.IsCorssingLine(s).Item1)
+                    if (m.IsCrossingLine(s).Item1)
                         contadorinterceptosvalidos++;
                 }
             }
