@@ -20,11 +20,11 @@ namespace Surface
 
         public List<Triangulacion> Triangular()
         {
-            List<Triangulacion> l = new List<Triangulacion>();
-            var r = Delanui.Triangular(Puntos.Select(p => new PointF(p.x, p.y)).ToList());
-            foreach (Delanui.TrianguloVertice t in r.Item2)
-                l.Add(new Triangulacion(Puntos[t.p1], Puntos[t.p2], Puntos[t.p3]));
-            return l;
+            List<Triangulacion> triangulos = new List<Triangulacion>();
+            var delaunay = Delanui.Triangular(Puntos.Select(p => new PointF(p.x, p.y)).ToList());
+            foreach (Delanui.TrianguloVertice t in delaunay.Item2)
+                triangulos.Add(new Triangulacion(Puntos[t.p1], Puntos[t.p2], Puntos[t.p3]));
+            return triangulos;
         }
     }
 }
