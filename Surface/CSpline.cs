@@ -54,7 +54,7 @@ namespace Surface
                 {
                     if(i != c)
                     { 
-                    Tuple<bool, PointF> tm = m.IsCorssingLine(M[c]);
+                    Tuple<bool, PointF> tm = m.IsCrossingLine(M[c]);
                     
                     bool p1 = tm.Item1;
                     if (p1)
@@ -145,9 +145,9 @@ namespace Surface
         public List<PointF> GetPoints()
         {
             List<PointF> MyList = new List<PointF>();
-            foreach (PointF Electron in Points)
+            foreach (PointF p in Points)
         {
-            MyList.Add(Electron);
+            MyList.Add(p);
         }
              return MyList;
         }

@@ -8,31 +8,30 @@ namespace Surface
    public static partial class InterpolCSpline
     {
         /// <summary>
-        /// Builds contour splines for every level that is a multiple of b strictly above the lowest
+        /// Builds contour splines for every level that is a multiple of intervalo strictly above the lowest
         /// surveyed z and not above the highest. Points are triangulated, each triangle is cut at
         /// each level, segments are joined into chains per level, and each chain of 2 or more
-        /// points becomes a CSpline built with c and g.
+        /// points becomes a CSpline built with C and puntosInterpolar.
         /// </summary>
-        public static List<CSpline> GetSplinesHermit(Punto3D[] a, double b, double c, int g)
+        public static List<CSpline> GetSplinesHermit(Punto3D[] puntos, double intervalo, double C, int puntosInterpolar)
         {
-            List<CSpline> f_ = new List<CSpline>();
+            List<CSpline> splines = new List<CSpline>();
             List<LineZ> linequeryall = new List<LineZ>();
             List<LineZ> linequeryall_border = new List<LineZ>();
-            TriangulacionDelaunay vd = new TriangulacionDelaunay(a.ToList());
+            TriangulacionDelaunay vd = new TriangulacionDelaunay(puntos.ToList());
             List<Triangulacion> triangles = vd.Triangular();
             List<double> z = new List<double>();
-            foreach (Punto3D x in a)
+            foreach (Punto3D x in puntos)
             {
                 z.Add(x.z);
             }
 
             var zmin = z.Min();
             var zmax = z.Max();
-            double zanalize = b;
             double zwork = 0;
             // The first level is strictly above zmin, so the lowest point never produces a contour
             // of its own.
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
             while (zwork <= zmax)
             {
                 List<PointF> points_aux = new List<PointF>();
@@ -181,14 +180,14 @@ namespace Surface
                     festh++;
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
 
             }
             linequeryall_border = new List<LineZ>();
             // Levels are recomputed from zmin with the same steps as above. This gives the same
             // double values, so the exact comparison below finds the segments stored for each
             // level.
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             List<LineZ> linequeryaux = new List<LineZ>();
 
@@ -221,7 +220,7 @@ namespace Surface
                 }
 
                 // Each pass builds one chain. It starts from a segment with an open end when there
-                // is one, and keeps adding neighbours until GetNexLine reports no single
+                // is one, and keeps adding neighbours until GetNextLine reports no single
                 // continuation.
                 while (linequeryaux.Count > 0)
                 {
@@ -237,9 +236,9 @@ namespace Surface
 
                     while (f)
                     {
-                        r = GetNexLine(linequeryaux, last);
+                        r = GetNextLine(linequeryaux, last);
 
-                        // GetNexLine returns a.Count to mean no continuation, so any index within
+                        // GetNextLine returns a.Count to mean no continuation, so any index within
                         // range is a valid neighbour.
                         if (r <= linequeryaux.Count - 1)
                         {
@@ -249,38 +248,37 @@ namespace Surface
                         else
                         {
                             if (last.Points.Count > 1)
-                                f_.Add(new CSpline(last.Points.ToArray().ToArray(), last.z, c, g));
+                                splines.Add(new CSpline(last.Points.ToArray(), last.z, C, puntosInterpolar));
 
                             f = false;
                         }
                     }
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
             }
 
-            return f_;
+            return splines;
         }
 
         /// <summary>
-        /// Same pipeline as GetSplinesHermit, but g and c are passed to CSpline in the order (g,
-        /// c).
+        /// Same pipeline as GetSplinesHermit, with puntosInterpolar before C in the parameters.
         /// </summary>
-        public static List<CSpline> GetSplinesO(Punto3D[] a, double b, int c, double g)
+        public static List<CSpline> GetSplinesO(Punto3D[] puntos, double intervalo, int puntosInterpolar, double C)
         {
-            List<CSpline> f_ = new List<CSpline>();
+            List<CSpline> splines = new List<CSpline>();
 
             List<LineZ> linequeryall = new List<LineZ>();
 
             List<LineZ> linequeryall_border = new List<LineZ>();
 
-            TriangulacionDelaunay vd = new TriangulacionDelaunay(a.ToList());
+            TriangulacionDelaunay vd = new TriangulacionDelaunay(puntos.ToList());
 
             List<Triangulacion> triangles = vd.Triangular();
 
             List<double> z = new List<double>();
 
-            foreach (Punto3D x in a)
+            foreach (Punto3D x in puntos)
             {
                 z.Add(x.z);
             }
@@ -289,11 +287,10 @@ namespace Surface
 
             var zmax = z.Max();
 
-            double zanalize = b;
 
             double zwork = 0;
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             while (zwork <= zmax)
             {
@@ -439,14 +436,14 @@ namespace Surface
                     festh++;
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
 
             }
 
 
             linequeryall_border = new List<LineZ>();
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             List<LineZ> linequeryaux = new List<LineZ>();
 
@@ -489,7 +486,7 @@ namespace Surface
 
                     while (f)
                     {
-                        r = GetNexLine(linequeryaux, last);
+                        r = GetNextLine(linequeryaux, last);
 
                         if (r <= linequeryaux.Count - 1)
                         {
@@ -499,33 +496,33 @@ namespace Surface
                         else
                         {
                             if (last.Points.Count > 1)
-                                f_.Add(new CSpline(last.Points.ToArray().ToArray(), last.z, g, c));
+                                splines.Add(new CSpline(last.Points.ToArray(), last.z, C, puntosInterpolar));
 
                             f = false;
                         }
                     }
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
             }
 
 
-            return f_;
+            return splines;
         }
 
         /// <summary>
         /// Same pipeline over the de-duplicated points. Only chains with more than 4 points become
         /// splines.
         /// </summary>
-        public static List<CSpline> GetSplines(Punto3D[] a, double b, int c, double g)
+        public static List<CSpline> GetSplines(Punto3D[] puntos, double intervalo, int puntosInterpolar, double C)
         {
-            List<CSpline> f_ = new List<CSpline>();
+            List<CSpline> splines = new List<CSpline>();
 
             List<LineZ> linequeryall = new List<LineZ>();
 
             List<LineZ> linequeryall_border = new List<LineZ>();
 
-            List<Punto3D> a3d = a.ToList();
+            List<Punto3D> a3d = puntos.ToList();
 
             a3d = a3d.Distinct().ToList();
 
@@ -535,7 +532,7 @@ namespace Surface
 
             List<double> z = new List<double>();
 
-            foreach (Punto3D x in a)
+            foreach (Punto3D x in puntos)
             {
                 z.Add(x.z);
             }
@@ -544,11 +541,10 @@ namespace Surface
 
             var zmax = z.Max();
 
-            double zanalize = b;
 
             double zwork = 0;
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
             while (zwork <= zmax)
             {
@@ -694,14 +690,14 @@ namespace Surface
                     festh++;
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
 
             }
 
 
             linequeryall_border = new List<LineZ>();
 
-            zwork = GetNextZ(zmin, b);
+            zwork = GetNextZ(zmin, intervalo);
 
 
             List<LineZ> linequeryaux = new List<LineZ>();
@@ -744,7 +740,7 @@ namespace Surface
 
                     while (true)
                     {
-                        r = GetNexLine(linequeryaux, last);
+                        r = GetNextLine(linequeryaux, last);
 
                         if (r <= linequeryaux.Count - 1)
                         {
@@ -756,7 +752,7 @@ namespace Surface
                             // Chains of 4 points or fewer are dropped here, where the other two
                             // builders keep anything with 2 or more.
                             if (last.Points.Count > 4)
-                                f_.Add(new CSpline(last.Points.ToArray().ToArray(), last.z, g, c));
+                                splines.Add(new CSpline(last.Points.ToArray(), last.z, C, puntosInterpolar));
 
                             break;
                         }
@@ -764,12 +760,12 @@ namespace Surface
 
                 }
 
-                zwork = GetNextZ(zwork, b);
+                zwork = GetNextZ(zwork, intervalo);
             }
 
 
 
-            return f_;
+            return splines;
         }
 
 
@@ -878,12 +874,12 @@ namespace Surface
             return new LineZ(fp.ToArray(), a.z);
         }
 
-        public static int GetParnertCount(List<LineZ> a, LineZ b)
+        public static int GetPartnerCount(List<LineZ> a, LineZ b)
         {
             int cont = 0;
             foreach (LineZ x in a)
             {
-                if (IsLineParther(x, b))
+                if (IsLinePartner(x, b))
                     cont++;
             }
             return cont;
@@ -892,7 +888,7 @@ namespace Surface
         /// <summary>
         /// True only when exactly one of the three endpoint pairings checked here matches.
         /// </summary>
-        public static bool IsLineParther(LineZ a, LineZ b)
+        public static bool IsLinePartner(LineZ a, LineZ b)
         {
             int cont = 0;
 
@@ -972,7 +968,7 @@ namespace Surface
         /// Returns a.Count + 1 when no line contains b. Otherwise it returns the first line
         /// containing b, even if there are several.
         /// </summary>
-        public static int GetNexLine(List<LineZ> a, PointF b)
+        public static int GetNextLine(List<LineZ> a, PointF b)
         {
             List<int> lr = getlinesinvertex(a, b);
 
@@ -996,15 +992,13 @@ namespace Surface
         /// A result equal to a.Count means no single continuation. If more than one line touches
         /// the first point, the last point is not tried.
         /// </summary>
-        public static int GetNexLine(List<LineZ> a, LineZ b)
+        public static int GetNextLine(List<LineZ> a, LineZ b)
         {
             List<int> lr = getlinesinvertex(a, b.Points[0]);
 
             if (lr.Count == 0)
             {
-                var ad = a;
-                var vr = b.Points;
-                lr = getlinesinvertex(ad, vr[b.Points.Count - 1]);
+                lr = getlinesinvertex(a, b.Points[b.Points.Count - 1]);
 
                 if (lr.Count == 0)
                 {
@@ -1182,24 +1176,24 @@ namespace Surface
         }
 
         /// <summary>
-        /// Returns the plan point on the edge from a to b where the height reaches c. dx is the
+        /// Returns the plan point on the edge from a to b where the height reaches nivel. dx is the
         /// horizontal edge length, and dx_ is the horizontal distance from a to that point.
-        /// Example: a.z = 10, b.z = 20, dx = 100, c = 15 gives slope -0.1 and dx_ = 5 / 0.1 = 50.
+        /// Example: a.z = 10, b.z = 20, dx = 100, nivel = 15 gives slope -0.1 and dx_ = 5 / 0.1 = 50.
         /// Callers only reach here when a.z != b.z.
         /// </summary>
-        public static PointF GetInterpolPoint(Punto3D a, Punto3D b, double c)
+        public static PointF GetInterpolPoint(Punto3D a, Punto3D b, double nivel)
         {
             double dz = a.z - b.z;
 
             double dx = Math.Pow(Math.Pow(a.x - b.x, 2) + Math.Pow(a.y - b.y, 2), 0.5),
-                dx_ = Math.Abs(((a.z - c)) / (dz / dx));
+                dx_ = Math.Abs(((a.z - nivel)) / (dz / dx));
 
             PointF p = new PointF();
 
             // Levels that hit a vertex exactly return the vertex itself. Coordinates are rounded
             // to 2 decimals, as on the interpolated path, because segment joining compares points
             // with exact equality.
-            if (c == a.z)
+            if (nivel == a.z)
             {
                 p = new PointF((float)Math.Round(a.x, 2), (float)Math.Round(a.y, 2));
 
@@ -1207,7 +1201,7 @@ namespace Surface
 
             }
 
-            if (c == b.z)
+            if (nivel == b.z)
             {
                 p = new PointF((float)Math.Round(b.x, 2), (float)Math.Round(b.y, 2));
 
@@ -1324,9 +1318,9 @@ namespace Surface
                 MathLib.AjusteCurvas.AjusteLineal al1 = new MathLib.AjusteCurvas.AjusteLineal(pr1.ToArray());
 
                 // A vertical edge has no fitted line y = f(x): the ray meets it at its own x.
-                double xxxx = pr1[0].X == pr1[1].X ? pr1[0].X : al.GetIntersec(al1).X;
+                double xCruce = pr1[0].X == pr1[1].X ? pr1[0].X : al.GetIntersec(al1).X;
 
-                if (xxxx > a.X)
+                if (xCruce > a.X)
                 {
                     if (a.Y > Math.Min(pr1[0].Y, pr1[1].Y) && a.Y <= Math.Max(pr1[0].Y, pr1[1].Y))
                     {
@@ -1350,19 +1344,19 @@ namespace Surface
         }
 
         /// <summary>
-        /// Returns the signed angle from the direction (a, b) to the direction (c, g), wrapped into
+        /// Returns the signed angle from the direction (x1, y1) to the direction (x2, y2), wrapped into
         /// (-pi, pi]. pi2 is 2 * pi, since atan(1) = pi/4. Example: going from 170 degrees to -170
         /// degrees gives -340 degrees, which is wrapped to +20 degrees.
         /// </summary>
-        static double ad(double a, double b, double c, double g)
+        static double DiferenciaAngulo(double x1, double y1, double x2, double y2)
         {
             var pi2 = 8 * Math.Atan(1d);
 
             double th1, th2, dth;
 
-            th1 = Math.Atan2(b, a);
+            th1 = Math.Atan2(y1, x1);
 
-            th2 = Math.Atan2(g, c);
+            th2 = Math.Atan2(y2, x2);
 
             dth = th2 - th1;
 
