@@ -21,8 +21,8 @@ namespace MathLib
                 while (k < N / 3)
                 {
                     rk = CalculaCorrelacionL.GetAutocorrelacionUna(d, k);
-                    Upper = (-1 + 1.96 * Math.Pow((double)N - k - 1, 1 / 2.0)) / (N - k);
-                    Lower = (-1 - 1.96 * Math.Pow((double)N - k - 1, 1 / 2.0)) / (N - k);
+                    Upper = (-1 + 1.96 * Math.Pow(N - k - 1, 1 / 2.0)) / (N - k);
+                    Lower = (-1 - 1.96 * Math.Pow(N - k - 1, 1 / 2.0)) / (N - k);
 
                     if (rk > 0)
                     {

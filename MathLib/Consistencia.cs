@@ -148,8 +148,8 @@ namespace MathLib
                 while (k < N / 3)
                 {
                     rk = CalculaCorrelacionL.GetAutocorrelacionUna(Datos, k);
-                    Upper = (-1 + 1.96 * Math.Pow((double)N - k - 1, 1 / 2.0)) / (N - k);
-                    Lower = (-1 - 1.96 * Math.Pow((double)N - k - 1, 1 / 2.0)) / (N - k);
+                    Upper = (-1 + 1.96 * Math.Pow(N - k - 1, 1 / 2.0)) / (N - k);
+                    Lower = (-1 - 1.96 * Math.Pow(N - k - 1, 1 / 2.0)) / (N - k);
 
                     Anderson.Rows.Add(k, Math.Round(rk, 3), Math.Round(Lower, 3), Math.Round(Upper, 3));
 

@@ -113,7 +113,7 @@ namespace MathLib
 
             public static float RadianToDegreeConvert(float x)
             {
-                return (float)(57.29578f * x); //180f/3.141592f
+                return 57.29578f * x; //180f/3.141592f
             }
         }
     }

@@ -29,7 +29,7 @@ namespace MathLib
 
                 double[] x = division.Item1, w = division.Item2;
                 
-                GradosLibertad = (double)n1 + (double)n2 - 2.0;
+                GradosLibertad = n1 + n2 - 2.0;
 
                 media1 = Estadistica.GetMedia(x);
                 media2 = Estadistica.GetMedia(w);
@@ -39,7 +39,7 @@ namespace MathLib
                 LimStudentDobleCola = FuncionesDeDistribucion.TStudentCritico(0.05 / 2, GradosLibertad);        // 5 Por ciento de nivel de confianza alpha
                 LimStudentUnaCola = FuncionesDeDistribucion.TStudentCritico(0.05, GradosLibertad);     // 5 Por ciento de nivel de confianza alpha
 
-                td = (media1 - media2) / (Math.Pow((double)(n1 * Math.Pow(DesvE1, 2) + n2 * Math.Pow(DesvE2, 2)) / ((double)n1 + (double)n2 - 2) * (1.0 / (double)n1 + 1.0 / (double)n2), 0.5));
+                td = (media1 - media2) / (Math.Pow((n1 * Math.Pow(DesvE1, 2) + n2 * Math.Pow(DesvE2, 2)) / (n1 + n2 - 2d) * (1.0 / n1 + 1.0 / n2), 0.5));
 
                 tabla.Columns.Add("Media 1", typeof(double));
                 tabla.Columns.Add("Media 2", typeof(double));

@@ -15,13 +15,13 @@ namespace MathLib.Geometria
         /// </summary>
         public static float RadianToDegreeConvert(float a)
         {
-            return (float)(57.29578f * a);
+            return 57.29578f * a;
         }
 
         public static double DegreeToRadianConvert(double a)
         {
             // Example: 180 degrees gives PI, and 90 degrees gives PI / 2.
-            return (a * (double)System.Math.PI) / 180f;
+            return (a * System.Math.PI) / 180f;
         }
 
         /// <summary>
