@@ -14,9 +14,9 @@ namespace MathLib
 		  var y = beta.Sum();
 		  var xy = Estadistica.GetSumMult(alfa, beta);
 		  var x2 = n * Estadistica.GetSumCuad(alfa);
-		  var  cats = n * xy - x * y;
-		  cats = (cats/(x2 - Math.Pow(x,2)));
-		  var datosA = cats*(desv/desv_1);
+		  var  pendiente = n * xy - x * y;
+		  pendiente = (pendiente/(x2 - Math.Pow(x,2)));
+		  var datosA = pendiente*(desv/desv_1);
 		  if(double.IsNaN(datosA))
 			datosA = 0;
 		  if(double.IsInfinity(datosA))
@@ -48,12 +48,12 @@ namespace MathLib
 		  var y = beta.Sum();
 		  var xy = Estadistica.GetSumMult(alfa, beta);
 		  var x2 = n * Estadistica.GetSumCuad(alfa);
-		  var  cats = n * xy - x * y;
-		  cats = (cats/(x2 - Math.Pow(x,2)));
+		  var  pendiente = n * xy - x * y;
+		  pendiente = (pendiente/(x2 - Math.Pow(x,2)));
 		  var datosB = ( y * Estadistica.GetSumCuad(alfa) - xy * x)/(x2 - Math.Pow(x, 2));
-		  var datosA = cats;
-		  Tuple<double, double> paramcats = new Tuple<double, double> (datosB, datosA);
-		  return paramcats;
+		  var datosA = pendiente;
+		  Tuple<double, double> coeficientes = new Tuple<double, double> (datosB, datosA);
+		  return coeficientes;
 		}
 	}
 }

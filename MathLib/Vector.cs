@@ -357,7 +357,7 @@ namespace MathLib
             A = (Vector)A.Clone();
             B = (Vector)B.Clone();
             double r;
-            Vector hola;
+            Vector transmitido;
 
             A.normalize();
             B.normalize();
@@ -371,16 +371,16 @@ namespace MathLib
 
             r = IndiceRefraccionMedio1 / IndiceRefraccionMedio2;
             var n = -(A * B) * r;
-            double gg;
-            gg = 1 + (n - r) * (n + r);
-            if (gg < 0)
+            double discriminante;
+            discriminante = 1 + (n - r) * (n + r);
+            if (discriminante < 0)
             {
                 return reflect(-A, B);
             }
-            gg = Math.Sqrt(gg);
-            hola = r * A + (n - gg) * B;
-            hola.normalize();
-            return hola;
+            discriminante = Math.Sqrt(discriminante);
+            transmitido = r * A + (n - discriminante) * B;
+            transmitido.normalize();
+            return transmitido;
         }
         /// <summary>
         /// 	almacena la información de los escalares xyzw del vector en curso

@@ -642,7 +642,7 @@ namespace MathLib.Geometria
         /// </summary>
         public static bool IsInside(List<System.Drawing.PointF> polygon, System.Drawing.PointF point)
         {
-            int wn = 0;
+            int cruces = 0;
             int n;
             double x_inter;
             var p0 = polygon[0];
@@ -669,7 +669,7 @@ namespace MathLib.Geometria
                                 // above has already ensured point.X is not past it.
                                 if (p0.X == p1.X || point.X <= x_inter)
                                 {
-                                    wn += 1;
+                                    cruces += 1;
                                 }
                             }
                         }
@@ -678,10 +678,10 @@ namespace MathLib.Geometria
                 p0 = p1;
             }
 
-            // wn counts crossings, not winding. An odd count means inside. Example: for the unit
+            // cruces counts crossings. An odd count means inside. Example: for the unit
             // square and the point (0.5, 0.5), only the edge at x = 1 is crossed, so the count is
             // 1 and the result is true.
-            if (wn % 2 == 0)
+            if (cruces % 2 == 0)
             {
                 return false;
             }
