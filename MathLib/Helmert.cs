@@ -44,27 +44,27 @@ namespace MathLib
             s = 0;
             c = 0;
             int N = d.Count();
-            bool flag = true;
-            bool Ld = true;
+            bool sobreMedia = true;
+            bool anteriorSobreMedia = true;
 
             if (N > 0)
             {
                 if (d[0] - media > 0)
                 {
-                    Ld = true;
+                    anteriorSobreMedia = true;
                 }
-                else { Ld = false; }
+                else { anteriorSobreMedia = false; }
                 cont = cont + 1;
 
                 while (cont < N)
                 {
                     if (d[cont] - media > 0)
                     {
-                        flag = true;
+                        sobreMedia = true;
                     }
-                    else { flag = false; }
+                    else { sobreMedia = false; }
 
-                    if (Ld == flag)
+                    if (anteriorSobreMedia == sobreMedia)
                     {
                         s = s + 1;
                     }
@@ -72,7 +72,7 @@ namespace MathLib
                     {
                         c = c + 1;
                     }
-                    Ld = flag;
+                    anteriorSobreMedia = sobreMedia;
                     cont = cont + 1;
                 }
 

@@ -53,18 +53,18 @@ namespace MathLib
             min = Convert.ToInt32((Math.Round(0.3039 * Math.Pow(N, 1.0846) + 0.1, 0)));
             max = Convert.ToInt32((Math.Round(0.8721 * Math.Pow(N, 0.90066) + 0.1, 0)));
 
-            bool DL = true;
-            bool flag = true;
+            bool sobreMediana = true;
+            bool anteriorSobreMediana = true;
 
             if (N > 0)
             {
                 if (d[0] - mediana > 0)
                 {
-                    flag = true;
+                    anteriorSobreMediana = true;
                 }
                 else
                 {
-                    flag = false;
+                    anteriorSobreMediana = false;
                 }
                 cont = cont + 1;
 
@@ -72,19 +72,19 @@ namespace MathLib
                 {
                     if (d[cont] - mediana > 0)
                     {
-                        DL = true;
+                        sobreMediana = true;
                     }
                     else
                     {
-                        DL = false;
+                        sobreMediana = false;
                     }
 
-                    if (flag != DL)
+                    if (anteriorSobreMediana != sobreMediana)
                     {
                         u = u + 1;
                     }
 
-                    flag = DL;
+                    anteriorSobreMediana = sobreMediana;
                     cont = cont + 1;
                 }
 
