@@ -13,16 +13,16 @@ namespace MathLib
         /// </summary>
         public static class Probablidad_Aproximation
         {
-            private const double bq = 2.30753;
-            private const double br = 0.27061;
-            private const double bs = 0.99229;
-            private const double bt = 0.04481;
-            private const double bu = 2.515517;
-            private const double bv = 0.802853;
-            private const double bw = 0.010328;
-            private const double bx = 1.432788;
-            private const double bz = 0.189269;
-            private const double ca = 0.001308;
+            private const double b0 = 2.30753;
+            private const double b1 = 0.27061;
+            private const double b2 = 0.99229;
+            private const double b3 = 0.04481;
+            private const double a = 2.515517;
+            private const double b = 0.802853;
+            private const double c = 0.010328;
+            private const double d = 1.432788;
+            private const double e = 0.189269;
+            private const double f = 0.001308;
             /// <summary>
             /// Returns the variate Z for return period T. Worked example: T = 100 gives p = 0.01, w
             /// = sqrt(ln 10000) = 3.0349 and Z ≈ 2.328, while T = 2 gives Z ≈ 0. For T below 2 the
@@ -37,14 +37,14 @@ namespace MathLib
                 {                   
                     double p = 1.0 / T;
                     w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 * Math.Pow(w,
+                    Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 * Math.Pow(w,
                         2));
                 }
                 else
                 {
                     double p = 1 - 1.0 / T;
                     w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 * Math.Pow(w,
+                    Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 * Math.Pow(w,
                         2));
                     Z = -Z;
                 }
@@ -65,15 +65,15 @@ namespace MathLib
                 {
                     double p  = 1 / T;
                     w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    Z = w - (2.515517 + 0.802853 * w + 0.010328 * w * w) / (1 + 1.432788 * w
-                        + 0.189269 * w * w + 0.001308 * w * w * w);
+                    Z = w - (a + b * w + c * w * w) / (1 + d * w
+                        + e * w * w + f * w * w * w);
                 }
                 else
                 {
                     double p = 1 - 1 / T;
                     w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    Z = w - (2.515517 + 0.802853 * w + 0.010328 * w * w) / (1 + 1.432788 * w
-                        + 0.189269 * w * w + 0.001308 * w * w * w);
+                    Z = w - (a + b * w + c * w * w) / (1 + d * w
+                        + e * w * w + f * w * w * w);
                     Z = -Z;
                 }
 
@@ -93,7 +93,7 @@ namespace MathLib
                 {
                     p = 1 / T;
                     w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 * Math.Pow(w,
+                    Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 * Math.Pow(w,
                         2));
                     z = Y - Z;
                     var sw = new System.Diagnostics.Stopwatch();
@@ -104,7 +104,7 @@ namespace MathLib
                         // Y. The loop ends only when Z is within 4e-5 of Y.
                         p -= z / Math.Abs(z) * (0.25 * p);
                         w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                        Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 * Math.Pow(w,
+                        Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 * Math.Pow(w,
                             2));
                         z = Y - Z;
                     }
@@ -117,7 +117,7 @@ namespace MathLib
                 {
                     p = 1 - 1.0 / T;
                     w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 * Math.Pow(w,
+                    Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 * Math.Pow(w,
                         2));
                     Z = -Z;
 
@@ -129,7 +129,7 @@ namespace MathLib
                     {
                         p += z / Math.Abs(z) * (0.25 * p);
                         w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                        Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 * Math.Pow(w,
+                        Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 * Math.Pow(w,
                             2));
                         Z = -Z;
                         z = Y - Z;
@@ -147,16 +147,16 @@ namespace MathLib
         /// </summary>
         public static class Newton_RapsonDGumbel
         {
-            private const double cb = 2.30753;
-            private const double cc = 0.27061;
-            private const double cd = 0.99229;
-            private const double ce = 0.04481;
-            private const double cf = 2.515517;
-            private const double cg = 0.802853;
-            private const double ch = 0.010328;
-            private const double ci = 1.432788;
-            private const double cj = 0.189269;
-            private const double ck = 0.001308;
+            private const double b0 = 2.30753;
+            private const double b1 = 0.27061;
+            private const double b2 = 0.99229;
+            private const double b3 = 0.04481;
+            private const double a = 2.515517;
+            private const double b = 0.802853;
+            private const double c = 0.010328;
+            private const double d = 1.432788;
+            private const double e = 0.189269;
+            private const double f = 0.001308;
             /// <summary>
             /// a, b and c, d are the two component pairs, e is the weight of the first component, f
             /// the return period and m the time budget. A result of 0 means no root was found.
@@ -333,7 +333,7 @@ namespace MathLib
                     // The Abs changes nothing here, because p ≤ 0.5 keeps the logarithm at or
                     // above ln 4.
                     double w = Math.Pow(Math.Abs(Math.Log(1 / (Math.Pow(p, 2)))), 0.5);
-                    double Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 *
+                    double Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 *
                         Math.Pow(w, 2));
                     _ReturnValue = Z;
                 }
@@ -341,7 +341,7 @@ namespace MathLib
                 {
                     double p = 1 - 1 / T;
                     double w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    double Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 *
+                    double Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 *
                         Math.Pow(w, 2));
                     Z = -Z;
                     _ReturnValue = Z;
@@ -402,16 +402,16 @@ namespace MathLib
         /// </summary>
         public static class Secante_Frechet_D
         {
-            private const double cl = 2.30753;
-            private const double cm = 0.27061;
-            private const double cn = 0.99229;
-            private const double co = 0.04481;
-            private const double cp = 2.515517;
-            private const double cq = 0.802853;
-            private const double cr = 0.010328;
-            private const double cs = 1.432788;
-            private const double ct = 0.189269;
-            private const double cu = 0.001308;
+            private const double b0 = 2.30753;
+            private const double b1 = 0.27061;
+            private const double b2 = 0.99229;
+            private const double b3 = 0.04481;
+            private const double a = 2.515517;
+            private const double b = 0.802853;
+            private const double c = 0.010328;
+            private const double d = 1.432788;
+            private const double e = 0.189269;
+            private const double f = 0.001308;
             public static double Secante_Frechet(double a, double b, double c, double d, double e, double f, double m)
             {
                 double epsilon = m;
@@ -596,7 +596,7 @@ namespace MathLib
                 {
                     double p = 1.0 / T;
                     double w = Math.Pow(Math.Abs(Math.Log(1 / (Math.Pow(p, 2)))), 0.5);
-                    double Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 *
+                    double Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 *
                         Math.Pow(w, 2));
                     _ReturnValue = Z;
                 }
@@ -604,7 +604,7 @@ namespace MathLib
                 {
                     double p = 1 - 1.0 / T;
                     double w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    double Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 *
+                    double Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 *
                         Math.Pow(w, 2));
                     Z = -Z;
                     _ReturnValue = Z;
@@ -655,16 +655,16 @@ namespace MathLib
 
         public static class Newton_RapsonLogNormal
         {
-            private const double cv = 2.30753;
-            private const double cw = 0.27061;
-            private const double cx = 0.99229;
-            private const double cy = 0.04481;
-            private const double cz = 2.515517;
-            private const double da = 0.802853;
-            private const double db = 0.010328;
-            private const double dc = 1.432788;
-            private const double dd = 0.189269;
-            private const double de = 0.001308;
+            private const double b0 = 2.30753;
+            private const double b1 = 0.27061;
+            private const double b2 = 0.99229;
+            private const double b3 = 0.04481;
+            private const double a = 2.515517;
+            private const double b = 0.802853;
+            private const double c = 0.010328;
+            private const double d = 1.432788;
+            private const double e = 0.189269;
+            private const double f = 0.001308;
             /// <summary>
             /// Secant search for the value whose mixed log-normal non-exceedance probability equals
             /// 1 - 1/f. The time budget is 50·m milliseconds, and 0 means failure.
@@ -881,7 +881,7 @@ namespace MathLib
                 {
                     double p =  1.0 / T;
                     double w = Math.Pow(Math.Abs(Math.Log(1 / (Math.Pow(p, 2)))), 0.5);
-                    double Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 *
+                    double Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 *
                         Math.Pow(w, 2));
                     _ReturnValue = Z;
                 }
@@ -889,7 +889,7 @@ namespace MathLib
                 {
                     double p = 1 - 1.0/ T;
                     double w = Math.Pow(Math.Log(1 / (Math.Pow(p, 2))), 0.5);
-                    double Z = w - (2.30753 + 0.27061 * w) / (1 + 0.99229 * w + 0.04481 *
+                    double Z = w - (b0 + b1 * w) / (1 + b2 * w + b3 *
                         Math.Pow(w, 2));
                     Z = -Z;
                     _ReturnValue = Z;
