@@ -158,21 +158,21 @@ namespace MathLib
             private const double e = 0.189269;
             private const double f = 0.001308;
             /// <summary>
-            /// a, b and c, d are the two component pairs, e is the weight of the first component, f
-            /// the return period and m the time budget. A result of 0 means no root was found.
+            /// ubicacion1, escala1 and ubicacion2, escala2 are the two component pairs, peso is the weight of the first component, T
+            /// the return period and tiempo the time budget. A result of 0 means no root was found.
             /// </summary>
-            public static double Newton_RapsonDGumbe(double a, double b, double c, double d, double e, double f, double m)
+            public static double Newton_RapsonDGumbe(double ubicacion1, double escala1, double ubicacion2, double escala2, double peso, double T, double tiempo)
             {
-                double epsilon = m;
+                double epsilon = tiempo;
 
 
                 // The starting guess mixes each component's own Gumbel quantile, location minus
                 // scale times ln(ln(T/(T-1))). For T = 100 the double log is ln(0.01005) = -4.600,
                 // so each term is location + 4.600·scale.
-                double X = e * (a - b * Math.Log((Math.Abs(Math.Log(Math.Abs(f / (f - 1)))))))
-                    + (1 - e) * (c - d * Math.Log((Math.Abs(Math.Log(Math.Abs(f / (f - 1)))))));
-                double w1 = FReal(X, a, b, c, d, e, f);
-                double cambio = GetDerivada(X, a, b, c, d, e);
+                double X = peso * (ubicacion1 - escala1 * Math.Log((Math.Abs(Math.Log(Math.Abs(T / (T - 1)))))))
+                    + (1 - peso) * (ubicacion2 - escala2 * Math.Log((Math.Abs(Math.Log(Math.Abs(T / (T - 1)))))));
+                double w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, T);
+                double cambio = GetDerivada(X, ubicacion1, escala1, ubicacion2, escala2, peso);
                 double y = w1;
 
                 double dob = X;
@@ -198,7 +198,7 @@ namespace MathLib
 
                         }
 
-                    w1 = FReal(X, a, b, c, d, e, f);
+                    w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, T);
                     // This is a secant step lengthened by 5 %. When to equals w1 the division
                     // gives infinity or NaN, and the checks below replace that with 3·w1.
                     y = 1.05 * (w1 * ((dob - X) / (to - w1)));
@@ -212,7 +212,7 @@ namespace MathLib
                         last_X = X;
                     }
 
-                    // The time budget is 2·m milliseconds. On timeout the best point is returned
+                    // The time budget is 2·tiempo milliseconds. On timeout the best point is returned
                     // only if its residual is within 4e-5, otherwise 0. The NaN and infinity exits
                     // below also return 0.
                     if (TF.ElapsedMilliseconds > 2 * epsilon)
@@ -252,19 +252,19 @@ namespace MathLib
                 return X;
             }
             /// <summary>
-            /// This is the same search, but s is the residual tolerance and m the time budget in
+            /// This is the same search, but precision is the residual tolerance and tiempo the time budget in
             /// milliseconds. A negative X is reset to 1.005 times the best X, and a timeout always
             /// returns 0.
             /// </summary>
-            public static double Newton_RapsonDGumbe(double a, double b, double c, double d, double e, double f, double m, double s)
+            public static double Newton_RapsonDGumbe(double ubicacion1, double escala1, double ubicacion2, double escala2, double peso, double T, double tiempo, double precision)
             {
-                double epsilon = m;
-                double epsilon2 = s;
-                double X = e * (a - b * Math.Log((Math.Abs(Math.Log(Math.Abs(f / (f - 1)))))))
-                   + (1 - e) * (c - d * Math.Log((Math.Abs(Math.Log(Math.Abs(f / (f - 1)))))));
+                double epsilon = tiempo;
+                double epsilon2 = precision;
+                double X = peso * (ubicacion1 - escala1 * Math.Log((Math.Abs(Math.Log(Math.Abs(T / (T - 1)))))))
+                   + (1 - peso) * (ubicacion2 - escala2 * Math.Log((Math.Abs(Math.Log(Math.Abs(T / (T - 1)))))));
 
-                double w1 = FReal(X, a, b, c, d, e, f);
-                double cambio = GetDerivada(X, a, b, c, d, e);
+                double w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, T);
+                double cambio = GetDerivada(X, ubicacion1, escala1, ubicacion2, escala2, peso);
 
                 double y = w1;
                 double dob = X;
@@ -283,7 +283,7 @@ namespace MathLib
                         var pose = last_X;
                         X = pose * 1.005;
                     }
-                    w1 = FReal(X, a, b, c, d, e, f);
+                    w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, T);
                     y = 1.05 * (w1 * ((dob - X) / (to - w1)));
                     dob = X;
                     to = w1;
@@ -397,8 +397,8 @@ namespace MathLib
         }
 
         /// <summary>
-        /// Secant searches for the value with return period f under a two-component Fréchet
-        /// mixture, with e the weight of the first component and m the time budget.
+        /// Secant searches for the value with return period T under a two-component Fréchet
+        /// mixture, with peso the weight of the first component and tiempo the time budget.
         /// </summary>
         public static class Secante_Frechet_D
         {
@@ -412,14 +412,14 @@ namespace MathLib
             private const double d = 1.432788;
             private const double e = 0.189269;
             private const double f = 0.001308;
-            public static double Secante_Frechet(double a, double b, double c, double d, double e, double f, double m)
+            public static double Secante_Frechet(double ubicacion1, double escala1, double ubicacion2, double escala2, double peso, double T, double tiempo)
             {
-                double epsilon = m;
-                double PRG = 1 - 1.0 / f;
-                // Each component starts at the exponential of a Gumbel-form quantile, so a and c
+                double epsilon = tiempo;
+                double PRG = 1 - 1.0 / T;
+                // Each component starts at the exponential of a Gumbel-form quantile, so ubicacion1 and ubicacion2
                 // enter on a log scale. T = 100 gives exp(location + 4.600·scale) per term.
-                double X = e * (Math.Exp(a - b * Math.Log(Math.Log(Math.Abs(f / (f - 1)))))) + (1 - e) *
-                    (Math.Exp(c - d * Math.Log(Math.Log(Math.Abs(f / (f - 1))))));
+                double X = peso * (Math.Exp(ubicacion1 - escala1 * Math.Log(Math.Log(Math.Abs(T / (T - 1)))))) + (1 - peso) *
+                    (Math.Exp(ubicacion2 - escala2 * Math.Log(Math.Log(Math.Abs(T / (T - 1))))));
 
 
 
@@ -427,7 +427,7 @@ namespace MathLib
 
                 double new_X = X;
 
-                double w1 = FReal(X, a, b, c, d, e, PRG);
+                double w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
                 double w = w1 / Math.Abs(w1) * Math.Pow(Math.Abs(w1), 0.25);
                 w = w1;
                 double y = w1;
@@ -455,7 +455,7 @@ namespace MathLib
 
                         }
 
-                    w1 = FReal(X, a, b, c, d, e, PRG);
+                    w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
                     // This is a plain secant step with no lengthening. A zero denominator yields
                     // NaN or infinity, which the checks below replace with a fixed step of 0.005.
                     w = w1 * ((to - X) / (y - w1));
@@ -489,7 +489,7 @@ namespace MathLib
                         last_X1 = X;
                     }
 
-                    // The time budget is 50·m milliseconds. On timeout the best point is returned
+                    // The time budget is 50·tiempo milliseconds. On timeout the best point is returned
                     // only if its residual is within 4e-5, otherwise 0.
                     if (TF.ElapsedMilliseconds > 50 * epsilon)
                     {
@@ -507,20 +507,20 @@ namespace MathLib
                 return X;
             }
             /// <summary>
-            /// Same search with tolerance s. A negative X restarts near the best X so far, and a
+            /// Same search with tolerance precision. A negative X restarts near the best X so far, and a
             /// timeout returns 0.
             /// </summary>
-            public static double Secante_Frechet(double a, double b, double c, double d, double e, double f, double m, double s)
+            public static double Secante_Frechet(double ubicacion1, double escala1, double ubicacion2, double escala2, double peso, double T, double tiempo, double precision)
             {
-                double epsilon2 = s;
-                double epsilon = m;
-                double PRG = 1 - 1.0 / f;
+                double epsilon2 = precision;
+                double epsilon = tiempo;
+                double PRG = 1 - 1.0 / T;
 
-                double X = e * (Math.Exp(a - b * Math.Log(Math.Log(Math.Abs(f / (f - 1)))))) + (1 - e) *
-                    (Math.Exp(c - d * Math.Log(Math.Log(Math.Abs(f / (f - 1))))));
+                double X = peso * (Math.Exp(ubicacion1 - escala1 * Math.Log(Math.Log(Math.Abs(T / (T - 1)))))) + (1 - peso) *
+                    (Math.Exp(ubicacion2 - escala2 * Math.Log(Math.Log(Math.Abs(T / (T - 1))))));
 
                 double last_X = X;
-                double w1 = FReal(X, a, b, c, d, e, PRG);
+                double w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
 
                 double new_X = X;
 
@@ -547,7 +547,7 @@ namespace MathLib
 
                         }
 
-                    w1 = FReal(X, a, b, c, d, e, PRG);
+                    w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
                     Y = w1 * ((to - X) / (dob - w1));
                     if (Double.IsNaN(Y))
                     {
@@ -667,22 +667,22 @@ namespace MathLib
             private const double f = 0.001308;
             /// <summary>
             /// Secant search for the value whose mixed log-normal non-exceedance probability equals
-            /// 1 - 1/f. The time budget is 50·m milliseconds, and 0 means failure.
+            /// 1 - 1/T. The time budget is 50·tiempo milliseconds, and 0 means failure.
             /// </summary>
-            public static double Newton_RapsonLN(double a, double b, double c, double d, double e, double f, double m)
+            public static double Newton_RapsonLN(double ubicacion1, double escala1, double ubicacion2, double escala2, double peso, double T, double tiempo)
             {
-                double epsilonmsec = m;
+                double epsilonmsec = tiempo;
 
-                double PRG = 1 - 1.0 / f;
+                double PRG = 1 - 1.0 / T;
 
                 // Each component starts at exp(location + z·scale), with z taken from
-                // Probablidad_Aproximation.GetAprox1(f). T = 100 gives z ≈ 2.328.
-                double X = e * (Math.Exp(a + (Probablidad_Aproximation.GetAprox1(f) * b))) + (1 - e) * (Math.Exp(c + (Probablidad_Aproximation.GetAprox1(f) * d)));
+                // Probablidad_Aproximation.GetAprox1(T). T = 100 gives z ≈ 2.328.
+                double X = peso * (Math.Exp(ubicacion1 + (Probablidad_Aproximation.GetAprox1(T) * escala1))) + (1 - peso) * (Math.Exp(ubicacion2 + (Probablidad_Aproximation.GetAprox1(T) * escala2)));
 
                    
                 double last_X = X;
 
-                double w1 = FReal(X, a, b, c, d, e, PRG);
+                double w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
                 double last_w = w1;
                 
                 double  w = w1 / Math.Abs(w1) * Math.Pow(Math.Abs(w1), 0.25);
@@ -701,7 +701,7 @@ namespace MathLib
                 {
 
                 X -= w;
-                    w1 = FReal(X, a, b, c, d, e, PRG);
+                    w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
                     w = w1 * ((to - X) / (y - w1));
 
                     if (Double.IsNaN(w))
@@ -777,21 +777,21 @@ namespace MathLib
                 return X;
             }
             /// <summary>
-            /// Same search with tolerance s and a budget of m milliseconds. A negative X is reset
+            /// Same search with tolerance precision and a budget of tiempo milliseconds. A negative X is reset
             /// to 1.005 times the best X.
             /// </summary>
-            public static double Newton_RapsonLN(double a, double b, double c, double d, double e, double f, double m, double s)
+            public static double Newton_RapsonLN(double ubicacion1, double escala1, double ubicacion2, double escala2, double peso, double T, double tiempo, double precision)
             {
-                double epsilonn = m;
-                double epslon = s;
+                double epsilonn = tiempo;
+                double epslon = precision;
 
-                double PRG = 1 - 1.0 / f;
+                double PRG = 1 - 1.0 / T;
 
 
-                double X = e * (Math.Exp(a + (Probablidad_Aproximation.GetAprox1(f) * b))) + (1 - e) * (Math.Exp(c + (Probablidad_Aproximation.GetAprox1(f) * d)));
+                double X = peso * (Math.Exp(ubicacion1 + (Probablidad_Aproximation.GetAprox1(T) * escala1))) + (1 - peso) * (Math.Exp(ubicacion2 + (Probablidad_Aproximation.GetAprox1(T) * escala2)));
                 double last_X = X;
 
-                double w1 = FReal(X, a, b, c, d, e, PRG);
+                double w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
                 double last_w = w1;
 
 
@@ -816,7 +816,7 @@ namespace MathLib
                         X = pos * 1.005;
                     }
 
-                    w1 = FReal(X, a, b, c, d, e, PRG);
+                    w1 = FReal(X, ubicacion1, escala1, ubicacion2, escala2, peso, PRG);
                     w = w1 * ((to - X) / (y - w1));
 
                     if (Double.IsNaN(w))
