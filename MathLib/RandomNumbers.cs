@@ -12,8 +12,8 @@ namespace MathLib
 		{
 			var numero = Guid.NewGuid ();
 			var onlyDigit = new string (numero.ToString ().Where (c => Char.IsDigit (c)).ToArray ());
-			var Int = Int32.Parse (onlyDigit.Substring (0, 7));
-			var generador = new Random (Int);
+			var semilla = Int32.Parse (onlyDigit.Substring (0, 7));
+			var generador = new Random (semilla);
 			return generador.NextDouble ();
 		}
 
@@ -21,8 +21,8 @@ namespace MathLib
 		{
 			var numero = Guid.NewGuid ();
 			var onlyDigit = new string (numero.ToString ().Where (c => Char.IsDigit (c)).ToArray ());
-			var Int = Int32.Parse (onlyDigit.Substring (0, 7));
-			var generador = new Random (Int);
+			var semilla = Int32.Parse (onlyDigit.Substring (0, 7));
+			var generador = new Random (semilla);
 			return generador.Next ();
 		}
 
@@ -30,8 +30,8 @@ namespace MathLib
 		{
 			var numero = Guid.NewGuid ();
 			var onlyDigit = new string (numero.ToString ().Where (c => Char.IsDigit (c)).ToArray ());
-			var Int = Int32.Parse (onlyDigit.Substring (0, 7));
-			var generador = new Random (Int);
+			var semilla = Int32.Parse (onlyDigit.Substring (0, 7));
+			var generador = new Random (semilla);
 			return generador.Next (a, b);
 		}
 	}
