@@ -164,11 +164,11 @@ namespace ShapeRW
          /// <summary>
          /// Same decoding as the list constructor, but reading from the stream's current position.
          /// It advances fs, so the caller must place fs at the start of the shape content. order is
-         /// stored from x, and the order argument is ignored.
+         /// stored from posicion, and the order argument is ignored.
          /// </summary>
-         public Layer(int order,int tipo,FileStream fs,int x)
+         public Layer(int order,int tipo,FileStream fs,int posicion)
         {
-            this.order = x;
+            this.order = posicion;
 
            //los bytes de la cabecera  del contenido picamos el tipo
             this.tipo = (Shape_Tipo)tipo; 

@@ -366,9 +366,9 @@ namespace ShapeRW
             ridx.Dispose();
         }
 
-        public void Save(string a)
+        public void Save(string path)
         {
-            ShapeRW.crear.shapefile(a, Table, Tipo, Box, Layers);
+            ShapeRW.crear.shapefile(path, Table, Tipo, Box, Layers);
         }
 
 

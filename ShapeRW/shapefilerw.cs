@@ -294,12 +294,12 @@ namespace ShapeRW
 
         }
 
-        public bounding(double x, double xm, double y, double ym)
+        public bounding(double xmin, double xmax, double ymin, double ymax)
         {
-            Xmin = x;
-            Xmax = xm;
-            Ymin = y;
-            Ymax = ym;
+            Xmin = xmin;
+            Xmax = xmax;
+            Ymin = ymin;
+            Ymax = ymax;
         }
     }
 

@@ -5,10 +5,10 @@ namespace Superficie
         public int numerador ;
         public int denominador;
 
-        public Racional(int a, int b)
+        public Racional(int numerador, int denominador)
         {
-            this.numerador = a;
-            this.denominador = b;
+            this.numerador = numerador;
+            this.denominador = denominador;
         }
 
         /// <summary>

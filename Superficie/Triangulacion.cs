@@ -164,10 +164,10 @@ namespace Superficie
     {
         public List<Triangulacion> res;
         public bool ok = false;
-        public Pair(List<Triangulacion> a, bool b)
+        public Pair(List<Triangulacion> res, bool ok)
         {
-            this.res = a;
-            this.ok = b;
+            this.res = res;
+            this.ok = ok;
         }
     }
 
