@@ -19,7 +19,7 @@ namespace Superficie
             if (this.denominador == 0)
                 return 0;
             else
-                return (float)((float)(this.numerador) / (float)(this.denominador));
+                return (float)this.numerador / this.denominador;
         }
         
 
