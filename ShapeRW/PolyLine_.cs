@@ -276,10 +276,10 @@ namespace ShapeRW
             // result stays true.
             bool result = true;
             PointF[] ptos = new PointF[] { ptoMin, new PointF(ptoMin.X, ptoMax.Y), ptoMax, new PointF(ptoMax.X, ptoMin.Y) };
-            Polygon_ p = new Polygon_(ptos);
+            Polygon_ rectangulo = new Polygon_(ptos);
             foreach (Point_ item in this.puntos)
             {
-                if (!p.IsInside(item.ToPointF()))
+                if (!rectangulo.IsInside(item.ToPointF()))
                 {
                     result = false;
                     break;
@@ -299,12 +299,12 @@ namespace ShapeRW
             // The corners are listed in order around the rectangle, so the edges between them
             // trace its outline whichever two opposite corners are given.
             PointF[] ptos = new PointF[] { ptoMin, new PointF(ptoMin.X, ptoMax.Y), ptoMax, new PointF(ptoMax.X, ptoMin.Y) };
-            Polygon_ p = new Polygon_(ptos);
+            Polygon_ rectangulo = new Polygon_(ptos);
             // Only vertices are tested, and the first vertex found inside returns true. With no
             // vertices the result stays false.
             foreach (Point_ item in this.puntos)
             {
-                if (p.IsInside(item.ToPointF()))
+                if (rectangulo.IsInside(item.ToPointF()))
                 {
                     result = true;
                     break;

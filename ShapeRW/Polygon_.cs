@@ -22,8 +22,8 @@ namespace ShapeRW
 			// Validated against the bytes left after the current stream position, before any
 			// buffer is sized from puntero.
 			ValidarCabecera(nParts, nPoints, puntero, fs.Length - fs.Position);
-			byte[] temp1 = new byte[100];
-			byte[] temp = new byte[puntero];
+			byte[] temp = new byte[100];
+			byte[] punteros = new byte[puntero];
 			//seteamos los bordes del poligono
 			full.Xmax = Xmax;
 			full.Xmin = Xmin;
@@ -33,11 +33,11 @@ namespace ShapeRW
 			partes = nParts;
 			limites = new int[partes];
 			int i = 0;
-			fs.Read(temp, 0, puntero); //precargamos los punteros de partes
+			fs.Read(punteros, 0, puntero); //precargamos los punteros de partes
 			while (i < partes)//metemos los punteros de las partes
 			{
 				// Each part offset is a little-endian Int32 stored 4 bytes apart.
-				limites[i] = BitWorker.ToInt32(temp, i * 4, orden.Little);
+				limites[i] = BitWorker.ToInt32(punteros, i * 4, orden.Little);
 				puntero += 4;
 				i++;
 			}
@@ -59,9 +59,9 @@ namespace ShapeRW
 				{
 					// Each point record is 16 bytes, with x as a little-endian double at 0 and y
 					// at 8.
-					fs.Read(temp1, 0, 16);
-					x = BitWorker.ToDouble(temp1, 0, orden.Little);//x
-					y = BitWorker.ToDouble(temp1, 8, orden.Little);//y
+					fs.Read(temp, 0, 16);
+					x = BitWorker.ToDouble(temp, 0, orden.Little);//x
+					y = BitWorker.ToDouble(temp, 8, orden.Little);//y
 					puntos[j] = new Point_(x, y);
 					if (j > 0)
 					{
@@ -121,7 +121,7 @@ namespace ShapeRW
 			// the caller's list shrinks as records are read.
 			ValidarCabecera(nParts, nPoints, puntero, fs.Count);
 			byte[] temp = new byte[100];
-			byte[] temp2 = new byte[puntero];
+			byte[] punteros = new byte[puntero];
 			//seteamos los bordes del poligono
 			full.Xmax = Xmax;
 			full.Xmin = Xmin;
@@ -131,11 +131,11 @@ namespace ShapeRW
 			partes = nParts;
 			limites = new int[partes];
 			int i = 0;
-			temp2 = fs.GetRange(0, puntero).ToArray(); //precargamos los punteros de partes
+			punteros = fs.GetRange(0, puntero).ToArray(); //precargamos los punteros de partes
 			fs.RemoveRange(0, puntero);
 			while (i < partes)//metemos los punteros de las partes
 			{
-				limites[i] = BitWorker.ToInt32(temp2, i * 4, orden.Little);
+				limites[i] = BitWorker.ToInt32(punteros, i * 4, orden.Little);
 				puntero += 4;
 				i++;
 			}
@@ -287,13 +287,13 @@ namespace ShapeRW
 		/// Even-odd ray casting counts edges crossed by a ray running right from p, with the ring
 		/// closed through i % points_. An edge counts only when min Y &lt; p.Y &lt;= max Y, so a
 		/// shared vertex is counted once and horizontal edges never count. For the square
-		/// (0,0),(2,0),(2,2),(0,2) and p (1,1), only edge x=2 counts, j is 1 and the result is
+		/// (0,0),(2,0),(2,2),(0,2) and p (1,1), only edge x=2 counts, cruces is 1 and the result is
 		/// true. An empty Puntos throws on index 0.
 		/// </summary>
 		public bool IsInside(PointF p)
 		{
 			int i;
-			int j = 0;
+			int cruces = 0;
 			double x_intersection;
 
 			PointF p1, p2;
@@ -314,7 +314,7 @@ namespace ShapeRW
 								x_intersection = ((p.Y - p1.Y) * (p2.X - p1.X) / (p2.Y - p1.Y)) + p1.X;
 								if (p1.X == p2.X || p.X <= x_intersection)
 								{
-									j += 1;
+									cruces += 1;
 								}
 							}
 						}
@@ -323,7 +323,7 @@ namespace ShapeRW
 				p1 = p2;
 			}
 
-			if (j % 2 == 0)
+			if (cruces % 2 == 0)
 			{
 				return false;
 			}
@@ -334,7 +334,7 @@ namespace ShapeRW
 		}
 		public bool IsIntoRectangle(PointF TopRight, PointF BottomLeft)
 		{//pto p1 debe de ser la esquina superios derecho y p2 el inferior izquierdo
-			bool flag = true;
+			bool dentro = true;
 
 			// Corners go top right, bottom right, bottom left, top left. Only the polygon's
 			// vertices are tested, and an empty polygon returns true.
@@ -351,11 +351,11 @@ namespace ShapeRW
 
 				if (!nuevo.IsInside(p))
 				{//Si encuentra al menos un punto afuera regresara false
-					flag = false;
+					dentro = false;
 					break;
 				}
 			}
-			return flag;
+			return dentro;
 		}
 		public bool IsPartialIntoRectangle(PointF TopRight, PointF BottomLeft)
 		{

@@ -105,7 +105,7 @@ namespace ShapeRW
 
                     int ncapa = BitWorker.ToInt32(entero, 0, orden.Big);
 
-                    int cont24 = BitWorker.ToInt32(entero, 4, orden.Little);
+                    int longitud = BitWorker.ToInt32(entero, 4, orden.Little);
 
                     rshp.Read(entero, 0, 4);
 
@@ -273,11 +273,11 @@ namespace ShapeRW
 
                 int ncapa = BitWorker.ToInt32(cabecera, 0, orden.Big);
 
-                int cont24 = BitWorker.ToInt32(cabecera, 4, orden.Big);
-                if (cont24 < 2 || (long)cont24 * 2 > rshp.Length - rshp.Position)
+                int longitud = BitWorker.ToInt32(cabecera, 4, orden.Big);
+                if (longitud < 2 || (long)longitud * 2 > rshp.Length - rshp.Position)
                     throw new ArgumentException("Archivo inválido");
-                entero = new byte[cont24 * 2];
-                rshp.Read(entero, 0, cont24 * 2);
+                entero = new byte[longitud * 2];
+                rshp.Read(entero, 0, longitud * 2);
 
                 int tipo = BitWorker.ToInt32(entero, 0, orden.Little);
                 ShapeT.Add(tipo);

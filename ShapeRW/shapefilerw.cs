@@ -189,13 +189,13 @@ namespace ShapeRW
         {
             List<byte> registro = new List<byte>();
 
-            int tipoy = 0;
+            int longitud = 0;
 
             if (capa.tipo == Shape_Tipo.Point)
             {//point
-                tipoy = 10;
+                longitud = 10;
                 registro.AddRange(BitWorker.GetByte(pos, orden.Big).ToList());
-                registro.AddRange(BitWorker.GetByte(tipoy, orden.Big).ToList());
+                registro.AddRange(BitWorker.GetByte(longitud, orden.Big).ToList());
                 registro.AddRange(BitWorker.GetByte((int)capa.tipo, orden.Little).ToList());
                 registro.AddRange(BitWorker.DoubletoByte(capa.punto.X, orden.Little).ToList());
                 registro.AddRange(BitWorker.DoubletoByte(capa.punto.Y, orden.Little).ToList());
@@ -205,11 +205,11 @@ namespace ShapeRW
 
 
 
-                tipoy = 52 + (capa.poligono.limites.Count() * 4) + (capa.poligono.puntos.Count() * 16);
-                tipoy = (tipoy - 8) / 2;
+                longitud = 52 + (capa.poligono.limites.Count() * 4) + (capa.poligono.puntos.Count() * 16);
+                longitud = (longitud - 8) / 2;
 
                 registro.AddRange(BitWorker.GetByte(pos, orden.Big).ToList());
-                registro.AddRange(BitWorker.GetByte(tipoy, orden.Big).ToList());
+                registro.AddRange(BitWorker.GetByte(longitud, orden.Big).ToList());
                 registro.AddRange(BitWorker.GetByte((int)capa.tipo, orden.Little));
 
 
@@ -236,11 +236,11 @@ namespace ShapeRW
             }
             else if (capa.tipo == Shape_Tipo.PolyLine)
             {//polilinea
-                tipoy = 52 + (capa.plinea.limites.Count() * 4) + (capa.plinea.puntos.Count() * 16);
-                tipoy = (tipoy - 8) / 2;
+                longitud = 52 + (capa.plinea.limites.Count() * 4) + (capa.plinea.puntos.Count() * 16);
+                longitud = (longitud - 8) / 2;
 
                 registro.AddRange(BitWorker.GetByte(pos, orden.Big).ToList());
-                registro.AddRange(BitWorker.GetByte(tipoy, orden.Big).ToList());
+                registro.AddRange(BitWorker.GetByte(longitud, orden.Big).ToList());
                 registro.AddRange(BitWorker.GetByte((int)capa.tipo, orden.Little));
 
 
