@@ -31,7 +31,6 @@ namespace ShapeRW
         /// <param name="data"></param>
         public Layer(int order, int tipo, List<Byte> data)
         {
-            int o = order;
             //estos bytes son del tipo registro
             this.order = order;
 
@@ -261,7 +260,6 @@ namespace ShapeRW
 
                     bytes = numParts*4;
                     m_bytes = numParts * 20;
-                    long bytes_cabecera= fs.Position;
 
                     ComprobarTamanos(numParts, numPoints, fs.Length - fs.Position);
                     this.poligonoZ = new PolygonZ(bound_xmin, bound_xmax, bound_ymin, bound_ymax, numParts, numPoints, bytes, m_bytes, fs);

@@ -40,8 +40,7 @@ namespace ShapeRW
         public double DistanciaA(double X, double Y)
         {
             // Euclidean distance. From (0,0) to (3,4) it is 5.
-            double res = Math.Pow((Math.Pow((this.X - X), 2) + Math.Pow((this.Y - Y), 2)), 0.5);
-            return res;
+            return Math.Pow((Math.Pow((this.X - X), 2) + Math.Pow((this.Y - Y), 2)), 0.5);
         }
 
         /// <summary>
@@ -52,8 +51,7 @@ namespace ShapeRW
         {
             // Casting to float keeps about 7 significant digits. A coordinate near 4,500,000
             // rounds to the nearest 0.5.
-            PointF pto = new PointF((float)this.X, (float)this.Y);
-            return pto;
+            return new PointF((float)this.X, (float)this.Y);
         }
         /// <summary>
         /// Método que convierte el punto a coordenadas UTM

@@ -80,8 +80,7 @@ namespace ShapeRW
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 - H2);
-                area = Math.Abs(aa);
+                area = Math.Abs((0.5) * (H1 - H2));
             }
             centroide.X = centroide.X / NumPoints;
             centroide.Y = centroide.Y / NumPoints;
@@ -174,8 +173,7 @@ namespace ShapeRW
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 - H2);
-                area = Math.Abs(aa);
+                area = Math.Abs((0.5) * (H1 - H2));
             }
             centroide.X = centroide.X / NumPoints;
             centroide.Y = centroide.Y / NumPoints;

@@ -82,8 +82,7 @@ namespace ShapeRW
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 - H2);
-                area = Math.Abs(aa);
+                area = Math.Abs((0.5) * (H1 - H2));
             }
             // The centroid is the plain mean of the vertices, not weighted by area. For (0,0),
             // (2,0), (2,2) it is (1.33, 0.67). With zero points this is 0.0/0, which yields NaN
@@ -150,8 +149,7 @@ namespace ShapeRW
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 - H2);
-                area = Math.Abs(aa);
+                area = Math.Abs((0.5) * (H1 - H2));
             }
             centroide.X = centroide.X / NumPoints;
             centroide.Y = centroide.Y / NumPoints;

@@ -392,9 +392,7 @@ namespace ShapeRW
 			}
 			// Goes through the single-part constructor, so bounds are recomputed from the
 			// converted points and parts become one.
-			Polygon_ salida = new Polygon_(lis.ToArray());
-
-			return salida;
+			return new Polygon_(lis.ToArray());
 		}
 	}
 }

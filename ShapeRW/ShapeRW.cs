@@ -43,14 +43,12 @@ namespace ShapeRW
                 plinezise = 1;
                 double totx = 0, toty = 0, Areas = 0;
                 puntozise = 5;
-                OleDbDataAdapter da = new OleDbDataAdapter();
                 direccion = Path;
                 string nombrearchivo = System.IO.Path.ChangeExtension(direccion, ".shp");
                 string nombrearchivoidx = System.IO.Path.ChangeExtension(Path, ".shx");
                 string _db = System.IO.Path.ChangeExtension(Path, ".dbf");
                 rshp = File.Open(nombrearchivo, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 ridx = File.Open(nombrearchivoidx, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                string dir = System.IO.Path.GetDirectoryName(_db);
 
                 name = System.IO.Path.GetFileNameWithoutExtension(direccion);
                 Thread thread = new Thread(() =>
@@ -207,7 +205,6 @@ namespace ShapeRW
             double toty = 0;
             double Areas = 0;
             puntozise = 5;
-            OleDbDataAdapter da = new OleDbDataAdapter();
             direccion = Path;
             string nombrearchivo = System.IO.Path.ChangeExtension(direccion, ".shp");
             string nombrearchivoidx = System.IO.Path.ChangeExtension(Path, ".shx");
@@ -217,7 +214,6 @@ namespace ShapeRW
 
 
             //Recuperar Layer Cantidad  y BoundingBox
-            string dir = System.IO.Path.GetDirectoryName(_db);
 
             name = System.IO.Path.GetFileNameWithoutExtension(direccion);
 
@@ -408,8 +404,7 @@ namespace ShapeRW
     {
         public static int ToInt16(byte[] b, int StartIndex)
         {
-            int numero = BitConverter.ToInt16(b, StartIndex);
-            return numero;
+            return BitConverter.ToInt16(b, StartIndex);
         }
 
         public static int ToInt32(this byte[] b, int StartIndex, orden order)

@@ -38,7 +38,6 @@ namespace ShapeRW
             _ex = exy;
 
 
-            Shape_Tipo tdatos = Shape_Tipo.Null;
             int cuenta = capasy.Count();
             _Rtam = new int[cuenta];
             _Rpos = new int[cuenta];
@@ -50,7 +49,6 @@ namespace ShapeRW
             for (; i < cuenta; i++)
             {
                 _Rpos[i] = 50 + shape.Count / 2;
-                tdatos = capasy[i].tipo;
                 n = shape.Count();
                 shape.AddRange(todo_listado(capasy[i], i + 1).ToList());
                 _Rtam[i] = ((shape.Count - n) - 8) / 2;
@@ -94,7 +92,6 @@ namespace ShapeRW
             _ex = exy;
 
 
-            Shape_Tipo tdatos = Shape_Tipo.Null;
             int cuenta = capasy.Count();
             _Rtam = new int[cuenta];
             _Rpos = new int[cuenta];
@@ -106,7 +103,6 @@ namespace ShapeRW
             for (; i < cuenta; i++)
             {
                 _Rpos[i] = 50 + shape.Count / 2;
-                tdatos = capasy[i].tipo;
                 n = shape.Count();
                 shape.AddRange(todo_listado(capasy[i], i + 1).ToList());
                 _Rtam[i] = ((shape.Count - n) - 8) / 2;
@@ -143,18 +139,13 @@ namespace ShapeRW
 
         private static string poradd(string v)
         {
-            string campo = "" + v + "";
-
-            return campo;
+            return "" + v + "";
         }
 
         private static string corregirTXT(string txt)
         {
 
-            txt = txt.Replace("&", "%Ħ");
-            string res = txt;
-
-            return res;
+            return txt.Replace("&", "%Ħ");
         }
 
         private static List<byte> cabeza()
@@ -180,9 +171,7 @@ namespace ShapeRW
             bytes.AddRange(BitWorker.DoubletoByte(_ex.Mmax, orden.Little));
 
 
-            List<byte> result = bytes;
-
-            return result;
+            return bytes;
         }
 
         private static List<byte> todo_listado(Layer capa, int pos)

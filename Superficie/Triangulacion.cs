@@ -154,8 +154,7 @@ namespace Superficie
         {
             // Goes through the constructor, so the clone's vertices are ordered again and two
             // equal points would throw here too.
-            Triangulacion x = new Triangulacion((Punto3D)this.a.Clone(), (Punto3D)this.b.Clone(), (Punto3D)this.c.Clone());
-            return x; 
+            return new Triangulacion((Punto3D)this.a.Clone(), (Punto3D)this.b.Clone(), (Punto3D)this.c.Clone());
         }
     }
 
