@@ -31,14 +31,14 @@ namespace ShapeRW
         static int[] _Rtam = new int[0];
         static int[] _Rpos = new int[0];
 
-        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoy, bounding exy, Layer[] capasy)
+        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoCapa, bounding extension, Layer[] capas)
         {
             _tam = 100;
-            tipo = tipoy;
-            _ex = exy;
+            tipo = tipoCapa;
+            _ex = extension;
 
 
-            int cuenta = capasy.Count();
+            int cuenta = capas.Count();
             _Rtam = new int[cuenta];
             _Rpos = new int[cuenta];
             int i = 0;
@@ -50,7 +50,7 @@ namespace ShapeRW
             {
                 _Rpos[i] = 50 + shape.Count / 2;
                 n = shape.Count();
-                shape.AddRange(todo_listado(capasy[i], i + 1).ToList());
+                shape.AddRange(todo_listado(capas[i], i + 1).ToList());
                 _Rtam[i] = ((shape.Count - n) - 8) / 2;
             }
             int mitad = _tam;
@@ -67,7 +67,7 @@ namespace ShapeRW
             path = Path.ChangeExtension(path, ".shx");
 
             _file = new List<byte>();
-            _tam = 50 + (4 * capasy.Count());
+            _tam = 50 + (4 * capas.Count());
             _file.AddRange(cabeza());
             for (i = 0; i < cuenta; i++)
             {
@@ -85,14 +85,14 @@ namespace ShapeRW
         }
 
 
-        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoy, bounding exy, Layer[] capasy, bool includeZip)
+        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoCapa, bounding extension, Layer[] capas, bool includeZip)
         {
             _tam = 100;
-            tipo = tipoy;
-            _ex = exy;
+            tipo = tipoCapa;
+            _ex = extension;
 
 
-            int cuenta = capasy.Count();
+            int cuenta = capas.Count();
             _Rtam = new int[cuenta];
             _Rpos = new int[cuenta];
             int i = 0;
@@ -104,7 +104,7 @@ namespace ShapeRW
             {
                 _Rpos[i] = 50 + shape.Count / 2;
                 n = shape.Count();
-                shape.AddRange(todo_listado(capasy[i], i + 1).ToList());
+                shape.AddRange(todo_listado(capas[i], i + 1).ToList());
                 _Rtam[i] = ((shape.Count - n) - 8) / 2;
             }
             int mitad = _tam;
@@ -121,7 +121,7 @@ namespace ShapeRW
             path = Path.ChangeExtension(path, ".shx");
 
             _file = new List<byte>();
-            _tam = 50 + (4 * capasy.Count());
+            _tam = 50 + (4 * capas.Count());
             _file.AddRange(cabeza());
             for (i = 0; i < cuenta; i++)
             {
