@@ -52,8 +52,6 @@ namespace ShapeRW
             double bound_ymin;
             double bound_xmax;
             double bound_ymax;
-            double bound_zmin=0;
-            double bound_zmax=0;
             int numParts;
             int numPoints;
             int bytes;
@@ -178,8 +176,6 @@ namespace ShapeRW
             double bound_ymin;
             double bound_xmax;
             double bound_ymax;
-            double bound_zmin=0;
-            double bound_zmax=0;
             int numParts;
             int numPoints;
             
