@@ -31,7 +31,6 @@ namespace ShapeRW
         /// <param name="data"></param>
         public Layer(int order, int tipo, List<Byte> data)
         {
-            int o = order;
             //estos bytes son del tipo registro
             this.order = order;
 
@@ -53,8 +52,6 @@ namespace ShapeRW
             double bound_ymin;
             double bound_xmax;
             double bound_ymax;
-            double bound_zmin=0;
-            double bound_zmax=0;
             int numParts;
             int numPoints;
             int bytes;
@@ -164,11 +161,11 @@ namespace ShapeRW
          /// <summary>
          /// Same decoding as the list constructor, but reading from the stream's current position.
          /// It advances fs, so the caller must place fs at the start of the shape content. order is
-         /// stored from x, and the order argument is ignored.
+         /// stored from posicion, and the order argument is ignored.
          /// </summary>
-         public Layer(int order,int tipo,FileStream fs,int x)
+         public Layer(int order,int tipo,FileStream fs,int posicion)
         {
-            this.order = x;
+            this.order = posicion;
 
            //los bytes de la cabecera  del contenido picamos el tipo
             this.tipo = (Shape_Tipo)tipo; 
@@ -179,8 +176,6 @@ namespace ShapeRW
             double bound_ymin;
             double bound_xmax;
             double bound_ymax;
-            double bound_zmin=0;
-            double bound_zmax=0;
             int numParts;
             int numPoints;
             
@@ -261,7 +256,6 @@ namespace ShapeRW
 
                     bytes = numParts*4;
                     m_bytes = numParts * 20;
-                    long bytes_cabecera= fs.Position;
 
                     ComprobarTamanos(numParts, numPoints, fs.Length - fs.Position);
                     this.poligonoZ = new PolygonZ(bound_xmin, bound_xmax, bound_ymin, bound_ymax, numParts, numPoints, bytes, m_bytes, fs);

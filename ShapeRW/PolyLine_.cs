@@ -82,8 +82,7 @@ namespace ShapeRW
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 - H2);
-                area = Math.Abs(aa);
+                area = Math.Abs((0.5) * (H1 - H2));
             }
             // The centroid is the plain mean of the vertices, not weighted by area. For (0,0),
             // (2,0), (2,2) it is (1.33, 0.67). With zero points this is 0.0/0, which yields NaN
@@ -150,8 +149,7 @@ namespace ShapeRW
                     centroide.X += X;
                     centroide.Y += Y;
                 }
-                double aa = (0.5) * (H1 - H2);
-                area = Math.Abs(aa);
+                area = Math.Abs((0.5) * (H1 - H2));
             }
             centroide.X = centroide.X / NumPoints;
             centroide.Y = centroide.Y / NumPoints;
@@ -276,10 +274,10 @@ namespace ShapeRW
             // result stays true.
             bool result = true;
             PointF[] ptos = new PointF[] { ptoMin, new PointF(ptoMin.X, ptoMax.Y), ptoMax, new PointF(ptoMax.X, ptoMin.Y) };
-            Polygon_ p = new Polygon_(ptos);
+            Polygon_ rectangulo = new Polygon_(ptos);
             foreach (Point_ item in this.puntos)
             {
-                if (!p.IsInside(item.ToPointF()))
+                if (!rectangulo.IsInside(item.ToPointF()))
                 {
                     result = false;
                     break;
@@ -299,12 +297,12 @@ namespace ShapeRW
             // The corners are listed in order around the rectangle, so the edges between them
             // trace its outline whichever two opposite corners are given.
             PointF[] ptos = new PointF[] { ptoMin, new PointF(ptoMin.X, ptoMax.Y), ptoMax, new PointF(ptoMax.X, ptoMin.Y) };
-            Polygon_ p = new Polygon_(ptos);
+            Polygon_ rectangulo = new Polygon_(ptos);
             // Only vertices are tested, and the first vertex found inside returns true. With no
             // vertices the result stays false.
             foreach (Point_ item in this.puntos)
             {
-                if (p.IsInside(item.ToPointF()))
+                if (rectangulo.IsInside(item.ToPointF()))
                 {
                     result = true;
                     break;

@@ -43,14 +43,12 @@ namespace ShapeRW
                 plinezise = 1;
                 double totx = 0, toty = 0, Areas = 0;
                 puntozise = 5;
-                OleDbDataAdapter da = new OleDbDataAdapter();
                 direccion = Path;
                 string nombrearchivo = System.IO.Path.ChangeExtension(direccion, ".shp");
                 string nombrearchivoidx = System.IO.Path.ChangeExtension(Path, ".shx");
                 string _db = System.IO.Path.ChangeExtension(Path, ".dbf");
                 rshp = File.Open(nombrearchivo, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 ridx = File.Open(nombrearchivoidx, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                string dir = System.IO.Path.GetDirectoryName(_db);
 
                 name = System.IO.Path.GetFileNameWithoutExtension(direccion);
                 Thread thread = new Thread(() =>
@@ -105,7 +103,7 @@ namespace ShapeRW
 
                     int ncapa = BitWorker.ToInt32(entero, 0, orden.Big);
 
-                    int cont24 = BitWorker.ToInt32(entero, 4, orden.Little);
+                    int longitud = BitWorker.ToInt32(entero, 4, orden.Little);
 
                     rshp.Read(entero, 0, 4);
 
@@ -207,7 +205,6 @@ namespace ShapeRW
             double toty = 0;
             double Areas = 0;
             puntozise = 5;
-            OleDbDataAdapter da = new OleDbDataAdapter();
             direccion = Path;
             string nombrearchivo = System.IO.Path.ChangeExtension(direccion, ".shp");
             string nombrearchivoidx = System.IO.Path.ChangeExtension(Path, ".shx");
@@ -217,7 +214,6 @@ namespace ShapeRW
 
 
             //Recuperar Layer Cantidad  y BoundingBox
-            string dir = System.IO.Path.GetDirectoryName(_db);
 
             name = System.IO.Path.GetFileNameWithoutExtension(direccion);
 
@@ -273,11 +269,11 @@ namespace ShapeRW
 
                 int ncapa = BitWorker.ToInt32(cabecera, 0, orden.Big);
 
-                int cont24 = BitWorker.ToInt32(cabecera, 4, orden.Big);
-                if (cont24 < 2 || (long)cont24 * 2 > rshp.Length - rshp.Position)
+                int longitud = BitWorker.ToInt32(cabecera, 4, orden.Big);
+                if (longitud < 2 || (long)longitud * 2 > rshp.Length - rshp.Position)
                     throw new ArgumentException("Archivo inválido");
-                entero = new byte[cont24 * 2];
-                rshp.Read(entero, 0, cont24 * 2);
+                entero = new byte[longitud * 2];
+                rshp.Read(entero, 0, longitud * 2);
 
                 int tipo = BitWorker.ToInt32(entero, 0, orden.Little);
                 ShapeT.Add(tipo);
@@ -366,9 +362,9 @@ namespace ShapeRW
             ridx.Dispose();
         }
 
-        public void Save(string a)
+        public void Save(string path)
         {
-            ShapeRW.crear.shapefile(a, Table, Tipo, Box, Layers);
+            ShapeRW.crear.shapefile(path, Table, Tipo, Box, Layers);
         }
 
 
@@ -408,8 +404,7 @@ namespace ShapeRW
     {
         public static int ToInt16(byte[] b, int StartIndex)
         {
-            int numero = BitConverter.ToInt16(b, StartIndex);
-            return numero;
+            return BitConverter.ToInt16(b, StartIndex);
         }
 
         public static int ToInt32(this byte[] b, int StartIndex, orden order)

@@ -31,15 +31,14 @@ namespace ShapeRW
         static int[] _Rtam = new int[0];
         static int[] _Rpos = new int[0];
 
-        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoy, bounding exy, Layer[] capasy)
+        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoCapa, bounding extension, Layer[] capas)
         {
             _tam = 100;
-            tipo = tipoy;
-            _ex = exy;
+            tipo = tipoCapa;
+            _ex = extension;
 
 
-            Shape_Tipo tdatos = Shape_Tipo.Null;
-            int cuenta = capasy.Count();
+            int cuenta = capas.Count();
             _Rtam = new int[cuenta];
             _Rpos = new int[cuenta];
             int i = 0;
@@ -50,9 +49,8 @@ namespace ShapeRW
             for (; i < cuenta; i++)
             {
                 _Rpos[i] = 50 + shape.Count / 2;
-                tdatos = capasy[i].tipo;
                 n = shape.Count();
-                shape.AddRange(todo_listado(capasy[i], i + 1).ToList());
+                shape.AddRange(todo_listado(capas[i], i + 1).ToList());
                 _Rtam[i] = ((shape.Count - n) - 8) / 2;
             }
             int mitad = _tam;
@@ -69,7 +67,7 @@ namespace ShapeRW
             path = Path.ChangeExtension(path, ".shx");
 
             _file = new List<byte>();
-            _tam = 50 + (4 * capasy.Count());
+            _tam = 50 + (4 * capas.Count());
             _file.AddRange(cabeza());
             for (i = 0; i < cuenta; i++)
             {
@@ -87,15 +85,14 @@ namespace ShapeRW
         }
 
 
-        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoy, bounding exy, Layer[] capasy, bool includeZip)
+        public static void shapefile(string path, System.Data.DataTable datos, Shape_Tipo tipoCapa, bounding extension, Layer[] capas, bool includeZip)
         {
             _tam = 100;
-            tipo = tipoy;
-            _ex = exy;
+            tipo = tipoCapa;
+            _ex = extension;
 
 
-            Shape_Tipo tdatos = Shape_Tipo.Null;
-            int cuenta = capasy.Count();
+            int cuenta = capas.Count();
             _Rtam = new int[cuenta];
             _Rpos = new int[cuenta];
             int i = 0;
@@ -106,9 +103,8 @@ namespace ShapeRW
             for (; i < cuenta; i++)
             {
                 _Rpos[i] = 50 + shape.Count / 2;
-                tdatos = capasy[i].tipo;
                 n = shape.Count();
-                shape.AddRange(todo_listado(capasy[i], i + 1).ToList());
+                shape.AddRange(todo_listado(capas[i], i + 1).ToList());
                 _Rtam[i] = ((shape.Count - n) - 8) / 2;
             }
             int mitad = _tam;
@@ -125,7 +121,7 @@ namespace ShapeRW
             path = Path.ChangeExtension(path, ".shx");
 
             _file = new List<byte>();
-            _tam = 50 + (4 * capasy.Count());
+            _tam = 50 + (4 * capas.Count());
             _file.AddRange(cabeza());
             for (i = 0; i < cuenta; i++)
             {
@@ -143,18 +139,13 @@ namespace ShapeRW
 
         private static string poradd(string v)
         {
-            string campo = "" + v + "";
-
-            return campo;
+            return "" + v + "";
         }
 
         private static string corregirTXT(string txt)
         {
 
-            txt = txt.Replace("&", "%Ħ");
-            string res = txt;
-
-            return res;
+            return txt.Replace("&", "%Ħ");
         }
 
         private static List<byte> cabeza()
@@ -180,22 +171,20 @@ namespace ShapeRW
             bytes.AddRange(BitWorker.DoubletoByte(_ex.Mmax, orden.Little));
 
 
-            List<byte> result = bytes;
-
-            return result;
+            return bytes;
         }
 
         private static List<byte> todo_listado(Layer capa, int pos)
         {
             List<byte> registro = new List<byte>();
 
-            int tipoy = 0;
+            int longitud = 0;
 
             if (capa.tipo == Shape_Tipo.Point)
             {//point
-                tipoy = 10;
+                longitud = 10;
                 registro.AddRange(BitWorker.GetByte(pos, orden.Big).ToList());
-                registro.AddRange(BitWorker.GetByte(tipoy, orden.Big).ToList());
+                registro.AddRange(BitWorker.GetByte(longitud, orden.Big).ToList());
                 registro.AddRange(BitWorker.GetByte((int)capa.tipo, orden.Little).ToList());
                 registro.AddRange(BitWorker.DoubletoByte(capa.punto.X, orden.Little).ToList());
                 registro.AddRange(BitWorker.DoubletoByte(capa.punto.Y, orden.Little).ToList());
@@ -205,11 +194,11 @@ namespace ShapeRW
 
 
 
-                tipoy = 52 + (capa.poligono.limites.Count() * 4) + (capa.poligono.puntos.Count() * 16);
-                tipoy = (tipoy - 8) / 2;
+                longitud = 52 + (capa.poligono.limites.Count() * 4) + (capa.poligono.puntos.Count() * 16);
+                longitud = (longitud - 8) / 2;
 
                 registro.AddRange(BitWorker.GetByte(pos, orden.Big).ToList());
-                registro.AddRange(BitWorker.GetByte(tipoy, orden.Big).ToList());
+                registro.AddRange(BitWorker.GetByte(longitud, orden.Big).ToList());
                 registro.AddRange(BitWorker.GetByte((int)capa.tipo, orden.Little));
 
 
@@ -236,11 +225,11 @@ namespace ShapeRW
             }
             else if (capa.tipo == Shape_Tipo.PolyLine)
             {//polilinea
-                tipoy = 52 + (capa.plinea.limites.Count() * 4) + (capa.plinea.puntos.Count() * 16);
-                tipoy = (tipoy - 8) / 2;
+                longitud = 52 + (capa.plinea.limites.Count() * 4) + (capa.plinea.puntos.Count() * 16);
+                longitud = (longitud - 8) / 2;
 
                 registro.AddRange(BitWorker.GetByte(pos, orden.Big).ToList());
-                registro.AddRange(BitWorker.GetByte(tipoy, orden.Big).ToList());
+                registro.AddRange(BitWorker.GetByte(longitud, orden.Big).ToList());
                 registro.AddRange(BitWorker.GetByte((int)capa.tipo, orden.Little));
 
 
@@ -294,12 +283,12 @@ namespace ShapeRW
 
         }
 
-        public bounding(double x, double xm, double y, double ym)
+        public bounding(double xmin, double xmax, double ymin, double ymax)
         {
-            Xmin = x;
-            Xmax = xm;
-            Ymin = y;
-            Ymax = ym;
+            Xmin = xmin;
+            Xmax = xmax;
+            Ymin = ymin;
+            Ymax = ymax;
         }
     }
 

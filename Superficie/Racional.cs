@@ -5,10 +5,10 @@ namespace Superficie
         public int numerador ;
         public int denominador;
 
-        public Racional(int a, int b)
+        public Racional(int numerador, int denominador)
         {
-            this.numerador = a;
-            this.denominador = b;
+            this.numerador = numerador;
+            this.denominador = denominador;
         }
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace Superficie
             if (this.denominador == 0)
                 return 0;
             else
-                return (float)((float)(this.numerador) / (float)(this.denominador));
+                return (float)this.numerador / this.denominador;
         }
         
 

@@ -154,8 +154,7 @@ namespace Superficie
         {
             // Goes through the constructor, so the clone's vertices are ordered again and two
             // equal points would throw here too.
-            Triangulacion x = new Triangulacion((Punto3D)this.a.Clone(), (Punto3D)this.b.Clone(), (Punto3D)this.c.Clone());
-            return x; 
+            return new Triangulacion((Punto3D)this.a.Clone(), (Punto3D)this.b.Clone(), (Punto3D)this.c.Clone());
         }
     }
 
@@ -164,10 +163,10 @@ namespace Superficie
     {
         public List<Triangulacion> res;
         public bool ok = false;
-        public Pair(List<Triangulacion> a, bool b)
+        public Pair(List<Triangulacion> res, bool ok)
         {
-            this.res = a;
-            this.ok = b;
+            this.res = res;
+            this.ok = ok;
         }
     }
 
