@@ -16,10 +16,10 @@ namespace EvbeTia
         [Category("Tirulo Principal")]
         public GraF.Titulo TituloGraf
         {
-            get { return aa; }
+            get { return tituloGraf; }
             set
             {
-                aa = value;
+                tituloGraf = value;
                 Refresh();
             }
         }
@@ -82,16 +82,16 @@ namespace EvbeTia
             this.BackColor = Color.White;
 
             SeriesGrafica = new List<SerieGraf>();
-            aa = new Titulo();
+            tituloGraf = new Titulo();
 
             TituloY = new GraF.Titulo("Eje Y", new Font("Times New Roman", 11, System.Drawing.FontStyle.Bold), new SolidBrush(Color.Black));
             TituloX = new GraF.Titulo("Eje X", new Font("Times New Roman", 11, System.Drawing.FontStyle.Bold), new SolidBrush(Color.Black));
 
             // A fresh Titulo may have no text; the station prefix is filled in only when Text is
             // null.
-            if (aa.Text == null)
+            if (tituloGraf.Text == null)
             {
-                aa.Text = "Grafica Estacion: ";
+                tituloGraf.Text = "Grafica Estacion: ";
             }
 
             Ejex.ShowLinesPrincipales = true;
@@ -115,9 +115,9 @@ namespace EvbeTia
         /// </summary>
         private void mtbEdit(object sender, EventArgs e)
         {
-            EditGraf ED = new EditGraf();
-            ED.SeriesGF = this.SeriesGrafica;
-            ED.ShowDialog();
+            EditGraf editor = new EditGraf();
+            editor.SeriesGF = this.SeriesGrafica;
+            editor.ShowDialog();
             Refresh();
         }
 

@@ -10,7 +10,7 @@ namespace EvbeTia
         /// <summary>
         /// Backing field for TituloGraf.
         /// </summary>
-        private GraF.Titulo aa;
+        private GraF.Titulo tituloGraf;
 
         protected override Size SizeFromClientSize(Size cSize)
         {
