@@ -25,11 +25,10 @@ namespace EvbeTia
         private Color GetColorAleatorio()
         {
             Random aleatorio = new Random();
-            Color colorAleatorio = Color.FromArgb(aleatorio.Next(0, 256),
-                                                    aleatorio.Next(0, 256),
-                                                    aleatorio.Next(0, 256),
-                                                    aleatorio.Next(0, 256));
-            return colorAleatorio;
+            return Color.FromArgb(aleatorio.Next(0, 256),
+                                  aleatorio.Next(0, 256),
+                                  aleatorio.Next(0, 256),
+                                  aleatorio.Next(0, 256));
         }
 
         // Obtener Valor de Color
@@ -100,8 +99,7 @@ namespace EvbeTia
                 return;
             else if (!(Items[e.Index] is Color))
             {
-                var index = new Color();
-                ListaColor.Add(index);
+                ListaColor.Add(new Color());
                 // Non-colour entries are drawn as plain black text, indented past where swatches
                 // start.
                 e.Graphics.DrawString(Items[e.Index].ToString(), this.Font, Brushes.Black, e.Bounds.Left + 25, e.Bounds.Top + 2);

@@ -117,8 +117,7 @@ namespace EvbeTia
             xVal -= Ejex.VMenor;
             // The result is measured from AreaGrafico.X; with X 60, VMenor 0, VMayor 100 and a
             // width of 400, 25 maps to 160.
-            double x = AreaGrafico.X + xVal * (AreaGrafico.Width / (Ejex.VMayor - Ejex.VMenor));
-            return x;
+            return AreaGrafico.X + xVal * (AreaGrafico.Width / (Ejex.VMayor - Ejex.VMenor));
         }
 
         /// <summary>
@@ -130,8 +129,7 @@ namespace EvbeTia
                 yVal = Math.Log10(yVal);
             yVal -= Ejey.VMenor;
             // Screen Y grows downward, so the offset is taken up from the bottom edge.
-            double y = AreaGrafico.Y + AreaGrafico.Height - yVal * (AreaGrafico.Height / (Ejey.VMayor - Ejey.VMenor));
-            return y;
+            return AreaGrafico.Y + AreaGrafico.Height - yVal * (AreaGrafico.Height / (Ejey.VMayor - Ejey.VMenor));
         }
 
         /// <summary>

@@ -12,8 +12,7 @@ namespace EvbeTia
         public double Antilog(double value, double logBase)
         {
             // Returns logBase raised to value, undoing a logarithm in that base.
-            var result = Math.Pow(logBase, value);
-            return result;
+            return Math.Pow(logBase, value);
         }
         /// <summary>
         /// Largest power of ten not above 10^val, capped at 1e6. E.g. val 2.5 gives 10^2.5 ≈ 316,
@@ -67,8 +66,7 @@ namespace EvbeTia
                     _yval.Add(Math.Log(SG.Yval[i], logBase));
                 }
             }
-            var result = new Tuple<double[], double[]>(_xval.ToArray(), _yval.ToArray());
-            return result;
+            return new Tuple<double[], double[]>(_xval.ToArray(), _yval.ToArray());
         }
         /// <summary>
         /// Unlike the one-argument overload, an exact power gives the next lower decade. E.g. 100
@@ -108,7 +106,6 @@ namespace EvbeTia
         }
         public double GetNextLogVal(double val)
         {
-            double valToReturn;
             double expo = 1;//for calculating accuracy
             double valToAdd;
             double lugar = 1;//place of the leading decimal digit, for the step
@@ -145,9 +142,7 @@ namespace EvbeTia
                 }
                 valToAdd = Convert.ToDouble(_add);
             }
-            valToReturn = Math.Round(val + valToAdd, (int)expo);
-
-                return valToReturn;
+            return Math.Round(val + valToAdd, (int)expo);
         }
 
 

@@ -105,8 +105,7 @@ namespace EvbeTia
         public Color RandomColor()
         {
             Random r = new Random();
-            Color c = Color.FromArgb(r.Next(0, 256), r.Next(0, 256), r.Next(0, 256), r.Next(0, 256));
-            return c;
+            return Color.FromArgb(r.Next(0, 256), r.Next(0, 256), r.Next(0, 256), r.Next(0, 256));
         }
 
         /// <summary>
