@@ -74,9 +74,7 @@ namespace EvbeTia
         /// </summary>
         public double GetMinLog(double val,double expo)
         {
-            double minValue = 0;
             double _var = Antilog(val, expo);
-            minValue = roundToMin(_var, 0.0000001);
 
             double result = 1000000;
             double diff = _var / result;

@@ -265,8 +265,6 @@ namespace EvbeTia
             #endregion
 
             #region Dibujar Graficos//......................................>
-            double retorno = roundToMin(145,50);
-
             
             foreach (SerieGraf cd in this.SeriesGrafica)
             {
@@ -378,10 +376,7 @@ namespace EvbeTia
                         //generar puntos
                         Point[] brr = GetSerPgrafLimpia(cd);
 
-                        //color para dibujar base
                         int pas = 0;
-                        SolidBrush sl = new SolidBrush(Color.FromArgb(255, 0, 0, 255));
-                        SolidBrush sl2 = new SolidBrush(Color.FromArgb(128, 0, 0, 255));
 
                         foreach (Point pto in brr)
                         {
