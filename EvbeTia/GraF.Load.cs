@@ -29,7 +29,7 @@ namespace EvbeTia
             double Ymax = 10;
             float StringWidh;
             float Fonth;
-            int posx, posy, medioAncho, medioAlto;
+            int posx, posy, margen, margenInferior;
             double auxval, delta;
 
             if (SeriesGrafica.Count > 0)
@@ -217,10 +217,10 @@ namespace EvbeTia
 
             //Crear leyenda a la izq
             int posyLey = 0;
-            medioAncho = 21;
+            margen = 21;
             // The left margin leaves room for the rotated Y title. The legend box and the plot
             // area both start at this x.
-            posx = medioAncho + (int)TituloY.fuente.Size + 30;
+            posx = margen + (int)TituloY.fuente.Size + 30;
 
             //Determinar medidas del recuadro de la leyenda
             if (SeriesGrafica.Count > 0) 
@@ -305,11 +305,11 @@ namespace EvbeTia
             }//if de leyenda
 
             //Crear Titulo a la izquierda de la grafica
-            medioAlto = medioAncho + (int)TituloX.fuente.Size + 10;
+            margenInferior = margen + (int)TituloX.fuente.Size + 10;
             posy = posy + posyLey + 5;
 
-            // The bottom margin medioAlto leaves room for the X scale labels and the X title.
-            AreaGrafico = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), this.Height - medioAlto - posy);
+            // The bottom margin, margenInferior, leaves room for the X scale labels and the X title.
+            AreaGrafico = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), this.Height - margenInferior - posy);
 
 
             StringWidh = gr.MeasureString(TituloY.Text, TituloY.fuente).Width;

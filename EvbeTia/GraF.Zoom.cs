@@ -23,20 +23,20 @@ namespace EvbeTia
             float ancho;
             float alt;
             int pos = 0;
-            int ejex;
+            int margenInferior;
 
             //Titulo
             ancho = gr.MeasureString(TituloGraf.Text, TituloGraf.fuente).Width;
             alt = TituloGraf.fuente.Size;
             pos = (this.Width / 2) - ((int)ancho / 2);
-            int ejey = 5;
-            gr.DrawString(TituloGraf.Text, TituloGraf.fuente, TituloGraf.brush, new Point(pos, ejey));
+            int posy = 5;
+            gr.DrawString(TituloGraf.Text, TituloGraf.fuente, TituloGraf.brush, new Point(pos, posy));
             // The banner goes to the lower left corner, as in Load, so it does not cover the title.
             gr.DrawString("Gráfico generado por SIHIMax V 0.5", new Font(TituloGraf.fuente.FontFamily, 7, FontStyle.Italic), TituloGraf.brush, new Point(0, Height - 21));
             #endregion
             // Moves the layout cursor below the title. The legend and the plot area are stacked
             // under it.
-            ejey += TituloGraf.fuente.Height;
+            posy += TituloGraf.fuente.Height;
 
             #region Dibujar Leyenda //..............................................>
             int AltoTotalLey = 0;
@@ -50,7 +50,7 @@ namespace EvbeTia
             if (this.SeriesGrafica.Count > 0)
             {
                 int colx = pos + 5;
-                int coly = ejey + 5 + 3;
+                int coly = posy + 5 + 3;
 
                 foreach (SerieGraf ser in this.SeriesGrafica)
                 {
@@ -124,32 +124,32 @@ namespace EvbeTia
                 #region calcular area de representacion
                 // The legend height runs from its top to half a font height below the last row, so
                 // it grows with the number of wrapped rows.
-                AltoTotalLey = coly + (LeyendFont.Height / 2) - ejey;
+                AltoTotalLey = coly + (LeyendFont.Height / 2) - posy;
                 // A width of Width - 1.4*pos leaves a right margin of 0.4*pos. For example, with
                 // pos 61 on a 500 px control the width is 415 px.
-                AreaLeyenda = new Rectangle(pos, ejey, this.Width - (int)(1.4 * pos), AltoTotalLey);
+                AreaLeyenda = new Rectangle(pos, posy, this.Width - (int)(1.4 * pos), AltoTotalLey);
 
                 gr.DrawRectangle(Pens.Black, AreaLeyenda);
                 #endregion
             }
             #endregion
-            ejex = margen + ((int)TituloX.fuente.Size + 10);
+            margenInferior = margen + ((int)TituloX.fuente.Size + 10);
             // When there are no series, AltoTotalLey stays 0 and the plot area starts 5 px under
             // the title.
-            ejey = ejey + AltoTotalLey + 5;
+            posy = posy + AltoTotalLey + 5;
 
             #region Dibujar Titulo de Ejes //..............................................>
-            // The plot area fills the space below the legend and keeps ejex pixels at the bottom
-            // for the X labels and X title.
-            AreaGrafico = new Rectangle(pos, ejey, this.Width - (int)(1.4 * pos), this.Height - ejex - ejey);
+            // The plot area fills the space below the legend and keeps margenInferior pixels at the
+            // bottom for the X labels and X title.
+            AreaGrafico = new Rectangle(pos, posy, this.Width - (int)(1.4 * pos), this.Height - margenInferior - posy);
 
             ancho = gr.MeasureString(TituloY.Text, TituloY.fuente).Width;
             alt = TituloY.fuente.Size;
             // After a 180° rotation, a vertical string reads bottom to top. The coordinates are
             // negated because the axes are flipped.
             gr.RotateTransform(180);
-            ejey = AreaGrafico.Y + (AreaGrafico.Height / 2) + ((int)ancho / 2);
-            gr.DrawString(TituloY.Text, TituloY.fuente, TituloY.brush, new Point(-10 - ((int)TituloY.fuente.Size), -1 * ejey), new StringFormat(StringFormatFlags.DirectionVertical));
+            posy = AreaGrafico.Y + (AreaGrafico.Height / 2) + ((int)ancho / 2);
+            gr.DrawString(TituloY.Text, TituloY.fuente, TituloY.brush, new Point(-10 - ((int)TituloY.fuente.Size), -1 * posy), new StringFormat(StringFormatFlags.DirectionVertical));
 
             ancho = gr.MeasureString(TituloX.Text, TituloX.fuente).Width;
             alt = TituloX.fuente.Size;
@@ -157,8 +157,8 @@ namespace EvbeTia
             // drawn.
             gr.RotateTransform(180);
             pos = AreaGrafico.X + (AreaGrafico.Width / 2) - ((int)ancho / 2);
-            ejey = AreaGrafico.Y + AreaGrafico.Height + 20;
-            gr.DrawString(TituloX.Text, TituloX.fuente, TituloX.brush, new Point(pos, ejey));
+            posy = AreaGrafico.Y + AreaGrafico.Height + 20;
+            gr.DrawString(TituloX.Text, TituloX.fuente, TituloX.brush, new Point(pos, posy));
             #endregion
 
             #region Dibujar Leyenda Eje Y //.......................................>
@@ -168,7 +168,7 @@ namespace EvbeTia
             // split into five minor steps.
             double divi = Math.Abs((Ejey.VMayor - Ejey.VMenor) / Ejey.Divisiones);
             pos = AreaGrafico.X - 5;
-            ejey = AreaGrafico.Y + AreaGrafico.Height;
+            posy = AreaGrafico.Y + AreaGrafico.Height;
 
             // Both sides are rounded to 5 decimals because val grows by repeated divi/5 additions,
             // and float drift could otherwise drop the last major tick. For example, with range
@@ -180,25 +180,25 @@ namespace EvbeTia
                 // leaving the height. For example, with height 200, range 0..10 and val 4, the
                 // offset is 80 px, and it is subtracted because screen Y grows downward.
                 int posrelat = (int)((val - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                ejey = AreaGrafico.Height + AreaGrafico.Y - posrelat;
+                posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
 
-                gr.DrawLine(Pens.Black, new Point(pos, ejey), new Point(pos + 8, ejey));
+                gr.DrawLine(Pens.Black, new Point(pos, posy), new Point(pos + 8, posy));
 
                 if (Ejey.ShowLinesPrincipales)
                 {
                     // The zero value gets a thicker black line so the baseline stands out from the
                     // grid.
                     if (val != 0)
-                        gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(pos + 5, ejey), new Point(pos + 5 + AreaGrafico.Width, ejey));
+                        gr.DrawLine(new Pen(new SolidBrush(Ejey.PrincipalColor)), new Point(pos + 5, posy), new Point(pos + 5 + AreaGrafico.Width, posy));
                     else
                     {
-                        gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8F), new Point(pos + 5, ejey), new Point(pos + 5 + AreaGrafico.Width, ejey));
+                        gr.DrawLine(new Pen(new SolidBrush(Color.Black), 1.8F), new Point(pos + 5, posy), new Point(pos + 5 + AreaGrafico.Width, posy));
                     }
                 }
 
                 // Labels show at most 2 decimals and are right-aligned against the tick.
                 ancho = gr.MeasureString(Math.Round(val, 2).ToString(), fuenteejes).Width;
-                gr.DrawString(Math.Round(val, 2).ToString(), fuenteejes, TituloX.brush, new Point(Convert.ToInt32(pos - ancho), ejey - ((int)fuenteejes.Size)));
+                gr.DrawString(Math.Round(val, 2).ToString(), fuenteejes, TituloX.brush, new Point(Convert.ToInt32(pos - ancho), posy - ((int)fuenteejes.Size)));
 
                 // One minor step is taken here and four more in the inner loop, so val lands on
                 // the next major value.
@@ -212,8 +212,8 @@ namespace EvbeTia
                     while (i < 4)
                     {
                         posrelat = (int)((val - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                        ejey = AreaGrafico.Height + AreaGrafico.Y - posrelat;
-                        gr.DrawLine(Pens.Black, new Point(pos + 2, ejey), new Point(pos + 5, ejey));
+                        posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
+                        gr.DrawLine(Pens.Black, new Point(pos + 2, posy), new Point(pos + 5, posy));
                         val += divi / 5;
                         i++;
                     }
@@ -227,7 +227,7 @@ namespace EvbeTia
             val = Ejex.VMenor;
             divi = Math.Abs((Ejex.VMayor - Ejex.VMenor) / Ejex.Divisiones);
             pos = AreaGrafico.X;
-            ejey = AreaGrafico.Y + AreaGrafico.Height + 5;
+            posy = AreaGrafico.Y + AreaGrafico.Height + 5;
 
             while (divi != 0 && Math.Round(val, 5) <= Math.Round(Ejex.VMayor, 5))
             {
@@ -235,14 +235,14 @@ namespace EvbeTia
                 int posrelat = (int)((val - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
                 pos = AreaGrafico.X + posrelat;
 
-                gr.DrawLine(Pens.Black, new Point(pos, ejey), new Point(pos, ejey - 8));
+                gr.DrawLine(Pens.Black, new Point(pos, posy), new Point(pos, posy - 8));
 
                 if (Ejex.ShowLinesPrincipales)
-                    gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(pos, ejey - 5), new Point(pos, ejey - 5 - AreaGrafico.Height));
+                    gr.DrawLine(new Pen(new SolidBrush(Ejex.PrincipalColor)), new Point(pos, posy - 5), new Point(pos, posy - 5 - AreaGrafico.Height));
 
                 ancho = gr.MeasureString(Math.Round(val, 2).ToString(), fuenteejes).Width;
                 // X labels are centered under their tick.
-                gr.DrawString(Math.Round(val, 2).ToString(), fuenteejes, TituloX.brush, new Point(pos - ((int)ancho / 2), ejey + 1));
+                gr.DrawString(Math.Round(val, 2).ToString(), fuenteejes, TituloX.brush, new Point(pos - ((int)ancho / 2), posy + 1));
 
                 val += divi / 5;
 
@@ -253,7 +253,7 @@ namespace EvbeTia
                     {
                         posrelat = (int)((val - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
                         pos = AreaGrafico.X + posrelat;
-                        gr.DrawLine(Pens.Black, new Point(pos, ejey - 2), new Point(pos, ejey - 5));
+                        gr.DrawLine(Pens.Black, new Point(pos, posy - 2), new Point(pos, posy - 5));
                         val += divi / 5;
                         i++;
                     }
