@@ -348,8 +348,8 @@ namespace EvbeTia
                 {
                     // Maps a value to pixels linearly. Example: Height 200 over the range 0..50
                     // puts a value of 10 at 40 px above the bottom.
-                    int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                    posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
+                    int posrelat = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                    posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejey.ShowLinesPrincipales)
                     {
@@ -372,8 +372,8 @@ namespace EvbeTia
                         for (int ii = 0; ii < 4; ii++)
                         {
                             //Obtener posy en base al auxval
-                            ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                            posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
+                            posrelat = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                            posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
                             gr.DrawLine(Pens.Black, new Point(posx + 2, posy), new Point(posx + 7, posy));
                             auxval += delta / 5;
                         }
@@ -388,8 +388,8 @@ namespace EvbeTia
                 double aux = Antilog(auxval, 10);
                 while (Math.Round(auxval, 5) <= Math.Round(Ejey.VMayor, 5))
                 {
-                    int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                    posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
+                    int posrelat = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                    posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejey.ShowLinesSecundarias)
                     {
@@ -439,8 +439,8 @@ namespace EvbeTia
             {
                 while (delta != 0 && Math.Round(auxval, 5) <= Math.Round(Ejex.VMayor, 5))
                 {
-                    int xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
-                    posx = AreaGrafico.X + xmelt;
+                    int posrelat = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                    posx = AreaGrafico.X + posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesPrincipales)
                     {
@@ -455,8 +455,8 @@ namespace EvbeTia
                         for (int ii = 0; ii < 4; ii++)
                         {
                             //Obtener posx en base al auxval
-                            xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
-                            posx = AreaGrafico.X + xmelt;
+                            posrelat = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                            posx = AreaGrafico.X + posrelat;
                             gr.DrawLine(Pens.Black, new Point(posx, posy - 3), new Point(posx, posy - 7));
                             auxval += delta / 5;
                         }
@@ -470,8 +470,8 @@ namespace EvbeTia
                 double aux = Antilog(auxval, 10);
                 while (Math.Round(auxval, 5) <= Math.Round(Ejex.VMayor, 5))
                 {
-                    int xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
-                    posx = AreaGrafico.X + xmelt;
+                    int posrelat = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                    posx = AreaGrafico.X + posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesSecundarias)
                     {
