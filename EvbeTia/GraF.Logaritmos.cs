@@ -20,13 +20,13 @@ namespace EvbeTia
         /// </summary>
         public double GetMinLog(double val)
         {
-            double _var = Antilog(val, 10);
+            double potencia = Antilog(val, 10);
             double result = 1000000;
-            double diff = result / _var;
+            double diff = result / potencia;
             while (diff > 1)
             {
                 result /= 10;
-                diff = result / _var;
+                diff = result / potencia;
             }
             return result;
         }
@@ -37,13 +37,13 @@ namespace EvbeTia
         /// </summary>
         public double GetMaxLog(double val)
         {
-            double _var = Antilog(val, 10);
+            double potencia = Antilog(val, 10);
             double result = 0.00000001;
-            double diff = result / _var;
+            double diff = result / potencia;
             while (diff < 1)
             {
                 result *= 10;
-                diff = result / _var;
+                diff = result / potencia;
             }
             return result;
         }
@@ -72,32 +72,32 @@ namespace EvbeTia
         /// Unlike the one-argument overload, an exact power gives the next lower decade. E.g. 100
         /// returns 10.
         /// </summary>
-        public double GetMinLog(double val,double expo)
+        public double GetMinLog(double val,double logBase)
         {
-            double _var = Antilog(val, expo);
+            double potencia = Antilog(val, logBase);
 
             double result = 1000000;
-            double diff = _var / result;
+            double diff = potencia / result;
             while (diff <= 1)
             {
                 result /= 10;
-                diff = _var / result;
+                diff = potencia / result;
             }
             return result;
         }
         /// <summary>
         /// An exact power gives the next higher decade. E.g. 100 returns 1000.
         /// </summary>
-        public double GetMaxLog(double val, double expo)
+        public double GetMaxLog(double val, double logBase)
         {
-            double _var = Antilog(val, expo);
+            double potencia = Antilog(val, logBase);
 
             double result = 0.0000001;
-            double diff = _var / result;
+            double diff = potencia / result;
             while (diff >= 1)
             {
                 result *=10;
-                diff = _var / result;
+                diff = potencia / result;
             }
 
             return result;
