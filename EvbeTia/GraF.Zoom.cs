@@ -106,7 +106,7 @@ namespace EvbeTia
                     {
                         // Bar types use a small filled block instead of a line, so their label
                         // starts 8 px to the right rather than 17 px.
-                        gr.FillRectangle(new SolidBrush(ser._Color), colx, coly-5, 5, (int)LeyendFont.Height-3);
+                        gr.FillRectangle(new SolidBrush(ser._Color), colx, coly-5, 5, LeyendFont.Height-3);
 
                         ancho = gr.MeasureString(ser.Name, LeyendFont).Width;
                         gr.DrawString(ser.Name, LeyendFont, TituloY.brush, new Point(colx + 8, coly - (int)(alt / 2)));
@@ -114,7 +114,7 @@ namespace EvbeTia
                     }
                     else if (ser.tipo == SerieGraf.Tipo.BarraOpaca)// dibujar simbolo de barras opaca
                     {
-                        gr.FillRectangle(new SolidBrush(ser._Color), colx, coly - 5, 5, (int)LeyendFont.Height - 3);
+                        gr.FillRectangle(new SolidBrush(ser._Color), colx, coly - 5, 5, LeyendFont.Height - 3);
 
                         ancho = gr.MeasureString(ser.Name, LeyendFont).Width;
                         gr.DrawString(ser.Name, LeyendFont, TituloY.brush, new Point(colx + 8, coly - (int)(alt / 2)));
