@@ -108,7 +108,7 @@ namespace EvbeTia
             double valToAdd;
             double lugar = 1;//place of the leading decimal digit, for the step
             // The text is taken in the invariant culture, so the decimal point is always '.'.
-            string _var = Convert.ToString(val, CultureInfo.InvariantCulture);
+            string texto = Convert.ToString(val, CultureInfo.InvariantCulture);
             if (val < 1)
             {
                 
@@ -117,9 +117,9 @@ namespace EvbeTia
                   // The number of decimal digits sets the rounding precision, and the place of the
                   // first non-zero one the step, so the leading digit steps by one. E.g. 0.02 plus
                   // 0.01 gives 0.03, and 0.25 plus 0.1 gives 0.35. Without a '.', both stay 1.
-                  _var = _var.Split('.')[1];
-                    expo = _var.Length;
-                    lugar = expo - _var.TrimStart('0').Length + 1;
+                  texto = texto.Split('.')[1];
+                    expo = texto.Length;
+                    lugar = expo - texto.TrimStart('0').Length + 1;
                 }
                 catch { }
 
@@ -129,7 +129,7 @@ namespace EvbeTia
             {
                 // Only the integer digits build the step, and the decimals are kept when rounding.
                 // E.g. 2.5 plus 1 gives 3.5.
-                string[] partes = _var.Split('.');
+                string[] partes = texto.Split('.');
                 expo = partes.Length > 1 ? partes[1].Length : 0;
                 // Builds 10^(digits-1), so the leading digit steps by one. E.g. 250 plus 100 gives
                 // 350.
@@ -152,14 +152,14 @@ namespace EvbeTia
         public bool IsCloseLogVal(double val)
         {
             bool result = false;
-            string _var = Convert.ToString(val, CultureInfo.InvariantCulture);
-            _var = _var.Replace('0', ' ');
-            _var = _var.Replace('.', ' ');
+            string texto = Convert.ToString(val, CultureInfo.InvariantCulture);
+            texto = texto.Replace('0', ' ');
+            texto = texto.Replace('.', ' ');
 
-            double _res;
-            double.TryParse(_var, out _res);
+            double numero;
+            double.TryParse(texto, out numero);
 
-            if (_res==1)
+            if (numero==1)
             {
                 result = true;
             }
