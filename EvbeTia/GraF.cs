@@ -140,11 +140,11 @@ namespace EvbeTia
             System.Windows.Forms.Clipboard.SetImage(image);
         }
 
-        public Bitmap GetDesktopImage(Rectangle a)
+        public Bitmap GetDesktopImage(Rectangle area)
         {
-            Bitmap bmpScreenshot = new Bitmap(a.Width, a.Height);
+            Bitmap bmpScreenshot = new Bitmap(area.Width, area.Height);
             Graphics gfxScreenshot = Graphics.FromImage(bmpScreenshot);
-            gfxScreenshot.CopyFromScreen(a.Left, a.Top, 0, 0, new Size(a.Width, a.Height));
+            gfxScreenshot.CopyFromScreen(area.Left, area.Top, 0, 0, new Size(area.Width, area.Height));
             return bmpScreenshot;
         }
         private void Copy_Click(object sender, EventArgs e)
