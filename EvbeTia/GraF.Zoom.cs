@@ -376,16 +376,16 @@ namespace EvbeTia
                         //generar puntos
                         Point[] brr = GetSerPgrafLimpia(cd);
 
-                        int pas = 0;
+                        int opac = 0;
 
                         foreach (Point pto in brr)
                         {
                             // Each later bar loses 25 from the series alpha, floored at 0, so the
                             // bars fade left to right. For example, an alpha of 255 gives 255, 230,
                             // 205 and so on.
-                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, cd._Color.A-pas),cd._Color.R,cd._Color.G,cd._Color.B)), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
+                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, cd._Color.A-opac),cd._Color.R,cd._Color.G,cd._Color.B)), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
                             gr.FillEllipse(new SolidBrush(cd._Color), pto.X - 4, pto.Y - 4, 8, 8);
-                            pas += 25;
+                            opac += 25;
                         }
                     }
                     catch { }
