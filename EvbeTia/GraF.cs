@@ -16,10 +16,10 @@ namespace EvbeTia
         [Category("Tirulo Principal")]
         public GraF.Titulo TituloGraf
         {
-            get { return aa; }
+            get { return tituloGraf; }
             set
             {
-                aa = value;
+                tituloGraf = value;
                 Refresh();
             }
         }
@@ -82,16 +82,16 @@ namespace EvbeTia
             this.BackColor = Color.White;
 
             SeriesGrafica = new List<SerieGraf>();
-            aa = new Titulo();
+            tituloGraf = new Titulo();
 
             TituloY = new GraF.Titulo("Eje Y", new Font("Times New Roman", 11, System.Drawing.FontStyle.Bold), new SolidBrush(Color.Black));
             TituloX = new GraF.Titulo("Eje X", new Font("Times New Roman", 11, System.Drawing.FontStyle.Bold), new SolidBrush(Color.Black));
 
             // A fresh Titulo may have no text; the station prefix is filled in only when Text is
             // null.
-            if (aa.Text == null)
+            if (tituloGraf.Text == null)
             {
-                aa.Text = "Grafica Estacion: ";
+                tituloGraf.Text = "Grafica Estacion: ";
             }
 
             Ejex.ShowLinesPrincipales = true;
@@ -105,8 +105,7 @@ namespace EvbeTia
         public Color RandomColor()
         {
             Random r = new Random();
-            Color c = Color.FromArgb(r.Next(0, 256), r.Next(0, 256), r.Next(0, 256), r.Next(0, 256));
-            return c;
+            return Color.FromArgb(r.Next(0, 256), r.Next(0, 256), r.Next(0, 256), r.Next(0, 256));
         }
 
         /// <summary>
@@ -115,9 +114,9 @@ namespace EvbeTia
         /// </summary>
         private void mtbEdit(object sender, EventArgs e)
         {
-            EditGraf ED = new EditGraf();
-            ED.SeriesGF = this.SeriesGrafica;
-            ED.ShowDialog();
+            EditGraf editor = new EditGraf();
+            editor.SeriesGF = this.SeriesGrafica;
+            editor.ShowDialog();
             Refresh();
         }
 
@@ -141,11 +140,11 @@ namespace EvbeTia
             System.Windows.Forms.Clipboard.SetImage(image);
         }
 
-        public Bitmap GetDesktopImage(Rectangle a)
+        public Bitmap GetDesktopImage(Rectangle area)
         {
-            Bitmap bmpScreenshot = new Bitmap(a.Width, a.Height);
+            Bitmap bmpScreenshot = new Bitmap(area.Width, area.Height);
             Graphics gfxScreenshot = Graphics.FromImage(bmpScreenshot);
-            gfxScreenshot.CopyFromScreen(a.Left, a.Top, 0, 0, new Size(a.Width, a.Height));
+            gfxScreenshot.CopyFromScreen(area.Left, area.Top, 0, 0, new Size(area.Width, area.Height));
             return bmpScreenshot;
         }
         private void Copy_Click(object sender, EventArgs e)

@@ -29,7 +29,7 @@ namespace EvbeTia
             double Ymax = 10;
             float StringWidh;
             float Fonth;
-            int posx, posy, medioAncho, medioAlto;
+            int posx, posy, margen, margenInferior;
             double auxval, delta;
 
             if (SeriesGrafica.Count > 0)
@@ -217,10 +217,10 @@ namespace EvbeTia
 
             //Crear leyenda a la izq
             int posyLey = 0;
-            medioAncho = 21;
+            margen = 21;
             // The left margin leaves room for the rotated Y title. The legend box and the plot
             // area both start at this x.
-            posx = medioAncho + (int)TituloY.fuente.Size + 30;
+            posx = margen + (int)TituloY.fuente.Size + 30;
 
             //Determinar medidas del recuadro de la leyenda
             if (SeriesGrafica.Count > 0) 
@@ -305,11 +305,11 @@ namespace EvbeTia
             }//if de leyenda
 
             //Crear Titulo a la izquierda de la grafica
-            medioAlto = medioAncho + (int)TituloX.fuente.Size + 10;
+            margenInferior = margen + (int)TituloX.fuente.Size + 10;
             posy = posy + posyLey + 5;
 
-            // The bottom margin medioAlto leaves room for the X scale labels and the X title.
-            AreaGrafico = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), this.Height - medioAlto - posy);
+            // The bottom margin, margenInferior, leaves room for the X scale labels and the X title.
+            AreaGrafico = new Rectangle(posx, posy, this.Width - (int)(1.4 * posx), this.Height - margenInferior - posy);
 
 
             StringWidh = gr.MeasureString(TituloY.Text, TituloY.fuente).Width;
@@ -348,8 +348,8 @@ namespace EvbeTia
                 {
                     // Maps a value to pixels linearly. Example: Height 200 over the range 0..50
                     // puts a value of 10 at 40 px above the bottom.
-                    int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                    posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
+                    int posrelat = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                    posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejey.ShowLinesPrincipales)
                     {
@@ -372,8 +372,8 @@ namespace EvbeTia
                         for (int ii = 0; ii < 4; ii++)
                         {
                             //Obtener posy en base al auxval
-                            ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                            posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
+                            posrelat = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                            posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
                             gr.DrawLine(Pens.Black, new Point(posx + 2, posy), new Point(posx + 7, posy));
                             auxval += delta / 5;
                         }
@@ -388,8 +388,8 @@ namespace EvbeTia
                 double aux = Antilog(auxval, 10);
                 while (Math.Round(auxval, 5) <= Math.Round(Ejey.VMayor, 5))
                 {
-                    int ymelt = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
-                    posy = AreaGrafico.Height + AreaGrafico.Y - ymelt;
+                    int posrelat = (int)((auxval - Ejey.VMenor) * ((AreaGrafico.Height + AreaGrafico.Y - AreaGrafico.Y) / (Ejey.VMayor - Ejey.VMenor)));
+                    posy = AreaGrafico.Height + AreaGrafico.Y - posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejey.ShowLinesSecundarias)
                     {
@@ -439,8 +439,8 @@ namespace EvbeTia
             {
                 while (delta != 0 && Math.Round(auxval, 5) <= Math.Round(Ejex.VMayor, 5))
                 {
-                    int xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
-                    posx = AreaGrafico.X + xmelt;
+                    int posrelat = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                    posx = AreaGrafico.X + posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesPrincipales)
                     {
@@ -455,8 +455,8 @@ namespace EvbeTia
                         for (int ii = 0; ii < 4; ii++)
                         {
                             //Obtener posx en base al auxval
-                            xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
-                            posx = AreaGrafico.X + xmelt;
+                            posrelat = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                            posx = AreaGrafico.X + posrelat;
                             gr.DrawLine(Pens.Black, new Point(posx, posy - 3), new Point(posx, posy - 7));
                             auxval += delta / 5;
                         }
@@ -470,8 +470,8 @@ namespace EvbeTia
                 double aux = Antilog(auxval, 10);
                 while (Math.Round(auxval, 5) <= Math.Round(Ejex.VMayor, 5))
                 {
-                    int xmelt = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
-                    posx = AreaGrafico.X + xmelt;
+                    int posrelat = (int)((auxval - Ejex.VMenor) * ((AreaGrafico.Width + AreaGrafico.X - AreaGrafico.X) / (Ejex.VMayor - Ejex.VMenor)));
+                    posx = AreaGrafico.X + posrelat;
                     //Si deben existir lineas que recorran la grafica
                     if (Ejex.ShowLinesSecundarias)
                     {

@@ -12,8 +12,7 @@ namespace EvbeTia
         public double Antilog(double value, double logBase)
         {
             // Returns logBase raised to value, undoing a logarithm in that base.
-            var result = Math.Pow(logBase, value);
-            return result;
+            return Math.Pow(logBase, value);
         }
         /// <summary>
         /// Largest power of ten not above 10^val, capped at 1e6. E.g. val 2.5 gives 10^2.5 ≈ 316,
@@ -21,13 +20,13 @@ namespace EvbeTia
         /// </summary>
         public double GetMinLog(double val)
         {
-            double _var = Antilog(val, 10);
+            double potencia = Antilog(val, 10);
             double result = 1000000;
-            double diff = result / _var;
+            double diff = result / potencia;
             while (diff > 1)
             {
                 result /= 10;
-                diff = result / _var;
+                diff = result / potencia;
             }
             return result;
         }
@@ -38,13 +37,13 @@ namespace EvbeTia
         /// </summary>
         public double GetMaxLog(double val)
         {
-            double _var = Antilog(val, 10);
+            double potencia = Antilog(val, 10);
             double result = 0.00000001;
-            double diff = result / _var;
+            double diff = result / potencia;
             while (diff < 1)
             {
                 result *= 10;
-                diff = result / _var;
+                diff = result / potencia;
             }
             return result;
         }
@@ -67,53 +66,49 @@ namespace EvbeTia
                     _yval.Add(Math.Log(SG.Yval[i], logBase));
                 }
             }
-            var result = new Tuple<double[], double[]>(_xval.ToArray(), _yval.ToArray());
-            return result;
+            return new Tuple<double[], double[]>(_xval.ToArray(), _yval.ToArray());
         }
         /// <summary>
         /// Unlike the one-argument overload, an exact power gives the next lower decade. E.g. 100
         /// returns 10.
         /// </summary>
-        public double GetMinLog(double val,double expo)
+        public double GetMinLog(double val,double logBase)
         {
-            double minValue = 0;
-            double _var = Antilog(val, expo);
-            minValue = roundToMin(_var, 0.0000001);
+            double potencia = Antilog(val, logBase);
 
             double result = 1000000;
-            double diff = _var / result;
+            double diff = potencia / result;
             while (diff <= 1)
             {
                 result /= 10;
-                diff = _var / result;
+                diff = potencia / result;
             }
             return result;
         }
         /// <summary>
         /// An exact power gives the next higher decade. E.g. 100 returns 1000.
         /// </summary>
-        public double GetMaxLog(double val, double expo)
+        public double GetMaxLog(double val, double logBase)
         {
-            double _var = Antilog(val, expo);
+            double potencia = Antilog(val, logBase);
 
             double result = 0.0000001;
-            double diff = _var / result;
+            double diff = potencia / result;
             while (diff >= 1)
             {
                 result *=10;
-                diff = _var / result;
+                diff = potencia / result;
             }
 
             return result;
         }
         public double GetNextLogVal(double val)
         {
-            double valToReturn;
             double expo = 1;//for calculating accuracy
             double valToAdd;
             double lugar = 1;//place of the leading decimal digit, for the step
             // The text is taken in the invariant culture, so the decimal point is always '.'.
-            string _var = Convert.ToString(val, CultureInfo.InvariantCulture);
+            string texto = Convert.ToString(val, CultureInfo.InvariantCulture);
             if (val < 1)
             {
                 
@@ -122,9 +117,9 @@ namespace EvbeTia
                   // The number of decimal digits sets the rounding precision, and the place of the
                   // first non-zero one the step, so the leading digit steps by one. E.g. 0.02 plus
                   // 0.01 gives 0.03, and 0.25 plus 0.1 gives 0.35. Without a '.', both stay 1.
-                  _var = _var.Split('.')[1];
-                    expo = _var.Length;
-                    lugar = expo - _var.TrimStart('0').Length + 1;
+                  texto = texto.Split('.')[1];
+                    expo = texto.Length;
+                    lugar = expo - texto.TrimStart('0').Length + 1;
                 }
                 catch { }
 
@@ -134,7 +129,7 @@ namespace EvbeTia
             {
                 // Only the integer digits build the step, and the decimals are kept when rounding.
                 // E.g. 2.5 plus 1 gives 3.5.
-                string[] partes = _var.Split('.');
+                string[] partes = texto.Split('.');
                 expo = partes.Length > 1 ? partes[1].Length : 0;
                 // Builds 10^(digits-1), so the leading digit steps by one. E.g. 250 plus 100 gives
                 // 350.
@@ -145,9 +140,7 @@ namespace EvbeTia
                 }
                 valToAdd = Convert.ToDouble(_add);
             }
-            valToReturn = Math.Round(val + valToAdd, (int)expo);
-
-                return valToReturn;
+            return Math.Round(val + valToAdd, (int)expo);
         }
 
 
@@ -159,14 +152,14 @@ namespace EvbeTia
         public bool IsCloseLogVal(double val)
         {
             bool result = false;
-            string _var = Convert.ToString(val, CultureInfo.InvariantCulture);
-            _var = _var.Replace('0', ' ');
-            _var = _var.Replace('.', ' ');
+            string texto = Convert.ToString(val, CultureInfo.InvariantCulture);
+            texto = texto.Replace('0', ' ');
+            texto = texto.Replace('.', ' ');
 
-            double _res;
-            double.TryParse(_var, out _res);
+            double numero;
+            double.TryParse(texto, out numero);
 
-            if (_res==1)
+            if (numero==1)
             {
                 result = true;
             }
