@@ -271,8 +271,8 @@ namespace selroria
                                         // viewScale, which is negative. Map Y therefore grows upward
                                         // while screen Y grows downward. The world point at Center
                                         // lands at (viewWidth/2, viewHeight/2).
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
+                                        after[outIdx].X = (float)(((double)before[pointIdx].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)(((double)before[pointIdx].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     }
                                     g.FillPolygon(mapLayer.ColorLayer, after);
                                     g.DrawPolygon(Pens.Black, after);
@@ -300,8 +300,8 @@ namespace selroria
                                     pointIdx = layer.plinea.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
+                                        after[outIdx].X = (float)(((double)before[pointIdx].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)(((double)before[pointIdx].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         // Points are rounded to whole pixels because DrawLines is
                                         // called with the integer Point overload.
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
@@ -333,8 +333,8 @@ namespace selroria
                                     pointIdx = layer.plineaZ.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
+                                        after[outIdx].X = (float)(((double)before[pointIdx].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)(((double)before[pointIdx].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
                                         points[outIdx].Y = Convert.ToInt32(after[outIdx].Y);
                                     }
@@ -384,8 +384,8 @@ namespace selroria
                                     pointIdx = (selectedLayer.poligono ?? selectedLayer.poligonoZ).limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
+                                        after[outIdx].X = (float)(((double)before[pointIdx].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)(((double)before[pointIdx].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     }
                                     g.FillPolygon(SelectedColor, after);
                                     g.DrawPolygon(Pens.Black, after);
@@ -411,8 +411,8 @@ namespace selroria
                                     pointIdx = selectedLayer.plinea.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
+                                        after[outIdx].X = (float)(((double)before[pointIdx].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)(((double)before[pointIdx].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
                                         points[outIdx].Y = Convert.ToInt32(after[outIdx].Y);
                                     }
@@ -444,8 +444,8 @@ namespace selroria
                                     pointIdx = selectedLayer.plineaZ.limites[part];
                                     for (outIdx = 0; pointIdx < pointCount && pointIdx < partEnd; outIdx++, pointIdx++)
                                     {
-                                        after[outIdx].X = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].X) - Center.X) * Math.Abs(viewScale)) + (viewWidth / 2));
-                                        after[outIdx].Y = (float)Convert.ToDouble(((Convert.ToDouble(before[pointIdx].Y) - Center.Y) * viewScale) + (viewHeight / 2));
+                                        after[outIdx].X = (float)(((double)before[pointIdx].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        after[outIdx].Y = (float)(((double)before[pointIdx].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         points[outIdx].X = Convert.ToInt32(after[outIdx].X);
                                         points[outIdx].Y = Convert.ToInt32(after[outIdx].Y);
                                     }

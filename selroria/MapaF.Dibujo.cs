@@ -158,9 +158,9 @@ namespace selroria
             // viewScale takes whichever axis scale has the smaller magnitude, so the whole extent fits on
             // both axes.
             if (Math.Abs(offsetX) < Math.Abs(offsetY))
-                viewScale = (double)offsetX;
+                viewScale = offsetX;
             if (Math.Abs(offsetX) >= Math.Abs(offsetY))
-                viewScale = (double)offsetY;
+                viewScale = offsetY;
 
             ///////normal draw
             doubleBuffer = new DoubleBufferedGraphics(Width, Height); doubleBuffer.Initialize(Width, Height);
@@ -240,8 +240,8 @@ namespace selroria
                                         // its direction. Y uses the signed viewScale, which is normally
                                         // negative, so north ends up upward on screen where y
                                         // grows downward.
-                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
-                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
+                                        ponrra2[dd].X = (float)(((double)ponrra[fff].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        ponrra2[dd].Y = (float)(((double)ponrra[fff].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         dd++;
                                         fff++;
                                     }
@@ -291,8 +291,8 @@ namespace selroria
                                     dd = 0;
                                     while (fff < pyry && fff < aw)
                                     {
-                                        ponrra2[dd].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
-                                        ponrra2[dd].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
+                                        ponrra2[dd].X = (float)(((double)ponrra[fff].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        ponrra2[dd].Y = (float)(((double)ponrra[fff].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         dd++;
                                         fff++;
                                     }
@@ -343,8 +343,8 @@ namespace selroria
                                     int cf;
                                     for (cf = 0; fff < pyry && fff < aw; cf++)
                                     {
-                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
-                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
+                                        ponrra2[cf].X = (float)(((double)ponrra[fff].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        ponrra2[cf].Y = (float)(((double)ponrra[fff].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         // Convert.ToInt32 rounds to the nearest integer, using
                                         // banker's rounding on .5, because DrawLines is given
                                         // integer points here.
@@ -394,8 +394,8 @@ namespace selroria
                                     int cf;
                                     for (cf = 0; fff < pyry && fff < aw; cf++)
                                     {
-                                        ponrra2[cf].X = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].X) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2)));
-                                        ponrra2[cf].Y = (float)(Convert.ToDouble((Convert.ToDouble(ponrra[fff].Y) - Center.Y) * viewScale + (viewHeight / 2)));
+                                        ponrra2[cf].X = (float)(((double)ponrra[fff].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                        ponrra2[cf].Y = (float)(((double)ponrra[fff].Y - Center.Y) * viewScale + (viewHeight / 2));
                                         df[cf].X = Convert.ToInt32(ponrra2[cf].X);
                                         df[cf].Y = Convert.ToInt32(ponrra2[cf].Y);
                                         fff++;

@@ -118,8 +118,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    valorfin++;
 	                                    fin++;
 	                                }
@@ -170,8 +170,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    valorfin++;
 	                                    fin++;
 	                                }
@@ -225,8 +225,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    pt[valorfin].X = Convert.ToInt32(p1[valorfin].X);
 	                                    pt[valorfin].Y = Convert.ToInt32(p1[valorfin].Y);
 	                                    valorfin++;
@@ -278,8 +278,8 @@ namespace selroria
 	                                int valorfin = 0;
 	                                while (fin < inicio && fin < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].X) - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)Convert.ToDouble((Convert.ToDouble(p0[fin].Y) - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    pt[valorfin].X = Convert.ToInt32(p1[valorfin].X);
 	                                    pt[valorfin].Y = Convert.ToInt32(p1[valorfin].Y);
 	                                    valorfin++;

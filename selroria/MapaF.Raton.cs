@@ -59,7 +59,7 @@ namespace selroria
         {
             // Inverse of GetX: map X to screen pixel. The value passes through float before
             // rounding, so it keeps only single precision.
-            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+            double d = (float)((a - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
             if (d / d != 1) { d = 0; }
             return Math.Round(d, 4);
         }
@@ -67,7 +67,7 @@ namespace selroria
         {
             // Inverse of GetY, with the same signed viewScale, so a round trip through GetY and GetCY
             // returns the pixel.
-            double d = (float)System.Convert.ToDouble((System.Convert.ToDouble(a) - Center.Y) * viewScale + (viewHeight / 2));
+            double d = (float)((a - Center.Y) * viewScale + (viewHeight / 2));
             if (d / d != 1) { d = 0; }
             return Math.Round(d, 4);
         }

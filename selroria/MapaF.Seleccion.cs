@@ -88,11 +88,11 @@ namespace selroria
                                     // by half of viewWidth and viewHeight. With Center (100, 50), viewScale 2, viewWidth 800
                                     // and viewHeight 600, the point (110, 40) lands at (10*2+400,
                                     // -10*2+300) = (420, 280).
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
                                     // X uses the absolute value of viewScale, while Y uses viewScale as it is.
                                     // So the sign of viewScale alone decides whether Y is mirrored: with
                                     // viewScale -2 the point above goes to (420, 320).
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     J++;
                                 }
                                 // Fill first, then the black outline, so the fill does not cover
@@ -134,8 +134,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligonoZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
 		            		        J++;
                                 }
                                 g.FillPolygon(selected.ColorLayer, VertexArray);
@@ -177,8 +177,8 @@ namespace selroria
 			                    int J;
 			                    for (J = 0, LimSup = TecnLayer.plinea.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
 			                    {
-				                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-				                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+				                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+				                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
 				                    // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and
 				                    // 3.5 becomes 4. A value outside the int range throws
 				                    // OverflowException.
@@ -223,8 +223,8 @@ namespace selroria
                                 LimSup = TecnLayer.plineaZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -293,8 +293,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligono.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     J++;
                                 }
 
@@ -334,8 +334,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligonoZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     J++;
                                 }
 
@@ -377,8 +377,8 @@ namespace selroria
                                 int J;
                                 for (J = 0, LimSup = TecnLayer.plinea.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -421,8 +421,8 @@ namespace selroria
                                 int J;
                                 for (J = 0, LimSup = TecnLayer.plineaZ.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;

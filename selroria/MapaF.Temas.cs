@@ -177,7 +177,7 @@ namespace selroria
                     for (int i = 0; i < u.Interpoint.Count; i++)
                     {
                         PointF p0 = u.Interpoint[i];
-                        u.Interpoint[i] = MathLib.proyeccion.togeo(MathLib.SistemaReferencia.UTMWGS84, new PointF((float)p0.X, (float)p0.Y), zona);
+                        u.Interpoint[i] = MathLib.proyeccion.togeo(MathLib.SistemaReferencia.UTMWGS84, new PointF(p0.X, p0.Y), zona);
                     }
                 }
             }

@@ -428,7 +428,7 @@ namespace selroria
 					{
 						System.Drawing.PointF point = spline.Interpoint[i];
 						spline.Interpoint[i] = proyeccion.togeo(SistemaReferencia.UTMWGS84, new
-														System.Drawing.PointF((float)point.X, (float)point.Y), tipo);
+														System.Drawing.PointF(point.X, point.Y), tipo);
 					}
 				}
 			}
