@@ -243,27 +243,25 @@ namespace selroria
 
 		private bool shiftPressed = false;
 
-		public int GetLayer_byOrder(int a)
+		public int GetLayer_byOrder(int orden)
 		{
-			int b = this.SelectedMap.getlayer(a);
-			return b;
+			return this.SelectedMap.getlayer(orden);
 		}
 
-		public int GetOrderLayer(int a)
+		public int GetOrderLayer(int capa)
 		{
-			int b = this.SelectedMap.getorder(a);
-			return b;
+			return this.SelectedMap.getorder(capa);
 		}
 
-		public void SetOrderLayer(int a, int b)
+		public void SetOrderLayer(int orig, int fin)
 		{
-			this.SelectedMap.setorder(a, b);
+			this.SelectedMap.setorder(orig, fin);
 		}
 
-		public void SaveImagen(string a)
+		public void SaveImagen(string ruta)
 		{
-			Bitmap b = DrawImg();
-			b.Save(a, System.Drawing.Imaging.ImageFormat.Jpeg);
+			Bitmap imagen = DrawImg();
+			imagen.Save(ruta, System.Drawing.Imaging.ImageFormat.Jpeg);
 		}
 
 		public void CopyToClipboard()
@@ -272,7 +270,7 @@ namespace selroria
 			Clipboard.SetImage(DrawImg());
 		}
 
-		public void ClaerAllSelection()
+		public void ClearAllSelection()
 		{
 			foreach (var layer in SelectedMap.Layers)
 			{
@@ -295,12 +293,12 @@ namespace selroria
 			}
 		}
 
-		public void Desactivar(bool @try)
+		public void Desactivar(bool limpiar)
 		{
 			IsActive = false;
 			look = !IsActive;
 
-			if (@try)
+			if (limpiar)
 			{
 				this.ClearMap();
 			}
