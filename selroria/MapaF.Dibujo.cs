@@ -166,36 +166,36 @@ namespace selroria
             doubleBuffer = new DoubleBufferedGraphics(Width, Height); doubleBuffer.Initialize(Width, Height);
             g = doubleBuffer.Graphics;
             g.Clear(BackColor);
-            int epreee = SelectedMap.Layers.Count;
-            int dfe = 0;
+            int layerCount = SelectedMap.Layers.Count;
+            int layerIndex = 0;
             float puntozise = 0;
             // Layers are drawn from the highest order down to 0, so the layer with order 0 is
             // painted last and ends up on top.
-            for (int i = epreee; i > 0; i--)
+            for (int i = layerCount; i > 0; i--)
             {
-                dfe = GetLayer_byOrder(i - 1);
-                var Ln = SelectedMap.Layers[dfe];
+                layerIndex = GetLayer_byOrder(i - 1);
+                var Ln = SelectedMap.Layers[layerIndex];
                 puntozise = Ln.ShapeFile.puntozise;
-                if (SelectedMap.Layers[dfe].Visible)
+                if (SelectedMap.Layers[layerIndex].Visible)
                 {
                     //// Shape Layer
-                    if (SelectedMap.Layers[dfe].Type == MapLayerType.Shapefile)
+                    if (SelectedMap.Layers[layerIndex].Type == MapLayerType.Shapefile)
                     {
-                        var pmm = 0;
-                        Graphics pediu = doubleBuffer.Graphics;
+                        var shapeIndex = 0;
+                        Graphics buffer = doubleBuffer.Graphics;
                         // SourceCopy writes pixels without blending, and low interpolation with
                         // HighSpeed smoothing favours drawing speed over antialiasing.
-                        pediu.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
-                        pediu.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
-                        pediu.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighSpeed;
+                        buffer.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                        buffer.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Low;
+                        buffer.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighSpeed;
                         bool muestrepola = false;
-                        var kosm = SelectedMap.Layers[dfe].SelectedParts.ToArray();
-                        for (pmm = 0; pmm < SelectedMap.Layers[dfe].ShapeFile.Layers.Length; pmm++)
+                        var selectedParts = SelectedMap.Layers[layerIndex].SelectedParts.ToArray();
+                        for (shapeIndex = 0; shapeIndex < SelectedMap.Layers[layerIndex].ShapeFile.Layers.Length; shapeIndex++)
                         {
                             // muestrepola marks shapes whose index is in SelectedParts; these are
                             // filled with SelectedColor instead of the layer colour.
-                            muestrepola = Estadistica.Exist(kosm, pmm);
-                            var py = SelectedMap.Layers[dfe].ShapeFile.Layers[pmm];
+                            muestrepola = Estadistica.Exist(selectedParts, shapeIndex);
+                            var py = SelectedMap.Layers[layerIndex].ShapeFile.Layers[shapeIndex];
                             PointF[] ponrra = new PointF[0];
                             PointF[] ponrra2 = new PointF[0];
                             if (py.tipo == ShapeRW.Shape_Tipo.Poligono)
@@ -248,14 +248,14 @@ namespace selroria
 
                                     if (muestrepola == true)
                                     {
-                                        pediu.FillPolygon(SelectedColor, ponrra2);
+                                        buffer.FillPolygon(SelectedColor, ponrra2);
                                     }
                                     else
                                     {
-                                        pediu.FillPolygon(Ln.ColorLayer, ponrra2);
+                                        buffer.FillPolygon(Ln.ColorLayer, ponrra2);
                                     }
 
-                                    pediu.DrawPolygon(Pens.Black, ponrra2);
+                                    buffer.DrawPolygon(Pens.Black, ponrra2);
                                     ppp++;
                                 }
                             }
@@ -299,14 +299,14 @@ namespace selroria
 
                                     if (muestrepola == true)
                                     {
-                                        pediu.FillPolygon(SelectedColor, ponrra2);
+                                        buffer.FillPolygon(SelectedColor, ponrra2);
                                     }
                                     else
                                     {
-                                        pediu.FillPolygon(Ln.ColorLayer, ponrra2);
+                                        buffer.FillPolygon(Ln.ColorLayer, ponrra2);
                                     }
 
-                                    pediu.DrawPolygon(Pens.Black, ponrra2);
+                                    buffer.DrawPolygon(Pens.Black, ponrra2);
                                     ppp++;
                                 }
                             }
@@ -354,10 +354,10 @@ namespace selroria
                                     }
                                     // The pen width comes from the shapefile's plinezise. Selected
                                     // lines keep that width and only change colour.
-                                    Pen dfdfd = new Pen(Ln.ColorLayer, Ln.ShapeFile.plinezise);
+                                    Pen pen = new Pen(Ln.ColorLayer, Ln.ShapeFile.plinezise);
                                     if (muestrepola == true)
-                                        dfdfd = new Pen(SelectedColor, Ln.ShapeFile.plinezise);
-                                    pediu.DrawLines(dfdfd, df);
+                                        pen = new Pen(SelectedColor, Ln.ShapeFile.plinezise);
+                                    buffer.DrawLines(pen, df);
                                     ppp++;
                                 }
                             }
@@ -400,10 +400,10 @@ namespace selroria
                                         df[cf].Y = Convert.ToInt32(ponrra2[cf].Y);
                                         fff++;
                                     }
-                                    Pen dfdfd = new Pen(Ln.ColorLayer, Ln.ShapeFile.plinezise);
+                                    Pen pen = new Pen(Ln.ColorLayer, Ln.ShapeFile.plinezise);
                                     if (muestrepola == true)
-                                        dfdfd = new Pen(SelectedColor, Ln.ShapeFile.plinezise);
-                                    pediu.DrawLines(dfdfd, df);
+                                        pen = new Pen(SelectedColor, Ln.ShapeFile.plinezise);
+                                    buffer.DrawLines(pen, df);
                                     ppp++;
                                 }
                             }
@@ -435,7 +435,7 @@ namespace selroria
                             foreach (TagLayer t in Ln.tags)
                             {
                                 // j advances with each tag, pairing tags with shapes by position.
-                                var LnS = SelectedMap.Layers[dfe].ShapeFile.Layers[j];
+                                var LnS = SelectedMap.Layers[layerIndex].ShapeFile.Layers[j];
                                 float SzStrw = g.MeasureString(t.Text, t.font).Width;
                                 float SzStrH = g.MeasureString(t.Text, t.font).Height;
 
