@@ -18,20 +18,20 @@ namespace selroria
 	        public int SelectedIndex = 0;
 	        public List<int> order;
 	
-	        public Mapas(MapaF a)
+	        public Mapas(MapaF mapa)
 	        {
-	            this.mapa = a;
+	            this.mapa = mapa;
 	            this.order = new List<int>();
 	            this.AddMap();
 	        }
 	
-	        public void AddMap(string a = null)
+	        public void AddMap(string nombre = null)
 	        {
-	            if (a == null)
+	            if (nombre == null)
 	            {
-	                a = "" + (this.Count + 1).ToString();
+	                nombre = "" + (this.Count + 1).ToString();
 	            }
-	            this.Add(new MapLayers(a, this.Count));
+	            this.Add(new MapLayers(nombre, this.Count));
 	            this.SelectedIndex = this.Count - 1;
 	
 	            if (mapa.Tab != null)
@@ -392,20 +392,20 @@ namespace selroria
 	        public MapLayer SelectedLayer;
 	        public int SelectedLayerIndex;
 	
-	        public MapLayers(string a, int b, string[] c = null)
+	        public MapLayers(string nombre, int indice, string[] archivos = null)
 	        {
-	            this.Index = b;
-	            this.ProyectName = a;
+	            this.Index = indice;
+	            this.ProyectName = nombre;
 	            this.Layers = new List<MapLayer>();
 	            this.OrderLayers = new List<int>();
-	            if (c != null)
+	            if (archivos != null)
 	            {
-	                foreach (string a1 in c)
+	                foreach (string archivo in archivos)
 	                {
-	                    string ext = new FileInfo(a1).Extension;
+	                    string ext = new FileInfo(archivo).Extension;
 	                    if (ext == ".shp")
 	                    {
-	                        this.Layers.Add(new MapLayer(a1, MapLayerType.Shapefile));
+	                        this.Layers.Add(new MapLayer(archivo, MapLayerType.Shapefile));
 	                    }
 	                }
 	            }
@@ -413,16 +413,16 @@ namespace selroria
 	        /// <summary>
 	        /// para añadir una capa tipo shape a este mapa
 	        /// </summary>
-	        /// <param name="a"> el archivo shape de la capa </param>
-	        public void AddLayer(string a)
+	        /// <param name="ruta"> el archivo shape de la capa </param>
+	        public void AddLayer(string ruta)
 	        {
 	            int layerCount = this.Layers.Count();
-	            string ext = new FileInfo(a).Extension;
-	            if (new FileInfo(a).Exists)
+	            string ext = new FileInfo(ruta).Extension;
+	            if (new FileInfo(ruta).Exists)
 	            {
 	                try
 	                {
-	                    this.Layers.Insert(0, new MapLayer(a, MapLayerType.Shapefile));
+	                    this.Layers.Insert(0, new MapLayer(ruta, MapLayerType.Shapefile));
 	                    List<int> o = new List<int>();
 	                    o.Add(0);
 	                    foreach (int or in this.OrderLayers)
@@ -449,16 +449,16 @@ namespace selroria
             /// <summary>
             /// para añadir una capa tipo shape a este mapa
             /// </summary>
-            /// <param name="a"> el archivo shape de la capa </param>
-            public void AddLayer(string a,Color b)
+            /// <param name="ruta"> el archivo shape de la capa </param>
+            public void AddLayer(string ruta,Color color)
             {
                 int layerCount = this.Layers.Count();
-                string ext = new FileInfo(a).Extension;
-                if (new FileInfo(a).Exists)
+                string ext = new FileInfo(ruta).Extension;
+                if (new FileInfo(ruta).Exists)
                 {
                     try
                     {
-                        this.Layers.Insert(0, new MapLayer(a, MapLayerType.Shapefile, b));
+                        this.Layers.Insert(0, new MapLayer(ruta, MapLayerType.Shapefile, color));
                         List<int> o = new List<int>();
                         o.Add(0);
                         foreach (int or in this.OrderLayers)
@@ -484,10 +484,10 @@ namespace selroria
 	        /// <summary>
 	        /// borrar un layer, se requiere su indice
 	        /// </summary>
-	        public void RemoveLayer(int a)
+	        public void RemoveLayer(int capa)
 	        {
-	            int or = this.getorder(a);
-	            this.Layers.RemoveAt(a);
+	            int or = this.getorder(capa);
+	            this.Layers.RemoveAt(capa);
 	            int i = 0;
 	            int c = this.Layers.Count;
 	            List<int> o = new List<int>();
@@ -497,10 +497,10 @@ namespace selroria
 	            for (; i < c; i++)
 	            {
 	                int t = o[i];
-	                if (t != a)
+	                if (t != capa)
 	                {
 	                    int p = t;
-	                    if (p > a)
+	                    if (p > capa)
 	                    {
 	                        this.OrderLayers.Add(t - 1);
 	                    }
@@ -514,9 +514,9 @@ namespace selroria
 	        /// <summary>
 	        /// borrar una capa por su orden de visibilidad
 	        /// </summary>
-	        public void RemoveLayerByOrden(int a)
+	        public void RemoveLayerByOrden(int orden)
 	        {
-	            int h = this.getlayer(a);
+	            int h = this.getlayer(orden);
 	            this.Layers.RemoveAt(h);
 	            int o = this.getorder(h);
 	            int i = 0;
@@ -547,17 +547,15 @@ namespace selroria
 	        /// <summary>
 	        /// retorna el indice de la capa x, por el indice de orden que tiene esta en la capa
 	        /// </summary>
-	        public int getlayer(int a)
+	        public int getlayer(int orden)
 	        {
-	            int y = this.OrderLayers[a];
-	            int y0 = y;
-	            return y0;
+	            return this.OrderLayers[orden];
 	        }
 
 	        /// <summary>
 	        /// retorna el orden de visibilidad de una capa por su indice
 	        /// </summary>
-	        public int getorder(int a)
+	        public int getorder(int capa)
 	        {
 	            int i = 0;
 	            int orden = 0;
@@ -567,7 +565,7 @@ namespace selroria
 	            for (; p < c; p++)
 	            {
 	                i = this.getlayer(p);
-	                if (i == a)
+	                if (i == capa)
 	                {
 	                    b = true;
 	                    orden = p;
