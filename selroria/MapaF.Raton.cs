@@ -506,8 +506,8 @@ namespace selroria
 
 
             g.Dispose();
-            if (Tabla != null) ((atribtableAd)Tabla).Refresh();
-            if (TablaSeleccion != null) ((atribcloneselect)TablaSeleccion).Refresh();
+            if (Tabla != null) Tabla.Refresh();
+            if (TablaSeleccion != null) TablaSeleccion.Refresh();
             Reload();
 
         }

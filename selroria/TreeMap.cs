@@ -86,14 +86,14 @@ namespace selroria
         public atribtableAd AtribTable
         {
             get { return Atribtable; }
-            set { this.Atribtable = ((atribtableAd)(value)); }
+            set { this.Atribtable = value; }
         }
 
         [Category("Tipo")]
         public TreeType Type
         {
             get { return Ttype; }
-            set { this.Ttype = ((TreeType)(value)); }
+            set { this.Ttype = value; }
         }
 
         [Category("Mapa")]
@@ -105,7 +105,7 @@ namespace selroria
             }
             set
             {
-                this.mapa = ((MapaF)(value));
+                this.mapa = value;
             }
         }
 
