@@ -29,36 +29,35 @@ namespace selroria
 
             public void setorder(int orig, int fin)
             {
-                int obj = getorder(orig);
-                int inl = fin;
-                int inl2 = 0;
-                int inl3 = Layers.Count;
-                List<int> ord = new List<int>();
-                ord = OrderLayers;
+                int desde = getorder(orig);
+                int i = 0;
+                int total = Layers.Count;
+                List<int> anterior = new List<int>();
+                anterior = OrderLayers;
                 OrderLayers = new List<int>();
-                while (inl2 < inl3)
+                while (i < total)
                 {
-                    if (obj < inl)
+                    if (desde < fin)
                     {
-                        if (inl2 < obj) OrderLayers.Add(ord[inl2]);
+                        if (i < desde) OrderLayers.Add(anterior[i]);
                         else
                         {
-                            if (inl2 < inl) OrderLayers.Add(ord[inl2 + 1]);
-                            if (inl2 == inl) OrderLayers.Add(ord[obj]);
-                            if (inl2 > inl) OrderLayers.Add(ord[inl2]);
+                            if (i < fin) OrderLayers.Add(anterior[i + 1]);
+                            if (i == fin) OrderLayers.Add(anterior[desde]);
+                            if (i > fin) OrderLayers.Add(anterior[i]);
                         }
                     }
-                    if (obj >= inl)
+                    if (desde >= fin)
                     {
-                        if (inl2 < inl) OrderLayers.Add(ord[inl2]);
-                        else if (inl2 == inl) OrderLayers.Add(ord[obj]);
+                        if (i < fin) OrderLayers.Add(anterior[i]);
+                        else if (i == fin) OrderLayers.Add(anterior[desde]);
                         else
                         {
-                            if (inl2 <= obj) OrderLayers.Add(ord[inl2 - 1]);
-                            if (inl2 > obj) OrderLayers.Add(ord[inl2]);
+                            if (i <= desde) OrderLayers.Add(anterior[i - 1]);
+                            if (i > desde) OrderLayers.Add(anterior[i]);
                         }
                     }
-                    inl2++;
+                    i++;
                 }
             }
 
