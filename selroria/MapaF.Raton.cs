@@ -38,38 +38,38 @@ namespace selroria
             while (thread.ThreadState == ThreadState.Background) ;
             IsInUse = false;
         }
-        public double GetX(double a)
+        public double GetX(double pixel)
         {
             // Converts a screen pixel X to a map X: offset from the control centre (viewWidth / 2),
-            // divided by the scale, plus the map centre. b / b is not 1 for NaN, for infinity and
+            // divided by the scale, plus the map centre. x / x is not 1 for NaN, for infinity and
             // for exactly zero, so all three come back as 0. The result is rounded to 4 decimals.
-            double b = ((a - viewWidth / 2) / Math.Abs(viewScale)) + Center.X;
-            if (b / b != 1) { b = 0; }
-            return Math.Round(b, 4);
+            double x = ((pixel - viewWidth / 2) / Math.Abs(viewScale)) + Center.X;
+            if (x / x != 1) { x = 0; }
+            return Math.Round(x, 4);
         }
-        public double GetY(double a)
+        public double GetY(double pixel)
         {
             // Uses the signed viewScale, unlike GetX, so the sign of viewScale decides whether screen Y and map
             // Y run the same way or opposite ways.
-            double b = ((a - viewHeight / 2) / viewScale) + Center.Y;
-            if (b / b != 1) { b = 0; }
-            return Math.Round(b, 4);
+            double y = ((pixel - viewHeight / 2) / viewScale) + Center.Y;
+            if (y / y != 1) { y = 0; }
+            return Math.Round(y, 4);
         }
-        private double GetCX(double a)
+        private double GetCX(double x)
         {
             // Inverse of GetX: map X to screen pixel. The value passes through float before
             // rounding, so it keeps only single precision.
-            double d = (float)((a - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
-            if (d / d != 1) { d = 0; }
-            return Math.Round(d, 4);
+            double pixel = (float)((x - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+            if (pixel / pixel != 1) { pixel = 0; }
+            return Math.Round(pixel, 4);
         }
-        private double GetCY(double a)
+        private double GetCY(double y)
         {
             // Inverse of GetY, with the same signed viewScale, so a round trip through GetY and GetCY
             // returns the pixel.
-            double d = (float)((a - Center.Y) * viewScale + (viewHeight / 2));
-            if (d / d != 1) { d = 0; }
-            return Math.Round(d, 4);
+            double pixel = (float)((y - Center.Y) * viewScale + (viewHeight / 2));
+            if (pixel / pixel != 1) { pixel = 0; }
+            return Math.Round(pixel, 4);
         }
         private void switchruser(object sender, System.EventArgs e)
         {
@@ -138,25 +138,25 @@ namespace selroria
                 DibujaMarco(dragStart, p);
             }
         }
-        public void ZoomToLayer(int a)
+        public void ZoomToLayer(int capa)
         {
             // The view takes the layer's bounding box and centre, and zoomFactor returns to 1 so Reload fits the layer.
             zoomFactor = 1;
-            bounding caja = SelectedMap.Layers[a].BoudingBox;
+            bounding caja = SelectedMap.Layers[capa].BoudingBox;
             BoudingBox = new bounding(caja.Xmin, caja.Xmax, caja.Ymin, caja.Ymax);
-            Center.X = (float)SelectedMap.Layers[a].Center.X;
-            Center.Y = (float)SelectedMap.Layers[a].Center.Y;
+            Center.X = (float)SelectedMap.Layers[capa].Center.X;
+            Center.Y = (float)SelectedMap.Layers[capa].Center.Y;
             Reload();
 
 
         }
-        public void ZoomToLayer(int a,int b,double z)
+        public void ZoomToLayer(int capa,int parte,double factor)
         {
-            Center.X = (float)SelectedMap.Layers[a].ShapeFile.Layers[b].Centroide.X;
-            Center.Y = (float)SelectedMap.Layers[a].ShapeFile.Layers[b].Centroide.Y;
-            // Only zoomFactor is multiplied by z here. viewScale is left as it is, and the map is recentred on
+            Center.X = (float)SelectedMap.Layers[capa].ShapeFile.Layers[parte].Centroide.X;
+            Center.Y = (float)SelectedMap.Layers[capa].ShapeFile.Layers[parte].Centroide.Y;
+            // Only zoomFactor is multiplied by factor here. viewScale is left as it is, and the map is recentred on
             // the part's centroid.
-            zoomFactor *= z;
+            zoomFactor *= factor;
             Reload();
         }
         protected override void OnMouseClick(System.Windows.Forms.MouseEventArgs e)
@@ -268,34 +268,34 @@ namespace selroria
                 dragEnd.Y = -1;
             }
         }
-        private void DibujaMarco(Point a, Point d)
+        private void DibujaMarco(Point inicio, Point fin)
         {
             selectionRect = new Rectangle();
             // DrawReversibleFrame works in screen coordinates, so both corners are converted
             // first. The rectangle is normalised so its width and height are never negative,
             // whatever the drag direction.
-            a = this.PointToScreen(a);
+            inicio = this.PointToScreen(inicio);
 
-            d = this.PointToScreen(d);
-            if (a.X < d.X)
+            fin = this.PointToScreen(fin);
+            if (inicio.X < fin.X)
             {
-                selectionRect.X = a.X;
-                selectionRect.Width = d.X - a.X;
+                selectionRect.X = inicio.X;
+                selectionRect.Width = fin.X - inicio.X;
             }
             else
             {
-                selectionRect.X = d.X;
-                selectionRect.Width = a.X - d.X;
+                selectionRect.X = fin.X;
+                selectionRect.Width = inicio.X - fin.X;
             }
-            if (a.Y < d.Y)
+            if (inicio.Y < fin.Y)
             {
-                selectionRect.Y = a.Y;
-                selectionRect.Height = d.Y - a.Y;
+                selectionRect.Y = inicio.Y;
+                selectionRect.Height = fin.Y - inicio.Y;
             }
             else
             {
-                selectionRect.Y = d.Y;
-                selectionRect.Height = a.Y - d.Y;
+                selectionRect.Y = fin.Y;
+                selectionRect.Height = inicio.Y - fin.Y;
             }
             System.Windows.Forms.ControlPaint.DrawReversibleFrame(selectionRect, Color.Black, System.Windows.Forms.FrameStyle.Dashed);
 
