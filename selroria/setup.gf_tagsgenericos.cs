@@ -13,7 +13,7 @@ namespace selroria
     {
 
 		public TagLayerType TagType;
-		TagAling df;
+		TagAling alineacion;
 
 		public System.Windows.Forms.GroupBox groupBox2;
 		private System.Windows.Forms.Label label11;
@@ -47,7 +47,7 @@ namespace selroria
 	
         private void button3_Click(object sender, System.EventArgs e)
         {
-			TagType = new TagLayerType(new System.Drawing.Font(comboFont.GetValue().Name,(float)(int)sizetext.Value),(int)sizetext.Value,comboColor.GetValue(),df);
+			TagType = new TagLayerType(new System.Drawing.Font(comboFont.GetValue().Name,(float)(int)sizetext.Value),(int)sizetext.Value,comboColor.GetValue(),alineacion);
 			DialogResult = DialogResult.OK;
         }
 
@@ -72,7 +72,7 @@ namespace selroria
 							rt.Checked = false;
 							lb.Checked = false;
 							rb.Checked = false;
-							df = TagAling.Abajo;
+							alineacion = TagAling.Abajo;
 							break;
 						case TagAling.Izquierda_Abajo:
 							lb.Checked = true;
@@ -117,7 +117,7 @@ namespace selroria
 				lb.Checked = false;
 				rb.Checked = false;
 
-				df = TagAling.Izquierda;
+				alineacion = TagAling.Izquierda;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion") );bottom.Checked = true;}
 		}
 
@@ -133,7 +133,7 @@ namespace selroria
 				lb.Checked = false;
 				rb.Checked = false;
 
-				df = TagAling.Abajo;
+				alineacion = TagAling.Abajo;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion"));bottom.Checked = true;}
 		}
 
@@ -149,7 +149,7 @@ namespace selroria
 				lb.Checked = false;
 				rb.Checked = false;
 
-				df = TagAling.Arriba;
+				alineacion = TagAling.Arriba;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion"));bottom.Checked = true;}
 		}
 
@@ -165,7 +165,7 @@ namespace selroria
 				lb.Checked = false;
 				rb.Checked = false;
 
-				df = TagAling.Derecha;
+				alineacion = TagAling.Derecha;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion"));bottom.Checked = true;}
 		}
 
@@ -181,7 +181,7 @@ namespace selroria
 				rt.Checked = false;
 				rb.Checked = false;
 
-				df = TagAling.Izquierda_Abajo;
+				alineacion = TagAling.Izquierda_Abajo;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion"));bottom.Checked = true;}
 		}
 
@@ -197,7 +197,7 @@ namespace selroria
 				lb.Checked = false;
 				rb.Checked = false;
 
-				df = TagAling.Izquierda_Arriba;
+				alineacion = TagAling.Izquierda_Arriba;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion"));bottom.Checked = true;}
 		}
 
@@ -213,7 +213,7 @@ namespace selroria
 				lb.Checked = false;
 				rb.Checked = false;
 
-				df = TagAling.Derecha_Arriba;
+				alineacion = TagAling.Derecha_Arriba;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion"));bottom.Checked = true;}
 		}
 
@@ -229,7 +229,7 @@ namespace selroria
 				rt.Checked = false;
 				lb.Checked = false;
 
-				df = TagAling.Derecha_Abajo;
+				alineacion = TagAling.Derecha_Abajo;
 			}else if(lt.Checked == false && left.Checked == false && top.Checked == false && bottom.Checked == false && rigth.Checked == false && rt.Checked == false && lb.Checked == false && rb.Checked == false ){MessageBox.Show(Exartimata.GetLanguageValue("$selecionaopcion"));bottom.Checked = true;}
 		}
 
@@ -245,7 +245,7 @@ namespace selroria
 				rt.Enabled = false;
 				lb.Enabled = false;
 				rb.Enabled = false;
-				df = TagAling.Aleatorio;
+				alineacion = TagAling.Aleatorio;
 			}
 			if(!aleatorio.Checked)
 			{
@@ -257,14 +257,14 @@ namespace selroria
 				rt.Enabled = true;
 				lb.Enabled = true;
 				rb.Enabled = true;
-				if(left.Checked){df = TagAling.Izquierda;}
-				if(top.Checked){df = TagAling.Arriba;}
-				if(bottom.Checked){df = TagAling.Abajo;}
-				if(rigth.Checked){df = TagAling.Derecha;}
-				if(lt.Checked){df = TagAling.Izquierda_Arriba;}
-				if(lb.Checked){df = TagAling.Izquierda_Abajo;}
-				if(rt.Checked){df = TagAling.Derecha_Arriba;}
-				if(rb.Checked){df = TagAling.Derecha_Abajo;}
+				if(left.Checked){alineacion = TagAling.Izquierda;}
+				if(top.Checked){alineacion = TagAling.Arriba;}
+				if(bottom.Checked){alineacion = TagAling.Abajo;}
+				if(rigth.Checked){alineacion = TagAling.Derecha;}
+				if(lt.Checked){alineacion = TagAling.Izquierda_Arriba;}
+				if(lb.Checked){alineacion = TagAling.Izquierda_Abajo;}
+				if(rt.Checked){alineacion = TagAling.Derecha_Arriba;}
+				if(rb.Checked){alineacion = TagAling.Derecha_Abajo;}
 			
 			}
 		}
