@@ -698,52 +698,52 @@ namespace selroria
 
             int Level = this.SelectedNode.Level;
             string name = this.SelectedNode.Text;
-            MapaF.MapLayer play = Map.Layers[Index];
+            MapaF.MapLayer capa = Map.Layers[Index];
             //Crea la capa Shape, si es el caso, con el fin de personalizarla          
 
 
-            if (Level > 0 && play.Type == MapaF.MapLayerType.Shapefile && play.LayType == MapaF.MapLayerType.Shapefile)
+            if (Level > 0 && capa.Type == MapaF.MapLayerType.Shapefile && capa.LayType == MapaF.MapLayerType.Shapefile)
             {
-                ShapeRW.Shapefile sh = play.ShapeFile;
+                ShapeRW.Shapefile sh = capa.ShapeFile;
                 Fpersonaliza fp = new Fpersonaliza();
 
                 if (sh.Tipo == ShapeRW.Shape_Tipo.Punto)
                 {
-                    fp.ccargavalores(play.ColorLayer.Color, sh.name, sh.puntozise, sh.direccion);
+                    fp.ccargavalores(capa.ColorLayer.Color, sh.name, sh.puntozise, sh.direccion);
                 }
 
                 if (sh.Tipo == ShapeRW.Shape_Tipo.Linea)
                 {
-                    fp.ccargavalores(play.ColorLayer.Color, sh.name, sh.plinezise, sh.direccion);
+                    fp.ccargavalores(capa.ColorLayer.Color, sh.name, sh.plinezise, sh.direccion);
                 }
                 if (sh.Tipo == ShapeRW.Shape_Tipo.Linea_Z)
                 {
-                    fp.ccargavalores(play.ColorLayer.Color, sh.name, sh.plinezise, sh.direccion);
+                    fp.ccargavalores(capa.ColorLayer.Color, sh.name, sh.plinezise, sh.direccion);
                 }
                 if (sh.Tipo == ShapeRW.Shape_Tipo.Poligono)
                 {
-                    fp.ccargavalores(play.ColorLayer.Color, sh.name, 0, sh.direccion);
+                    fp.ccargavalores(capa.ColorLayer.Color, sh.name, 0, sh.direccion);
                 }
 
                 if (sh.Tipo == ShapeRW.Shape_Tipo.Poligono_Z)
                 {
-                    fp.ccargavalores(play.ColorLayer.Color, sh.name, 0, sh.direccion);
+                    fp.ccargavalores(capa.ColorLayer.Color, sh.name, 0, sh.direccion);
                 }
 
                 fp.ShowDialog();
 
                 if (fp.DialogResult == DialogResult.OK)
                 {
-                    play.ColorLayer = new SolidBrush(fp.resultado.Item3); //color
-                    play.Name = fp.resultado.Item1; //nombre
+                    capa.ColorLayer = new SolidBrush(fp.resultado.Item3); //color
+                    capa.Name = fp.resultado.Item1; //nombre
                     sh.name = fp.resultado.Item1;
                     sh.plinezise = fp.resultado.Item2;
                     sh.puntozise = fp.resultado.Item2;
 
-                    Color clrdtmp = play.ColorLayer.Color;
+                    Color color = capa.ColorLayer.Color;
 
                     NodeE SelectedNodo = (NodeE)SelectedNode;
-                    SelectedNodo.Colors[0] = clrdtmp;
+                    SelectedNodo.Colors[0] = color;
 
                     string dir = ma._("FB1B7F7E38E05FDD81A8652AC73E4F4E") + SelectedNodo.Colors[0].Name.ToString() + ma._("7065917C9C9E");
 
