@@ -58,19 +58,19 @@ public class atribcloneselect: exartimata.BasicTable
     }
     public override void Refresh()
     {
-        DataTable p=(((DataTable)((DataGridView)_Tabla).DataSource).Clone());
-        List<int> l=_MapaF.SelectedMap.SelectedLayer.SelectedParts;
-        IEnumerable<int> i=from t in l orderby t select t;
-        foreach (int g in i)
+        DataTable seleccion=(((DataTable)((DataGridView)_Tabla).DataSource).Clone());
+        List<int> partes=_MapaF.SelectedMap.SelectedLayer.SelectedParts;
+        IEnumerable<int> ordenadas=from t in partes orderby t select t;
+        foreach (int parte in ordenadas)
         {
-            p.ImportRow(((DataTable)((DataGridView)_Tabla).DataSource).Rows[g]);
+            seleccion.ImportRow(((DataTable)((DataGridView)_Tabla).DataSource).Rows[parte]);
         }
-        p.AcceptChanges();
-        this.DataSource=p;
+        seleccion.AcceptChanges();
+        this.DataSource=seleccion;
         int j=0;
-        foreach (DataGridViewColumn i1 in (((DataGridView)_Tabla).Columns))
+        foreach (DataGridViewColumn columna in (((DataGridView)_Tabla).Columns))
         {
-            Columns[j].Visible=i1.Visible;
+            Columns[j].Visible=columna.Visible;
             j++;
         }
         SetFrozenAndVisibleColums(_Tabla);
