@@ -58,17 +58,17 @@ public class atribcloneselect: exartimata.BasicTable
     }
     public override void Refresh()
     {
-        DataTable seleccion=(((DataTable)((DataGridView)_Tabla).DataSource).Clone());
+        DataTable seleccion=((DataTable)_Tabla.DataSource).Clone();
         List<int> partes=_MapaF.SelectedMap.SelectedLayer.SelectedParts;
         IEnumerable<int> ordenadas=from t in partes orderby t select t;
         foreach (int parte in ordenadas)
         {
-            seleccion.ImportRow(((DataTable)((DataGridView)_Tabla).DataSource).Rows[parte]);
+            seleccion.ImportRow(((DataTable)_Tabla.DataSource).Rows[parte]);
         }
         seleccion.AcceptChanges();
         this.DataSource=seleccion;
         int j=0;
-        foreach (DataGridViewColumn columna in (((DataGridView)_Tabla).Columns))
+        foreach (DataGridViewColumn columna in _Tabla.Columns)
         {
             Columns[j].Visible=columna.Visible;
             j++;
