@@ -461,38 +461,38 @@ namespace selroria
 
 
         /// <summary>
-        /// Selects parts of layer obj. Each tuple in le is (layer index, part index in that layer).
-        /// SelTemToTem gives the parts of obj that this part selects, and the final selection is
+        /// Selects parts of layer objetivo. Each tuple in selectoras is (layer index, part index in that layer).
+        /// SelTemToTem gives the parts of objetivo that this part selects, and the final selection is
         /// the intersection of all these lists.
         /// </summary>
-        public void SelectedPartsByPartsTheme(List<Tuple<int,int>> le,int obj)
+        public void SelectedPartsByPartsTheme(List<Tuple<int,int>> selectoras,int objetivo)
         {
-            List<int>[] Selecciones = new List<int>[le.Count];
-            MapaF.MapLayer TemaObjetivo = SelectedMap.Layers[obj];
+            List<int>[] Selecciones = new List<int>[selectoras.Count];
+            MapaF.MapLayer TemaObjetivo = SelectedMap.Layers[objetivo];
 
             int i=0;
-            Parallel.ForEach(le, t  =>
+            Parallel.ForEach(selectoras, t  =>
             {
                 MapaF.MapLayer TemaQueSeleccioa = SelectedMap.Layers[t.Item1];
                 List<int> PartesAQueSoySelecionado = SelectedMap.SelTemToTem(TemaQueSeleccioa, TemaObjetivo, t.Item2);
 
                 // Interlocked gives each task its own slot, but the slots follow finish order, not
-                // the order of le. That is harmless, because only the intersection is kept and it
+                // the order of selectoras. That is harmless, because only the intersection is kept and it
                 // does not depend on order.
                 int Posicion = Interlocked.Increment(ref i) - 1;
                 Selecciones[Posicion] = PartesAQueSoySelecionado;
             }
             );
 
-                // An empty le leaves Selections empty. The selection is then cleared, and
+                // An empty selectoras leaves Selections empty. The selection is then cleared, and
                 // ZoomToSelect returns without zooming.
                 List<int> Selections =new List<int>();
             //el tema actual
-            if (le.Count ==1)
+            if (selectoras.Count ==1)
                 Selections = Selecciones[0];
-            else if (le.Count == 2)
+            else if (selectoras.Count == 2)
                 Selections = Selecciones[0].Where(x => Selecciones[1].Contains(x)).ToList();
-            else if (le.Count>2)//en el caso de 3 temas hacemos las comprobaciones. Al igual que si hubiera mas
+            else if (selectoras.Count>2)//en el caso de 3 temas hacemos las comprobaciones. Al igual que si hubiera mas
             {
                 // Where keeps the order and duplicates of the first list. {1, 2, 3}, {2, 3, 4} and
                 // {3, 5} give {3}. Each Contains scans a list, so the cost grows with the product
