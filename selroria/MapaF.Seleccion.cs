@@ -17,22 +17,22 @@ namespace selroria
     public partial class MapaF : Control
     {
         /// <summary>
-        /// Paints layer a's shapes straight onto doubleBuffer.Graphics: first every shape in the layer
+        /// Paints the shapes of layer capa straight onto doubleBuffer.Graphics: first every shape in the layer
         /// colour, then the selected parts again in SelectedColor, so the highlight always lands on
         /// top. The Graphics is disposed at the end, and the linked tables are refreshed even when
         /// the layer is hidden.
         /// </summary>
-        public void OnSelectPartChange(int a)
+        public void OnSelectPartChange(int capa)
         {
             //si el mapa no esta visible no tiene sentido pintar.
             g = doubleBuffer.Graphics;
-            MapaF.MapLayer selected = SelectedMap.Layers[a];
+            MapaF.MapLayer selected = SelectedMap.Layers[capa];
 
             float sportsize = 0;
             
             // Geometry and the selection list are read from layer I, the index GetOrderLayer
-            // returns for a. Visibility, colour, point size and line width come from layer a.
-            int I = GetOrderLayer(a);
+            // returns for capa. Visibility, colour, point size and line width come from layer capa.
+            int I = GetOrderLayer(capa);
             if (selected.Visible == true)
             {
                 sportsize = selected.ShapeFile.puntozise;
