@@ -17,22 +17,22 @@ namespace selroria
     public partial class MapaF : Control
     {
         /// <summary>
-        /// Paints layer a's shapes straight onto doubleBuffer.Graphics: first every shape in the layer
+        /// Paints the shapes of layer capa straight onto doubleBuffer.Graphics: first every shape in the layer
         /// colour, then the selected parts again in SelectedColor, so the highlight always lands on
         /// top. The Graphics is disposed at the end, and the linked tables are refreshed even when
         /// the layer is hidden.
         /// </summary>
-        public void OnSelectPartChange(int a)
+        public void OnSelectPartChange(int capa)
         {
             //si el mapa no esta visible no tiene sentido pintar.
             g = doubleBuffer.Graphics;
-            MapaF.MapLayer selected = SelectedMap.Layers[a];
+            MapaF.MapLayer selected = SelectedMap.Layers[capa];
 
             float sportsize = 0;
             
             // Geometry and the selection list are read from layer I, the index GetOrderLayer
-            // returns for a. Visibility, colour, point size and line width come from layer a.
-            int I = GetOrderLayer(a);
+            // returns for capa. Visibility, colour, point size and line width come from layer capa.
+            int I = GetOrderLayer(capa);
             if (selected.Visible == true)
             {
                 sportsize = selected.ShapeFile.puntozise;
@@ -88,11 +88,11 @@ namespace selroria
                                     // by half of viewWidth and viewHeight. With Center (100, 50), viewScale 2, viewWidth 800
                                     // and viewHeight 600, the point (110, 40) lands at (10*2+400,
                                     // -10*2+300) = (420, 280).
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
                                     // X uses the absolute value of viewScale, while Y uses viewScale as it is.
                                     // So the sign of viewScale alone decides whether Y is mirrored: with
                                     // viewScale -2 the point above goes to (420, 320).
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     J++;
                                 }
                                 // Fill first, then the black outline, so the fill does not cover
@@ -134,8 +134,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligonoZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
 		            		        J++;
                                 }
                                 g.FillPolygon(selected.ColorLayer, VertexArray);
@@ -177,8 +177,8 @@ namespace selroria
 			                    int J;
 			                    for (J = 0, LimSup = TecnLayer.plinea.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
 			                    {
-				                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-				                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+				                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+				                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
 				                    // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and
 				                    // 3.5 becomes 4. A value outside the int range throws
 				                    // OverflowException.
@@ -223,8 +223,8 @@ namespace selroria
                                 LimSup = TecnLayer.plineaZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -293,8 +293,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligono.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     J++;
                                 }
 
@@ -334,8 +334,8 @@ namespace selroria
                                 LimSup = TecnLayer.poligonoZ.limites[Prt];
                                 for (J = 0; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     J++;
                                 }
 
@@ -377,8 +377,8 @@ namespace selroria
                                 int J;
                                 for (J = 0, LimSup = TecnLayer.plinea.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -421,8 +421,8 @@ namespace selroria
                                 int J;
                                 for (J = 0, LimSup = TecnLayer.plineaZ.limites[Prt]; LimSup < NPts && LimSup < LimInf; LimSup++)
                                 {
-                                    VertexArray[J].X = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].X) - Center.X) * System.Math.Abs(viewScale) + ((viewWidth) / 2));
-                                    VertexArray[J].Y = (float)System.Convert.ToDouble((System.Convert.ToDouble(PointArray[LimSup].Y) - Center.Y) * (viewScale) + ((viewHeight) / 2));
+                                    VertexArray[J].X = (float)(((double)PointArray[LimSup].X - Center.X) * Math.Abs(viewScale) + (viewWidth / 2));
+                                    VertexArray[J].Y = (float)(((double)PointArray[LimSup].Y - Center.Y) * viewScale + (viewHeight / 2));
                                     Puntos[J].X = System.Convert.ToInt32(VertexArray[J].X);
                                     Puntos[J].Y = System.Convert.ToInt32(VertexArray[J].Y);
                                     J++;
@@ -461,38 +461,38 @@ namespace selroria
 
 
         /// <summary>
-        /// Selects parts of layer obj. Each tuple in le is (layer index, part index in that layer).
-        /// SelTemToTem gives the parts of obj that this part selects, and the final selection is
+        /// Selects parts of layer objetivo. Each tuple in selectoras is (layer index, part index in that layer).
+        /// SelTemToTem gives the parts of objetivo that this part selects, and the final selection is
         /// the intersection of all these lists.
         /// </summary>
-        public void SelectedPartsByPartsTheme(List<Tuple<int,int>> le,int obj)
+        public void SelectedPartsByPartsTheme(List<Tuple<int,int>> selectoras,int objetivo)
         {
-            List<int>[] Selecciones = new List<int>[le.Count];
-            MapaF.MapLayer TemaObjetivo = SelectedMap.Layers[obj];
+            List<int>[] Selecciones = new List<int>[selectoras.Count];
+            MapaF.MapLayer TemaObjetivo = SelectedMap.Layers[objetivo];
 
             int i=0;
-            Parallel.ForEach(le, t  =>
+            Parallel.ForEach(selectoras, t  =>
             {
                 MapaF.MapLayer TemaQueSeleccioa = SelectedMap.Layers[t.Item1];
                 List<int> PartesAQueSoySelecionado = SelectedMap.SelTemToTem(TemaQueSeleccioa, TemaObjetivo, t.Item2);
 
                 // Interlocked gives each task its own slot, but the slots follow finish order, not
-                // the order of le. That is harmless, because only the intersection is kept and it
+                // the order of selectoras. That is harmless, because only the intersection is kept and it
                 // does not depend on order.
                 int Posicion = Interlocked.Increment(ref i) - 1;
                 Selecciones[Posicion] = PartesAQueSoySelecionado;
             }
             );
 
-                // An empty le leaves Selections empty. The selection is then cleared, and
+                // An empty selectoras leaves Selections empty. The selection is then cleared, and
                 // ZoomToSelect returns without zooming.
                 List<int> Selections =new List<int>();
             //el tema actual
-            if (le.Count ==1)
+            if (selectoras.Count ==1)
                 Selections = Selecciones[0];
-            else if (le.Count == 2)
+            else if (selectoras.Count == 2)
                 Selections = Selecciones[0].Where(x => Selecciones[1].Contains(x)).ToList();
-            else if (le.Count>2)//en el caso de 3 temas hacemos las comprobaciones. Al igual que si hubiera mas
+            else if (selectoras.Count>2)//en el caso de 3 temas hacemos las comprobaciones. Al igual que si hubiera mas
             {
                 // Where keeps the order and duplicates of the first list. {1, 2, 3}, {2, 3, 4} and
                 // {3, 5} give {3}. Each Contains scans a list, so the cost grows with the product
