@@ -122,7 +122,7 @@ namespace Brisato
             {
                 this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
-            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
+            this.Centroide = new Ubicacion(PuntoBusqueda.X, PuntoBusqueda.Y, Ref_h);
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
             UpperBound.Y = PuntoBusqueda.Y + Distancia;
@@ -208,7 +208,7 @@ namespace Brisato
             {
                 this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
-            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
+            this.Centroide = new Ubicacion(PuntoBusqueda.X, PuntoBusqueda.Y, Ref_h);
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
             UpperBound.Y = PuntoBusqueda.Y + Distancia;
@@ -231,40 +231,38 @@ namespace Brisato
             Catalogo.DefaultView.Sort = Catalogo.Columns[0].ColumnName;
             Catalogo = Catalogo.DefaultView.ToTable();
 
-            int j = Catalogo.Rows.Count;
+            int n = Catalogo.Rows.Count;
 
-            int i1 = 0;
-            PointF[] pointF = new PointF[j];
-            PointF[] points = new PointF[j];
-            string[] array = new string[j];
-            double a1 = (double)(LowerBound.X - PuntoBusqueda.X);
-            double a2 = 0.0;
-            PointF[] pointF1 = new PointF[j];
-            while (i1 < Catalogo.Rows.Count)
+            int fila = 0;
+            PointF[] puntos = new PointF[n];
+            string[] codigos = new string[n];
+            double radio = LowerBound.X - PuntoBusqueda.X;
+            double dist = 0.0;
+            while (fila < Catalogo.Rows.Count)
             {
-                pointF[i1].X = (float)-Convert.ToDouble(Catalogo.Rows[i1][2].ToString());
-                pointF[i1].Y = (float)Convert.ToDouble(Catalogo.Rows[i1][3].ToString());
-                array[i1] = Catalogo.Rows[i1][0].ToString();
+                puntos[fila].X = (float)-Convert.ToDouble(Catalogo.Rows[fila][2].ToString());
+                puntos[fila].Y = (float)Convert.ToDouble(Catalogo.Rows[fila][3].ToString());
+                codigos[fila] = Catalogo.Rows[fila][0].ToString();
                 if (SistemaRef == SistemaReferencia.UTMWGS84)
                 {
-                    pointF[i1] = proyeccion.ToUTM(SistemaReferencia.Geograficas, pointF[i1], this.zona);
-                    a2 = Math.Pow(Math.Pow((double)(pointF[i1].X - PuntoBusqueda.X), 2) + Math.Pow((double)(pointF[i1].Y - PuntoBusqueda.Y), 2), 0.5);
+                    puntos[fila] = proyeccion.ToUTM(SistemaReferencia.Geograficas, puntos[fila], this.zona);
+                    dist = Math.Pow(Math.Pow(puntos[fila].X - PuntoBusqueda.X, 2) + Math.Pow(puntos[fila].Y - PuntoBusqueda.Y, 2), 0.5);
                 }
                 else
                 {
-                    PointF pointF2 = proyeccion.ToUTM(SistemaReferencia.Geograficas, pointF[i1], this.zona);
-                    a2 = Math.Pow(Math.Pow((double)(pointF2.X - PuntoBusqueda.X), 2) + Math.Pow((double)(pointF2.Y - PuntoBusqueda.Y), 2), 0.5);
+                    PointF utm = proyeccion.ToUTM(SistemaReferencia.Geograficas, puntos[fila], this.zona);
+                    dist = Math.Pow(Math.Pow(utm.X - PuntoBusqueda.X, 2) + Math.Pow(utm.Y - PuntoBusqueda.Y, 2), 0.5);
                 }
-                if (a2 < Math.Abs(a1))
+                if (dist < Math.Abs(radio))
                 {
-                    Ubicaciones.Add(new Ubicacion(pointF[i1]));
+                    Ubicaciones.Add(new Ubicacion(puntos[fila]));
                 }
                 else
                 {
-                    Catalogo.Rows.RemoveAt(i1);
-                    i1--;
+                    Catalogo.Rows.RemoveAt(fila);
+                    fila--;
                 }
-                i1++;
+                fila++;
             }
             if (Catalogo.Rows.Count != 0)
             {
@@ -275,7 +273,7 @@ namespace Brisato
 
                 Parallel.For(0, Catalogo.Rows.Count, i =>
                 {
-                    EstacionesT[i] = new Estacion(Convert.ToString(Catalogo.Rows[i].ItemArray[0]), Catalogo.Rows[i].ItemArray[1].ToString(), Base, Fuente, new Ubicacion(Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[3]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), new Ubicacion(proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).X, (double)proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).Y, Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), ValDepura, Parametros, Decimales);
+                    EstacionesT[i] = new Estacion(Convert.ToString(Catalogo.Rows[i].ItemArray[0]), Catalogo.Rows[i].ItemArray[1].ToString(), Base, Fuente, new Ubicacion(Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[3]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), new Ubicacion(proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).X, proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).Y, Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), ValDepura, Parametros, Decimales);
                 });
 
                 foreach (var estacion in EstacionesT)
