@@ -24,10 +24,10 @@ namespace Brisato
         public string Errores = "";
         #endregion
         #region Functions
-        public void Ordena (CriterioBAj i)
+        public void Ordena (CriterioBAj criterio)
         {
             # region Ordenación de Resultados
-            switch (i)
+            switch (criterio)
             {
                 case CriterioBAj.ErrorCuadratico:
                     FDistribuciones = FDistribuciones.OrderBy(q => Math.Abs( q.Error)).ToList();
@@ -55,12 +55,12 @@ namespace Brisato
             }
             #endregion
                 #region ordenación de Estadisticos
-                var k = FDistribuciones.OrderBy(q => Math.Abs(q.Error)).ToList();
-                var n = FDistribuciones.OrderBy(q => Math.Abs(q.KolmogorovD)).ToList();
-                var p = FDistribuciones.OrderBy(q => Math.Abs( q.JiCuadrado)).ToList();
-                var AsS = FDistribuciones.OrderByDescending(q => Math.Abs(q.CoefCalib)).ToList();
-                var By = FDistribuciones.OrderByDescending(q => q.NS).ToList();
-                var DoS = FDistribuciones.OrderBy(q => q.AndersonD).ToList();
+                var porError = FDistribuciones.OrderBy(q => Math.Abs(q.Error)).ToList();
+                var porKolmogorov = FDistribuciones.OrderBy(q => Math.Abs(q.KolmogorovD)).ToList();
+                var porJi = FDistribuciones.OrderBy(q => Math.Abs( q.JiCuadrado)).ToList();
+                var porCoef = FDistribuciones.OrderByDescending(q => Math.Abs(q.CoefCalib)).ToList();
+                var porNS = FDistribuciones.OrderByDescending(q => q.NS).ToList();
+                var porAD = FDistribuciones.OrderBy(q => q.AndersonD).ToList();
             #endregion
                 Resumen = new DataTable();
                 Resumen.Columns.Add(Tr.Tr.Get(12), typeof(string));
@@ -87,12 +87,12 @@ namespace Brisato
                              
                 foreach (Distribucion r in FDistribuciones)
                 {
-                    ErCuad = GetIndex(k,  r.Tipo);
-                    Kolm = GetIndex(n, r.Tipo);
-                    ji = GetIndex(p, r.Tipo);
-                    CoefC = GetIndex(AsS, r.Tipo);
-                    NS = GetIndex(By, r.Tipo);
-                    AD = GetIndex(DoS, r.Tipo);
+                    ErCuad = GetIndex(porError,  r.Tipo);
+                    Kolm = GetIndex(porKolmogorov, r.Tipo);
+                    ji = GetIndex(porJi, r.Tipo);
+                    CoefC = GetIndex(porCoef, r.Tipo);
+                    NS = GetIndex(porNS, r.Tipo);
+                    AD = GetIndex(porAD, r.Tipo);
                     Resumen.Rows.Add(GetName(r.Tipo),Math.Round(r.Error,Decimales), ErCuad + 1 ,Math.Round(r.KolmogorovD,Decimales),  Kolm + 1,  
                         Math.Round(r.AndersonD,Decimales), AD + 1 , Math.Round(r .JiCuadrado ,Decimales ),ji + 1,  Math.Round(r.NS,Decimales ), NS+1 );
                     ind1++;
@@ -174,12 +174,12 @@ namespace Brisato
             else
             { n = ""; }
             return n; }
-        public AplicaDistribucionF(double[] i, int k, double n, CriterioBAj p, bool[] Sel)
+        public AplicaDistribucionF(double[] datos, int decimales, double prob, CriterioBAj criterio, bool[] Sel)
         {
-            Decimales = k;
+            Decimales = decimales;
             FDistribuciones = new List<Distribucion>();
                  
-            SerieT = new SerieData(i, k, n);
+            SerieT = new SerieData(datos, decimales, prob);
             KolmogorovLim = KolmogorovConf(SerieT.N - 2, 0.05);
             List<int> DeSD = new List<int>();
             Stopwatch sw = new Stopwatch();
@@ -282,24 +282,24 @@ namespace Brisato
             if (u5p.ThreadState != ThreadState.Unstarted) { u5p.Join(); }
             sw.Stop();
           
-           Ordena(p);
+           Ordena(criterio);
           
         }
-        public AplicaDistribucionF(double[] i, int k, double n, CriterioBAj p, bool[] Sel, int tiempo,double  precision1 ,double  precision2 )
+        public AplicaDistribucionF(double[] datos, int decimales, double prob, CriterioBAj criterio, bool[] Sel, int tiempo,double  precision1 ,double  precision2 )
         {
-            Decimales = k;
+            Decimales = decimales;
             Tmaxt = tiempo;
             Presicionf1p = precision1;
             Presicionf2p = precision2;
             FDistribuciones = new List<Distribucion>();
-            SerieT = new SerieData(i, Decimales, n);
+            SerieT = new SerieData(datos, Decimales, prob);
             KolmogorovLim = KolmogorovConf(SerieT.N - 2, 0.05);
             List<int> DeSD = new List<int>();
             int Max = 34;
 
               Parallel.For(0,Max,i1 => {  if (Sel[i1] == true)
               {
-                  Distribucion D = new Distribucion(SerieT, (Distribuciones)i1, k, precision1, precision2, tiempo);
+                  Distribucion D = new Distribucion(SerieT, (Distribuciones)i1, decimales, precision1, precision2, tiempo);
                   lock (FDistribuciones) { FDistribuciones.Add(D); }
               }
                 });
@@ -308,7 +308,7 @@ namespace Brisato
                 if (r.ErroresSt != "") Errores = Errores + r.ErroresSt + "\n";
             }
             Errores = "Total # de Errores: " + Errores.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length.ToString() + "\n" + Errores;
-             Ordena(p);
+             Ordena(criterio);
              ShowErrores();
               
         }
@@ -670,12 +670,12 @@ namespace Brisato
       
 
 
-        public int GetIndex(List<Distribucion> i, Distribuciones k)
+        public int GetIndex(List<Distribucion> lista, Distribuciones tipo)
         {
             int Index = 0;
-            for (Index = 0; Index < i.Count; Index++)
+            for (Index = 0; Index < lista.Count; Index++)
             {
-                if (i[Index].Tipo == k)
+                if (lista[Index].Tipo == tipo)
                 { return Index; }
 
             }
@@ -799,16 +799,16 @@ namespace Brisato
             { n = ""; }
             return n;
         }
-        public DataTable Extrapola(int[] k,int n)
+        public DataTable Extrapola(int[] periodos,int n)
         {
             DataTable Res = new DataTable();
             Res.Columns.Add(Tr.Tr.Get(4), typeof(int));
             Res.Columns.Add(Tr.Tr.Get(7), typeof(double));
-            foreach (int k1 in k)
+            foreach (int periodo in periodos)
             {
-                double Mem = FDistribuciones[n].GetExtrapol(k1);
+                double valor = FDistribuciones[n].GetExtrapol(periodo);
 
-                Res.Rows.Add(k1, Math.Round(Mem,Decimales));
+                Res.Rows.Add(periodo, Math.Round(valor,Decimales));
             }
             return Res;
           
