@@ -380,12 +380,12 @@ namespace Brisato
                         int yearfin = (int)(Math.Truncate(fechafin));
                         int years = yearfin - yearini + 1;
                         int ini, fin;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -396,12 +396,12 @@ namespace Brisato
                         int yearsd = System.Convert.ToInt32(Math.Truncate(fechaini));
                         int yearfind = System.Convert.ToInt32(Math.Truncate(fechafin));
                         int years1 = yearfind - yearsd + 1;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -446,12 +446,12 @@ namespace Brisato
                         int yearfin = (int)(Math.Truncate(fechafin));
                         int years = yearfin - yearini + 1;
                         int ini, fin;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -463,12 +463,12 @@ namespace Brisato
                         int yearsd = System.Convert.ToInt32(Math.Truncate(fechaini));
                         int yearfind = System.Convert.ToInt32(Math.Truncate(fechafin));
                         int years1 = yearfind - yearsd + 1;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -477,10 +477,8 @@ namespace Brisato
                         max = 365 * (years1 - 2) + (365 - ((ini - 1) * 30)) + (fin * 30);
                         break;
                 }
-                double res = 0;
                 Pvacio = 100d * vacios / max;
-                res = Pvacio;
-                return res;
+                return Pvacio;
             }
             else { return 0; }
         }
@@ -921,8 +919,8 @@ namespace Brisato
             double promt = datosSerie.Average(); ;
             iniS = fechaSerie[0];
             endS = fechaSerie[fechaSerie.Count() - 1];
-            int yeari = Convert.ToInt32(((string)iniS.ToString()).Substring(0, 4));
-            int yearf = Convert.ToInt32(((string)endS.ToString()).Substring(0, 4));
+            int yeari = Convert.ToInt32(iniS.ToString().Substring(0, 4));
+            int yearf = Convert.ToInt32(endS.ToString().Substring(0, 4));
             for (int i = yeari; i <= yearf; i++)
             {
                 year.Add(i.ToString());
