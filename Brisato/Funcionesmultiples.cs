@@ -941,9 +941,9 @@ namespace Brisato
                 }
                 else { monthsno.Add(monthi + 1); }
             }
-            double region = 0;
-            double vser = 0;
-            double simil = 0; int cont1 = 0; int cont2 = 0;
+            double totalAnual = 0;
+            double porcVerano = 0;
+            double porcInvierno = 0; int cont1 = 0; int cont2 = 0;
 
 
 
@@ -954,12 +954,12 @@ namespace Brisato
                 List<double> datostemp = GetYear(serie.Fechas, serie.Datos, yearj).Item2.ToList();        //Datos DEL AÑO
                 List<double> Fechastemp = GetYear(serie.Fechas, serie.Datos, yearj).Item1.ToList();        //Fechas DEL AÑO
 
-                region = 0;
+                totalAnual = 0;
                 cont1 = 0;
                 cont2 = 0;
-                vser = 0;
-                simil = 0;
-                region = datostemp.Sum();                                                       //total anual
+                porcVerano = 0;
+                porcInvierno = 0;
+                totalAnual = datostemp.Sum();                                                       //total anual
                 for (int k = 0; k < datostemp.Count(); k++)                              //conteo de meses verano e invierno
                 {
                     int month = 0;
@@ -978,13 +978,13 @@ namespace Brisato
                         cont2++;
                     }
                 }
-                if (months.Count > 0) { vser = 100d * cont1 / months.Count; } else { vser = 0; }                           //porcentaje de veranos
-                if (monthsno.Count > 0) { simil = 100d * cont2 / monthsno.Count; } else { simil = 0; }//porcentaje de inviernos
+                if (months.Count > 0) { porcVerano = 100d * cont1 / months.Count; } else { porcVerano = 0; }                           //porcentaje de veranos
+                if (monthsno.Count > 0) { porcInvierno = 100d * cont2 / monthsno.Count; } else { porcInvierno = 0; }//porcentaje de inviernos
 
-                if ((vser < nreg[0]) && (simil < nreg[1]))
+                if ((porcVerano < nreg[0]) && (porcInvierno < nreg[1]))
                 {
 
-                    if (serie.parametro == Parametro.Precipitacion) { datostemss[yearj - yeari] = (region).ToString(); }
+                    if (serie.parametro == Parametro.Precipitacion) { datostemss[yearj - yeari] = (totalAnual).ToString(); }
                     else if (serie.parametro == Parametro.Temp_max)
                     {
                         if (datostemp.Count > 0) { datostemss[yearj - yeari] = datostemp.Max().ToString(); }
