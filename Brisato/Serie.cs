@@ -390,52 +390,52 @@ namespace Brisato
         }
         public Tuple<List<double>, List<double>> GetMes(int mes)
         {
-            List<double> noTodos = new List<Double>();
-            List<double> TodosMes = new List<Double>();
+            List<double> fechasMes = new List<Double>();
+            List<double> datosMes = new List<Double>();
             if (temporalidad == Temporalidad.Mensual)
             {
                 for (int i = 0; i < Datos.Length; i++)
                 {
                     if (this.Datos.Length != 0)
                     {
-                        double numder = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
+                        double mesFecha = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
 
-                        if (numder == mes)
+                        if (mesFecha == mes)
                         {
 
-                            noTodos.Add(this.Fechas[i]);
-                            TodosMes.Add(Datos[i]);
+                            fechasMes.Add(this.Fechas[i]);
+                            datosMes.Add(Datos[i]);
 
                         }
                     }
                 }
             }
-            Tuple<List<double>, List<double>> res = new Tuple<List<double>, List<double>>(noTodos, TodosMes);
+            Tuple<List<double>, List<double>> res = new Tuple<List<double>, List<double>>(fechasMes, datosMes);
             return res;
         }
         public Serie GetSerieMes(int mes)
         {
-            List<double> noTodos = new List<Double>();
-            List<double> TodosMes = new List<Double>();
+            List<double> fechasMes = new List<Double>();
+            List<double> datosMes = new List<Double>();
             if (temporalidad == Temporalidad.Mensual)
             {
                 for (int i = 0; i < Datos.Length; i++)
                 {
                     if (this.Datos.Length != 0)
                     {
-                        double numder = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
+                        double mesFecha = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
 
-                        if (numder == mes)
+                        if (mesFecha == mes)
                         {
 
-                            noTodos.Add(this.Fechas[i]);
-                            TodosMes.Add(Datos[i]);
+                            fechasMes.Add(this.Fechas[i]);
+                            datosMes.Add(Datos[i]);
 
                         }
                     }
                 }
             }
-            Serie res = new Serie(noTodos.ToArray(), TodosMes.ToArray(), Temporalidad.Anual);
+            Serie res = new Serie(fechasMes.ToArray(), datosMes.ToArray(), Temporalidad.Anual);
             return res;
         }
         public DataTable SerieToTable()
