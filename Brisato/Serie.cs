@@ -194,8 +194,7 @@ namespace Brisato
             Bytes.AddRange(BitWorker.GetByte((int)procedencia, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Fechas, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Datos, orden.Alreves));
-            Byte[] Returtum = Bytes.ToArray();
-            return Returtum;
+            return Bytes.ToArray();
         }
         public Byte[] GetByte(bool j)
         {
@@ -211,8 +210,7 @@ namespace Brisato
             Bytes.AddRange(BitWorker.DoubletoByte(NMediaPre, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Fechas, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Datos, orden.Alreves));
-            Byte[] Returtum = Bytes.ToArray();
-            return Returtum;
+            return Bytes.ToArray();
         }
         public void SetParam()
         {
@@ -255,8 +253,7 @@ namespace Brisato
         }
         public string ConvertStringArrayToStringJoin(string[] array)
         {
-            string tuj = string.Join("/", array);
-            return tuj.ToString();
+            return string.Join("/", array);
         }
         public double GetVacNum()
         {
@@ -288,8 +285,7 @@ namespace Brisato
                 if (NumVac < 0) { NumVac = 0; }
             }
             else { finicial = 0; ffinal = 0; NumVac = 0; }
-            double val = NumVac;
-            return val;
+            return NumVac;
         }
         public double GetPorcLlenado()
         {
@@ -710,8 +706,7 @@ namespace Brisato
                 R.Add(Convert.ToDouble(Dr.ItemArray[1]));
 
             }
-            double[] Re = R.ToArray();
-            return Re;
+            return R.ToArray();
         }
         public double[] SerieDateToDouble()
         {
@@ -723,8 +718,7 @@ namespace Brisato
                 R.Add(FechaStandardToSistem(Dr.ItemArray[0].ToString()));
 
             }
-            double[] Re = R.ToArray();
-            return Re;
+            return R.ToArray();
         }
         public string[] SerieDateToString()
         {
@@ -735,8 +729,7 @@ namespace Brisato
                 R.Add(Dr.ItemArray[0].ToString());
 
             }
-            string[] Re = R.ToArray();
-            return Re;
+            return R.ToArray();
         }
     }
 }
