@@ -696,7 +696,7 @@ namespace Brisato
                 int num = this.Ubicaciones.Count;
                 ShapeRW.bounding bounding = new ShapeRW.bounding();
                 Ubicacion[] array = this.Ubicaciones.ToArray();
-                ShapeRW.Layer[] array2 = new ShapeRW.Layer[num];
+                ShapeRW.Layer[] capas = new ShapeRW.Layer[num];
                 int i = 0;
                 bounding.Xmin = array[0].X;
                 bounding.Xmax = array[0].X;
@@ -704,7 +704,7 @@ namespace Brisato
                 bounding.Ymax = array[0].Y;
                 while (i < num)
                 {
-                    array2[i] = new ShapeRW.Layer(ShapeRW.Shape_Tipo.Point, new PointF((float)array[i].X, (float)array[i].Y));
+                    capas[i] = new ShapeRW.Layer(ShapeRW.Shape_Tipo.Point, new PointF((float)array[i].X, (float)array[i].Y));
                     if (array[i].X < bounding.Xmin)
                     { 
                         bounding.Xmin = array[i].X;
@@ -725,7 +725,7 @@ namespace Brisato
                 }
                 string rutain = Rutain;
                 
-                ShapeRW.crear.shapefile(rutain, T, ShapeRW.Shape_Tipo.Point, bounding, array2);
+                ShapeRW.crear.shapefile(rutain, T, ShapeRW.Shape_Tipo.Point, bounding, capas);
             }
         }
 
@@ -752,9 +752,9 @@ namespace Brisato
             List<Serie> list = new List<Serie>();
             foreach (Estacion item in EstacionesT)
             {
-                foreach (Serie item2 in item.Series)
+                foreach (Serie serie in item.Series)
                 {
-                    list.Add(item2);
+                    list.Add(serie);
                 }
             }
             IEnumerable<Serie> enumerable = list.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _tempo && i.Datos.Length >= datos);
@@ -871,7 +871,7 @@ namespace Brisato
                 result.Columns.Add(a.Codigo, typeof(double));
                 result.Rows.Add(a.Codigo);
             }
-            int i1 = 0, j = 0;
+            int i = 0, j = 0;
 
             result.Rows[0][1] = 0.0;
             for (j = 0; j < result.Columns.Count - 2; j++)
@@ -880,11 +880,11 @@ namespace Brisato
                 result.Rows[j + 1][1] = 1 / Math.Pow(GetDistancia.DosDim(this.Centroide, EstacionesT[j].CoorUTM), 2);
             }
 
-            for (i1 = 0; i1 < result.Rows.Count - 1; i1++)
+            for (i = 0; i < result.Rows.Count - 1; i++)
             {
                 for (j = 0; j < result.Columns.Count - 2; j++)
                 {
-                    result.Rows[i1 + 1][j + 2] = 1 / Math.Pow(GetDistancia.DosDim(EstacionesT[i1].CoorUTM, EstacionesT[j].CoorUTM), 2);
+                    result.Rows[i + 1][j + 2] = 1 / Math.Pow(GetDistancia.DosDim(EstacionesT[i].CoorUTM, EstacionesT[j].CoorUTM), 2);
                 }
             }
             return result;
@@ -1000,7 +1000,7 @@ namespace Brisato
 
             i = 0;
             int j = 0;
-            double CorAux = 0;
+            double razon = 0;
             for (i = 0; i < ts.Count; i++)
             {
                 for (j = i; j < ts.Count; j++)
@@ -1008,8 +1008,8 @@ namespace Brisato
                     if (ts[i].Datos.Length != 0)
                         if (ts[j].Datos.Length != 0)
                         {
-                            CorAux = Math.Round((100) * (ts[i].Datos.Average() / ts[j].Datos.Average()), Precision);
-                            result.Rows[i][j + 1] = CorAux;
+                            razon = Math.Round((100) * (ts[i].Datos.Average() / ts[j].Datos.Average()), Precision);
+                            result.Rows[i][j + 1] = razon;
                             result.Rows[j][i + 1] = Math.Round((100) * (ts[j].Datos.Average() / ts[i].Datos.Average()), Precision);
                         }
                 }
