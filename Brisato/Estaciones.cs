@@ -723,9 +723,7 @@ namespace Brisato
                     }
                     i++;
                 }
-                string rutain = Rutain;
-                
-                ShapeRW.crear.shapefile(rutain, T, ShapeRW.Shape_Tipo.Point, bounding, capas);
+                ShapeRW.crear.shapefile(Rutain, T, ShapeRW.Shape_Tipo.Point, bounding, capas);
             }
         }
 
@@ -757,9 +755,7 @@ namespace Brisato
                     list.Add(serie);
                 }
             }
-            IEnumerable<Serie> enumerable = list.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _tempo && i.Datos.Length >= datos);
-            List<Serie> result = enumerable.ToList();
-            return result;
+            return list.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _tempo && i.Datos.Length >= datos).ToList();
         }
 
         /// <summary>
@@ -1088,8 +1084,7 @@ namespace Brisato
             List<Serie> list = new List<Serie>();
             foreach (Estacion item in EstacionesT)
             {
-                IEnumerable<Serie> enumerable = item.Series.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _temp);
-                var tmp = enumerable.ToList();
+                var tmp = item.Series.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _temp).ToList();
                 list = list.Concat(tmp).ToList();
             }
             return list;
