@@ -42,10 +42,10 @@ namespace Brisato
             dateTimePicker1.Value = Fecha;
         }
 
-        public void SetFecha(double txt)
+        public void SetFecha(double fecha)
         {
-            string x = Funciones.FechaSistemToStandard(txt);
-            string[] campos = x.Split('/');
+            string texto = Funciones.FechaSistemToStandard(fecha);
+            string[] campos = texto.Split('/');
             int dia = 1, mes = 1, año = 0;
             if (campos.Length == 1) año = Convert.ToInt32(campos[0]);
             else if (campos.Length == 2)

@@ -79,9 +79,9 @@ namespace Brisato
                         TS.Add(new FechaDato(Seriet.Fechas[i], Seriet.Datos[i]));
                     }
                 }
-                var Array = TS.OrderBy(x => x.Fecha).Select(x => x.Fecha).ToArray();
-                var Datsort = TS.OrderBy(x => x.Fecha).Select(x => x.Dato).ToArray();
-                return new Tuple<double[], double[]>(Array, Datsort);
+                var fechas = TS.OrderBy(x => x.Fecha).Select(x => x.Fecha).ToArray();
+                var datos = TS.OrderBy(x => x.Fecha).Select(x => x.Dato).ToArray();
+                return new Tuple<double[], double[]>(fechas, datos);
             }
             return new Tuple<double[], double[]>(FDepura.ToArray(), DatosDepura.ToArray());
         }
