@@ -4,16 +4,16 @@ namespace Brisato
 {
     public static class Probablidad_Aproximation
     {
-        const double bl = 2.30753; 
-        const double bm = 0.27061; 
-        const double bn = 0.99229; 
-        const double bo = 0.04481; 
-        const double bp = 2.515517; 
-        const double bq = 0.802853; 
-        const double br= 0.010328; 
-        const double bs = 1.432788; 
-        const double bt = 0.189269; 
-        const double bu = 0.001308;
+        const double b0 = 2.30753; 
+        const double b1 = 0.27061; 
+        const double b2 = 0.99229; 
+        const double b3 = 0.04481; 
+        const double a = 2.515517; 
+        const double b = 0.802853; 
+        const double c= 0.010328; 
+        const double d = 1.432788; 
+        const double e = 0.189269; 
+        const double f = 0.001308;
 
         public static double GetAprox1(double i)
         {
@@ -36,7 +36,7 @@ namespace Brisato
 
             // This is a rational approximation to the normal quantile. For i = 100, t = 3.0349
             // gives about 2.3277.
-            p = p - ((bl + bm * p) / (1 + bn * p + bo * Math.Pow(p, 2)));
+            p = p - ((b0 + b1 * p) / (1 + b2 * p + b3 * Math.Pow(p, 2)));
 
             if (1 / i > 0.5)
             {
@@ -62,7 +62,7 @@ namespace Brisato
 
             // This is a higher-order rational approximation over the same t, with its own
             // coefficients.
-            p = p - ((bp + bq * p + br * p * p) / (1 + bs * p + bt * p * p + bu * p * p * p));
+            p = p - ((a + b * p + c * p * p) / (1 + d * p + e * p * p + f * p * p * p));
 
             if (1 / i > 0.5)
             {
@@ -83,7 +83,7 @@ namespace Brisato
             {
                 P = 1 - 1 / res;
                 _c1 = Math.Pow(Math.Log(1 / Math.Pow(P, 2), Math.E), .5);
-                _x1 = _c1 - ((bl + bm * _c1) / (1 + bn * _c1 + bo * Math.Pow(_c1, 2)));
+                _x1 = _c1 - ((b0 + b1 * _c1) / (1 + b2 * _c1 + b3 * Math.Pow(_c1, 2)));
                 _x1 = -_x1;
                 E1 = i - _x1;
                 // P is moved by 25% of itself in the direction of the error's sign until the
@@ -92,7 +92,7 @@ namespace Brisato
                 {
                     P = P + ((E1 / Math.Abs(E1)) * 0.25 * P);
                     _c1 = Math.Pow(Math.Log(1 / Math.Pow(P, 2), Math.E), .5);
-                    _x1 = _c1 - ((bl + bm * _c1) / (1 + bn * _c1 + bo * Math.Pow(_c1, 2)));
+                    _x1 = _c1 - ((b0 + b1 * _c1) / (1 + b2 * _c1 + b3 * Math.Pow(_c1, 2)));
                     _x1 = -_x1;
                     E1 = i - _x1;
                 }
@@ -101,13 +101,13 @@ namespace Brisato
             {
                 P = 1.0 * 1 / res;
                 _c1 = Math.Pow(Math.Log(1 / Math.Pow(P, 2), Math.E), .5);
-                _x1 = _c1 - ((bl + bm * _c1) / (1 + bn * _c1 + bo * Math.Pow(_c1, 2)));
+                _x1 = _c1 - ((b0 + b1 * _c1) / (1 + b2 * _c1 + b3 * Math.Pow(_c1, 2)));
                 E1 = i - _x1;
                 while (Math.Abs(E1) > 0.0001)
                 {
                     P = P - ((E1 / Math.Abs(E1)) * 0.25 * P);
                     _c1 = Math.Pow(Math.Log(1 / Math.Pow(P, 2), Math.E), .5);
-                    _x1 = _c1 - ((bl + bm * _c1) / (1 + bn * _c1 + bo * Math.Pow(_c1, 2)));
+                    _x1 = _c1 - ((b0 + b1 * _c1) / (1 + b2 * _c1 + b3 * Math.Pow(_c1, 2)));
                     E1 = i - _x1;
                 }
 
