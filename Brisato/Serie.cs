@@ -657,12 +657,12 @@ namespace Brisato
                     FFinal = Math.Truncate(FFinal);
                 }
             }
-            double[] Fechu = this.Fechas.Where(i => i >= Finicial).ToArray();
-            int offset = Fechas.Length - Fechu.Length;
-            Fechu = Fechu.Where(i => i <= FFinal).ToArray();
-            int longitud = Fechu.Length;
-            double[] DATU = this.Datos.ToList().GetRange(offset, longitud).ToArray();
-            Tuple<double[], double[]> res = new Tuple<double[], double[]>(Fechu, DATU);
+            double[] fechasTramo = this.Fechas.Where(i => i >= Finicial).ToArray();
+            int offset = Fechas.Length - fechasTramo.Length;
+            fechasTramo = fechasTramo.Where(i => i <= FFinal).ToArray();
+            int longitud = fechasTramo.Length;
+            double[] datosTramo = this.Datos.ToList().GetRange(offset, longitud).ToArray();
+            Tuple<double[], double[]> res = new Tuple<double[], double[]>(fechasTramo, datosTramo);
             return res;
 
         }
@@ -681,18 +681,18 @@ namespace Brisato
                     FFinal = Math.Truncate(FFinal);
                 }
             }
-            double[] Fechu = this.Fechas.Where(i => i >= Finicial).ToArray();
-            int offset = Fechas.Length - Fechu.Length;
-            Fechu = Fechu.Where(i => i <= FFinal).ToArray();
-            int longitud = Fechu.Length;
-            double[] DATU = this.Datos.ToList().GetRange(offset, longitud).ToArray();
+            double[] fechasTramo = this.Fechas.Where(i => i >= Finicial).ToArray();
+            int offset = Fechas.Length - fechasTramo.Length;
+            fechasTramo = fechasTramo.Where(i => i <= FFinal).ToArray();
+            int longitud = fechasTramo.Length;
+            double[] datosTramo = this.Datos.ToList().GetRange(offset, longitud).ToArray();
             DataTable ReturDT = new DataTable();
             ReturDT.Columns.Add("Fecha", typeof(string));
             ReturDT.Columns[0].MaxLength = 10;
             ReturDT.Columns.Add("Dato", typeof(double));
-            for (int i = 0; i < Fechu.Count(); i++)
+            for (int i = 0; i < fechasTramo.Count(); i++)
             {
-                ReturDT.Rows.Add(new object[] { MathLib.Funciones.FechaSistemToStandard(Fechu[i]), DATU[i] });
+                ReturDT.Rows.Add(new object[] { MathLib.Funciones.FechaSistemToStandard(fechasTramo[i]), datosTramo[i] });
             }
             return ReturDT;
         }
