@@ -31,9 +31,8 @@ namespace Brisato
 
         public double GetFecha()
         {
-            double Fecha = Funciones.ToFechaPr(dateTimePicker1.Value.Year, dateTimePicker1.Value.Month,
+            return Funciones.ToFechaPr(dateTimePicker1.Value.Year, dateTimePicker1.Value.Month,
                                               dateTimePicker1.Value.Day);
-            return Fecha;
         }
 
         public void SetFecha(int year, int month, int day)
@@ -55,8 +54,7 @@ namespace Brisato
             }
             else if (campos.Length == 3)
             {
-                string diaformat = campos[0];
-                dia = Convert.ToInt32(diaformat);
+                dia = Convert.ToInt32(campos[0]);
                 mes = Convert.ToInt32(campos[1]);
                 año = Convert.ToInt32(campos[2]);
             }
