@@ -48,21 +48,21 @@ namespace Brisato
         }
 
         /// <summary>
-        /// Estación buscada por su código en los catálogos; x, y son los valores de depuración
+        /// Estación buscada por su código en los catálogos, con sus valores de depuración
         /// </summary>
-        public Estacion(string codigo, string nombre, FuenteDatos fuente, int x, int y, bool[] parametros, int decimales)
+        public Estacion(string codigo, string nombre, FuenteDatos fuente, int minRegistros, int minPorcentaje, bool[] parametros, int decimales)
         {
             Codigo = codigo;
             Name = nombre;
             Fuente = fuente;
-            ValDepura = new int[] { x, y };
+            ValDepura = new int[] { minRegistros, minPorcentaje };
             Decimales = decimales;
             if (BuscaEnCatalogos())
                 CargaSeries(parametros);
         }
 
-        public Estacion(string codigo, string nombre, FuenteDatos fuente, int x, int y, Parametro parametro, int decimales)
-            : this(codigo, nombre, fuente, x, y, Enumerable.Range(0, 9).Select(i => i == (int)parametro).ToArray(), decimales)
+        public Estacion(string codigo, string nombre, FuenteDatos fuente, int minRegistros, int minPorcentaje, Parametro parametro, int decimales)
+            : this(codigo, nombre, fuente, minRegistros, minPorcentaje, Enumerable.Range(0, 9).Select(i => i == (int)parametro).ToArray(), decimales)
         {
         }
 
