@@ -89,7 +89,7 @@ namespace Brisato
                         FechaMaxYear.Add(year_a);
                         SumYear.Add(Math.Round(limpiadatos.Sum(), ndec));
                         MaxYear.Add(Math.Round(limpiadatos.Max(), ndec));
-                        VacDatYear.Add(Math.Round((double)(100 - porcdatos)));
+                        VacDatYear.Add(Math.Round(100 - porcdatos));
                         MinYear.Add(Math.Round(limpiadatos.Min(), ndec));
                         AveYearP.Add(Math.Round((limpiadatos.Average()), 2));
                         DatOKAnual.Add(limpiadatos.Where(i => i > 0).Count());
@@ -304,7 +304,7 @@ namespace Brisato
                                 FechaMaxPA.Add(year_a);
                                 SumMes.Add(Math.Round((limpiadatos.Sum()), ndec));
                                 maxMes.Add(Math.Round((limpiadatos.Max()), ndec));
-                                PVacios.Add(Math.Round((double)(100 - porMes)));
+                                PVacios.Add(Math.Round(100 - porMes));
                                 minMes.Add(Math.Round((limpiadatos.Min()), ndec));
                                 AveMesP.Add(Math.Round((limpiadatos.Average()), 2));
 
