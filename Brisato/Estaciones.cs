@@ -122,7 +122,7 @@ namespace Brisato
             {
                 this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
-            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
+            this.Centroide = new Ubicacion(PuntoBusqueda.X, PuntoBusqueda.Y, Ref_h);
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
             UpperBound.Y = PuntoBusqueda.Y + Distancia;
@@ -208,7 +208,7 @@ namespace Brisato
             {
                 this.PuntoBusqueda = proyeccion.ToUTM(SistemaReferencia.Geograficas, PuntoBusqueda, zona);
             }
-            this.Centroide = new Ubicacion((double)PuntoBusqueda.X, (double)PuntoBusqueda.Y, Ref_h);
+            this.Centroide = new Ubicacion(PuntoBusqueda.X, PuntoBusqueda.Y, Ref_h);
 
             UpperBound.X = PuntoBusqueda.X + Distancia;
             UpperBound.Y = PuntoBusqueda.Y + Distancia;
@@ -231,40 +231,38 @@ namespace Brisato
             Catalogo.DefaultView.Sort = Catalogo.Columns[0].ColumnName;
             Catalogo = Catalogo.DefaultView.ToTable();
 
-            int j = Catalogo.Rows.Count;
+            int n = Catalogo.Rows.Count;
 
-            int i1 = 0;
-            PointF[] pointF = new PointF[j];
-            PointF[] points = new PointF[j];
-            string[] array = new string[j];
-            double a1 = (double)(LowerBound.X - PuntoBusqueda.X);
-            double a2 = 0.0;
-            PointF[] pointF1 = new PointF[j];
-            while (i1 < Catalogo.Rows.Count)
+            int fila = 0;
+            PointF[] puntos = new PointF[n];
+            string[] codigos = new string[n];
+            double radio = LowerBound.X - PuntoBusqueda.X;
+            double dist = 0.0;
+            while (fila < Catalogo.Rows.Count)
             {
-                pointF[i1].X = (float)-Convert.ToDouble(Catalogo.Rows[i1][2].ToString());
-                pointF[i1].Y = (float)Convert.ToDouble(Catalogo.Rows[i1][3].ToString());
-                array[i1] = Catalogo.Rows[i1][0].ToString();
+                puntos[fila].X = (float)-Convert.ToDouble(Catalogo.Rows[fila][2].ToString());
+                puntos[fila].Y = (float)Convert.ToDouble(Catalogo.Rows[fila][3].ToString());
+                codigos[fila] = Catalogo.Rows[fila][0].ToString();
                 if (SistemaRef == SistemaReferencia.UTMWGS84)
                 {
-                    pointF[i1] = proyeccion.ToUTM(SistemaReferencia.Geograficas, pointF[i1], this.zona);
-                    a2 = Math.Pow(Math.Pow((double)(pointF[i1].X - PuntoBusqueda.X), 2) + Math.Pow((double)(pointF[i1].Y - PuntoBusqueda.Y), 2), 0.5);
+                    puntos[fila] = proyeccion.ToUTM(SistemaReferencia.Geograficas, puntos[fila], this.zona);
+                    dist = Math.Pow(Math.Pow(puntos[fila].X - PuntoBusqueda.X, 2) + Math.Pow(puntos[fila].Y - PuntoBusqueda.Y, 2), 0.5);
                 }
                 else
                 {
-                    PointF pointF2 = proyeccion.ToUTM(SistemaReferencia.Geograficas, pointF[i1], this.zona);
-                    a2 = Math.Pow(Math.Pow((double)(pointF2.X - PuntoBusqueda.X), 2) + Math.Pow((double)(pointF2.Y - PuntoBusqueda.Y), 2), 0.5);
+                    PointF utm = proyeccion.ToUTM(SistemaReferencia.Geograficas, puntos[fila], this.zona);
+                    dist = Math.Pow(Math.Pow(utm.X - PuntoBusqueda.X, 2) + Math.Pow(utm.Y - PuntoBusqueda.Y, 2), 0.5);
                 }
-                if (a2 < Math.Abs(a1))
+                if (dist < Math.Abs(radio))
                 {
-                    Ubicaciones.Add(new Ubicacion(pointF[i1]));
+                    Ubicaciones.Add(new Ubicacion(puntos[fila]));
                 }
                 else
                 {
-                    Catalogo.Rows.RemoveAt(i1);
-                    i1--;
+                    Catalogo.Rows.RemoveAt(fila);
+                    fila--;
                 }
-                i1++;
+                fila++;
             }
             if (Catalogo.Rows.Count != 0)
             {
@@ -275,7 +273,7 @@ namespace Brisato
 
                 Parallel.For(0, Catalogo.Rows.Count, i =>
                 {
-                    EstacionesT[i] = new Estacion(Convert.ToString(Catalogo.Rows[i].ItemArray[0]), Catalogo.Rows[i].ItemArray[1].ToString(), Base, Fuente, new Ubicacion(Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[3]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), new Ubicacion(proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).X, (double)proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).Y, Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), ValDepura, Parametros, Decimales);
+                    EstacionesT[i] = new Estacion(Convert.ToString(Catalogo.Rows[i].ItemArray[0]), Catalogo.Rows[i].ItemArray[1].ToString(), Base, Fuente, new Ubicacion(Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[3]), Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), new Ubicacion(proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).X, proyeccion.ToUTM(SistemaReferencia.Geograficas, new System.Drawing.PointF((float)-Convert.ToDouble(Catalogo.Rows[i].ItemArray[2]), (float)Convert.ToDouble(Catalogo.Rows[i].ItemArray[3])), zona).Y, Convert.ToDouble(Catalogo.Rows[i].ItemArray[4])), ValDepura, Parametros, Decimales);
                 });
 
                 foreach (var estacion in EstacionesT)
@@ -698,7 +696,7 @@ namespace Brisato
                 int num = this.Ubicaciones.Count;
                 ShapeRW.bounding bounding = new ShapeRW.bounding();
                 Ubicacion[] array = this.Ubicaciones.ToArray();
-                ShapeRW.Layer[] array2 = new ShapeRW.Layer[num];
+                ShapeRW.Layer[] capas = new ShapeRW.Layer[num];
                 int i = 0;
                 bounding.Xmin = array[0].X;
                 bounding.Xmax = array[0].X;
@@ -706,7 +704,7 @@ namespace Brisato
                 bounding.Ymax = array[0].Y;
                 while (i < num)
                 {
-                    array2[i] = new ShapeRW.Layer(ShapeRW.Shape_Tipo.Point, new PointF((float)array[i].X, (float)array[i].Y));
+                    capas[i] = new ShapeRW.Layer(ShapeRW.Shape_Tipo.Point, new PointF((float)array[i].X, (float)array[i].Y));
                     if (array[i].X < bounding.Xmin)
                     { 
                         bounding.Xmin = array[i].X;
@@ -725,9 +723,7 @@ namespace Brisato
                     }
                     i++;
                 }
-                string rutain = Rutain;
-                
-                ShapeRW.crear.shapefile(rutain, T, ShapeRW.Shape_Tipo.Point, bounding, array2);
+                ShapeRW.crear.shapefile(Rutain, T, ShapeRW.Shape_Tipo.Point, bounding, capas);
             }
         }
 
@@ -754,14 +750,12 @@ namespace Brisato
             List<Serie> list = new List<Serie>();
             foreach (Estacion item in EstacionesT)
             {
-                foreach (Serie item2 in item.Series)
+                foreach (Serie serie in item.Series)
                 {
-                    list.Add(item2);
+                    list.Add(serie);
                 }
             }
-            IEnumerable<Serie> enumerable = list.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _tempo && i.Datos.Length >= datos);
-            List<Serie> result = enumerable.ToList();
-            return result;
+            return list.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _tempo && i.Datos.Length >= datos).ToList();
         }
 
         /// <summary>
@@ -873,7 +867,7 @@ namespace Brisato
                 result.Columns.Add(a.Codigo, typeof(double));
                 result.Rows.Add(a.Codigo);
             }
-            int i1 = 0, j = 0;
+            int i = 0, j = 0;
 
             result.Rows[0][1] = 0.0;
             for (j = 0; j < result.Columns.Count - 2; j++)
@@ -882,11 +876,11 @@ namespace Brisato
                 result.Rows[j + 1][1] = 1 / Math.Pow(GetDistancia.DosDim(this.Centroide, EstacionesT[j].CoorUTM), 2);
             }
 
-            for (i1 = 0; i1 < result.Rows.Count - 1; i1++)
+            for (i = 0; i < result.Rows.Count - 1; i++)
             {
                 for (j = 0; j < result.Columns.Count - 2; j++)
                 {
-                    result.Rows[i1 + 1][j + 2] = 1 / Math.Pow(GetDistancia.DosDim(EstacionesT[i1].CoorUTM, EstacionesT[j].CoorUTM), 2);
+                    result.Rows[i + 1][j + 2] = 1 / Math.Pow(GetDistancia.DosDim(EstacionesT[i].CoorUTM, EstacionesT[j].CoorUTM), 2);
                 }
             }
             return result;
@@ -1002,7 +996,7 @@ namespace Brisato
 
             i = 0;
             int j = 0;
-            double CorAux = 0;
+            double razon = 0;
             for (i = 0; i < ts.Count; i++)
             {
                 for (j = i; j < ts.Count; j++)
@@ -1010,8 +1004,8 @@ namespace Brisato
                     if (ts[i].Datos.Length != 0)
                         if (ts[j].Datos.Length != 0)
                         {
-                            CorAux = Math.Round((100) * (ts[i].Datos.Average() / ts[j].Datos.Average()), Precision);
-                            result.Rows[i][j + 1] = CorAux;
+                            razon = Math.Round((100) * (ts[i].Datos.Average() / ts[j].Datos.Average()), Precision);
+                            result.Rows[i][j + 1] = razon;
                             result.Rows[j][i + 1] = Math.Round((100) * (ts[j].Datos.Average() / ts[i].Datos.Average()), Precision);
                         }
                 }
@@ -1090,8 +1084,7 @@ namespace Brisato
             List<Serie> list = new List<Serie>();
             foreach (Estacion item in EstacionesT)
             {
-                IEnumerable<Serie> enumerable = item.Series.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _temp);
-                var tmp = enumerable.ToList();
+                var tmp = item.Series.Where((Serie i) => i.parametro == _param && i.TipoS == _tipo && i.temporalidad == _temp).ToList();
                 list = list.Concat(tmp).ToList();
             }
             return list;

@@ -89,7 +89,7 @@ namespace Brisato
                         FechaMaxYear.Add(year_a);
                         SumYear.Add(Math.Round(limpiadatos.Sum(), ndec));
                         MaxYear.Add(Math.Round(limpiadatos.Max(), ndec));
-                        VacDatYear.Add(Math.Round((double)(100 - porcdatos)));
+                        VacDatYear.Add(Math.Round(100 - porcdatos));
                         MinYear.Add(Math.Round(limpiadatos.Min(), ndec));
                         AveYearP.Add(Math.Round((limpiadatos.Average()), 2));
                         DatOKAnual.Add(limpiadatos.Where(i => i > 0).Count());
@@ -304,7 +304,7 @@ namespace Brisato
                                 FechaMaxPA.Add(year_a);
                                 SumMes.Add(Math.Round((limpiadatos.Sum()), ndec));
                                 maxMes.Add(Math.Round((limpiadatos.Max()), ndec));
-                                PVacios.Add(Math.Round((double)(100 - porMes)));
+                                PVacios.Add(Math.Round(100 - porMes));
                                 minMes.Add(Math.Round((limpiadatos.Min()), ndec));
                                 AveMesP.Add(Math.Round((limpiadatos.Average()), 2));
 
@@ -380,12 +380,12 @@ namespace Brisato
                         int yearfin = (int)(Math.Truncate(fechafin));
                         int years = yearfin - yearini + 1;
                         int ini, fin;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -396,12 +396,12 @@ namespace Brisato
                         int yearsd = System.Convert.ToInt32(Math.Truncate(fechaini));
                         int yearfind = System.Convert.ToInt32(Math.Truncate(fechafin));
                         int years1 = yearfind - yearsd + 1;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -446,12 +446,12 @@ namespace Brisato
                         int yearfin = (int)(Math.Truncate(fechafin));
                         int years = yearfin - yearini + 1;
                         int ini, fin;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32((fechaini.ToString().Substring(5, 1)) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -463,12 +463,12 @@ namespace Brisato
                         int yearsd = System.Convert.ToInt32(Math.Truncate(fechaini));
                         int yearfind = System.Convert.ToInt32(Math.Truncate(fechafin));
                         int years1 = yearfind - yearsd + 1;
-                        if (((string)(fechaini.ToString())).Length < 7)
+                        if (fechaini.ToString().Length < 7)
                         {
                             ini = Convert.ToInt32(fechaini.ToString().Substring(5, 1) + "0");
                         }
                         else { ini = Convert.ToInt32(fechaini.ToString().Substring(5, 2)); }
-                        if (((string)(fechafin.ToString())).Length < 7)
+                        if (fechafin.ToString().Length < 7)
                         {
                             fin = Convert.ToInt32((fechafin).ToString().Substring(5, 1) + "0");
                         }
@@ -477,10 +477,8 @@ namespace Brisato
                         max = 365 * (years1 - 2) + (365 - ((ini - 1) * 30)) + (fin * 30);
                         break;
                 }
-                double res = 0;
                 Pvacio = 100d * vacios / max;
-                res = Pvacio;
-                return res;
+                return Pvacio;
             }
             else { return 0; }
         }
@@ -921,8 +919,8 @@ namespace Brisato
             double promt = datosSerie.Average(); ;
             iniS = fechaSerie[0];
             endS = fechaSerie[fechaSerie.Count() - 1];
-            int yeari = Convert.ToInt32(((string)iniS.ToString()).Substring(0, 4));
-            int yearf = Convert.ToInt32(((string)endS.ToString()).Substring(0, 4));
+            int yeari = Convert.ToInt32(iniS.ToString().Substring(0, 4));
+            int yearf = Convert.ToInt32(endS.ToString().Substring(0, 4));
             for (int i = yeari; i <= yearf; i++)
             {
                 year.Add(i.ToString());
@@ -943,9 +941,9 @@ namespace Brisato
                 }
                 else { monthsno.Add(monthi + 1); }
             }
-            double region = 0;
-            double vser = 0;
-            double simil = 0; int cont1 = 0; int cont2 = 0;
+            double totalAnual = 0;
+            double porcVerano = 0;
+            double porcInvierno = 0; int cont1 = 0; int cont2 = 0;
 
 
 
@@ -956,12 +954,12 @@ namespace Brisato
                 List<double> datostemp = GetYear(serie.Fechas, serie.Datos, yearj).Item2.ToList();        //Datos DEL AÑO
                 List<double> Fechastemp = GetYear(serie.Fechas, serie.Datos, yearj).Item1.ToList();        //Fechas DEL AÑO
 
-                region = 0;
+                totalAnual = 0;
                 cont1 = 0;
                 cont2 = 0;
-                vser = 0;
-                simil = 0;
-                region = datostemp.Sum();                                                       //total anual
+                porcVerano = 0;
+                porcInvierno = 0;
+                totalAnual = datostemp.Sum();                                                       //total anual
                 for (int k = 0; k < datostemp.Count(); k++)                              //conteo de meses verano e invierno
                 {
                     int month = 0;
@@ -980,13 +978,13 @@ namespace Brisato
                         cont2++;
                     }
                 }
-                if (months.Count > 0) { vser = 100d * cont1 / months.Count; } else { vser = 0; }                           //porcentaje de veranos
-                if (monthsno.Count > 0) { simil = 100d * cont2 / monthsno.Count; } else { simil = 0; }//porcentaje de inviernos
+                if (months.Count > 0) { porcVerano = 100d * cont1 / months.Count; } else { porcVerano = 0; }                           //porcentaje de veranos
+                if (monthsno.Count > 0) { porcInvierno = 100d * cont2 / monthsno.Count; } else { porcInvierno = 0; }//porcentaje de inviernos
 
-                if ((vser < nreg[0]) && (simil < nreg[1]))
+                if ((porcVerano < nreg[0]) && (porcInvierno < nreg[1]))
                 {
 
-                    if (serie.parametro == Parametro.Precipitacion) { datostemss[yearj - yeari] = (region).ToString(); }
+                    if (serie.parametro == Parametro.Precipitacion) { datostemss[yearj - yeari] = (totalAnual).ToString(); }
                     else if (serie.parametro == Parametro.Temp_max)
                     {
                         if (datostemp.Count > 0) { datostemss[yearj - yeari] = datostemp.Max().ToString(); }

@@ -194,8 +194,7 @@ namespace Brisato
             Bytes.AddRange(BitWorker.GetByte((int)procedencia, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Fechas, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Datos, orden.Alreves));
-            Byte[] Returtum = Bytes.ToArray();
-            return Returtum;
+            return Bytes.ToArray();
         }
         public Byte[] GetByte(bool j)
         {
@@ -211,8 +210,7 @@ namespace Brisato
             Bytes.AddRange(BitWorker.DoubletoByte(NMediaPre, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Fechas, orden.Alreves));
             Bytes.AddRange(BitWorker.GetBytes(Datos, orden.Alreves));
-            Byte[] Returtum = Bytes.ToArray();
-            return Returtum;
+            return Bytes.ToArray();
         }
         public void SetParam()
         {
@@ -255,8 +253,7 @@ namespace Brisato
         }
         public string ConvertStringArrayToStringJoin(string[] array)
         {
-            string tuj = string.Join("/", array);
-            return tuj.ToString();
+            return string.Join("/", array);
         }
         public double GetVacNum()
         {
@@ -288,8 +285,7 @@ namespace Brisato
                 if (NumVac < 0) { NumVac = 0; }
             }
             else { finicial = 0; ffinal = 0; NumVac = 0; }
-            double val = NumVac;
-            return val;
+            return NumVac;
         }
         public double GetPorcLlenado()
         {
@@ -390,52 +386,52 @@ namespace Brisato
         }
         public Tuple<List<double>, List<double>> GetMes(int mes)
         {
-            List<double> noTodos = new List<Double>();
-            List<double> TodosMes = new List<Double>();
+            List<double> fechasMes = new List<Double>();
+            List<double> datosMes = new List<Double>();
             if (temporalidad == Temporalidad.Mensual)
             {
                 for (int i = 0; i < Datos.Length; i++)
                 {
                     if (this.Datos.Length != 0)
                     {
-                        double numder = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
+                        double mesFecha = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
 
-                        if (numder == mes)
+                        if (mesFecha == mes)
                         {
 
-                            noTodos.Add(this.Fechas[i]);
-                            TodosMes.Add(Datos[i]);
+                            fechasMes.Add(this.Fechas[i]);
+                            datosMes.Add(Datos[i]);
 
                         }
                     }
                 }
             }
-            Tuple<List<double>, List<double>> res = new Tuple<List<double>, List<double>>(noTodos, TodosMes);
+            Tuple<List<double>, List<double>> res = new Tuple<List<double>, List<double>>(fechasMes, datosMes);
             return res;
         }
         public Serie GetSerieMes(int mes)
         {
-            List<double> noTodos = new List<Double>();
-            List<double> TodosMes = new List<Double>();
+            List<double> fechasMes = new List<Double>();
+            List<double> datosMes = new List<Double>();
             if (temporalidad == Temporalidad.Mensual)
             {
                 for (int i = 0; i < Datos.Length; i++)
                 {
                     if (this.Datos.Length != 0)
                     {
-                        double numder = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
+                        double mesFecha = Math.Round(100 * (Fechas[i] - Math.Truncate(Fechas[i])));
 
-                        if (numder == mes)
+                        if (mesFecha == mes)
                         {
 
-                            noTodos.Add(this.Fechas[i]);
-                            TodosMes.Add(Datos[i]);
+                            fechasMes.Add(this.Fechas[i]);
+                            datosMes.Add(Datos[i]);
 
                         }
                     }
                 }
             }
-            Serie res = new Serie(noTodos.ToArray(), TodosMes.ToArray(), Temporalidad.Anual);
+            Serie res = new Serie(fechasMes.ToArray(), datosMes.ToArray(), Temporalidad.Anual);
             return res;
         }
         public DataTable SerieToTable()
@@ -661,12 +657,12 @@ namespace Brisato
                     FFinal = Math.Truncate(FFinal);
                 }
             }
-            double[] Fechu = this.Fechas.Where(i => i >= Finicial).ToArray();
-            int offset = Fechas.Length - Fechu.Length;
-            Fechu = Fechu.Where(i => i <= FFinal).ToArray();
-            int longitud = Fechu.Length;
-            double[] DATU = this.Datos.ToList().GetRange(offset, longitud).ToArray();
-            Tuple<double[], double[]> res = new Tuple<double[], double[]>(Fechu, DATU);
+            double[] fechasTramo = this.Fechas.Where(i => i >= Finicial).ToArray();
+            int offset = Fechas.Length - fechasTramo.Length;
+            fechasTramo = fechasTramo.Where(i => i <= FFinal).ToArray();
+            int longitud = fechasTramo.Length;
+            double[] datosTramo = this.Datos.ToList().GetRange(offset, longitud).ToArray();
+            Tuple<double[], double[]> res = new Tuple<double[], double[]>(fechasTramo, datosTramo);
             return res;
 
         }
@@ -685,18 +681,18 @@ namespace Brisato
                     FFinal = Math.Truncate(FFinal);
                 }
             }
-            double[] Fechu = this.Fechas.Where(i => i >= Finicial).ToArray();
-            int offset = Fechas.Length - Fechu.Length;
-            Fechu = Fechu.Where(i => i <= FFinal).ToArray();
-            int longitud = Fechu.Length;
-            double[] DATU = this.Datos.ToList().GetRange(offset, longitud).ToArray();
+            double[] fechasTramo = this.Fechas.Where(i => i >= Finicial).ToArray();
+            int offset = Fechas.Length - fechasTramo.Length;
+            fechasTramo = fechasTramo.Where(i => i <= FFinal).ToArray();
+            int longitud = fechasTramo.Length;
+            double[] datosTramo = this.Datos.ToList().GetRange(offset, longitud).ToArray();
             DataTable ReturDT = new DataTable();
             ReturDT.Columns.Add("Fecha", typeof(string));
             ReturDT.Columns[0].MaxLength = 10;
             ReturDT.Columns.Add("Dato", typeof(double));
-            for (int i = 0; i < Fechu.Count(); i++)
+            for (int i = 0; i < fechasTramo.Count(); i++)
             {
-                ReturDT.Rows.Add(new object[] { MathLib.Funciones.FechaSistemToStandard(Fechu[i]), DATU[i] });
+                ReturDT.Rows.Add(new object[] { MathLib.Funciones.FechaSistemToStandard(fechasTramo[i]), datosTramo[i] });
             }
             return ReturDT;
         }
@@ -710,8 +706,7 @@ namespace Brisato
                 R.Add(Convert.ToDouble(Dr.ItemArray[1]));
 
             }
-            double[] Re = R.ToArray();
-            return Re;
+            return R.ToArray();
         }
         public double[] SerieDateToDouble()
         {
@@ -723,8 +718,7 @@ namespace Brisato
                 R.Add(FechaStandardToSistem(Dr.ItemArray[0].ToString()));
 
             }
-            double[] Re = R.ToArray();
-            return Re;
+            return R.ToArray();
         }
         public string[] SerieDateToString()
         {
@@ -735,8 +729,7 @@ namespace Brisato
                 R.Add(Dr.ItemArray[0].ToString());
 
             }
-            string[] Re = R.ToArray();
-            return Re;
+            return R.ToArray();
         }
     }
 }
