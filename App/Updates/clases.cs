@@ -132,40 +132,36 @@ namespace App.Updates
         {
             try
             {
-                FileInfo @as = new FileInfo(Resources.cu(""));
-                bool by = @as.Exists;
-                if (!by) return;
+                FileInfo archivo = new FileInfo(Resources.cu(""));
+                if (!archivo.Exists) return;
 
-                string cv = Resources.cu("");
-                string cw = Resources.cu("");
-                @as = new FileInfo(cw);
-                @as.Delete();
-                WebClient cx = new WebClient();
-                cx.DownloadFile(cv, cw);
-                bool cy = !@as.Exists;
-                if (cy)
+                string direccion = Resources.cu("");
+                string destino = Resources.cu("");
+                archivo = new FileInfo(destino);
+                archivo.Delete();
+                WebClient cliente = new WebClient();
+                cliente.DownloadFile(direccion, destino);
+                if (!archivo.Exists)
                 {
                     MessageBox.Show(Resources.cu(""));
                 }
-                cv = Resources.cu("");
-                cw = Resources.cu("");
-                @as = new FileInfo(cw);
-                @as.Delete();
-                cx = new WebClient();
-                cx.DownloadFile(cv, cw);
-                bool cz = !@as.Exists;
-                if (cz)
+                direccion = Resources.cu("");
+                destino = Resources.cu("");
+                archivo = new FileInfo(destino);
+                archivo.Delete();
+                cliente = new WebClient();
+                cliente.DownloadFile(direccion, destino);
+                if (!archivo.Exists)
                 {
                     MessageBox.Show(Resources.cu(""));
                 }
-                cv = Resources.cu("");
-                cw = Resources.cu("");
-                @as = new FileInfo(cw);
-                @as.Delete();
-                cx = new WebClient();
-                cx.DownloadFile(cv, cw);
-                bool da = !@as.Exists;
-                if (da)
+                direccion = Resources.cu("");
+                destino = Resources.cu("");
+                archivo = new FileInfo(destino);
+                archivo.Delete();
+                cliente = new WebClient();
+                cliente.DownloadFile(direccion, destino);
+                if (!archivo.Exists)
                 {
                     MessageBox.Show(Resources.cu(""));
                 }
@@ -214,52 +210,52 @@ namespace App.Updates
                 return;
             }
 
-            System.IO.DirectoryInfo cw, cx;
-            cw = new System.IO.DirectoryInfo(Resources.cu(""));
-            cx = new DirectoryInfo(Resources.cu(""));
+            DirectoryInfo carpeta1, carpeta2;
+            carpeta1 = new DirectoryInfo(Resources.cu(""));
+            carpeta2 = new DirectoryInfo(Resources.cu(""));
 
-            if (!cw.Exists)
+            if (!carpeta1.Exists)
             {
-                cw.Create();
+                carpeta1.Create();
             }
-            if (!cx.Exists)
+            if (!carpeta2.Exists)
             {
-                cx.Create();
+                carpeta2.Create();
             }
             
 
-            string cy = Resources.cu("");
+            string carpetaTipo = Resources.cu("");
             if (tipo == UpdateKind.O)
             {
-                cy = Resources.cu("");
+                carpetaTipo = Resources.cu("");
             }
             else
             {
-                cy = Resources.cu("");
+                carpetaTipo = Resources.cu("");
             }
 
-            string cz, da, db;
-            cz = Resources.cu("");
-            da = Resources.cu("");
-            db = Resources.cu("");
+            string direccion, destino, nombreBase;
+            direccion = Resources.cu("");
+            destino = Resources.cu("");
+            nombreBase = Resources.cu("");
 
             if (numeroBase < 10)
             {
-                string @do, dp;
-                @do = Resources.cu("");
-                dp = numeroBase.ToString();
-                db = @do + dp;
+                string prefijo, numero;
+                prefijo = Resources.cu("");
+                numero = numeroBase.ToString();
+                nombreBase = prefijo + numero;
             }
             else
             {
                 string dn = "1";
-                db = Resources.cu(dn) + numeroBase.ToString();
+                nombreBase = Resources.cu(dn) + numeroBase.ToString();
             }
 
-            cz = cz + Resources.cu("") + db + Resources.cu("");
-            da = da + Resources.cu("") + cy + Resources.cu("") + db + Resources.cu("");
-            WebClient dc = new WebClient();
-            dc.DownloadFile(cz, da);
+            direccion = direccion + Resources.cu("") + nombreBase + Resources.cu("");
+            destino = destino + Resources.cu("") + carpetaTipo + Resources.cu("") + nombreBase + Resources.cu("");
+            WebClient cliente = new WebClient();
+            cliente.DownloadFile(direccion, destino);
             
 
         }
