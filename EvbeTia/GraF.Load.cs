@@ -518,11 +518,11 @@ namespace EvbeTia
                         //Graficar linea
                         try
                         {
-                            Point[] tempser = GetSerPgrafLimpia(ser);
-                            gr.DrawLines(new Pen(new SolidBrush(ser._Color), ser.Whidt),tempser);
-                            foreach (Point a in tempser)
+                            Point[] puntos = GetSerPgrafLimpia(ser);
+                            gr.DrawLines(new Pen(new SolidBrush(ser._Color), ser.Whidt),puntos);
+                            foreach (Point pto in puntos)
                             {
-                                gr.FillEllipse(new SolidBrush(ser._Color),a.X-4,a.Y-4,8,8);
+                                gr.FillEllipse(new SolidBrush(ser._Color),pto.X-4,pto.Y-4,8,8);
                             }
                         }
                         catch { }//Por si se borra la serie
@@ -545,11 +545,11 @@ namespace EvbeTia
                         //Graficar Curva
                         try
                         {
-                            Point[] tempser = GetSerPgrafLimpia(ser);
-                            gr.DrawCurve(new Pen(new SolidBrush(ser._Color), ser.Whidt), tempser, 0.25f);
-                            foreach (Point a in tempser)
+                            Point[] puntos = GetSerPgrafLimpia(ser);
+                            gr.DrawCurve(new Pen(new SolidBrush(ser._Color), ser.Whidt), puntos, 0.25f);
+                            foreach (Point pto in puntos)
                             {
-                                gr.FillEllipse(new SolidBrush(ser._Color), a.X - 4, a.Y - 4, 8, 8);
+                                gr.FillEllipse(new SolidBrush(ser._Color), pto.X - 4, pto.Y - 4, 8, 8);
                             }
                         }
                         catch { }
@@ -561,12 +561,12 @@ namespace EvbeTia
                     //Graficar barras
                     try
                     {
-                        Point[] tempser = GetSerPgrafLimpia(ser);
-                        foreach (Point a in tempser)
+                        Point[] puntos = GetSerPgrafLimpia(ser);
+                        foreach (Point pto in puntos)
                         {
                             // Each bar is 8 px wide and centered on the point. It runs from the
                             // point down to the bottom of the plot area.
-                            gr.FillRectangle(new SolidBrush(ser._Color),a.X-4,a.Y,8,AreaGrafico.Height-(a.Y-AreaGrafico.Y));
+                            gr.FillRectangle(new SolidBrush(ser._Color),pto.X-4,pto.Y,8,AreaGrafico.Height-(pto.Y-AreaGrafico.Y));
                         }
                     }
                     catch { }//Por si se se sopleta
@@ -578,11 +578,11 @@ namespace EvbeTia
                     //Graficar barras
                     try
                     {
-                        Point[] tempser = GetSerPgrafLimpia(ser);
-                        foreach (Point a in tempser)
+                        Point[] puntos = GetSerPgrafLimpia(ser);
+                        foreach (Point pto in puntos)
                         {
-                            gr.FillRectangle(new SolidBrush(ser._Color), a.X-4, a.Y, 8, AreaGrafico.Height - (a.Y-AreaGrafico.Y));
-                            gr.FillEllipse(new SolidBrush(ser._Color),a.X-4,a.Y-4,8,8);
+                            gr.FillRectangle(new SolidBrush(ser._Color), pto.X-4, pto.Y, 8, AreaGrafico.Height - (pto.Y-AreaGrafico.Y));
+                            gr.FillEllipse(new SolidBrush(ser._Color),pto.X-4,pto.Y-4,8,8);
                         }
                     }
                     catch { }//Por si se se sopleta
@@ -593,15 +593,15 @@ namespace EvbeTia
                     //Graficar barras
                     try
                     {
-                        Point[] tempser = GetSerPgrafLimpia(ser);
+                        Point[] puntos = GetSerPgrafLimpia(ser);
                         int opac = 0;
-                        foreach (Point a in tempser)
+                        foreach (Point pto in puntos)
                         {
                             // Each bar after the first is 25 alpha units more transparent than the
                             // last, floored at 0. Example: with alpha 255, the 11th bar and every
                             // one after it are invisible, while the points stay opaque.
-                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, ser._Color.A - opac), ser._Color.R, ser._Color.G, ser._Color.B)), a.X - 4, a.Y, 8, AreaGrafico.Height - (a.Y-AreaGrafico.Y));
-                            gr.FillEllipse(new SolidBrush(ser._Color), a.X - 4, a.Y - 4, 8, 8);
+                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, ser._Color.A - opac), ser._Color.R, ser._Color.G, ser._Color.B)), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y-AreaGrafico.Y));
+                            gr.FillEllipse(new SolidBrush(ser._Color), pto.X - 4, pto.Y - 4, 8, 8);
                             opac += 25;
 
                         }

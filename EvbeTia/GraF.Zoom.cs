@@ -266,125 +266,125 @@ namespace EvbeTia
 
             #region Dibujar Graficos//......................................>
             
-            foreach (SerieGraf cd in this.SeriesGrafica)
+            foreach (SerieGraf ser in this.SeriesGrafica)
             {
-                if (cd.tipo == SerieGraf.Tipo.Linea)
+                if (ser.tipo == SerieGraf.Tipo.Linea)
                 {
                     // The empty catch means a series whose drawing throws is left undrawn, and the
                     // remaining series are still drawn.
                     try
                     {
                         //Dibujar Poligono
-                        gr.DrawLines(new Pen(new SolidBrush(cd._Color), cd.Whidt), GetSerPgrafLimpia(cd));
+                        gr.DrawLines(new Pen(new SolidBrush(ser._Color), ser.Whidt), GetSerPgrafLimpia(ser));
 
                     }
                     catch { }
                 }
-                else if (cd.tipo == SerieGraf.Tipo.LineaPoint)
+                else if (ser.tipo == SerieGraf.Tipo.LineaPoint)
                 {
                     try
                     {
 
                         //generar puntos
-                        Point[] brr = GetSerPgrafLimpia(cd);
+                        Point[] puntos = GetSerPgrafLimpia(ser);
 
                         // Point markers are drawn after the line so they sit on top of it.
-                        gr.DrawLines(new Pen(new SolidBrush(cd._Color), cd.Whidt), brr);
-                        foreach (Point pto in brr)
+                        gr.DrawLines(new Pen(new SolidBrush(ser._Color), ser.Whidt), puntos);
+                        foreach (Point pto in puntos)
                         {
-                            gr.FillEllipse(new SolidBrush(cd._Color), pto.X - 4, pto.Y - 4, 8, 8);
+                            gr.FillEllipse(new SolidBrush(ser._Color), pto.X - 4, pto.Y - 4, 8, 8);
                         }
                     }
                     catch { }
 
 
                 }
-                else if (cd.tipo == SerieGraf.Tipo.Curva)
+                else if (ser.tipo == SerieGraf.Tipo.Curva)
                 {
                     try
                     {
 
                         //generar puntos
-                        Point[] brr = GetSerPgrafLimpia(cd);
+                        Point[] puntos = GetSerPgrafLimpia(ser);
 
                         // A tension of 0.2 keeps the curve close to straight segments between
                         // points.
-                        gr.DrawCurve(new Pen(new SolidBrush(cd._Color), cd.Whidt), brr, 0.2f);
+                        gr.DrawCurve(new Pen(new SolidBrush(ser._Color), ser.Whidt), puntos, 0.2f);
                     }
                     catch { }
 
 
                 }
-                else if (cd.tipo == SerieGraf.Tipo.CurvaPoint)
+                else if (ser.tipo == SerieGraf.Tipo.CurvaPoint)
                 {
                     try
                     {
 
                         //generar puntos
-                        Point[] brr = GetSerPgrafLimpia(cd);
+                        Point[] puntos = GetSerPgrafLimpia(ser);
 
-                        gr.DrawCurve(new Pen(new SolidBrush(cd._Color), cd.Whidt), brr, 0.25f);
+                        gr.DrawCurve(new Pen(new SolidBrush(ser._Color), ser.Whidt), puntos, 0.25f);
 
-                        foreach (Point pto in brr)
+                        foreach (Point pto in puntos)
                         {
-                            gr.FillEllipse(new SolidBrush(cd._Color), pto.X-1, pto.Y - 4, 2, 2);
+                            gr.FillEllipse(new SolidBrush(ser._Color), pto.X-1, pto.Y - 4, 2, 2);
                         }
                     }
                     catch { }
 
 
                 }
-                else if (cd.tipo == SerieGraf.Tipo.Barras)
+                else if (ser.tipo == SerieGraf.Tipo.Barras)
                 {
                     //Dibujar barras
                     try
                     {
 
-                        Point[] brr = GetSerPgrafLimpia(cd);
+                        Point[] puntos = GetSerPgrafLimpia(ser);
 
-                        foreach (Point pto in brr)
+                        foreach (Point pto in puntos)
                         {
                             // Each bar is 8 px wide, centered on the point, and reaches down to
                             // the bottom of the plot area.
-                            gr.FillRectangle(new SolidBrush(cd._Color), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
+                            gr.FillRectangle(new SolidBrush(ser._Color), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
                         }
 
                     }
                     catch { }
                 }
-                else if (cd.tipo == SerieGraf.Tipo.BarrasPoint)//Dibujar barras+Traslucido+punto en medio
+                else if (ser.tipo == SerieGraf.Tipo.BarrasPoint)//Dibujar barras+Traslucido+punto en medio
                 {
                     //Dibujar barras
                     try
                     {
-                        Point[] brr = GetSerPgrafLimpia(cd);
+                        Point[] puntos = GetSerPgrafLimpia(ser);
 
-                        foreach (Point pto in brr)
+                        foreach (Point pto in puntos)
                         {
-                            gr.FillRectangle(new SolidBrush(cd._Color), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
-                            gr.FillEllipse(new SolidBrush(cd._Color), pto.X - 4, pto.Y - 4, 8, 8);
+                            gr.FillRectangle(new SolidBrush(ser._Color), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
+                            gr.FillEllipse(new SolidBrush(ser._Color), pto.X - 4, pto.Y - 4, 8, 8);
                         }
 
                     }
                     catch { }
                 }
-                else if (cd.tipo == SerieGraf.Tipo.BarraOpaca)//Dibujar barras+Opaco
+                else if (ser.tipo == SerieGraf.Tipo.BarraOpaca)//Dibujar barras+Opaco
                 {
                     //Dibujar barras
                     try
                     {
                         //generar puntos
-                        Point[] brr = GetSerPgrafLimpia(cd);
+                        Point[] puntos = GetSerPgrafLimpia(ser);
 
                         int opac = 0;
 
-                        foreach (Point pto in brr)
+                        foreach (Point pto in puntos)
                         {
                             // Each later bar loses 25 from the series alpha, floored at 0, so the
                             // bars fade left to right. For example, an alpha of 255 gives 255, 230,
                             // 205 and so on.
-                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, cd._Color.A-opac),cd._Color.R,cd._Color.G,cd._Color.B)), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
-                            gr.FillEllipse(new SolidBrush(cd._Color), pto.X - 4, pto.Y - 4, 8, 8);
+                            gr.FillRectangle(new SolidBrush(Color.FromArgb(Math.Max(0, ser._Color.A-opac),ser._Color.R,ser._Color.G,ser._Color.B)), pto.X - 4, pto.Y, 8, AreaGrafico.Height - (pto.Y - AreaGrafico.Y));
+                            gr.FillEllipse(new SolidBrush(ser._Color), pto.X - 4, pto.Y - 4, 8, 8);
                             opac += 25;
                         }
                     }
