@@ -92,36 +92,36 @@ namespace selroria
 	                            int COUNTPUNTOS = p0.Count();
 	                            int COUNTPARTES = l0.poligono.partes;
 	                            int parte = 0;
-	                            int inicio = COUNTPUNTOS;
-	                            int fin = l0.poligono.limites[parte];
+	                            int fin = COUNTPUNTOS;
+	                            int inicio = l0.poligono.limites[parte];
 	                            while (parte < COUNTPARTES)
 	                            {
 	                                if (parte < COUNTPARTES - 1)
 	                                {
-	                                    inicio = l0.poligono.limites[(parte + 1)];
+	                                    fin = l0.poligono.limites[(parte + 1)];
 	                                }
 	                                else
 	                                {
-	                                    inicio = COUNTPUNTOS;
+	                                    fin = COUNTPUNTOS;
 	                                }
 	
-	                                fin = l0.poligono.limites[parte];
-	                                p1 = new PointF[inicio- fin];
+	                                inicio = l0.poligono.limites[parte];
+	                                p1 = new PointF[fin- inicio];
 	
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p0[fin].X = (float)l0.poligono.puntos[fin].X;
-	                                    p0[fin].Y = (float)l0.poligono.puntos[fin].Y;
-	                                    fin++;
+	                                    p0[inicio].X = (float)l0.poligono.puntos[inicio].X;
+	                                    p0[inicio].Y = (float)l0.poligono.puntos[inicio].Y;
+	                                    inicio++;
 	                                }
-	                                fin = l0.poligono.limites[parte];
+	                                inicio = l0.poligono.limites[parte];
 	                                int valorfin = 0;
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[inicio].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[inicio].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    valorfin++;
-	                                    fin++;
+	                                    inicio++;
 	                                }
 	
 	                                if (Selected==true)
@@ -144,36 +144,36 @@ namespace selroria
 	                            int COUNTPUNTOS = p0.Count();
 	                            int COUNTPARTES = l0.poligonoZ.partes;
 	                            int parte = 0;
-	                            int inicio = COUNTPUNTOS;
-	                            int fin = l0.poligonoZ.limites[parte];
+	                            int fin = COUNTPUNTOS;
+	                            int inicio = l0.poligonoZ.limites[parte];
 	                            while (parte < COUNTPARTES)
 	                            {
 	                                if (parte < COUNTPARTES - 1)
 	                                {
-	                                    inicio = l0.poligonoZ.limites[(parte + 1)];
+	                                    fin = l0.poligonoZ.limites[(parte + 1)];
 	                                }
 	                                else
 	                                {
-	                                    inicio = COUNTPUNTOS;
+	                                    fin = COUNTPUNTOS;
 	                                }
 	
-	                                fin = l0.poligonoZ.limites[parte];
-	                                p1 = new PointF[inicio - fin];
+	                                inicio = l0.poligonoZ.limites[parte];
+	                                p1 = new PointF[fin - inicio];
 	
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p0[fin].X = (float)l0.poligonoZ.puntos[fin].X;
-	                                    p0[fin].Y = (float)l0.poligonoZ.puntos[fin].Y;
-	                                    fin++;
+	                                    p0[inicio].X = (float)l0.poligonoZ.puntos[inicio].X;
+	                                    p0[inicio].Y = (float)l0.poligonoZ.puntos[inicio].Y;
+	                                    inicio++;
 	                                }
-	                                fin = l0.poligonoZ.limites[parte];
+	                                inicio = l0.poligonoZ.limites[parte];
 	                                int valorfin = 0;
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[inicio].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[inicio].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    valorfin++;
-	                                    fin++;
+	                                    inicio++;
 	                                }
 	
 	                                if (Selected == true)
@@ -197,40 +197,40 @@ namespace selroria
 	                            int COUNTPUNTOS = p0.Count();
 	                            int COUNTPARTES = l0.plinea.partes;
 	                            int parte = 0;
-	                            int inicio = COUNTPUNTOS;
+	                            int fin = COUNTPUNTOS;
 	                            Point[] pt = new Point[0];
-	                            int fin = l0.plinea.limites[parte];
+	                            int inicio = l0.plinea.limites[parte];
 	                            while (parte < COUNTPARTES)
 	                            {
 	                                if (parte < COUNTPARTES - 1)
 	                                {
-	                                    inicio = l0.plinea.limites[(parte + 1)];
+	                                    fin = l0.plinea.limites[(parte + 1)];
 	                                }
 	                                else
 	                                {
-	                                    inicio = COUNTPUNTOS;
+	                                    fin = COUNTPUNTOS;
 	                                }
 	
-	                                fin = l0.plinea.limites[parte];
-	                                p1 = new PointF[(int)(inicio) - (int)(fin)];
-	                                pt = new Point[(int)(inicio) - (int)(fin)];
+	                                inicio = l0.plinea.limites[parte];
+	                                p1 = new PointF[(int)(fin) - (int)(inicio)];
+	                                pt = new Point[(int)(fin) - (int)(inicio)];
 	
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p0[fin].X = (float)l0.plinea.puntos[fin].X;
-	                                    p0[fin].Y = (float)l0.plinea.puntos[fin].Y;
-	                                    fin++;
+	                                    p0[inicio].X = (float)l0.plinea.puntos[inicio].X;
+	                                    p0[inicio].Y = (float)l0.plinea.puntos[inicio].Y;
+	                                    inicio++;
 	                                }
-	                                fin = l0.plinea.limites[parte];
+	                                inicio = l0.plinea.limites[parte];
 	                                int valorfin = 0;
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[inicio].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[inicio].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    pt[valorfin].X = Convert.ToInt32(p1[valorfin].X);
 	                                    pt[valorfin].Y = Convert.ToInt32(p1[valorfin].Y);
 	                                    valorfin++;
-	                                    fin++;
+	                                    inicio++;
 	                                }
 	
 	                                Pen p = new Pen(Layer.ColorLayer, (float)Layer.ShapeFile.plinezise);
@@ -250,40 +250,40 @@ namespace selroria
 	                            int COUNTPUNTOS = p0.Count();
 	                            int COUNTPARTES = l0.plineaZ.partes;
 	                            int parte = 0;
-	                            int inicio = COUNTPUNTOS;
+	                            int fin = COUNTPUNTOS;
 	                            Point[] pt = new Point[0];
-	                            int fin = l0.plineaZ.limites[parte];
+	                            int inicio = l0.plineaZ.limites[parte];
 	                            while (parte < COUNTPARTES)
 	                            {
 	                                if (parte < COUNTPARTES - 1)
 	                                {
-	                                    inicio = l0.plineaZ.limites[(parte + 1)];
+	                                    fin = l0.plineaZ.limites[(parte + 1)];
 	                                }
 	                                else
 	                                {
-	                                    inicio = COUNTPUNTOS;
+	                                    fin = COUNTPUNTOS;
 	                                }
 	
-	                                fin = l0.plineaZ.limites[parte];
-	                                p1 = new PointF[inicio - fin];
-	                                pt = new Point[inicio - fin];
+	                                inicio = l0.plineaZ.limites[parte];
+	                                p1 = new PointF[fin - inicio];
+	                                pt = new Point[fin - inicio];
 	
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p0[fin].X = (float)l0.plineaZ.puntos[fin].X;
-	                                    p0[fin].Y = (float)l0.plineaZ.puntos[fin].Y;
-	                                    fin++;
+	                                    p0[inicio].X = (float)l0.plineaZ.puntos[inicio].X;
+	                                    p0[inicio].Y = (float)l0.plineaZ.puntos[inicio].Y;
+	                                    inicio++;
 	                                }
-	                                fin = l0.plineaZ.limites[parte];
+	                                inicio = l0.plineaZ.limites[parte];
 	                                int valorfin = 0;
-	                                while (fin < inicio && fin < COUNTPUNTOS)
+	                                while (inicio < fin && inicio < COUNTPUNTOS)
 	                                {
-	                                    p1[valorfin].X = (float)(((double)p0[fin].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
-	                                    p1[valorfin].Y = (float)(((double)p0[fin].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
+	                                    p1[valorfin].X = (float)(((double)p0[inicio].X - this.Center.X) * Math.Abs(this.viewScale) + (this.viewWidth / 2));
+	                                    p1[valorfin].Y = (float)(((double)p0[inicio].Y - this.Center.Y) * this.viewScale + (this.viewHeight / 2));
 	                                    pt[valorfin].X = Convert.ToInt32(p1[valorfin].X);
 	                                    pt[valorfin].Y = Convert.ToInt32(p1[valorfin].Y);
 	                                    valorfin++;
-	                                    fin++;
+	                                    inicio++;
 	                                }
 	
 	                                Pen p = new Pen(Layer.ColorLayer, (float)Layer.ShapeFile.plinezise);
