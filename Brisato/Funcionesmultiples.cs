@@ -1100,50 +1100,41 @@ namespace Brisato
             {
                 case Parametro.Precipitacion:
                     {
-                        string ind = "PRESGPT";
-                        return ind;
+                        return "PRESGPT";
                     }
                 case Parametro.Evaporacion:
                     {
-                        string ind = "EVAP";
-                        return ind;
+                        return "EVAP";
                     }
                 case Parametro.Tem_obs:
                     {
-                        string ind = "TEMM";
-                        return ind;
+                        return "TEMM";
                     }
 
                 case Parametro.Temp_max:
                     {
-                        string ind = "TEMXABS";
-                        return ind;
+                        return "TEMXABS";
                     }
 
                 case Parametro.Temp_min:
                     {
-                        string ind = "TEMNABS";
-                        return ind;
+                        return "TEMNABS";
                     }
                 case Parametro.Granizo:
                     {
-                        string ind = "GRANIZO";
-                        return ind;
+                        return "GRANIZO";
                     }
                 case Parametro.Neblina:
                     {
-                        string ind = "NEBLINA";
-                        return ind;
+                        return "NEBLINA";
                     }
                 case Parametro.Cobertura_Cielo:
                     {
-                        string ind = "CTIPO";
-                        return ind;
+                        return "CTIPO";
                     }
                 case Parametro.Tormentas_Electricas:
                     {
-                        string ind = "TOETIPO";
-                        return ind;
+                        return "TOETIPO";
                     }
                 default:
                     {
